@@ -1,0 +1,17 @@
+using Branonor.ElsaLix.DataModel;
+
+namespace Branonor.ElsaLix.Web.Services.v3_0.DataObjects
+{
+    /// <summary>
+    /// Represents a mapping between a requirement and a test case
+    /// </summary>
+    public class RemoteRequirementTestCaseMapping
+    {
+        /// <summary>
+        /// Both ids are plain ints, so an omitted one reads 0.
+        /// </summary>
+        public int RequirementId;
+
+        public int TestCaseId;
+   }
+}

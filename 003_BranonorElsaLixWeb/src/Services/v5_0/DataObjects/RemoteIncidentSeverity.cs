@@ -1,0 +1,34 @@
+namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
+{
+    /// <summary>
+    /// Represents a specific incident severity object
+    /// </summary>
+    /// <remarks>
+    /// Artifact-Type-Id: 14
+    /// </remarks>
+    public class RemoteIncidentSeverity
+    {
+        /// <summary>
+        /// The id of the status. Can be null for creation operations.
+        /// </summary>
+        /// <remarks>
+        /// Read-only (but required when updating)
+        /// </remarks>
+        public int? SeverityId;
+
+        /// <summary>
+        /// The name of the severity
+        /// </summary>
+        public string Name;
+
+        /// <summary>
+        /// Is the severity active
+        /// </summary>
+        public bool Active;
+
+        /// <summary>
+        /// The hexadecimal color
+        /// </summary>
+        public string Color;
+    }
+}
