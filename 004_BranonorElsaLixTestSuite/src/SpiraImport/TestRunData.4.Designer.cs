@@ -19,10 +19,8 @@ namespace Branonor.ElsaLix.TestSuite.SpiraImport {
         
         public delegate void UserRowChangeEventHandler(object sender, UserRowChangeEvent e);
         
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
         public partial class LinkedIncidentRow : DataRow {
             
-            private LinkedIncidentDataTable tableLinkedIncident;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public int SeverityId {

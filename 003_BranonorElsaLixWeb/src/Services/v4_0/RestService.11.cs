@@ -24,7 +24,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 	/// <summary>
 	/// Implements the version 4.0 REST API (in JSON format)
 	/// </summary>
-    public class RestService : RestServiceBase, IRestService
+    public partial class RestService : RestServiceBase, IRestService
     {
         #region Test Case Related Methods
 

@@ -24,7 +24,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
     /// Each automation host operation authenticates, then checks project membership, then checks
     /// artifact permission, in that order, before touching any data.
     /// </summary>
-    public class RestService : RestServiceBase, IRestService
+    public partial class RestService : RestServiceBase, IRestService
     {
         #region CONSTANTS
 

@@ -34,7 +34,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
     /// <summary>
     /// The RESTful web interface for Spira
     /// </summary>
-    public class RestService : RestServiceBase, IRestService
+    public partial class RestService : RestServiceBase, IRestService
     {
         /// <summary>
         /// Create a folder for storing test sets

@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
     /// <summary>
     /// Implements the RESTful web service version 6.0 of the API
     /// </summary>
-    public class RestService : RestServiceBase, IRestService
+    public partial class RestService : RestServiceBase, IRestService
     {
         #region System Services
         /// <summary>

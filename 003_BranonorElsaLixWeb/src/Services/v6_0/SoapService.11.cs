@@ -18,7 +18,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
     /// <summary>
     /// The SOAP web-service (XML messages wrapped in envelope)
     /// </summary>
-    public class SoapService : SoapServiceBase, ISoapService
+    public partial class SoapService : SoapServiceBase, ISoapService
     {
         /// <summary>
         /// Retrieves the types associated with this test case

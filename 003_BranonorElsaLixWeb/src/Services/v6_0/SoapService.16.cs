@@ -22,7 +22,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 	/// This implements the logic for the soap service operations
 	/// An instance is created per session so can store the session variables locally
 	/// </summary>
-	public class SoapService : SoapServiceBase, ISoapService
+	public partial class SoapService : SoapServiceBase, ISoapService
 	{
 		#region AutomationHost methods
 

@@ -17,7 +17,7 @@ using System.ServiceModel.Configuration;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {
-    public class SoapService : SoapServiceBase, ISoapService
+    public partial class SoapService : SoapServiceBase, ISoapService
     {
         #region TestSet
 
