@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Branonor.ElsaLix.DataModel
+{
+    /// <summary>
+    /// The types of artifact, numbered as the rows of TST_ARTIFACT_TYPE (and the old DataAccess.ArtifactType)
+    /// </summary>
+    /// <remarks>
+    /// Kept for the callers that use the enumeration without the Artifact. prefix; the numbers are the same
+    /// as those of Artifact.ArtifactTypeEnum
+    /// </remarks>
+    public enum ArtifactTypeEnum
+    {
+        None = 0,
+        Requirement = 1,
+        TestCase = 2,
+        Test = 2,
+        Incident = 3,
+        Release = 4,
+        TestRun = 5,
+        Task = 6,
+        TestStep = 7,
+        TestSet = 8,
+        AutomationHost = 9,
+        AutomationEngine = 10,
+        RequirementStep = 11,
+        TestRunStep = 12,
+        Document = 13,
+        Risk = 14
+    }
+
+    /// <summary>
+    /// The base of the entities that are artifacts (requirements, test cases, incidents, releases, ...)
+    /// </summary>
+    public abstract class Artifact : Entity
+    {
+        /// <summary>
+        /// The types of artifact. The numbers 0-10 are those of the first commit's DataAccess.ArtifactType;
+        /// the later types follow on. They are the ARTIFACT_TYPE_ID values of TST_ARTIFACT_TYPE.
+        /// </summary>
+        public enum ArtifactTypeEnum
+        {
+            None = 0,
+            Requirement = 1,
+            TestCase = 2,
+            /// <summary>Same as TestCase</summary>
+            Test = 2,
+            Incident = 3,
+            Release = 4,
+            TestRun = 5,
+            Task = 6,
+            TestStep = 7,
+            TestSet = 8,
+            AutomationHost = 9,
+            AutomationEngine = 10,
+            RequirementStep = 11,
+            TestRunStep = 12,
+            Document = 13,
+            /// <summary>Same as Document</summary>
+            Documents = 13,
+            Risk = 14
+        }
+
+        /// <summary>
+        /// The types of artifact field. The numbers 1-12 are those of the first commit's
+        /// DataAccess.ArtifactFieldType; they are the ARTIFACT_FIELD_TYPE_ID values of TST_ARTIFACT_FIELD_TYPE.
+        /// </summary>
+        public enum ArtifactFieldTypeEnum
+        {
+            Text = 1,
+            Lookup = 2,
+            /// <summary>A lookup against a list, same as Lookup</summary>
+            List = 2,
+            DateTime = 3,
+            Identifier = 4,
+            Equalizer = 5,
+            NameDescription = 6,
+            CustomPropertyLookup = 7,
+            Integer = 8,
+            TimeInterval = 9,
+            Flag = 10,
+            HierarchyLookup = 11,
+            Html = 12,
+            ArtifactLink = 13
+        }
+
+        /// <summary>
+        /// The two-letter prefixes of the artifact tokens (e.g. RQ12), by artifact type
+        /// </summary>
+        private static readonly Dictionary<ArtifactTypeEnum, string> artifactPrefixes = new Dictionary<ArtifactTypeEnum, string>()
+        {
+            { ArtifactTypeEnum.Requirement, "RQ" },
+            { ArtifactTypeEnum.TestCase, "TC" },
+            { ArtifactTypeEnum.Incident, "IN" },
+            { ArtifactTypeEnum.Release, "RL" },
+            { ArtifactTypeEnum.TestRun, "TR" },
+            { ArtifactTypeEnum.Task, "TK" },
+            { ArtifactTypeEnum.TestStep, "TS" },
+            { ArtifactTypeEnum.TestSet, "TX" },
+            { ArtifactTypeEnum.AutomationHost, "AH" },
+            { ArtifactTypeEnum.AutomationEngine, "AE" },
+            { ArtifactTypeEnum.RequirementStep, "RS" },
+            { ArtifactTypeEnum.TestRunStep, "RS" },
+            { ArtifactTypeEnum.Document, "DC" },
+            { ArtifactTypeEnum.Risk, "RK" }
+        };
+
+        /// <summary>
+        /// The type of the artifact, taken from the name of the entity class (Requirement, TestCase, ...)
+        /// </summary>
+        public virtual ArtifactTypeEnum ArtifactType
+        {
+            get
+            {
+                ArtifactTypeEnum artifactType;
+                if (Enum.TryParse<ArtifactTypeEnum>(GetType().Name, out artifactType))
+                {
+                    return artifactType;
+                }
+                return ArtifactTypeEnum.None;
+            }
+        }
+
+        /// <summary>
+        /// The id of the artifact: the value of the entity's own key property (e.g. RequirementId for a requirement)
+        /// </summary>
+        public virtual int ArtifactId
+        {
+            get
+            {
+                PropertyInfo idProperty = GetType().GetProperty(GetType().Name + "Id", BindingFlags.Public | BindingFlags.Instance);
+                if (idProperty != null)
+                {
+                    object value = idProperty.GetValue(this, null);
+                    if (value is int)
+                    {
+                        return (int)value;
+                    }
+                }
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// The token that identifies the artifact to the user: its type's prefix and its id (e.g. RQ12)
+        /// </summary>
+        public string ArtifactToken
+        {
+            get
+            {
+                string prefix;
+                if (!artifactPrefixes.TryGetValue(ArtifactType, out prefix))
+                {
+                    prefix = "";
+                }
+                return prefix + ArtifactId;
+            }
+        }
+
+        /// <summary>
+        /// Does the entity have a field (property) of the given name
+        /// </summary>
+        /// <param name="propertyName">The name of the field</param>
+        /// <returns>True if it has</returns>
+        public bool ContainsProperty(string propertyName)
+        {
+            if (String.IsNullOrEmpty(propertyName))
+            {
+                return false;
+            }
+            return GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance) != null;
+        }
+
+        /// <summary>
+        /// Makes a copy of the artifact's field values (a shallow copy that is not tracked), used to keep the
+        /// state before a change (e.g. for the notifications)
+        /// </summary>
+        /// <returns>The copy</returns>
+        public Artifact Clone()
+        {
+            return ArtifactHelper.Clone(this);
+        }
+
+        /// <summary>
+        /// Makes a copy of the artifact's field values, as the given type
+        /// </summary>
+        /// <typeparam name="T">The type of the artifact</typeparam>
+        /// <returns>The copy</returns>
+        public T Clone<T>() where T : Artifact
+        {
+            return (T)ArtifactHelper.Clone(this);
+        }
+    }
+}
