@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Branonor.ElsaLix.DataModel
 {
@@ -111,6 +112,45 @@ namespace Branonor.ElsaLix.DataModel
             set { testSteps = value; }
         }
         private TrackableCollection<TestStep> testSteps;
+
+        /// <summary>
+        /// Returns the original values of the properties that have changed since tracking started, so that
+        /// they can be put back with ApplyChanges once the changes are saved (for the notifications)
+        /// </summary>
+        /// <returns>The original values, by property name</returns>
+        public Dictionary<string, object> ExtractChanges()
+        {
+            Dictionary<string, object> originalValues = new Dictionary<string, object>();
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                foreach (string propertyName in ChangeTracker.ChangedProperties)
+                {
+                    originalValues[propertyName] = ChangeTracker.OriginalValues[propertyName];
+                }
+            }
+            return originalValues;
+        }
+
+        /// <summary>
+        /// Puts back original values taken by ExtractChanges, so that the entity shows the changes again
+        /// (the current values stay as they are)
+        /// </summary>
+        /// <param name="originalValues">The original values, by property name</param>
+        public void ApplyChanges(Dictionary<string, object> originalValues)
+        {
+            if (originalValues == null)
+            {
+                return;
+            }
+            if (!ChangeTracker.ChangeTrackingEnabled)
+            {
+                StartTracking();
+            }
+            foreach (KeyValuePair<string, object> originalValue in originalValues)
+            {
+                ChangeTracker.OriginalValues[originalValue.Key] = originalValue.Value;
+            }
+        }
     }
 
     /// <summary>
