@@ -181,7 +181,7 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
-    /// A step of a requirement (table TST_REQUIREMENT_STEP)
+    /// A step of a requirement (table TST_REQUIREMENT_STEP, read through VW_REQUIREMENT_STEP_LIST)
     /// </summary>
     public class RequirementStep : Artifact
     {

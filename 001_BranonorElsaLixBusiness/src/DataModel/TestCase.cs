@@ -306,7 +306,21 @@ namespace Branonor.ElsaLix.DataModel
         public string Name { get; set; }
         /// <summary>The value used when none is given</summary>
         public string DefaultValue { get; set; }
-        /// <summary>The value given (when the parameter is read with the values of a step, test set or configuration)</summary>
+    }
+
+    /// <summary>
+    /// The value a link step gives a parameter of the test case it calls
+    /// (table TST_TEST_STEP_PARAMETER, read through VW_TEST_STEP_PARAMETER_LIST)
+    /// </summary>
+    public class TestStepParameter : Entity
+    {
+        /// <summary>The id of the link step</summary>
+        public int TestStepId { get; set; }
+        /// <summary>The id of the test case parameter</summary>
+        public int TestCaseParameterId { get; set; }
+        /// <summary>The name of the parameter</summary>
+        public string Name { get; set; }
+        /// <summary>The value</summary>
         public string Value { get; set; }
     }
 

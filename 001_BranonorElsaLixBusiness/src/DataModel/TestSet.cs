@@ -329,7 +329,7 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
-    /// The value a test set gives a parameter of its test cases (table TST_TEST_SET_PARAMETER)
+    /// The value a test set gives a parameter of its test cases (table TST_TEST_SET_PARAMETER, read through VW_TEST_SET_PARAMETER_LIST)
     /// </summary>
     public class TestSetParameter : Entity
     {
@@ -344,7 +344,7 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
-    /// The value a test case in a test set gives one of its parameters (table TST_TEST_SET_TEST_CASE_PARAMETER)
+    /// The value a test case in a test set gives one of its parameters (table TST_TEST_SET_TEST_CASE_PARAMETER, read through VW_TEST_SET_TEST_CASE_PARAMETER_LIST)
     /// </summary>
     public class TestSetTestCaseParameter : Entity
     {
