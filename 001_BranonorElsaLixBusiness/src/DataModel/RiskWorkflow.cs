@@ -1,0 +1,98 @@
+using System;
+
+namespace Branonor.ElsaLix.DataModel
+{
+    /// <summary>
+    /// A workflow of risks (TST_RISK_WORKFLOW)
+    /// </summary>
+    public class RiskWorkflow : Entity
+    {
+        public RiskWorkflow()
+        {
+            Transitions = new TrackableCollection<RiskWorkflowTransition>();
+        }
+
+        public int RiskWorkflowId { get; set; }
+        public int ProjectTemplateId { get; set; }
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsDefault { get; set; }
+
+        /// <summary>The transitions of the workflow</summary>
+        public TrackableCollection<RiskWorkflowTransition> Transitions { get; set; }
+    }
+
+    /// <summary>
+    /// A transition of a risk workflow from one status to another (TST_RISK_WORKFLOW_TRANSITION)
+    /// </summary>
+    public partial class RiskWorkflowTransition : Entity
+    {
+        public RiskWorkflowTransition()
+        {
+            TransitionRoles = new TrackableCollection<RiskWorkflowTransitionRole>();
+        }
+
+        public int WorkflowTransitionId { get; set; }
+        public int RiskWorkflowId { get; set; }
+        public int InputRiskStatusId { get; set; }
+        public int OutputRiskStatusId { get; set; }
+        public string Name { get; set; }
+        public bool IsExecuteByCreator { get; set; }
+        public bool IsExecuteByOwner { get; set; }
+        public bool IsSignatureRequired { get; set; }
+
+        /// <summary>The project roles that can execute the transition or are notified of it</summary>
+        public TrackableCollection<RiskWorkflowTransitionRole> TransitionRoles { get; set; }
+    }
+
+    /// <summary>
+    /// A project role that can execute a risk workflow transition or is notified of it (TST_RISK_WORKFLOW_TRANSITION_ROLE)
+    /// </summary>
+    public class RiskWorkflowTransitionRole : Entity
+    {
+        /// <summary>
+        /// What the role can do with the transition (TST_WORKFLOW_TRANSITION_ROLE_TYPE), numbered as the first
+        /// commit's Workflow.WorkflowTransitionRoleType (Execute = 1, Notify = 2)
+        /// </summary>
+        public enum WorkflowTransitionRoleTypeEnum
+        {
+            CanExecute = 1,
+            CanBeNotified = 2
+        }
+
+        public int WorkflowTransitionId { get; set; }
+        public int ProjectRoleId { get; set; }
+        public int WorkflowTransitionRoleTypeId { get; set; }
+
+        /// <summary>The project role</summary>
+        public ProjectRole Role { get; set; }
+    }
+
+    /// <summary>
+    /// The state (active, required) of a standard field in a status of a risk workflow (TST_RISK_WORKFLOW_FIELD)
+    /// </summary>
+    public class RiskWorkflowField : Entity
+    {
+        public int RiskWorkflowId { get; set; }
+        public int RiskStatusId { get; set; }
+        public int ArtifactFieldId { get; set; }
+        public int WorkflowFieldStateId { get; set; }
+
+        /// <summary>The field</summary>
+        public ArtifactField Field { get; set; }
+    }
+
+    /// <summary>
+    /// The state (active, required) of a custom property in a status of a risk workflow (TST_RISK_WORKFLOW_CUSTOM_PROPERTY)
+    /// </summary>
+    public class RiskWorkflowCustomProperty : Entity
+    {
+        public int RiskWorkflowId { get; set; }
+        public int RiskStatusId { get; set; }
+        public int CustomPropertyId { get; set; }
+        public int WorkflowFieldStateId { get; set; }
+
+        /// <summary>The custom property</summary>
+        public CustomProperty CustomProperty { get; set; }
+    }
+}

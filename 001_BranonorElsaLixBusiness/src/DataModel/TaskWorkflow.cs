@@ -1,0 +1,98 @@
+using System;
+
+namespace Branonor.ElsaLix.DataModel
+{
+    /// <summary>
+    /// A workflow of tasks (TST_TASK_WORKFLOW)
+    /// </summary>
+    public class TaskWorkflow : Entity
+    {
+        public TaskWorkflow()
+        {
+            Transitions = new TrackableCollection<TaskWorkflowTransition>();
+        }
+
+        public int TaskWorkflowId { get; set; }
+        public int ProjectTemplateId { get; set; }
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsDefault { get; set; }
+
+        /// <summary>The transitions of the workflow</summary>
+        public TrackableCollection<TaskWorkflowTransition> Transitions { get; set; }
+    }
+
+    /// <summary>
+    /// A transition of a task workflow from one status to another (TST_TASK_WORKFLOW_TRANSITION)
+    /// </summary>
+    public partial class TaskWorkflowTransition : Entity
+    {
+        public TaskWorkflowTransition()
+        {
+            TransitionRoles = new TrackableCollection<TaskWorkflowTransitionRole>();
+        }
+
+        public int WorkflowTransitionId { get; set; }
+        public int TaskWorkflowId { get; set; }
+        public int InputTaskStatusId { get; set; }
+        public int OutputTaskStatusId { get; set; }
+        public string Name { get; set; }
+        public bool IsExecuteByCreator { get; set; }
+        public bool IsExecuteByOwner { get; set; }
+        public bool IsSignatureRequired { get; set; }
+
+        /// <summary>The project roles that can execute the transition or are notified of it</summary>
+        public TrackableCollection<TaskWorkflowTransitionRole> TransitionRoles { get; set; }
+    }
+
+    /// <summary>
+    /// A project role that can execute a task workflow transition or is notified of it (TST_TASK_WORKFLOW_TRANSITION_ROLE)
+    /// </summary>
+    public class TaskWorkflowTransitionRole : Entity
+    {
+        /// <summary>
+        /// What the role can do with the transition (TST_WORKFLOW_TRANSITION_ROLE_TYPE), numbered as the first
+        /// commit's Workflow.WorkflowTransitionRoleType (Execute = 1, Notify = 2)
+        /// </summary>
+        public enum WorkflowTransitionRoleTypeEnum
+        {
+            CanExecute = 1,
+            CanBeNotified = 2
+        }
+
+        public int WorkflowTransitionId { get; set; }
+        public int ProjectRoleId { get; set; }
+        public int WorkflowTransitionRoleTypeId { get; set; }
+
+        /// <summary>The project role</summary>
+        public ProjectRole Role { get; set; }
+    }
+
+    /// <summary>
+    /// The state (active, required) of a standard field in a status of a task workflow (TST_TASK_WORKFLOW_FIELD)
+    /// </summary>
+    public class TaskWorkflowField : Entity
+    {
+        public int TaskWorkflowId { get; set; }
+        public int TaskStatusId { get; set; }
+        public int ArtifactFieldId { get; set; }
+        public int WorkflowFieldStateId { get; set; }
+
+        /// <summary>The field</summary>
+        public ArtifactField Field { get; set; }
+    }
+
+    /// <summary>
+    /// The state (active, required) of a custom property in a status of a task workflow (TST_TASK_WORKFLOW_CUSTOM_PROPERTY)
+    /// </summary>
+    public class TaskWorkflowCustomProperty : Entity
+    {
+        public int TaskWorkflowId { get; set; }
+        public int TaskStatusId { get; set; }
+        public int CustomPropertyId { get; set; }
+        public int WorkflowFieldStateId { get; set; }
+
+        /// <summary>The custom property</summary>
+        public CustomProperty CustomProperty { get; set; }
+    }
+}
