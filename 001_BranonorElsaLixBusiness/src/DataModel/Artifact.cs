@@ -102,7 +102,7 @@ namespace Branonor.ElsaLix.DataModel
             { ArtifactTypeEnum.AutomationHost, "AH" },
             { ArtifactTypeEnum.AutomationEngine, "AE" },
             { ArtifactTypeEnum.RequirementStep, "RS" },
-            { ArtifactTypeEnum.TestRunStep, "RS" },
+            { ArtifactTypeEnum.TestRunStep, "RN" },
             { ArtifactTypeEnum.Document, "DC" },
             { ArtifactTypeEnum.Risk, "RK" }
         };

@@ -19,7 +19,8 @@ namespace Branonor.ElsaLix.DataModel
 
     /// <summary>
     /// The base of the comments of one type of artifact: each type keeps its comments in its own table
-    /// (TST_REQUIREMENT_DISCUSSION, TST_RELEASE_DISCUSSION, ... as the first commit's Discussion class names them)
+    /// (TST_REQUIREMENT_DISCUSSION, TST_RELEASE_DISCUSSION, ... as the first commit's Discussion class names them;
+    /// the comments of the work items derive from it next to their artifacts)
     /// </summary>
     /// <remarks>CreatorName is not a column: it is the creator's full name, filled in from TST_USER_PROFILE when read</remarks>
     public abstract class Discussion : Entity, IDiscussion
@@ -34,38 +35,8 @@ namespace Branonor.ElsaLix.DataModel
         public bool IsPermanent { get; set; }
     }
 
-    /// <summary>A comment on a requirement (TST_REQUIREMENT_DISCUSSION)</summary>
-    public class RequirementDiscussion : Discussion
-    {
-    }
-
-    /// <summary>A comment on a release (TST_RELEASE_DISCUSSION)</summary>
-    public class ReleaseDiscussion : Discussion
-    {
-    }
-
-    /// <summary>A comment on a task (TST_TASK_DISCUSSION)</summary>
-    public class TaskDiscussion : Discussion
-    {
-    }
-
-    /// <summary>A comment on a test case (TST_TEST_CASE_DISCUSSION)</summary>
-    public class TestCaseDiscussion : Discussion
-    {
-    }
-
-    /// <summary>A comment on a test set (TST_TEST_SET_DISCUSSION)</summary>
-    public class TestSetDiscussion : Discussion
-    {
-    }
-
     /// <summary>A comment on a document (TST_DOCUMENT_DISCUSSION)</summary>
     public class DocumentDiscussion : Discussion
-    {
-    }
-
-    /// <summary>A comment on a risk (TST_RISK_DISCUSSION)</summary>
-    public class RiskDiscussion : Discussion
     {
     }
 }
