@@ -5,33 +5,6 @@ using System.Reflection;
 namespace Branonor.ElsaLix.DataModel
 {
     /// <summary>
-    /// The types of artifact, numbered as the rows of TST_ARTIFACT_TYPE (and the old DataAccess.ArtifactType)
-    /// </summary>
-    /// <remarks>
-    /// Kept for the callers that use the enumeration without the Artifact. prefix; the numbers are the same
-    /// as those of Artifact.ArtifactTypeEnum
-    /// </remarks>
-    public enum ArtifactTypeEnum
-    {
-        None = 0,
-        Requirement = 1,
-        TestCase = 2,
-        Test = 2,
-        Incident = 3,
-        Release = 4,
-        TestRun = 5,
-        Task = 6,
-        TestStep = 7,
-        TestSet = 8,
-        AutomationHost = 9,
-        AutomationEngine = 10,
-        RequirementStep = 11,
-        TestRunStep = 12,
-        Document = 13,
-        Risk = 14
-    }
-
-    /// <summary>
     /// The base of the entities that are artifacts (requirements, test cases, incidents, releases, ...)
     /// </summary>
     public abstract class Artifact : Entity
@@ -47,6 +20,8 @@ namespace Branonor.ElsaLix.DataModel
             TestCase = 2,
             /// <summary>Same as TestCase</summary>
             Test = 2,
+            /// <summary>Same as TestCase</summary>
+            Test_Case = 2,
             Incident = 3,
             Release = 4,
             TestRun = 5,

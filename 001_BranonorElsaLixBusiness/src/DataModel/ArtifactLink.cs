@@ -13,6 +13,8 @@ namespace Branonor.ElsaLix.DataModel
         public enum ArtifactLinkTypeEnum
         {
             RelatedTo = 1,
+            /// <summary>Same as RelatedTo</summary>
+            Related = 1,
             Depends = 2,
             Implicit = 3
         }

@@ -287,6 +287,15 @@ namespace Branonor.ElsaLix.DataModel
             return GetType().GetProperty(fieldName, BindingFlags.Public | BindingFlags.Instance) != null;
         }
 
+        /// <summary>
+        /// Makes an untracked copy of the values (keeping the same definitions list)
+        /// </summary>
+        /// <returns>The copy</returns>
+        public ArtifactCustomProperty Clone()
+        {
+            return CustomPropertyHelper.Clone(this);
+        }
+
         private PropertyInfo FieldProperty(int propertyNumber)
         {
             if (propertyNumber < 1 || propertyNumber > DataModel.CustomProperty.MAX_PROPERTY_NUMBER)

@@ -41,6 +41,12 @@ namespace Branonor.ElsaLix.DataModel
         public bool IsExecuteByEditor { get; set; }
         public bool IsSignatureRequired { get; set; }
 
+        /// <summary>The status the transition starts from</summary>
+        public DocumentStatus InputDocumentStatus { get; set; }
+
+        /// <summary>The status the transition leads to</summary>
+        public DocumentStatus OutputDocumentStatus { get; set; }
+
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
         public TrackableCollection<DocumentWorkflowTransitionRole> TransitionRoles { get; set; }
     }
