@@ -283,5 +283,8 @@ namespace Branonor.ElsaLix.DataModel
         public string Resolution { get; set; }
         /// <summary>When it was written</summary>
         public DateTime CreationDate { get; set; }
+
+        /// <summary>The user who wrote it</summary>
+        public User Creator { get; set; }
     }
 }

@@ -21,9 +21,9 @@ namespace Branonor.ElsaLix.DataModel
         /// </summary>
         public enum PermissionEnum
         {
-            Create = 1,
-            Edit = 2,
-            View = 4
+            Create = Project.PermissionEnum.Create,
+            Edit = Project.PermissionEnum.Modify,
+            View = Project.PermissionEnum.View
         }
 
         /// <summary>The id of the requirement</summary>

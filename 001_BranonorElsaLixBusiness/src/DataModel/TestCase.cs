@@ -45,8 +45,8 @@ namespace Branonor.ElsaLix.DataModel
         /// </summary>
         public enum PermissionEnum
         {
-            Edit = 2,
-            View = 4
+            Edit = Project.PermissionEnum.Modify,
+            View = Project.PermissionEnum.View
         }
 
         /// <summary>The id of the test case</summary>

@@ -156,6 +156,9 @@ namespace Branonor.ElsaLix.DataModel
         }
         private TrackableCollection<TestRunStep> testRunSteps;
 
+        /// <summary>The user who ran it</summary>
+        public User Tester { get; set; }
+
         /// <summary>The release it ran against</summary>
         public Release Release { get; set; }
     }
