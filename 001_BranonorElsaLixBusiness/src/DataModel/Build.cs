@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Branonor.ElsaLix.DataModel
 {
@@ -37,9 +36,6 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime CreationDate { get; set; }
         /// <summary>When it was last changed</summary>
         public DateTime LastUpdateDate { get; set; }
-
-        /// <summary>The source code revisions of the build</summary>
-        public List<BuildSourceCode> Revisions { get; set; }
     }
 
     /// <summary>

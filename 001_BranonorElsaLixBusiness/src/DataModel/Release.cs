@@ -67,12 +67,6 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime LastUpdateDate { get; set; }
         /// <summary>The date used to detect concurrent changes</summary>
         public DateTime ConcurrencyDate { get; set; }
-
-        /// <summary>Is it an iteration</summary>
-        public bool IsIteration
-        {
-            get { return ReleaseTypeId == (int)ReleaseTypeEnum.Iteration; }
-        }
     }
 
     /// <summary>

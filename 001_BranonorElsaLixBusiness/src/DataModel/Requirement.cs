@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Branonor.ElsaLix.DataModel
 {
@@ -66,9 +65,6 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime LastUpdateDate { get; set; }
         /// <summary>The date used to detect concurrent changes</summary>
         public DateTime ConcurrencyDate { get; set; }
-
-        /// <summary>The steps of the requirement</summary>
-        public List<RequirementStep> Steps { get; set; }
     }
 
     /// <summary>
