@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Branonor.ElsaLix.Web.Global" Language="C#" %>
