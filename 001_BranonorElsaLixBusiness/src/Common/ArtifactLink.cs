@@ -1,11 +1,15 @@
 using System;
-using Branonor.ElsaLix.DataModel;
 
-namespace Branonor.ElsaLix.Common
+namespace Branonor.ElsaLix.DataModel
 {
     /// <summary>
     /// A link (association) between two artifacts: a row of TST_ARTIFACT_LINK
     /// </summary>
+    /// <remarks>
+    /// An entity of the data model: the services that use it (with ArtifactLinkManager) import only
+    /// Branonor.ElsaLix.Business and Branonor.ElsaLix.DataModel (e.g. Services/v6_0/SoapService_Associations.cs),
+    /// so it is declared in the DataModel namespace.
+    /// </remarks>
     public class ArtifactLink : Entity
     {
         /// <summary>
