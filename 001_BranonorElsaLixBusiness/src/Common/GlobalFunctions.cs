@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Resources;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 
@@ -46,14 +49,20 @@ namespace Branonor.ElsaLix.Common
         /// </summary>
         internal static string GetDataFolder()
         {
+            //ASP.NET sets the application's path on its application domain; HttpRuntime is only
+            //touched then, since its first use outside ASP.NET replaces the configuration system
+            //(and with it the connection strings of the app.config) under Mono
             string appPath = null;
-            try
+            if (AppDomain.CurrentDomain.GetData(".appPath") != null)
             {
-                appPath = HttpRuntime.AppDomainAppPath;
-            }
-            catch (Exception)
-            {
-                //Not running under ASP.NET
+                try
+                {
+                    appPath = HttpRuntime.AppDomainAppPath;
+                }
+                catch (Exception)
+                {
+                    //Not running under ASP.NET
+                }
             }
             if (!String.IsNullOrEmpty(appPath))
             {
@@ -151,7 +160,7 @@ namespace Branonor.ElsaLix.Common
             {
                 return null;
             }
-            return HttpUtility.HtmlEncode(input);
+            return WebUtility.HtmlEncode(input);
         }
 
         /// <summary>
@@ -166,9 +175,43 @@ namespace Branonor.ElsaLix.Common
             string text = input ?? "";
             if (htmlEncode)
             {
-                text = HttpUtility.HtmlEncode(text);
+                text = WebUtility.HtmlEncode(text);
             }
-            return HttpUtility.JavaScriptStringEncode(text, addDoubleQuotes);
+            StringBuilder encoded = new StringBuilder(text.Length + 2);
+            if (addDoubleQuotes)
+            {
+                encoded.Append('"');
+            }
+            foreach (char c in text)
+            {
+                switch (c)
+                {
+                    case '\\': encoded.Append("\\\\"); break;
+                    case '"': encoded.Append("\\\""); break;
+                    case '\'': encoded.Append("\\'"); break;
+                    case '\n': encoded.Append("\\n"); break;
+                    case '\r': encoded.Append("\\r"); break;
+                    case '\t': encoded.Append("\\t"); break;
+                    case '\b': encoded.Append("\\b"); break;
+                    case '\f': encoded.Append("\\f"); break;
+                    default:
+                        //Control characters and the characters that could close a script block or start an entity
+                        if (c < ' ' || c == '<' || c == '>' || c == '&' || c == '\u2028' || c == '\u2029')
+                        {
+                            encoded.Append("\\u" + ((int)c).ToString("x4", CultureInfo.InvariantCulture));
+                        }
+                        else
+                        {
+                            encoded.Append(c);
+                        }
+                        break;
+                }
+            }
+            if (addDoubleQuotes)
+            {
+                encoded.Append('"');
+            }
+            return encoded.ToString();
         }
 
         /// <summary>

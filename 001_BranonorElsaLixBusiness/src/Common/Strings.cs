@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using System.Web;
+using System.Net;
 
 namespace Branonor.ElsaLix.Common
 {
@@ -65,7 +65,7 @@ namespace Branonor.ElsaLix.Common
             text = htmlTags.Replace(text, "");
             if (decodeEntities)
             {
-                text = HttpUtility.HtmlDecode(text).Replace('\u00A0', ' ');
+                text = WebUtility.HtmlDecode(text).Replace('\u00A0', ' ');
             }
             if (collapseWhitespace)
             {
