@@ -25,6 +25,10 @@ namespace Branonor.ElsaLix.Common
         private readonly object syncRoot = new object();
         private SettingsPropertyValueCollection values = null;
         private bool loadFailed = false;
+        private DateTime lastLoadAttemptUtc = DateTime.MinValue;
+
+        /// <summary>How long the defaults are used after a failed read before the database is read again</summary>
+        private static readonly TimeSpan retryInterval = TimeSpan.FromSeconds(30);
 
         /// <summary>
         /// Finds the settings that the derived class declares
@@ -169,14 +173,15 @@ namespace Branonor.ElsaLix.Common
 
         /// <summary>
         /// Reads the settings from the database unless already read. When the database cannot be read the
-        /// defaults are used and another read is tried the next time, as long as nothing has been changed.
+        /// defaults are used, and another read is tried after a while as long as nothing has been changed.
         /// </summary>
         private SettingsPropertyValueCollection EnsureLoaded()
         {
-            if (this.values != null && !(this.loadFailed && !HasChanges()))
+            if (this.values != null && !(this.loadFailed && !HasChanges() && DateTime.UtcNow - this.lastLoadAttemptUtc >= retryInterval))
             {
                 return this.values;
             }
+            this.lastLoadAttemptUtc = DateTime.UtcNow;
 
             Dictionary<string, string> storedValues = new Dictionary<string, string>(StringComparer.Ordinal);
             bool failed = false;
