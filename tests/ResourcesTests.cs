@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using System.Resources;
 
@@ -13,17 +12,6 @@ namespace Branonor.ElsaLix.Tests
     [TestFixture]
     public class ResourcesTests
     {
-        /// <summary>
-        /// Reads an internal static string property of a resource class by reflection (the classes are internal)
-        /// </summary>
-        private static string ReadProperty(string typeName, string assemblyName, string key)
-        {
-            Type type = Type.GetType(typeName + ", " + assemblyName, true);
-            PropertyInfo property = type.GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
-            Assert.IsNotNull(property, typeName + "." + key);
-            return (string)property.GetValue(null, null);
-        }
-
         [Test]
         public void WebGlobalResources_ReturnTheDesignerText()
         {
@@ -32,18 +20,18 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual("New Project Role", main.GetString("Admin_RoleList_NewProjectRole"));
 
             //Read through the Designer class and through the same set under the name the pages use
-            Assert.AreEqual("Severity Levels", ReadProperty("Resources.Main", "Branonor.ElsaLix.Web", "Admin_Severity_Title"));
-            Assert.AreEqual("Severity Levels", ReadProperty("Branonor.ElsaLix.Web.Resources.Main", "Branonor.ElsaLix.Web", "Admin_Severity_Title"));
+            Assert.AreEqual("Severity Levels", global::Resources.Main.Admin_Severity_Title);
+            Assert.AreEqual("Severity Levels", Branonor.ElsaLix.Web.Resources.Main.Admin_Severity_Title);
 
             //A message without Designer text holds its key
-            Assert.AreEqual("Services_SessionNotAuthenticated", ReadProperty("Branonor.ElsaLix.Web.Services.Resources.Messages", "Branonor.ElsaLix.Web", "Services_SessionNotAuthenticated"));
+            Assert.AreEqual("Services_SessionNotAuthenticated", Branonor.ElsaLix.Web.Services.Resources.Messages.Services_SessionNotAuthenticated);
         }
 
         [Test]
         public void BusinessGlobalResources_ReturnTheirText()
         {
-            Assert.AreEqual("Project_Delete_Attachments", ReadProperty("Branonor.ElsaLix.Business.GlobalResources.Messages", "Branonor.ElsaLix.Business", "Project_Delete_Attachments"));
-            Assert.AreEqual("Global_NoTasks", ReadProperty("Branonor.ElsaLix.Business.GlobalResources.General", "Branonor.ElsaLix.Business", "Global_NoTasks"));
+            Assert.AreEqual("Project_Delete_Attachments", Branonor.ElsaLix.Business.GlobalResources.Messages.Project_Delete_Attachments);
+            Assert.AreEqual("Global_NoTasks", Branonor.ElsaLix.Business.GlobalResources.General.Global_NoTasks);
         }
     }
 }
