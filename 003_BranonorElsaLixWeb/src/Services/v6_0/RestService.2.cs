@@ -6,7 +6,6 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
     using Branonor.ElsaLix.Business;
     using Branonor.ElsaLix.Common;
     using Branonor.ElsaLix.DataModel;
-    using DataObjects = Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
     using System.Collections;
     using System.ServiceModel.Web;
     using System.Net;

@@ -16,7 +16,6 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
     using Branonor.ElsaLix.DataModel;
     using Branonor.ElsaLix.Common;
 
-    using Resources = Branonor.ElsaLix.Web.Services.v6_0.Resources;
 
    	/// <summary>
 	/// This class encapsulates the associations
