@@ -3,34 +3,6 @@ using System;
 namespace Branonor.ElsaLix.DataModel
 {
     /// <summary>
-    /// An association between two artifacts (TST_ARTIFACT_LINK)
-    /// </summary>
-    public class ArtifactLink : Entity
-    {
-        /// <summary>
-        /// The kinds of association (TST_ARTIFACT_LINK_TYPE)
-        /// </summary>
-        public enum ArtifactLinkTypeEnum
-        {
-            RelatedTo = 1,
-            /// <summary>Same as RelatedTo</summary>
-            Related = 1,
-            Depends = 2,
-            Implicit = 3
-        }
-
-        public int ArtifactLinkId { get; set; }
-        public int SourceArtifactId { get; set; }
-        public int SourceArtifactTypeId { get; set; }
-        public int DestArtifactId { get; set; }
-        public int DestArtifactTypeId { get; set; }
-        public int ArtifactLinkTypeId { get; set; }
-        public int CreatorId { get; set; }
-        public DateTime CreationDate { get; set; }
-        public string Comment { get; set; }
-    }
-
-    /// <summary>
     /// An association seen from one of its artifacts, with the other artifact's name and the creator's name
     /// (view VW_ARTIFACT_LINK_LIST; each link gives one row for each side)
     /// </summary>

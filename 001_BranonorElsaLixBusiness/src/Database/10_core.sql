@@ -1124,7 +1124,7 @@ CREATE TABLE TST_DOCUMENT_DISCUSSION
 -- Artifact links
 -- ====================================================================================================================
 
--- ArtifactLink.ArtifactLinkTypeEnum
+-- ArtifactLink.ArtifactLinkTypeEnum (the ArtifactLink entity is in src/Common/ArtifactLink.cs)
 CREATE TABLE TST_ARTIFACT_LINK_TYPE
 (
     ARTIFACT_LINK_TYPE_ID INTEGER NOT NULL PRIMARY KEY,
@@ -1133,8 +1133,7 @@ CREATE TABLE TST_ARTIFACT_LINK_TYPE
 
 INSERT INTO TST_ARTIFACT_LINK_TYPE (ARTIFACT_LINK_TYPE_ID, NAME) VALUES
     (1, 'Related-to'),
-    (2, 'Depends-on'),
-    (3, 'Implicit');
+    (2, 'Depends-on');
 
 CREATE TABLE TST_ARTIFACT_LINK
 (
