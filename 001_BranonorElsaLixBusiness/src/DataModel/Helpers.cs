@@ -4,18 +4,6 @@ using System.Globalization;
 namespace Branonor.ElsaLix.DataModel
 {
     /// <summary>
-    /// The names of the event logs that the Logger can write to
-    /// </summary>
-    public static class EventLogNames
-    {
-        /// <summary>The application event log</summary>
-        public const string Application = "Application";
-
-        /// <summary>The application event log</summary>
-        public const string APPLICATION = "Application";
-    }
-
-    /// <summary>
     /// A validation message about a field of a form (the field is empty for a message about the whole form)
     /// </summary>
     public class ValidationMessage
