@@ -4,7 +4,7 @@ using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web

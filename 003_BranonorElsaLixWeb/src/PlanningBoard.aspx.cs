@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web.UI;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.ServerControls;
 using Branonor.ElsaLix.Web.Classes;

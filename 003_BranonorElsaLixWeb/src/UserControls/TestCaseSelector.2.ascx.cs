@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataSets;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Params;
 using Branonor.ElsaLix.Web.ServerControls;
 
 namespace Branonor.ElsaLix.Web.UserControls

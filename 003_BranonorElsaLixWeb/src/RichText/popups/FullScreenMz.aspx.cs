@@ -10,8 +10,6 @@ using System.Web.UI.HtmlControls;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataSets;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Params;
-using Branonor.ElsaLix.Common.Enumerations;
 using Branonor.ElsaLix.Web.ServerControls;
 
 namespace Branonor.ElsaLix.Web.RichText.popups

@@ -17,8 +17,9 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Utils;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.Web.Exceptions;
+using ConfigurationSettings = Branonor.ElsaLix.Common.ConfigurationSettings;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0
 {

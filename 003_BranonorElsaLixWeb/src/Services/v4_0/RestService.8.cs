@@ -12,7 +12,7 @@ using System.ServiceModel;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Configuration;
+using static Branonor.ElsaLix.Common.Configuration;
 using Branonor.ElsaLix.DataModel.Service;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Rest;

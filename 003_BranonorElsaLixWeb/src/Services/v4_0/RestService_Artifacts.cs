@@ -10,7 +10,6 @@ using System.Security.Authentication;
 using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.ServiceContracts;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.ServerControls.HtmlEditor.Common;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;

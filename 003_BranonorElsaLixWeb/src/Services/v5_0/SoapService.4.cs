@@ -10,7 +10,6 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.DataModel.Exceptions;
 
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Exceptions;
 
 using Branonor.ElsaLix.Web.Services;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Common.Configuration;
+using static Branonor.ElsaLix.Common.Configuration;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Common;

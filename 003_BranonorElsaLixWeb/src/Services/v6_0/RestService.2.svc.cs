@@ -6,7 +6,6 @@ using System.ServiceModel.Web;
 using System.Web;
 
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Common.ImportExport;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
@@ -15,7 +14,6 @@ using Artifact = Branonor.ElsaLix.DataModel.Artifact;
 using CustomList = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomList;
 using CustomProperty = Branonor.ElsaLix.DataModel.CustomProperty;
 using CustomPropertyValue = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomPropertyValue;
-using ImportExport = Branonor.ElsaLix.Common.ImportExport.ImportExport;
 using ProjectRole = Branonor.ElsaLix.DataModel.ProjectRole;
 using Resources;
 

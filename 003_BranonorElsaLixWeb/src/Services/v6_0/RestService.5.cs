@@ -11,7 +11,7 @@ using System.ServiceModel.Web;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Configuration;
+using static Branonor.ElsaLix.Common.Configuration;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;

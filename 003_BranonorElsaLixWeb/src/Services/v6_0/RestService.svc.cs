@@ -11,7 +11,6 @@ using System.ServiceModel.Web;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.Serialization;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PopulationFunctions;
@@ -19,6 +18,7 @@ using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.UpdateFunctions;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.Attributes;
 using HttpStatusCode = System.Net.HttpStatusCode;
+using ConfigurationSettings = Branonor.ElsaLix.Common.ConfigurationSettings;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Business.ExportImport;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.MultiTenancy;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.DataModel.Repositories;
 using Branonor.ElsaLix.Web.ServerControls;
