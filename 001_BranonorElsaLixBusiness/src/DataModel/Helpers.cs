@@ -16,21 +16,6 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
-    /// The display settings of a user for exploratory test execution
-    /// </summary>
-    public class UserSettingsExploratory
-    {
-        public bool ShowCaseDescription { get; set; }
-        public bool ShowExpectedResult { get; set; }
-        public bool ShowSampleData { get; set; }
-        public bool ShowCustomProperties { get; set; }
-        public bool ShowLastResult { get; set; }
-        public bool GuidedTourSeen { get; set; }
-        public int CurrentTestRunId { get; set; }
-        public int CurrentTestRunStepId { get; set; }
-    }
-
-    /// <summary>
     /// The keys of the page titles that pages name in their attributes (looked up in the Main resources)
     /// </summary>
     public static class ResourceStrings
