@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a document workflow from one status to another (TST_DOCUMENT_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class DocumentWorkflowTransition : Entity
+    public class DocumentWorkflowTransition : Entity
     {
         public DocumentWorkflowTransition()
         {

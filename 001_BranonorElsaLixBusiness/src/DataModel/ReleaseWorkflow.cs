@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a release workflow from one status to another (TST_RELEASE_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class ReleaseWorkflowTransition : Entity
+    public class ReleaseWorkflowTransition : Entity
     {
         public ReleaseWorkflowTransition()
         {
@@ -40,6 +40,12 @@ namespace Branonor.ElsaLix.DataModel
         public bool IsExecuteByCreator { get; set; }
         public bool IsExecuteByOwner { get; set; }
         public bool IsSignatureRequired { get; set; }
+
+        /// <summary>The status the transition starts from</summary>
+        public ReleaseStatus InputReleaseStatus { get; set; }
+
+        /// <summary>The status the transition leads to</summary>
+        public ReleaseStatus OutputReleaseStatus { get; set; }
 
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
         public TrackableCollection<ReleaseWorkflowTransitionRole> TransitionRoles { get; set; }

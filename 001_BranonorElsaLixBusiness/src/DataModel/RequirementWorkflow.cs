@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a requirement workflow from one status to another (TST_REQUIREMENT_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class RequirementWorkflowTransition : Entity
+    public class RequirementWorkflowTransition : Entity
     {
         public RequirementWorkflowTransition()
         {

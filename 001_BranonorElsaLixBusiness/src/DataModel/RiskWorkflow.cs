@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a risk workflow from one status to another (TST_RISK_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class RiskWorkflowTransition : Entity
+    public class RiskWorkflowTransition : Entity
     {
         public RiskWorkflowTransition()
         {

@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a task workflow from one status to another (TST_TASK_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class TaskWorkflowTransition : Entity
+    public class TaskWorkflowTransition : Entity
     {
         public TaskWorkflowTransition()
         {
@@ -40,6 +40,12 @@ namespace Branonor.ElsaLix.DataModel
         public bool IsExecuteByCreator { get; set; }
         public bool IsExecuteByOwner { get; set; }
         public bool IsSignatureRequired { get; set; }
+
+        /// <summary>The status the transition starts from</summary>
+        public TaskStatus InputTaskStatus { get; set; }
+
+        /// <summary>The status the transition leads to</summary>
+        public TaskStatus OutputTaskStatus { get; set; }
 
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
         public TrackableCollection<TaskWorkflowTransitionRole> TransitionRoles { get; set; }

@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of a test case workflow from one status to another (TST_TEST_CASE_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class TestCaseWorkflowTransition : Entity
+    public class TestCaseWorkflowTransition : Entity
     {
         public TestCaseWorkflowTransition()
         {

@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A transition of an incident workflow from one incident status to another (TST_WORKFLOW_TRANSITION)
     /// </summary>
-    public partial class WorkflowTransition : Entity
+    public class WorkflowTransition : Entity
     {
         public WorkflowTransition()
         {
@@ -40,6 +40,12 @@ namespace Branonor.ElsaLix.DataModel
         public bool IsExecuteByDetector { get; set; }
         public bool IsExecuteByOwner { get; set; }
         public bool IsSignatureRequired { get; set; }
+
+        /// <summary>The incident status the transition starts from</summary>
+        public IncidentStatus InputStatus { get; set; }
+
+        /// <summary>The incident status the transition leads to</summary>
+        public IncidentStatus OutputStatus { get; set; }
 
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
         public TrackableCollection<WorkflowTransitionRole> TransitionRoles { get; set; }
