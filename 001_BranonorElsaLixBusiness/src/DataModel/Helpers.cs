@@ -4,18 +4,6 @@ using System.Globalization;
 namespace Branonor.ElsaLix.DataModel
 {
     /// <summary>
-    /// The names of the event logs that the Logger can write to
-    /// </summary>
-    public static class EventLogNames
-    {
-        /// <summary>The application event log</summary>
-        public const string Application = "Application";
-
-        /// <summary>The application event log</summary>
-        public const string APPLICATION = "Application";
-    }
-
-    /// <summary>
     /// A validation message about a field of a form (the field is empty for a message about the whole form)
     /// </summary>
     public class ValidationMessage
@@ -25,21 +13,6 @@ namespace Branonor.ElsaLix.DataModel
 
         /// <summary>The message</summary>
         public string Message { get; set; }
-    }
-
-    /// <summary>
-    /// The display settings of a user for exploratory test execution
-    /// </summary>
-    public class UserSettingsExploratory
-    {
-        public bool ShowCaseDescription { get; set; }
-        public bool ShowExpectedResult { get; set; }
-        public bool ShowSampleData { get; set; }
-        public bool ShowCustomProperties { get; set; }
-        public bool ShowLastResult { get; set; }
-        public bool GuidedTourSeen { get; set; }
-        public int CurrentTestRunId { get; set; }
-        public int CurrentTestRunStepId { get; set; }
     }
 
     /// <summary>
