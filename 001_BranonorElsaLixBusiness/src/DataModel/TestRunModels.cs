@@ -113,6 +113,29 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
+    /// The settings of the exploratory execution page for a user
+    /// </summary>
+    public class UserSettingsExploratory
+    {
+        /// <summary>Show the description of the test case</summary>
+        public bool ShowCaseDescription { get; set; }
+        /// <summary>Show the expected results</summary>
+        public bool ShowExpectedResult { get; set; }
+        /// <summary>Show the sample data</summary>
+        public bool ShowSampleData { get; set; }
+        /// <summary>Show the custom properties</summary>
+        public bool ShowCustomProperties { get; set; }
+        /// <summary>Show the result of the last run</summary>
+        public bool ShowLastResult { get; set; }
+        /// <summary>Has the user seen the guided tour</summary>
+        public bool GuidedTourSeen { get; set; }
+        /// <summary>The run the user was on</summary>
+        public int? CurrentTestRunId { get; set; }
+        /// <summary>The run step the user was on</summary>
+        public int? CurrentTestRunStepId { get; set; }
+    }
+
+    /// <summary>
     /// A new position of a test run step, after a drag and drop
     /// </summary>
     public class TestRunStepPosition
