@@ -22,7 +22,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
     /// <summary>
     /// This is the version 5.0 implementation of the service contract
     /// </summary>
-    public partial class RestService : RestServiceBase, Rest.Interfaces.IRestService
+    public partial class RestService : RestServiceBase, IRestService
     {
         public void AutomationHost_Delete(string project_id, string automation_host_id)
         {
