@@ -28,6 +28,7 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime? LastPasswordChangedDate { get; set; }
         public DateTime? LastLockoutDate { get; set; }
         public int FailedPasswordAttemptCount { get; set; }
+        public DateTime? LastActivityDate { get; set; }
 
         /// <summary>The person's details</summary>
         public UserProfile Profile { get; set; }
