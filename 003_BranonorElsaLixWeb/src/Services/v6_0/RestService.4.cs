@@ -20,6 +20,8 @@ using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Serialization;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using RemoteIncident = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteIncident;
+using RemoteProject = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProject;
+using RemoteProjectUser = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProjectUser;
 using RemoteArtifactField = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteArtifactField;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PlanningBoard;
 
