@@ -147,5 +147,99 @@ namespace Branonor.ElsaLix.Tests
             Assert.IsTrue(Membership.Provider.UnlockUser(login));
             Assert.IsTrue(Membership.ValidateUser(login, "Right123"));
         }
+
+        /// <summary>
+        /// Makes a release in a project through SQL (the artifact the custom property tests use)
+        /// </summary>
+        private static int CreateRelease(int projectId, string name)
+        {
+            return ManagerBase.Scalar<int>(
+                "INSERT INTO TST_RELEASE (PROJECT_ID, CREATOR_ID, INDENT_LEVEL, NAME, VERSION_NUMBER, START_DATE, END_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@ProjectId, 1, 'AAA', @Name, '1.0', @Now, @Now, @Now, @Now, @Now) RETURNING RELEASE_ID",
+                new { ProjectId = projectId, Name = name, Now = DateTime.UtcNow });
+        }
+
+        [Test]
+        public void CustomPropertyManager_SavesAndReadsBackTheValuesOfAnArtifact()
+        {
+            int projectId = CreateProject("Custom properties");
+            int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+            int releaseId = CreateRelease(projectId, "Release with custom properties");
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+
+            //A text property and a list property on releases
+            int number = 1 + customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Release, false, true)
+                .Select(p => p.PropertyNumber).DefaultIfEmpty(0).Max();
+            CustomProperty textProperty = customPropertyManager.CustomPropertyDefinition_AddToArtifact(projectTemplateId, Artifact.ArtifactTypeEnum.Release,
+                (int)CustomProperty.CustomPropertyTypeEnum.Text, number, "Notes", null);
+            CustomPropertyList list = customPropertyManager.CustomPropertyList_Add(projectTemplateId, "Colours " + Guid.NewGuid().ToString("N").Substring(0, 6), true);
+            CustomPropertyValue red = customPropertyManager.CustomPropertyList_AddValue(list.CustomPropertyListId, "Red", true);
+            CustomProperty listProperty = customPropertyManager.CustomPropertyDefinition_AddToArtifact(projectTemplateId, Artifact.ArtifactTypeEnum.Release,
+                (int)CustomProperty.CustomPropertyTypeEnum.List, number + 1, "Colour", list.CustomPropertyListId);
+
+            //Nothing stored yet
+            Assert.IsNull(customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, releaseId, Artifact.ArtifactTypeEnum.Release));
+
+            //Save and read back
+            List<CustomProperty> definitions = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Release, true);
+            ArtifactCustomProperty values = customPropertyManager.ArtifactCustomProperty_CreateNew(projectId, Artifact.ArtifactTypeEnum.Release, releaseId, definitions);
+            values.SetCustomProperty(textProperty.PropertyNumber, "First note");
+            values.SetCustomProperty(listProperty.PropertyNumber, red.CustomPropertyValueId);
+            Assert.AreEqual(0, customPropertyManager.CustomProperty_Check(definitions, values).Count);
+            customPropertyManager.ArtifactCustomProperty_Save(values, ADMINISTRATOR_USER_ID);
+
+            ArtifactCustomProperty readBack = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, releaseId, Artifact.ArtifactTypeEnum.Release, true);
+            Assert.AreEqual("First note", readBack.CustomProperty(textProperty.PropertyNumber));
+            Assert.AreEqual(red.CustomPropertyValueId.ToString(), readBack.CustomProperty(listProperty.PropertyNumber));
+            CustomProperty readListProperty = readBack.CustomPropertyDefinitions.First(d => d.CustomPropertyId == listProperty.CustomPropertyId);
+            Assert.AreEqual("Red", readListProperty.List.Values.Single().Name);
+
+            //A value that is not in the list is refused by the check
+            readBack.SetCustomProperty(listProperty.PropertyNumber, -5);
+            Assert.IsTrue(customPropertyManager.CustomProperty_Check(readBack.CustomPropertyDefinitions, readBack).ContainsKey(listProperty.CustomPropertyFieldName));
+        }
+
+        [Test]
+        public void HistoryManager_RecordsTheChangedFieldsOnUpdate()
+        {
+            int projectId = CreateProject("History");
+            int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+            int releaseId = CreateRelease(projectId, "Release with history");
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            HistoryManager historyManager = new HistoryManager();
+
+            int number = 1 + customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Release, false, true)
+                .Select(p => p.PropertyNumber).DefaultIfEmpty(0).Max();
+            CustomProperty property = customPropertyManager.CustomPropertyDefinition_AddToArtifact(projectTemplateId, Artifact.ArtifactTypeEnum.Release,
+                (int)CustomProperty.CustomPropertyTypeEnum.Text, number, "Risk level", null);
+
+            //The first values make no history; the update does
+            ArtifactCustomProperty values = customPropertyManager.ArtifactCustomProperty_CreateNew(projectId, Artifact.ArtifactTypeEnum.Release, releaseId, null);
+            values.SetCustomProperty(number, "Low");
+            customPropertyManager.ArtifactCustomProperty_Save(values, ADMINISTRATOR_USER_ID);
+            Assert.AreEqual(0, historyManager.RetrieveByArtifactId(projectId, releaseId, Artifact.ArtifactTypeEnum.Release, null, true, null, 1, 100, 0, true).Count);
+
+            values = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, releaseId, Artifact.ArtifactTypeEnum.Release, true);
+            values.SetCustomProperty(number, "High");
+            customPropertyManager.ArtifactCustomProperty_Save(values, ADMINISTRATOR_USER_ID);
+
+            List<HistoryChangeView> changes = historyManager.RetrieveByArtifactId(projectId, releaseId, Artifact.ArtifactTypeEnum.Release, null, true, null, 1, 100, 0, true);
+            Assert.AreEqual(1, changes.Count);
+            Assert.AreEqual("Risk level", changes[0].FieldCaption);
+            Assert.AreEqual("Low", changes[0].OldValue);
+            Assert.AreEqual("High", changes[0].NewValue);
+            Assert.AreEqual("Release with history", changes[0].ArtifactDesc);
+
+            //The fields of a tracked entity, in a change set of their own
+            Project project = new ProjectManager().RetrieveById(projectId);
+            project.StartTracking();
+            project.Name = project.Name + " (renamed)";
+            project.WorkingDays = 4;
+            long? changeSetId = historyManager.RecordChanges(projectId, ADMINISTRATOR_USER_ID, Artifact.ArtifactTypeEnum.Release, releaseId, "Release with history", project);
+            HistoryChangeSet changeSet = historyManager.RetrieveChangeSetById(changeSetId.Value, true);
+            Assert.AreEqual((int)HistoryChangeSet.ChangeSetTypeEnum.Modified, changeSet.ChangeTypeId);
+            CollectionAssert.AreEquivalent(new[] { "Name", "WorkingDays" }, changeSet.Details.Select(d => d.FieldName).ToArray());
+            Assert.AreEqual("5", changeSet.Details.First(d => d.FieldName == "WorkingDays").OldValue);
+        }
     }
 }
