@@ -83,14 +83,41 @@ namespace Branonor.ElsaLix.DataModel
         };
 
         /// <summary>
-        /// The type of the artifact, taken from the name of the entity class (Requirement, TestCase, ...)
+        /// The names of the key properties of the artifacts, by artifact type
+        /// </summary>
+        private static readonly Dictionary<ArtifactTypeEnum, string> artifactIdProperties = new Dictionary<ArtifactTypeEnum, string>()
+        {
+            { ArtifactTypeEnum.Requirement, "RequirementId" },
+            { ArtifactTypeEnum.TestCase, "TestCaseId" },
+            { ArtifactTypeEnum.Incident, "IncidentId" },
+            { ArtifactTypeEnum.Release, "ReleaseId" },
+            { ArtifactTypeEnum.TestRun, "TestRunId" },
+            { ArtifactTypeEnum.Task, "TaskId" },
+            { ArtifactTypeEnum.TestStep, "TestStepId" },
+            { ArtifactTypeEnum.TestSet, "TestSetId" },
+            { ArtifactTypeEnum.AutomationHost, "AutomationHostId" },
+            { ArtifactTypeEnum.AutomationEngine, "AutomationEngineId" },
+            { ArtifactTypeEnum.RequirementStep, "RequirementStepId" },
+            { ArtifactTypeEnum.TestRunStep, "TestRunStepId" },
+            { ArtifactTypeEnum.Document, "AttachmentId" },
+            { ArtifactTypeEnum.Risk, "RiskId" }
+        };
+
+        /// <summary>
+        /// The type of the artifact, taken from the name of the entity class (Requirement, TestCase, ...; a view
+        /// class such as RequirementView gives the type of its artifact)
         /// </summary>
         public virtual ArtifactTypeEnum ArtifactType
         {
             get
             {
+                string typeName = GetType().Name;
+                if (typeName.EndsWith("View") && typeName.Length > 4)
+                {
+                    typeName = typeName.Substring(0, typeName.Length - 4);
+                }
                 ArtifactTypeEnum artifactType;
-                if (Enum.TryParse<ArtifactTypeEnum>(GetType().Name, out artifactType))
+                if (Enum.TryParse<ArtifactTypeEnum>(typeName, out artifactType) && Enum.IsDefined(typeof(ArtifactTypeEnum), artifactType))
                 {
                     return artifactType;
                 }
@@ -99,13 +126,19 @@ namespace Branonor.ElsaLix.DataModel
         }
 
         /// <summary>
-        /// The id of the artifact: the value of the entity's own key property (e.g. RequirementId for a requirement)
+        /// The id of the artifact: the value of the entity's key property (e.g. RequirementId for a requirement
+        /// and for a requirement's view row)
         /// </summary>
         public virtual int ArtifactId
         {
             get
             {
-                PropertyInfo idProperty = GetType().GetProperty(GetType().Name + "Id", BindingFlags.Public | BindingFlags.Instance);
+                string idPropertyName;
+                if (!artifactIdProperties.TryGetValue(ArtifactType, out idPropertyName))
+                {
+                    idPropertyName = GetType().Name + "Id";
+                }
+                PropertyInfo idProperty = GetType().GetProperty(idPropertyName, BindingFlags.Public | BindingFlags.Instance);
                 if (idProperty != null)
                 {
                     object value = idProperty.GetValue(this, null);
