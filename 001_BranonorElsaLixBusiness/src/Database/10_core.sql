@@ -497,6 +497,45 @@ $$
     END
 $$;
 
+-- The name of the status of an artifact (TST_<STATUS>.NAME of the artifact's <STATUS>_ID); NULL for the types
+-- without a status or when the tables are not there
+CREATE FUNCTION FN_ARTIFACT_STATUS_NAME(P_ARTIFACT_TYPE_ID INTEGER, P_ARTIFACT_ID INTEGER) RETURNS TEXT
+LANGUAGE PLPGSQL STABLE AS
+$$
+DECLARE
+    V_STATUS TEXT;
+    V_STATUS_ID TEXT;
+    V_NAME TEXT;
+BEGIN
+    V_STATUS := CASE P_ARTIFACT_TYPE_ID
+        WHEN 1 THEN 'REQUIREMENT_STATUS'
+        WHEN 2 THEN 'EXECUTION_STATUS'
+        WHEN 3 THEN 'INCIDENT_STATUS'
+        WHEN 4 THEN 'RELEASE_STATUS'
+        WHEN 5 THEN 'EXECUTION_STATUS'
+        WHEN 6 THEN 'TASK_STATUS'
+        WHEN 7 THEN 'EXECUTION_STATUS'
+        WHEN 8 THEN 'TEST_SET_STATUS'
+        WHEN 12 THEN 'EXECUTION_STATUS'
+        WHEN 13 THEN 'DOCUMENT_STATUS'
+        WHEN 14 THEN 'RISK_STATUS'
+    END;
+    IF V_STATUS IS NULL THEN
+        RETURN NULL;
+    END IF;
+    V_STATUS_ID := FN_ARTIFACT_COLUMN(P_ARTIFACT_TYPE_ID, P_ARTIFACT_ID, V_STATUS || '_ID');
+    IF V_STATUS_ID IS NULL THEN
+        RETURN NULL;
+    END IF;
+    EXECUTE format('SELECT CAST(name AS TEXT) FROM %I WHERE %I = $1', 'tst_' || LOWER(V_STATUS), LOWER(V_STATUS) || '_id')
+        INTO V_NAME USING CAST(V_STATUS_ID AS INTEGER);
+    RETURN V_NAME;
+EXCEPTION
+    WHEN undefined_table OR undefined_column THEN
+        RETURN NULL;
+END;
+$$;
+
 -- ====================================================================================================================
 -- Documents
 -- ====================================================================================================================
@@ -1064,7 +1103,7 @@ SELECT
     AA.ARTIFACT_TYPE_ID,
     T.NAME AS ARTIFACT_TYPE_NAME,
     FN_ARTIFACT_NAME(AA.ARTIFACT_TYPE_ID, AA.ARTIFACT_ID) AS ARTIFACT_NAME,
-    CAST(NULL AS TEXT) AS ARTIFACT_STATUS_NAME,
+    FN_ARTIFACT_STATUS_NAME(AA.ARTIFACT_TYPE_ID, AA.ARTIFACT_ID) AS ARTIFACT_STATUS_NAME,
     AA.ATTACHMENT_ID,
     AA.PROJECT_ID
 FROM TST_ARTIFACT_ATTACHMENT AA
