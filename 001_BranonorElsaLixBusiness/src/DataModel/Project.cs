@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Branonor.ElsaLix.DataModel
 {
@@ -241,6 +242,29 @@ namespace Branonor.ElsaLix.DataModel
         public int ProjectRoleId { get; set; }
         public int ArtifactTypeId { get; set; }
         public int PermissionId { get; set; }
+    }
+
+    /// <summary>
+    /// Looks up the permissions of project roles
+    /// </summary>
+    public static class ProjectRolePermissionExtensions
+    {
+        /// <summary>
+        /// Finds the permission that a project role has on a type of artifact
+        /// </summary>
+        /// <param name="rolePermissions">The permissions of the roles</param>
+        /// <param name="projectRoleId">The id of the project role</param>
+        /// <param name="artifactTypeId">The id of the artifact type</param>
+        /// <param name="permissionId">The id of the permission (Create = 1, Modify = 2, Delete = 3, View = 4)</param>
+        /// <returns>The permission, null if the role does not have it</returns>
+        public static ProjectRolePermission FindByProjectRoleIdArtifactTypeIdPermissionId(this List<ProjectRolePermission> rolePermissions, int projectRoleId, int artifactTypeId, int permissionId)
+        {
+            if (rolePermissions == null)
+            {
+                return null;
+            }
+            return rolePermissions.Find(p => p.ProjectRoleId == projectRoleId && p.ArtifactTypeId == artifactTypeId && p.PermissionId == permissionId);
+        }
     }
 
     /// <summary>
