@@ -16,20 +16,35 @@ namespace Branonor.ElsaLix.DataModel
             URL = 2
         }
 
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Attachment type id</summary>
         public int AttachmentTypeId { get; set; }
+        /// <summary>Document type id</summary>
         public int DocumentTypeId { get; set; }
+        /// <summary>Document status id</summary>
         public int? DocumentStatusId { get; set; }
+        /// <summary>Author id</summary>
         public int AuthorId { get; set; }
+        /// <summary>Editor id</summary>
         public int EditorId { get; set; }
+        /// <summary>Filename</summary>
         public string Filename { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Upload date</summary>
         public DateTime UploadDate { get; set; }
+        /// <summary>Edited date</summary>
         public DateTime EditedDate { get; set; }
+        /// <summary>Concurrency date</summary>
         public DateTime ConcurrencyDate { get; set; }
+        /// <summary>Size</summary>
         public int Size { get; set; }
+        /// <summary>Current version</summary>
         public string CurrentVersion { get; set; }
+        /// <summary>Tags</summary>
         public string Tags { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
 
         /// <summary>The type of artifact of a document</summary>
@@ -50,14 +65,23 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class AttachmentVersion : Entity
     {
+        /// <summary>Attachment version id</summary>
         public int AttachmentVersionId { get; set; }
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Author id</summary>
         public int AuthorId { get; set; }
+        /// <summary>Filename</summary>
         public string Filename { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Upload date</summary>
         public DateTime UploadDate { get; set; }
+        /// <summary>Size</summary>
         public int Size { get; set; }
+        /// <summary>Version number</summary>
         public string VersionNumber { get; set; }
+        /// <summary>Is current</summary>
         public bool IsCurrent { get; set; }
 
         /// <summary>The document that the version belongs to</summary>
@@ -69,15 +93,25 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class AttachmentVersionView : Entity
     {
+        /// <summary>Attachment version id</summary>
         public int AttachmentVersionId { get; set; }
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Author id</summary>
         public int AuthorId { get; set; }
+        /// <summary>Author name</summary>
         public string AuthorName { get; set; }
+        /// <summary>Filename</summary>
         public string Filename { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Upload date</summary>
         public DateTime UploadDate { get; set; }
+        /// <summary>Size</summary>
         public int Size { get; set; }
+        /// <summary>Version number</summary>
         public string VersionNumber { get; set; }
+        /// <summary>Is current</summary>
         public bool IsCurrent { get; set; }
     }
 
@@ -86,9 +120,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectAttachment : Entity
     {
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Project attachment folder id</summary>
         public int ProjectAttachmentFolderId { get; set; }
+        /// <summary>Is key document</summary>
         public bool IsKeyDocument { get; set; }
 
         /// <summary>The document</summary>
@@ -100,29 +138,53 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectAttachmentView : Entity
     {
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Project attachment folder id</summary>
         public int ProjectAttachmentFolderId { get; set; }
+        /// <summary>Project attachment folder name</summary>
         public string ProjectAttachmentFolderName { get; set; }
+        /// <summary>Is key document</summary>
         public bool IsKeyDocument { get; set; }
+        /// <summary>Attachment type id</summary>
         public int AttachmentTypeId { get; set; }
+        /// <summary>Attachment type name</summary>
         public string AttachmentTypeName { get; set; }
+        /// <summary>Document type id</summary>
         public int DocumentTypeId { get; set; }
+        /// <summary>Document type name</summary>
         public string DocumentTypeName { get; set; }
+        /// <summary>Document status id</summary>
         public int? DocumentStatusId { get; set; }
+        /// <summary>Document status name</summary>
         public string DocumentStatusName { get; set; }
+        /// <summary>Author id</summary>
         public int AuthorId { get; set; }
+        /// <summary>Author name</summary>
         public string AuthorName { get; set; }
+        /// <summary>Editor id</summary>
         public int EditorId { get; set; }
+        /// <summary>Editor name</summary>
         public string EditorName { get; set; }
+        /// <summary>Filename</summary>
         public string Filename { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Upload date</summary>
         public DateTime UploadDate { get; set; }
+        /// <summary>Edited date</summary>
         public DateTime EditedDate { get; set; }
+        /// <summary>Concurrency date</summary>
         public DateTime ConcurrencyDate { get; set; }
+        /// <summary>Size</summary>
         public int Size { get; set; }
+        /// <summary>Current version</summary>
         public string CurrentVersion { get; set; }
+        /// <summary>Tags</summary>
         public string Tags { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
     }
 
@@ -131,9 +193,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ArtifactAttachment : Entity
     {
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
     }
 
@@ -142,12 +208,19 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ArtifactAttachmentView : Entity
     {
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact type name</summary>
         public string ArtifactTypeName { get; set; }
+        /// <summary>Artifact name</summary>
         public string ArtifactName { get; set; }
+        /// <summary>Artifact status name</summary>
         public string ArtifactStatusName { get; set; }
+        /// <summary>Attachment id</summary>
         public int AttachmentId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
     }
 
@@ -156,9 +229,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectAttachmentFolder : Entity
     {
+        /// <summary>Project attachment folder id</summary>
         public int ProjectAttachmentFolderId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Parent project attachment folder id</summary>
         public int? ParentProjectAttachmentFolderId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
     }
 
@@ -168,11 +245,17 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectAttachmentFolderHierarchy : Entity
     {
+        /// <summary>Project attachment folder id</summary>
         public int ProjectAttachmentFolderId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Parent project attachment folder id</summary>
         public int? ParentProjectAttachmentFolderId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Indent level</summary>
         public string IndentLevel { get; set; }
+        /// <summary>Hierarchy level</summary>
         public int HierarchyLevel { get; set; }
     }
 
@@ -181,12 +264,19 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DocumentType : Entity
     {
+        /// <summary>Document type id</summary>
         public int DocumentTypeId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Document workflow id</summary>
         public int? DocumentWorkflowId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
     }
 
@@ -195,12 +285,19 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DocumentStatus : Entity
     {
+        /// <summary>Document status id</summary>
         public int DocumentStatusId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
+        /// <summary>Is open status</summary>
         public bool IsOpenStatus { get; set; }
+        /// <summary>Position</summary>
         public int Position { get; set; }
     }
 }

@@ -7,10 +7,15 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class AutomationEngine : Entity
     {
+        /// <summary>Automation engine id</summary>
         public int AutomationEngineId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Token</summary>
         public string Token { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 
@@ -19,17 +24,29 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class AutomationHost : Artifact
     {
+        /// <summary>Automation host id</summary>
         public int AutomationHostId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Token</summary>
         public string Token { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
+        /// <summary>Is attachments</summary>
         public bool IsAttachments { get; set; }
+        /// <summary>Tags</summary>
         public string Tags { get; set; }
+        /// <summary>Last update date</summary>
         public DateTime LastUpdateDate { get; set; }
+        /// <summary>Concurrency date</summary>
         public DateTime ConcurrencyDate { get; set; }
+        /// <summary>Last contact date</summary>
         public DateTime? LastContactDate { get; set; }
     }
 
@@ -38,17 +55,29 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class AutomationHostView : Entity
     {
+        /// <summary>Automation host id</summary>
         public int AutomationHostId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Token</summary>
         public string Token { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
+        /// <summary>Is attachments</summary>
         public bool IsAttachments { get; set; }
+        /// <summary>Tags</summary>
         public string Tags { get; set; }
+        /// <summary>Last update date</summary>
         public DateTime LastUpdateDate { get; set; }
+        /// <summary>Concurrency date</summary>
         public DateTime ConcurrencyDate { get; set; }
+        /// <summary>Last contact date</summary>
         public DateTime? LastContactDate { get; set; }
     }
 }

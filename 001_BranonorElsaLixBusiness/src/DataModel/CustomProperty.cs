@@ -40,14 +40,23 @@ namespace Branonor.ElsaLix.DataModel
             Options = new TrackableCollection<CustomPropertyOptionValue>();
         }
 
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Custom property type id</summary>
         public int CustomPropertyTypeId { get; set; }
+        /// <summary>Custom property list id</summary>
         public int? CustomPropertyListId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Legacy name</summary>
         public string LegacyName { get; set; }
+        /// <summary>Property number</summary>
         public int PropertyNumber { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
 
         /// <summary>The name of the artifact field that holds the value (Custom_01 ... Custom_30)</summary>
@@ -84,7 +93,9 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class CustomPropertyType : Entity
     {
+        /// <summary>Custom property type id</summary>
         public int CustomPropertyTypeId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
 
         /// <summary>The .NET type that holds a value of the type (e.g. System.Int32)</summary>
@@ -96,7 +107,9 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class CustomPropertyOption : Entity
     {
+        /// <summary>Custom property option id</summary>
         public int CustomPropertyOptionId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
     }
 
@@ -105,7 +118,9 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class CustomPropertyOptionValue : Entity
     {
+        /// <summary>Custom property option id</summary>
         public int CustomPropertyOptionId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
 
         /// <summary>The value of the option (serialized as text)</summary>
@@ -122,10 +137,15 @@ namespace Branonor.ElsaLix.DataModel
             Values = new TrackableCollection<CustomPropertyValue>();
         }
 
+        /// <summary>Custom property list id</summary>
         public int CustomPropertyListId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is sorted on value</summary>
         public bool IsSortedOnValue { get; set; }
 
         /// <summary>The values of the list</summary>
@@ -137,9 +157,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class CustomPropertyValue : Entity
     {
+        /// <summary>Custom property value id</summary>
         public int CustomPropertyValueId { get; set; }
+        /// <summary>Custom property list id</summary>
         public int CustomPropertyListId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 
@@ -154,8 +178,11 @@ namespace Branonor.ElsaLix.DataModel
             CustomPropertyDefinitions = new List<CustomProperty>();
         }
 
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
 
         /// <summary>The value of custom property 1 (serialized as text)</summary>

@@ -18,22 +18,39 @@ namespace Branonor.ElsaLix.DataModel
             Warning = 4
         }
 
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Data sync status id</summary>
         public int DataSyncStatusId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Display name</summary>
         public string DisplayName { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Connection string</summary>
         public string ConnectionString { get; set; }
+        /// <summary>External login</summary>
         public string ExternalLogin { get; set; }
+        /// <summary>External password</summary>
         public string ExternalPassword { get; set; }
+        /// <summary>Time offset hours</summary>
         public int TimeOffsetHours { get; set; }
+        /// <summary>Last sync date</summary>
         public DateTime? LastSyncDate { get; set; }
+        /// <summary>Custom01</summary>
         public string Custom01 { get; set; }
+        /// <summary>Custom02</summary>
         public string Custom02 { get; set; }
+        /// <summary>Custom03</summary>
         public string Custom03 { get; set; }
+        /// <summary>Custom04</summary>
         public string Custom04 { get; set; }
+        /// <summary>Custom05</summary>
         public string Custom05 { get; set; }
+        /// <summary>Is auto map users</summary>
         public bool IsAutoMapUsers { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 
@@ -42,9 +59,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncProject : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 
@@ -53,10 +74,15 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncArtifactMapping : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
     }
 
@@ -65,8 +91,11 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncUserMapping : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
     }
 
@@ -75,9 +104,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncCustomPropertyMapping : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
     }
 
@@ -86,9 +119,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncCustomPropertyValueMapping : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Custom property value id</summary>
         public int CustomPropertyValueId { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
     }
 
@@ -97,11 +134,17 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncCustomPropertyValueMappingView : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>Custom property value id</summary>
         public int CustomPropertyValueId { get; set; }
+        /// <summary>Custom property value name</summary>
         public string CustomPropertyValueName { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
     }
 
@@ -111,11 +154,17 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncArtifactFieldValueMapping : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Artifact field value</summary>
         public int ArtifactFieldValue { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
+        /// <summary>Is primary</summary>
         public bool IsPrimary { get; set; }
     }
 
@@ -125,11 +174,17 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DataSyncFieldValueMappingView : Entity
     {
+        /// <summary>Data sync system id</summary>
         public int DataSyncSystemId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Artifact field value</summary>
         public int? ArtifactFieldValue { get; set; }
+        /// <summary>External key</summary>
         public string ExternalKey { get; set; }
+        /// <summary>Primary yn</summary>
         public string PrimaryYn { get; set; }
     }
 }

@@ -25,13 +25,21 @@ namespace Branonor.ElsaLix.DataModel
     /// <remarks>CreatorName is not a column: it is the creator's full name, filled in from TST_USER_PROFILE when read</remarks>
     public abstract class Discussion : Entity, IDiscussion
     {
+        /// <summary>Discussion id</summary>
         public int DiscussionId { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Creator id</summary>
         public int CreatorId { get; set; }
+        /// <summary>Creator name</summary>
         public string CreatorName { get; set; }
+        /// <summary>Creation date</summary>
         public DateTime CreationDate { get; set; }
+        /// <summary>Text</summary>
         public string Text { get; set; }
+        /// <summary>Is deleted</summary>
         public bool IsDeleted { get; set; }
+        /// <summary>Is permanent</summary>
         public bool IsPermanent { get; set; }
     }
 

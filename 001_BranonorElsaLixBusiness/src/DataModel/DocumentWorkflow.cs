@@ -12,10 +12,15 @@ namespace Branonor.ElsaLix.DataModel
             Transitions = new TrackableCollection<DocumentWorkflowTransition>();
         }
 
+        /// <summary>Document workflow id</summary>
         public int DocumentWorkflowId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
 
         /// <summary>The transitions of the workflow</summary>
@@ -32,13 +37,21 @@ namespace Branonor.ElsaLix.DataModel
             TransitionRoles = new TrackableCollection<DocumentWorkflowTransitionRole>();
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Document workflow id</summary>
         public int DocumentWorkflowId { get; set; }
+        /// <summary>Input document status id</summary>
         public int InputDocumentStatusId { get; set; }
+        /// <summary>Output document status id</summary>
         public int OutputDocumentStatusId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is execute by author</summary>
         public bool IsExecuteByAuthor { get; set; }
+        /// <summary>Is execute by editor</summary>
         public bool IsExecuteByEditor { get; set; }
+        /// <summary>Is signature required</summary>
         public bool IsSignatureRequired { get; set; }
 
         /// <summary>The status the transition starts from</summary>
@@ -66,8 +79,11 @@ namespace Branonor.ElsaLix.DataModel
             CanBeNotified = 2
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Workflow transition role type id</summary>
         public int WorkflowTransitionRoleTypeId { get; set; }
 
         /// <summary>The project role</summary>
@@ -79,9 +95,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DocumentWorkflowField : Entity
     {
+        /// <summary>Document workflow id</summary>
         public int DocumentWorkflowId { get; set; }
+        /// <summary>Document status id</summary>
         public int DocumentStatusId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The field</summary>
@@ -93,9 +113,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class DocumentWorkflowCustomProperty : Entity
     {
+        /// <summary>Document workflow id</summary>
         public int DocumentWorkflowId { get; set; }
+        /// <summary>Document status id</summary>
         public int DocumentStatusId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The custom property</summary>

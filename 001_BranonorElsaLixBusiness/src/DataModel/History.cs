@@ -25,14 +25,23 @@ namespace Branonor.ElsaLix.DataModel
             Details = new TrackableCollection<HistoryDetail>();
         }
 
+        /// <summary>Change set id</summary>
         public long ChangeSetId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact desc</summary>
         public string ArtifactDesc { get; set; }
+        /// <summary>Change date</summary>
         public DateTime ChangeDate { get; set; }
+        /// <summary>Change type id</summary>
         public int ChangeTypeId { get; set; }
+        /// <summary>Revert id</summary>
         public long? RevertId { get; set; }
 
         /// <summary>The changed fields</summary>
@@ -44,17 +53,29 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class HistoryDetail : Entity
     {
+        /// <summary>Artifact history id</summary>
         public long ArtifactHistoryId { get; set; }
+        /// <summary>Change set id</summary>
         public long ChangeSetId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int? ArtifactFieldId { get; set; }
+        /// <summary>Custom property id</summary>
         public int? CustomPropertyId { get; set; }
+        /// <summary>Field name</summary>
         public string FieldName { get; set; }
+        /// <summary>Field caption</summary>
         public string FieldCaption { get; set; }
+        /// <summary>Old value</summary>
         public string OldValue { get; set; }
+        /// <summary>New value</summary>
         public string NewValue { get; set; }
+        /// <summary>Old value int</summary>
         public int? OldValueInt { get; set; }
+        /// <summary>New value int</summary>
         public int? NewValueInt { get; set; }
+        /// <summary>Old value date</summary>
         public DateTime? OldValueDate { get; set; }
+        /// <summary>New value date</summary>
         public DateTime? NewValueDate { get; set; }
 
         /// <summary>The change set of the change</summary>
@@ -66,23 +87,41 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class HistoryChangeView : Entity
     {
+        /// <summary>Artifact history id</summary>
         public long ArtifactHistoryId { get; set; }
+        /// <summary>Change set id</summary>
         public long ChangeSetId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact type name</summary>
         public string ArtifactTypeName { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact desc</summary>
         public string ArtifactDesc { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>User name</summary>
         public string UserName { get; set; }
+        /// <summary>Change date</summary>
         public DateTime ChangeDate { get; set; }
+        /// <summary>Change type id</summary>
         public int ChangeTypeId { get; set; }
+        /// <summary>Change type name</summary>
         public string ChangeTypeName { get; set; }
+        /// <summary>Artifact field id</summary>
         public int? ArtifactFieldId { get; set; }
+        /// <summary>Custom property id</summary>
         public int? CustomPropertyId { get; set; }
+        /// <summary>Field name</summary>
         public string FieldName { get; set; }
+        /// <summary>Field caption</summary>
         public string FieldCaption { get; set; }
+        /// <summary>Old value</summary>
         public string OldValue { get; set; }
+        /// <summary>New value</summary>
         public string NewValue { get; set; }
     }
 }

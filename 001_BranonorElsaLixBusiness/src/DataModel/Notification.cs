@@ -7,8 +7,11 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class NotificationUserSubscription : Entity
     {
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
 
         /// <summary>The subscribed user</summary>
@@ -20,14 +23,23 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class NotificationUserSubscriptionView : Entity
     {
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact type name</summary>
         public string ArtifactTypeName { get; set; }
+        /// <summary>Artifact id</summary>
         public int ArtifactId { get; set; }
+        /// <summary>Artifact name</summary>
         public string ArtifactName { get; set; }
+        /// <summary>Artifact description</summary>
         public string ArtifactDescription { get; set; }
+        /// <summary>Last update date</summary>
         public DateTime? LastUpdateDate { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Project name</summary>
         public string ProjectName { get; set; }
     }
 }

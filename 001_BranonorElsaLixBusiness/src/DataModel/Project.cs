@@ -104,19 +104,33 @@ namespace Branonor.ElsaLix.DataModel
         /// <summary>PERMISSION_ID of the View permission</summary>
         public const int Permission_View = 4;
 
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Project group id</summary>
         public int ProjectGroupId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Website</summary>
         public string Website { get; set; }
+        /// <summary>Creation date</summary>
         public DateTime CreationDate { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Working hours</summary>
         public int WorkingHours { get; set; }
+        /// <summary>Working days</summary>
         public int WorkingDays { get; set; }
+        /// <summary>Non working hours</summary>
         public int NonWorkingHours { get; set; }
+        /// <summary>Start date</summary>
         public DateTime? StartDate { get; set; }
+        /// <summary>End date</summary>
         public DateTime? EndDate { get; set; }
+        /// <summary>Percent complete</summary>
         public int PercentComplete { get; set; }
 
         /// <summary>The group (program) of the project</summary>
@@ -136,23 +150,41 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectForUserView : Entity
     {
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Project role name</summary>
         public string ProjectRoleName { get; set; }
+        /// <summary>Project group id</summary>
         public int ProjectGroupId { get; set; }
+        /// <summary>Project group name</summary>
         public string ProjectGroupName { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Website</summary>
         public string Website { get; set; }
+        /// <summary>Creation date</summary>
         public DateTime CreationDate { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Working hours</summary>
         public int WorkingHours { get; set; }
+        /// <summary>Working days</summary>
         public int WorkingDays { get; set; }
+        /// <summary>Non working hours</summary>
         public int NonWorkingHours { get; set; }
+        /// <summary>Start date</summary>
         public DateTime? StartDate { get; set; }
+        /// <summary>End date</summary>
         public DateTime? EndDate { get; set; }
+        /// <summary>Percent complete</summary>
         public int PercentComplete { get; set; }
     }
 
@@ -161,8 +193,11 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectUser : Entity
     {
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
 
         /// <summary>The project</summary>
@@ -180,19 +215,33 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectUserView : Entity
     {
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>Project name</summary>
         public string ProjectName { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>User name</summary>
         public string UserName { get; set; }
+        /// <summary>First name</summary>
         public string FirstName { get; set; }
+        /// <summary>Last name</summary>
         public string LastName { get; set; }
+        /// <summary>Middle initial</summary>
         public string MiddleInitial { get; set; }
+        /// <summary>Full name</summary>
         public string FullName { get; set; }
+        /// <summary>Email address</summary>
         public string EmailAddress { get; set; }
+        /// <summary>Department</summary>
         public string Department { get; set; }
+        /// <summary>Is admin</summary>
         public bool IsAdmin { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Project role name</summary>
         public string ProjectRoleName { get; set; }
     }
 
@@ -216,13 +265,21 @@ namespace Branonor.ElsaLix.DataModel
             IncidentUser = 6
         }
 
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is admin</summary>
         public bool IsAdmin { get; set; }
+        /// <summary>Is discussions add</summary>
         public bool IsDiscussionsAdd { get; set; }
+        /// <summary>Is source code view</summary>
         public bool IsSourceCodeView { get; set; }
+        /// <summary>Is source code edit</summary>
         public bool IsSourceCodeEdit { get; set; }
 
         /// <summary>The permissions of the role, by artifact type</summary>
@@ -239,8 +296,11 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectRolePermission : Entity
     {
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Permission id</summary>
         public int PermissionId { get; set; }
     }
 
@@ -272,9 +332,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectTemplate : Entity
     {
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 

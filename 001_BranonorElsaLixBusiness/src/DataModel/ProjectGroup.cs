@@ -19,13 +19,21 @@ namespace Branonor.ElsaLix.DataModel
             Open = 4
         }
 
+        /// <summary>Project group id</summary>
         public int ProjectGroupId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Description</summary>
         public string Description { get; set; }
+        /// <summary>Website</summary>
         public string Website { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
+        /// <summary>Creation date</summary>
         public DateTime CreationDate { get; set; }
+        /// <summary>Project template id</summary>
         public int? ProjectTemplateId { get; set; }
 
         /// <summary>The users of the group</summary>
@@ -48,8 +56,11 @@ namespace Branonor.ElsaLix.DataModel
             Executive = 2
         }
 
+        /// <summary>Project group role id</summary>
         public int ProjectGroupRoleId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 
@@ -58,8 +69,11 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ProjectGroupUser : Entity
     {
+        /// <summary>Project group id</summary>
         public int ProjectGroupId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Project group role id</summary>
         public int ProjectGroupRoleId { get; set; }
     }
 }

@@ -12,10 +12,15 @@ namespace Branonor.ElsaLix.DataModel
             Transitions = new TrackableCollection<RiskWorkflowTransition>();
         }
 
+        /// <summary>Risk workflow id</summary>
         public int RiskWorkflowId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
 
         /// <summary>The transitions of the workflow</summary>
@@ -32,13 +37,21 @@ namespace Branonor.ElsaLix.DataModel
             TransitionRoles = new TrackableCollection<RiskWorkflowTransitionRole>();
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Risk workflow id</summary>
         public int RiskWorkflowId { get; set; }
+        /// <summary>Input risk status id</summary>
         public int InputRiskStatusId { get; set; }
+        /// <summary>Output risk status id</summary>
         public int OutputRiskStatusId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is execute by creator</summary>
         public bool IsExecuteByCreator { get; set; }
+        /// <summary>Is execute by owner</summary>
         public bool IsExecuteByOwner { get; set; }
+        /// <summary>Is signature required</summary>
         public bool IsSignatureRequired { get; set; }
 
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
@@ -60,8 +73,11 @@ namespace Branonor.ElsaLix.DataModel
             CanBeNotified = 2
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Workflow transition role type id</summary>
         public int WorkflowTransitionRoleTypeId { get; set; }
 
         /// <summary>The project role</summary>
@@ -73,9 +89,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class RiskWorkflowField : Entity
     {
+        /// <summary>Risk workflow id</summary>
         public int RiskWorkflowId { get; set; }
+        /// <summary>Risk status id</summary>
         public int RiskStatusId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The field</summary>
@@ -87,9 +107,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class RiskWorkflowCustomProperty : Entity
     {
+        /// <summary>Risk workflow id</summary>
         public int RiskWorkflowId { get; set; }
+        /// <summary>Risk status id</summary>
         public int RiskStatusId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The custom property</summary>

@@ -13,13 +13,21 @@ namespace Branonor.ElsaLix.DataModel
             Entries = new TrackableCollection<SavedFilterEntry>();
         }
 
+        /// <summary>Saved filter id</summary>
         public int SavedFilterId { get; set; }
+        /// <summary>Project id</summary>
         public int ProjectId { get; set; }
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is shared</summary>
         public bool IsShared { get; set; }
+        /// <summary>Project name</summary>
         public string ProjectName { get; set; }
+        /// <summary>Artifact type name</summary>
         public string ArtifactTypeName { get; set; }
 
         /// <summary>The filter and sort entries</summary>
@@ -31,9 +39,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class SavedFilterEntry : Entity
     {
+        /// <summary>Saved filter id</summary>
         public int SavedFilterId { get; set; }
+        /// <summary>Entry key</summary>
         public string EntryKey { get; set; }
+        /// <summary>Entry value</summary>
         public string EntryValue { get; set; }
+        /// <summary>Entry type code</summary>
         public int EntryTypeCode { get; set; }
     }
 }

@@ -12,21 +12,37 @@ namespace Branonor.ElsaLix.DataModel
     /// </remarks>
     public class User : Entity
     {
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>User name</summary>
         public string UserName { get; set; }
+        /// <summary>Password</summary>
         public string Password { get; set; }
+        /// <summary>Password question</summary>
         public string PasswordQuestion { get; set; }
+        /// <summary>Password answer</summary>
         public string PasswordAnswer { get; set; }
+        /// <summary>Email address</summary>
         public string EmailAddress { get; set; }
+        /// <summary>Ldap dn</summary>
         public string LdapDn { get; set; }
+        /// <summary>Rss token</summary>
         public string RssToken { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is approved</summary>
         public bool IsApproved { get; set; }
+        /// <summary>Is locked</summary>
         public bool IsLocked { get; set; }
+        /// <summary>Creation date</summary>
         public DateTime CreationDate { get; set; }
+        /// <summary>Last login date</summary>
         public DateTime? LastLoginDate { get; set; }
+        /// <summary>Last password changed date</summary>
         public DateTime? LastPasswordChangedDate { get; set; }
+        /// <summary>Last lockout date</summary>
         public DateTime? LastLockoutDate { get; set; }
+        /// <summary>Failed password attempt count</summary>
         public int FailedPasswordAttemptCount { get; set; }
 
         /// <summary>The person's details</summary>
@@ -52,14 +68,23 @@ namespace Branonor.ElsaLix.DataModel
     /// <remarks>UnreadMessages is not stored: it is the count of the user's unread messages, filled in when read</remarks>
     public class UserProfile : Entity
     {
+        /// <summary>User id</summary>
         public int UserId { get; set; }
+        /// <summary>First name</summary>
         public string FirstName { get; set; }
+        /// <summary>Last name</summary>
         public string LastName { get; set; }
+        /// <summary>Middle initial</summary>
         public string MiddleInitial { get; set; }
+        /// <summary>Department</summary>
         public string Department { get; set; }
+        /// <summary>Is admin</summary>
         public bool IsAdmin { get; set; }
+        /// <summary>Is email enabled</summary>
         public bool IsEmailEnabled { get; set; }
+        /// <summary>Last opened project id</summary>
         public int? LastOpenedProjectId { get; set; }
+        /// <summary>Last update date</summary>
         public DateTime LastUpdateDate { get; set; }
 
         /// <summary>The number of unread messages of the user</summary>

@@ -12,10 +12,15 @@ namespace Branonor.ElsaLix.DataModel
             Transitions = new TrackableCollection<WorkflowTransition>();
         }
 
+        /// <summary>Workflow id</summary>
         public int WorkflowId { get; set; }
+        /// <summary>Project template id</summary>
         public int ProjectTemplateId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is default</summary>
         public bool IsDefault { get; set; }
 
         /// <summary>The transitions of the workflow</summary>
@@ -32,13 +37,21 @@ namespace Branonor.ElsaLix.DataModel
             TransitionRoles = new TrackableCollection<WorkflowTransitionRole>();
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Workflow id</summary>
         public int WorkflowId { get; set; }
+        /// <summary>Input incident status id</summary>
         public int InputIncidentStatusId { get; set; }
+        /// <summary>Output incident status id</summary>
         public int OutputIncidentStatusId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Is execute by detector</summary>
         public bool IsExecuteByDetector { get; set; }
+        /// <summary>Is execute by owner</summary>
         public bool IsExecuteByOwner { get; set; }
+        /// <summary>Is signature required</summary>
         public bool IsSignatureRequired { get; set; }
 
         /// <summary>The incident status the transition starts from</summary>
@@ -66,8 +79,11 @@ namespace Branonor.ElsaLix.DataModel
             Notify = 2
         }
 
+        /// <summary>Workflow transition id</summary>
         public int WorkflowTransitionId { get; set; }
+        /// <summary>Project role id</summary>
         public int ProjectRoleId { get; set; }
+        /// <summary>Workflow transition role type id</summary>
         public int WorkflowTransitionRoleTypeId { get; set; }
 
         /// <summary>The project role</summary>
@@ -88,9 +104,13 @@ namespace Branonor.ElsaLix.DataModel
             Required = 2
         }
 
+        /// <summary>Workflow id</summary>
         public int WorkflowId { get; set; }
+        /// <summary>Incident status id</summary>
         public int IncidentStatusId { get; set; }
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The field</summary>
@@ -102,9 +122,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class WorkflowCustomProperty : Entity
     {
+        /// <summary>Workflow id</summary>
         public int WorkflowId { get; set; }
+        /// <summary>Incident status id</summary>
         public int IncidentStatusId { get; set; }
+        /// <summary>Custom property id</summary>
         public int CustomPropertyId { get; set; }
+        /// <summary>Workflow field state id</summary>
         public int WorkflowFieldStateId { get; set; }
 
         /// <summary>The custom property</summary>
@@ -116,12 +140,19 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ArtifactField : Entity
     {
+        /// <summary>Artifact field id</summary>
         public int ArtifactFieldId { get; set; }
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Artifact field type id</summary>
         public int ArtifactFieldTypeId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Caption</summary>
         public string Caption { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
+        /// <summary>Is workflow config</summary>
         public bool IsWorkflowConfig { get; set; }
     }
 
@@ -130,9 +161,13 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public class ArtifactType : Entity
     {
+        /// <summary>Artifact type id</summary>
         public int ArtifactTypeId { get; set; }
+        /// <summary>Name</summary>
         public string Name { get; set; }
+        /// <summary>Prefix</summary>
         public string Prefix { get; set; }
+        /// <summary>Is active</summary>
         public bool IsActive { get; set; }
     }
 }
