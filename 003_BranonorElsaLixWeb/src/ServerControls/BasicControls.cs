@@ -1,0 +1,107 @@
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Branonor.ElsaLix.Web.ServerControls
+{
+    /// <summary>
+    /// The application's button. It renders as the standard ASP.NET button.
+    /// </summary>
+    [ToolboxData("<{0}:ButtonEx runat=server></{0}:ButtonEx>")]
+    public class ButtonEx : Button
+    {
+    }
+
+    /// <summary>
+    /// The application's link button. It renders as the standard ASP.NET link button.
+    /// </summary>
+    [ToolboxData("<{0}:LinkButtonEx runat=server></{0}:LinkButtonEx>")]
+    public class LinkButtonEx : LinkButton
+    {
+    }
+
+    /// <summary>
+    /// The application's hyperlink. It renders as the standard ASP.NET hyperlink.
+    /// </summary>
+    [ToolboxData("<{0}:HyperLinkEx runat=server></{0}:HyperLinkEx>")]
+    public class HyperLinkEx : HyperLink
+    {
+    }
+
+    /// <summary>
+    /// The application's image. It renders as the standard ASP.NET image.
+    /// </summary>
+    [ToolboxData("<{0}:ImageEx runat=server></{0}:ImageEx>")]
+    public class ImageEx : Image
+    {
+    }
+
+    /// <summary>
+    /// The application's radio button. It renders as the standard ASP.NET radio button.
+    /// </summary>
+    [ToolboxData("<{0}:RadioButtonEx runat=server></{0}:RadioButtonEx>")]
+    public class RadioButtonEx : RadioButton
+    {
+    }
+
+    /// <summary>
+    /// The application's data list. It renders as the standard ASP.NET data list.
+    /// </summary>
+    [ToolboxData("<{0}:DataListEx runat=server></{0}:DataListEx>")]
+    public class DataListEx : DataList
+    {
+    }
+
+    /// <summary>
+    /// The application's password recovery control. It renders as the standard ASP.NET one.
+    /// </summary>
+    [ToolboxData("<{0}:PasswordRecoveryEx runat=server></{0}:PasswordRecoveryEx>")]
+    public class PasswordRecoveryEx : PasswordRecovery
+    {
+    }
+
+    /// <summary>
+    /// The panel that holds the contents of a dialog box on the page. It renders as a DIV with
+    /// the DialogBoxPanel css class added to any class set on it.
+    /// </summary>
+    [ToolboxData("<{0}:DialogBoxPanel runat=server></{0}:DialogBoxPanel>")]
+    public class DialogBoxPanel : Panel
+    {
+        /// <summary>
+        /// Adds the dialog box css class
+        /// </summary>
+        /// <param name="writer">The output writer</param>
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            string cssClass = CssClass;
+            CssClass = string.IsNullOrEmpty(cssClass) ? "DialogBoxPanel" : "DialogBoxPanel " + cssClass;
+            base.AddAttributesToRender(writer);
+            CssClass = cssClass;
+        }
+    }
+
+    /// <summary>
+    /// Marks the place in the page head where the theme's stylesheets go. ASP.NET adds the
+    /// theme's stylesheet links to the head itself; this placeholder renders its own children.
+    /// </summary>
+    [ToolboxData("<{0}:ThemeStylePlaceHolder runat=server></{0}:ThemeStylePlaceHolder>")]
+    public class ThemeStylePlaceHolder : PlaceHolder
+    {
+    }
+
+    /// <summary>
+    /// The page's script manager
+    /// </summary>
+    [ToolboxData("<{0}:ScriptManagerEx runat=server></{0}:ScriptManagerEx>")]
+    public class ScriptManagerEx : ScriptManager
+    {
+    }
+
+    /// <summary>
+    /// The script manager proxy of a content page or user control, through which it adds its
+    /// script references (Scripts) to the page's script manager
+    /// </summary>
+    [ToolboxData("<{0}:ScriptManagerProxyEx runat=server></{0}:ScriptManagerProxyEx>")]
+    public class ScriptManagerProxyEx : ScriptManagerProxy
+    {
+    }
+}
