@@ -1,0 +1,42 @@
+using System;
+
+namespace Branonor.ElsaLix.DataModel
+{
+    /// <summary>
+    /// A comment on an artifact, whatever the type of the artifact
+    /// </summary>
+    public interface IDiscussion
+    {
+        int DiscussionId { get; set; }
+        int ArtifactId { get; set; }
+        int CreatorId { get; set; }
+        string CreatorName { get; set; }
+        DateTime CreationDate { get; set; }
+        string Text { get; set; }
+        bool IsDeleted { get; set; }
+        bool IsPermanent { get; set; }
+    }
+
+    /// <summary>
+    /// The base of the comments of one type of artifact: each type keeps its comments in its own table
+    /// (TST_REQUIREMENT_DISCUSSION, TST_RELEASE_DISCUSSION, ... as the first commit's Discussion class names them;
+    /// the comments of the work items derive from it next to their artifacts)
+    /// </summary>
+    /// <remarks>CreatorName is not a column: it is the creator's full name, filled in from TST_USER_PROFILE when read</remarks>
+    public abstract class Discussion : Entity, IDiscussion
+    {
+        public int DiscussionId { get; set; }
+        public int ArtifactId { get; set; }
+        public int CreatorId { get; set; }
+        public string CreatorName { get; set; }
+        public DateTime CreationDate { get; set; }
+        public string Text { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsPermanent { get; set; }
+    }
+
+    /// <summary>A comment on a document (TST_DOCUMENT_DISCUSSION)</summary>
+    public class DocumentDiscussion : Discussion
+    {
+    }
+}
