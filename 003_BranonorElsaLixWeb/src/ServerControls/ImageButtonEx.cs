@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.ServerControls.Authorization;
 
 namespace Branonor.ElsaLix.Web.ServerControls
 {
@@ -9,8 +11,50 @@ namespace Branonor.ElsaLix.Web.ServerControls
     /// SelectedImageUrl instead of ImageUrl while it is Selected (e.g. the active sort arrow)
     /// </summary>
     [ToolboxData("<{0}:ImageButtonEx runat=server></{0}:ImageButtonEx>")]
-    public class ImageButtonEx : ImageButton
+    public class ImageButtonEx : ImageButton, IAuthorizedControl
     {
+        /// <summary>
+        /// Together with Authorized_Permission, the permission a user needs for the control to
+        /// show (IAuthorizedControl); None when the control needs none
+        /// </summary>
+        [Bindable(true), Category("Security"), DefaultValue(Artifact.ArtifactTypeEnum.None)]
+        public Artifact.ArtifactTypeEnum Authorized_ArtifactType
+        {
+            get
+            {
+                if (ViewState["Authorized_ArtifactType"] == null)
+                {
+                    return Artifact.ArtifactTypeEnum.None;
+                }
+                return (Artifact.ArtifactTypeEnum)ViewState["Authorized_ArtifactType"];
+            }
+            set
+            {
+                ViewState["Authorized_ArtifactType"] = value;
+            }
+        }
+
+        /// <summary>
+        /// The permission on Authorized_ArtifactType a user needs for the control to show
+        /// (IAuthorizedControl)
+        /// </summary>
+        [Bindable(true), Category("Security"), DefaultValue(Project.PermissionEnum.None)]
+        public Project.PermissionEnum Authorized_Permission
+        {
+            get
+            {
+                if (ViewState["Authorized_Permission"] == null)
+                {
+                    return Project.PermissionEnum.None;
+                }
+                return (Project.PermissionEnum)ViewState["Authorized_Permission"];
+            }
+            set
+            {
+                ViewState["Authorized_Permission"] = value;
+            }
+        }
+
         /// <summary>
         /// The image shown while the mouse is over the button; none when empty
         /// </summary>
