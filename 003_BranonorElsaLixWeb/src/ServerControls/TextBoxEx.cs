@@ -105,14 +105,26 @@ namespace Branonor.ElsaLix.Web.ServerControls
         }
 
         /// <summary>
-        /// Makes a rich text box multi-line and marks it with the RichText css class
+        /// Makes a rich text box multi-line
+        /// </summary>
+        /// <param name="e">The arguments</param>
+        protected override void OnPreRender(System.EventArgs e)
+        {
+            if (RichText)
+            {
+                TextMode = TextBoxMode.MultiLine;
+            }
+            base.OnPreRender(e);
+        }
+
+        /// <summary>
+        /// Marks a rich text box with the RichText css class
         /// </summary>
         /// <param name="writer">The output writer</param>
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             if (RichText)
             {
-                TextMode = TextBoxMode.MultiLine;
                 string cssClass = CssClass;
                 CssClass = string.IsNullOrEmpty(cssClass) ? "RichText" : cssClass + " RichText";
                 base.AddAttributesToRender(writer);
