@@ -32,7 +32,7 @@ namespace Branonor.ElsaLix.Web
         protected void Page_Load(object sender, System.EventArgs e)
         {
             // Throws InvalidCastException if the page's master is not the Login master.
-            Login masterPage = (Login)this.Master;
+            MasterPages.Login masterPage = (MasterPages.Login)this.Master;
             masterPage.PageTitle = Resources.Main.EmailPassword_Title;
 
             PasswordRecovery.DataBind();

@@ -1,7 +1,7 @@
 using System;
 
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web

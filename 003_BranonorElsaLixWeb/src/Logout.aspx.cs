@@ -1,5 +1,5 @@
 using System;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web
