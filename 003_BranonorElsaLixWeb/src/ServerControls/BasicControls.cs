@@ -104,4 +104,12 @@ namespace Branonor.ElsaLix.Web.ServerControls
     public class ScriptManagerProxyEx : ScriptManagerProxy
     {
     }
+
+    /// <summary>
+    /// The application's update panel. It renders as the standard ASP.NET update panel.
+    /// </summary>
+    [ToolboxData("<{0}:UpdatePanelEx runat=server></{0}:UpdatePanelEx>")]
+    public class UpdatePanelEx : UpdatePanel
+    {
+    }
 }
