@@ -317,15 +317,22 @@ namespace Branonor.ElsaLix.Web.ServerControls
         #region Rendering
 
         /// <summary>
-        /// Adds the DropMenu css class
+        /// Renders the attributes of the surrounding DIV with the DropMenu css class. The client id
+        /// goes to the button itself, which the form's default button script clicks.
         /// </summary>
         /// <param name="writer">The output writer</param>
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_Menu");
             string cssClass = CssClass;
             CssClass = string.IsNullOrEmpty(cssClass) ? "DropMenu" : "DropMenu " + cssClass;
-            base.AddAttributesToRender(writer);
+            ControlStyle.AddAttributesToRender(writer, this);
             CssClass = cssClass;
+            if (!string.IsNullOrEmpty(ToolTip))
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
+            }
+            Attributes.AddAttributes(writer);
         }
 
         /// <summary>
@@ -334,6 +341,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
         /// <param name="writer">The output writer</param>
         protected override void RenderContents(HtmlTextWriter writer)
         {
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
             RenderButton(writer, "", Text, "DropMenu-Button");
             if (Items.Count > 0)
             {
