@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Branonor.ElsaLix.DataModel
 {
@@ -21,9 +20,9 @@ namespace Branonor.ElsaLix.DataModel
         /// </summary>
         public enum PermissionEnum
         {
-            Create = 1,
-            Edit = 2,
-            View = 4
+            Create = Project.PermissionEnum.Create,
+            Edit = Project.PermissionEnum.Modify,
+            View = Project.PermissionEnum.View
         }
 
         /// <summary>The id of the requirement</summary>
@@ -66,9 +65,6 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime LastUpdateDate { get; set; }
         /// <summary>The date used to detect concurrent changes</summary>
         public DateTime ConcurrencyDate { get; set; }
-
-        /// <summary>The steps of the requirement</summary>
-        public List<RequirementStep> Steps { get; set; }
     }
 
     /// <summary>
