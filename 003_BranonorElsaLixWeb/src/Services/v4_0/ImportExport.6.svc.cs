@@ -12,7 +12,6 @@ using System.ServiceModel.Activation;
 
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Custom;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Classes;

@@ -7,7 +7,7 @@ using System.ServiceModel.Web;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Artifact;
+using static Branonor.ElsaLix.DataModel.Artifact;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;

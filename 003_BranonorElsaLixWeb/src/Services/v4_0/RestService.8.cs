@@ -13,7 +13,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;
 using static Branonor.ElsaLix.Common.Configuration;
-using Branonor.ElsaLix.DataModel.Service;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.Rest.Responses;

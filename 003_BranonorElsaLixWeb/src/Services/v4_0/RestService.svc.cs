@@ -9,7 +9,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Business.DocumentMetadata;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.LinqToEdmx;
 using Branonor.ElsaLix.Web.Services.v4_0.DataMapping;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;

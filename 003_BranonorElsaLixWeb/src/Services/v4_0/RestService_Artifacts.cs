@@ -11,7 +11,6 @@ using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.ServerControls.HtmlEditor.Common;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 

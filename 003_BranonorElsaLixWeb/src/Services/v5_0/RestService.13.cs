@@ -7,8 +7,6 @@ using System.ServiceModel;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Configuration;
-using Branonor.ElsaLix.DataModel.Exceptions;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Reporting;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Workflow;

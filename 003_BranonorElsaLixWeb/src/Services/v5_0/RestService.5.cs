@@ -13,7 +13,6 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.DataModel.Authentications;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

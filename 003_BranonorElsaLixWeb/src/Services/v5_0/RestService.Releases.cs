@@ -9,7 +9,6 @@ using System.Net;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Custom;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 

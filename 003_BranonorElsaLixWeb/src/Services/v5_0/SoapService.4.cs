@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Exceptions;
 
 using Branonor.ElsaLix.Common;
 

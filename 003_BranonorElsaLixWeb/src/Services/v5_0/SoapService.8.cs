@@ -11,7 +11,6 @@ using Branonor.ElsaLix.Common;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.ReportModels;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

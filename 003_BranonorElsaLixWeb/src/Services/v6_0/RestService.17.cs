@@ -22,7 +22,6 @@ using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.v6_0.DataContracts;
 using Branonor.ElsaLix.Business.Services.v6_0;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.DataModel.Custom;
 using IncidentBuilderManager = Branonor.ElsaLix.Business.IncidentBuilderManager;
 using WebServiceUser = Branonor.ElsaLix.Business.Services.v6_0.WebServiceUser;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.JobResults;

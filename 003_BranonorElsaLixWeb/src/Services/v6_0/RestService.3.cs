@@ -15,7 +15,6 @@ using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Helpers;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Resources;

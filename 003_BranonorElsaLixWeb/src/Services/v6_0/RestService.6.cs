@@ -17,7 +17,6 @@ using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Configuration;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.DataModel.Custom;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.AttachmentValidation;
 using BranonorCustomFields = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomField;
 using BranonorCustomFieldValue = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomFieldValue;

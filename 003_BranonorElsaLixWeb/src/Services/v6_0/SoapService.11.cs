@@ -10,8 +10,8 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Artifact;
-using Branonor.ElsaLix.DataModel.Project;
+using static Branonor.ElsaLix.DataModel.Artifact;
+using static Branonor.ElsaLix.DataModel.Project;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

@@ -10,7 +10,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Business.ExportImport;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Repositories;
 using Branonor.ElsaLix.Web.ServerControls;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Business.Imports;

@@ -11,7 +11,6 @@ using Branonor.ElsaLix.Web.Resources;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
-using Branonor.ElsaLix.DataModel.Cache;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {
