@@ -80,6 +80,29 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public partial class ReleaseView : Artifact
     {
+        /// <summary>
+        /// The release of a list row: the callers take a row of the list as the release itself (its columns are
+        /// the release's own)
+        /// </summary>
+        public static implicit operator Release(ReleaseView view)
+        {
+            if (view == null)
+            {
+                return null;
+            }
+            Release item = new Release();
+            foreach (System.Reflection.PropertyInfo property in SimpleProperties(typeof(Release)))
+            {
+                System.Reflection.PropertyInfo source = SimpleProperty(typeof(ReleaseView), property.Name);
+                if (source != null && source.PropertyType == property.PropertyType)
+                {
+                    property.SetValue(item, source.GetValue(view, null), null);
+                }
+            }
+            item.AcceptChanges();
+            return item;
+        }
+
         /// <summary>The type of the artifact the row shows</summary>
         public override ArtifactTypeEnum ArtifactType
         {

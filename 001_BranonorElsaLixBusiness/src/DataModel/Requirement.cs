@@ -76,6 +76,29 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     public partial class RequirementView : Artifact
     {
+        /// <summary>
+        /// The requirement of a list row: the callers take a row of the list as the requirement itself (its columns are
+        /// the requirement's own)
+        /// </summary>
+        public static implicit operator Requirement(RequirementView view)
+        {
+            if (view == null)
+            {
+                return null;
+            }
+            Requirement item = new Requirement();
+            foreach (System.Reflection.PropertyInfo property in SimpleProperties(typeof(Requirement)))
+            {
+                System.Reflection.PropertyInfo source = SimpleProperty(typeof(RequirementView), property.Name);
+                if (source != null && source.PropertyType == property.PropertyType)
+                {
+                    property.SetValue(item, source.GetValue(view, null), null);
+                }
+            }
+            item.AcceptChanges();
+            return item;
+        }
+
         /// <summary>The type of the artifact the row shows</summary>
         public override ArtifactTypeEnum ArtifactType
         {

@@ -217,7 +217,9 @@ CREATE TABLE TST_PROJECT
     NON_WORKING_HOURS INTEGER NOT NULL DEFAULT 0,
     START_DATE TIMESTAMP NULL,
     END_DATE TIMESTAMP NULL,
-    PERCENT_COMPLETE INTEGER NOT NULL DEFAULT 0
+    PERCENT_COMPLETE INTEGER NOT NULL DEFAULT 0,
+    -- The effort (minutes) of one story point of a requirement
+    REQ_POINT_EFFORT INTEGER NOT NULL DEFAULT 480
 );
 
 -- ====================================================================================================================
