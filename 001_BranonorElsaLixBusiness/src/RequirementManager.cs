@@ -104,7 +104,7 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves a requirement with its steps, for updating
+        /// Retrieves a requirement for updating
         /// </summary>
         /// <param name="projectId">Its project (null for any)</param>
         /// <param name="requirementId">The requirement</param>
@@ -120,8 +120,6 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Requirement " + requirementId + " does not exist");
             }
-            requirement.Steps = RetrieveSteps(requirementId, includeDeleted);
-            requirement.AcceptChanges();
             return requirement;
         }
 

@@ -62,11 +62,6 @@ namespace Branonor.ElsaLix.DataModel
 
         /// <summary>The project roles that can execute the transition or are notified of it</summary>
         public TrackableCollection<TaskWorkflowTransitionRole> TransitionRoles { get; set; }
-        /// <summary>The status the transition leaves</summary>
-        public TaskStatus InputTaskStatus { get; set; }
-
-        /// <summary>The status the transition leads to</summary>
-        public TaskStatus OutputTaskStatus { get; set; }
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Branonor.ElsaLix.Tests
     /// the workflows, against PostgreSQL
     /// </summary>
     [TestFixture]
-    public class WorkItemManagersTests
+    public class Part2ManagersTests
     {
         private const int TEMPLATE_ID = 1;
         private const int ADMINISTRATOR_ID = 1;
