@@ -149,6 +149,22 @@ namespace Branonor.ElsaLix.Tests
             parent.ParentTaskFolderId = folder.TaskFolderId;
             Assert.Throws<DataValidationException>(() => manager.TaskFolder_Update(parent));
 
+            //The owner of a new task is told by mail (dropped in the pickup folder of the test configuration)
+            int ownerId = ManagerBase.Scalar<int>("INSERT INTO TST_USER (USER_NAME, EMAIL_ADDRESS) VALUES (@Name, 'owner@example.com') RETURNING USER_ID",
+                new { Name = "owner" + Guid.NewGuid().ToString("N").Substring(0, 8) });
+            ManagerBase.Execute("INSERT INTO TST_USER_PROFILE (USER_ID, FIRST_NAME, LAST_NAME) VALUES (@UserId, 'Olive', 'Owner')", new { UserId = ownerId });
+            int ownedTaskId = manager.Insert(projectId, ADMINISTRATOR_ID, Task.TaskStatusEnum.NotStarted, null, null, null, null, ownerId, null,
+                "Review the query", null, null, null, null, null, null);
+            System.Net.Configuration.SmtpSection smtp = (System.Net.Configuration.SmtpSection)System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            string pickup = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+            System.IO.Directory.CreateDirectory(pickup);
+            DateTime before = DateTime.UtcNow.AddSeconds(-1);
+            manager.SendCreationNotification(ownedTaskId, null);
+            string mail = System.IO.Directory.GetFiles(pickup, "*.eml").Where(f => System.IO.File.GetLastWriteTimeUtc(f) >= before)
+                .Select(f => System.IO.File.ReadAllText(f)).FirstOrDefault(m => m.Contains("owner@example.com"));
+            Assert.IsNotNull(mail, "no mail to the owner in " + pickup);
+            StringAssert.Contains("TK" + ownedTaskId, mail);
+
             //Deleting the folder hands its task to the parent folder
             manager.TaskFolder_Delete(folder.TaskFolderId);
             Assert.AreEqual(parent.TaskFolderId, manager.RetrieveById(taskId).TaskFolderId);

@@ -67,7 +67,17 @@ namespace Branonor.ElsaLix.Common
             string mailServer = Configuration.GetMailServerSetting();
             if (String.IsNullOrWhiteSpace(mailServer))
             {
-                return new SmtpClient();
+                //Mono's SmtpClient takes the host from system.net/mailSettings but not the delivery method nor the
+                //pickup folder, so those are applied here
+                SmtpClient configuredClient = new SmtpClient();
+                System.Net.Configuration.SmtpSection smtpSection = System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
+                if (smtpSection != null && smtpSection.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory
+                    && !String.IsNullOrEmpty(smtpSection.SpecifiedPickupDirectory.PickupDirectoryLocation))
+                {
+                    configuredClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                    configuredClient.PickupDirectoryLocation = smtpSection.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                }
+                return configuredClient;
             }
 
             SmtpClient smtpClient = new SmtpClient(mailServer.Trim());
