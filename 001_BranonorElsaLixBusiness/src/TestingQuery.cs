@@ -136,6 +136,18 @@ namespace Branonor.ElsaLix.Business
                         Add(column + " <= {0}", intRange.MaxValue.Value);
                     }
                 }
+                else if (value is IEnumerable && !(value is string))
+                {
+                    List<int> values = new List<int>();
+                    foreach (object item in (IEnumerable)value)
+                    {
+                        values.Add(Convert.ToInt32(item));
+                    }
+                    if (values.Count > 0)
+                    {
+                        Add(column + " = ANY({0})", values.ToArray());
+                    }
+                }
                 else if (value is string && propertyType == typeof(string))
                 {
                     Add(column + " ILIKE {0}", "%" + ((string)value).Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_") + "%");
@@ -236,6 +248,56 @@ namespace Branonor.ElsaLix.Business
             else
             {
                 Add(folderColumn + " IS NULL");
+            }
+        }
+    
+        /// <summary>
+        /// Checks that a row has not changed since it was read: its CONCURRENCY_DATE must still be the one the
+        /// entity holds (to the millisecond, the database keeping microseconds)
+        /// </summary>
+        /// <exception cref="ArtifactNotExistsException">The row is gone</exception>
+        /// <exception cref="System.Data.OptimisticConcurrencyException">The row was changed meanwhile</exception>
+        public static void CheckConcurrency(string table, string keyColumn, int id, DateTime concurrencyDate, string what)
+        {
+            List<DateTime> dates = ManagerBase.QueryValues<DateTime>("SELECT CONCURRENCY_DATE FROM " + table + " WHERE " + keyColumn + " = @Id", new { Id = id });
+            if (dates.Count == 0)
+            {
+                throw new ArtifactNotExistsException("The " + what + " " + id + " doesn't exist in the system.");
+            }
+            if (Math.Abs((dates[0] - concurrencyDate).TotalMilliseconds) >= 1)
+            {
+                throw new System.Data.OptimisticConcurrencyException("The " + what + " " + id + " has been changed by another user since it was retrieved.");
+            }
+        }
+
+        /// <summary>
+        /// Tells the owner of a new artifact by e-mail that it was created (when the e-mail settings give a sender
+        /// and the owner has an address and e-mail turned on). A failure is logged and does not undo the creation.
+        /// </summary>
+        /// <param name="source">The method sending it (for the log)</param>
+        /// <param name="ownerId">The owner (nothing is sent without one)</param>
+        /// <param name="subject">The subject</param>
+        /// <param name="body">The body (plain text)</param>
+        public static void SendCreationMail(string source, int? ownerId, string subject, string body)
+        {
+            try
+            {
+                string fromAddress = ConfigurationSettings.Default.EmailSettings_FromAddress;
+                if (!ownerId.HasValue || string.IsNullOrWhiteSpace(fromAddress))
+                {
+                    return;
+                }
+                foreach (string address in ManagerBase.QueryValues<string>(
+                    "SELECT USR.EMAIL_ADDRESS FROM TST_USER USR LEFT JOIN TST_USER_PROFILE PRF ON PRF.USER_ID = USR.USER_ID "
+                    + "WHERE USR.USER_ID = @UserId AND COALESCE(USR.EMAIL_ADDRESS, '') <> '' AND COALESCE(PRF.IS_EMAIL_ENABLED, TRUE)",
+                    new { UserId = ownerId.Value }))
+                {
+                    MailClient.SendMessage(fromAddress, address, subject, body, false);
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.LogErrorEvent(source, exception);
             }
         }
     }

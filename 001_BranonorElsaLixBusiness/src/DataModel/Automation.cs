@@ -50,5 +50,14 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime LastUpdateDate { get; set; }
         public DateTime ConcurrencyDate { get; set; }
         public DateTime? LastContactDate { get; set; }
+
+        /// <summary>
+        /// The host the row shows, as the entity that is changed and saved (the columns of TST_AUTOMATION_HOST), so
+        /// that a view a manager returns can be taken where a host is expected
+        /// </summary>
+        public static implicit operator AutomationHost(AutomationHostView view)
+        {
+            return ViewConversion.ToEntity<AutomationHost>(view);
+        }
     }
 }

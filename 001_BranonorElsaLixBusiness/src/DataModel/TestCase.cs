@@ -235,6 +235,15 @@ namespace Branonor.ElsaLix.DataModel
 
         /// <summary>The type of the test case</summary>
         public TestCaseType Type { get; set; }
+
+        /// <summary>
+        /// The test case the row shows, as the entity that is changed and saved (the columns of TST_TEST_CASE),
+        /// so that a view a manager returns can be taken where a test case is expected
+        /// </summary>
+        public static implicit operator TestCase(TestCaseView view)
+        {
+            return ViewConversion.ToEntity<TestCase>(view);
+        }
     }
 
     /// <summary>
@@ -291,6 +300,77 @@ namespace Branonor.ElsaLix.DataModel
         public string Name { get; set; }
         /// <summary>The position in the tree (three letters a level)</summary>
         public string IndentLevel { get; set; }
+    }
+
+    /// <summary>
+    /// A test case folder with the execution data of its test cases in one release (view VW_TEST_CASE_FOLDER_RELEASE_LIST)
+    /// </summary>
+    public class TestCaseFolderReleaseView : Entity
+    {
+        /// <summary>The id of the folder</summary>
+        public int TestCaseFolderId { get; set; }
+        /// <summary>The id of the release</summary>
+        public int ReleaseId { get; set; }
+        /// <summary>The id of the project</summary>
+        public int ProjectId { get; set; }
+        /// <summary>The id of the parent folder</summary>
+        public int? ParentTestCaseFolderId { get; set; }
+        /// <summary>The name</summary>
+        public string Name { get; set; }
+        /// <summary>The description</summary>
+        public string Description { get; set; }
+        /// <summary>When its test cases last ran in the release</summary>
+        public DateTime? ExecutionDate { get; set; }
+        /// <summary>The estimated duration of its test cases (minutes)</summary>
+        public int? EstimatedDuration { get; set; }
+        /// <summary>The actual duration of its test cases in the release (minutes)</summary>
+        public int? ActualDuration { get; set; }
+        /// <summary>The number of its test cases that passed in the release</summary>
+        public int CountPassed { get; set; }
+        /// <summary>The number of its test cases that failed in the release</summary>
+        public int CountFailed { get; set; }
+        /// <summary>The number of its test cases with caution in the release</summary>
+        public int CountCaution { get; set; }
+        /// <summary>The number of its test cases that are blocked in the release</summary>
+        public int CountBlocked { get; set; }
+        /// <summary>The number of its test cases not run in the release</summary>
+        public int CountNotRun { get; set; }
+        /// <summary>The number of its test cases that are N/A in the release</summary>
+        public int CountNotApplicable { get; set; }
+        /// <summary>When it was last changed</summary>
+        public DateTime LastUpdateDate { get; set; }
+    }
+
+    /// <summary>
+    /// Turns the row of a view into the entity of its table: the properties of the same name are copied, and the
+    /// entity starts tracking its changes
+    /// </summary>
+    internal static class ViewConversion
+    {
+        /// <summary>Copies the view into a new entity (null stays null)</summary>
+        public static T ToEntity<T>(object view) where T : Entity, new()
+        {
+            if (view == null)
+            {
+                return null;
+            }
+            T entity = new T();
+            foreach (System.Reflection.PropertyInfo property in typeof(T).GetProperties())
+            {
+                if (!property.CanWrite || !Entity.IsSimple(property.PropertyType))
+                {
+                    continue;
+                }
+                System.Reflection.PropertyInfo source = view.GetType().GetProperty(property.Name);
+                if (source != null && source.CanRead && property.PropertyType.IsAssignableFrom(source.PropertyType))
+                {
+                    property.SetValue(entity, source.GetValue(view, null), null);
+                }
+            }
+            entity.AcceptChanges();
+            entity.StartTracking();
+            return entity;
+        }
     }
 
     /// <summary>

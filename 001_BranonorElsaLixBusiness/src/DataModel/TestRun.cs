@@ -288,6 +288,15 @@ namespace Branonor.ElsaLix.DataModel
         public string TestSetName { get; set; }
         /// <summary>The name of the build</summary>
         public string BuildName { get; set; }
+
+        /// <summary>
+        /// The run the row shows, as the entity that is changed and saved (the columns of TST_TEST_RUN), so that a
+        /// view a manager returns can be taken where a test run is expected
+        /// </summary>
+        public static implicit operator TestRun(TestRunView view)
+        {
+            return ViewConversion.ToEntity<TestRun>(view);
+        }
     }
 
     /// <summary>

@@ -192,6 +192,15 @@ namespace Branonor.ElsaLix.DataModel
         public string ReleaseVersionNumber { get; set; }
         /// <summary>The name of the automation host</summary>
         public string AutomationHostName { get; set; }
+
+        /// <summary>
+        /// The test set the row shows, as the entity that is changed and saved (the columns of TST_TEST_SET), so
+        /// that a view a manager returns can be taken where a test set is expected
+        /// </summary>
+        public static implicit operator TestSet(TestSetView view)
+        {
+            return ViewConversion.ToEntity<TestSet>(view);
+        }
     }
 
     /// <summary>
