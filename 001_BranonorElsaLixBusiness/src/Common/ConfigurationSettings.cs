@@ -86,6 +86,17 @@ namespace Branonor.ElsaLix.Common
             set { this["General_AttachmentFolder"] = value; }
         }
 
+        /// <summary>
+        /// The folder of the local git repository the source code pages read ({ProjectId} in it stands for the id of
+        /// the project, for a repository per project); empty when no repository is set
+        /// </summary>
+        [DefaultSettingValue("")]
+        public string SourceCode_RepositoryPath
+        {
+            get { return (string)this["SourceCode_RepositoryPath"]; }
+            set { this["SourceCode_RepositoryPath"] = value; }
+        }
+
         /// <summary>The folder holding the DataSet schema (*.xsd) files (empty for the application's binaries folder)</summary>
         [DefaultSettingValue("")]
         public string General_DataSetSchemasFolder
