@@ -241,5 +241,43 @@ namespace Branonor.ElsaLix.Tests
             CollectionAssert.AreEquivalent(new[] { "Name", "WorkingDays" }, changeSet.Details.Select(d => d.FieldName).ToArray());
             Assert.AreEqual("5", changeSet.Details.First(d => d.FieldName == "WorkingDays").OldValue);
         }
+
+        [Test]
+        public void NotificationManager_MailsTheSubscribersOfAChangedOrCommentedArtifact()
+        {
+            int projectId = CreateProject("Notifications");
+            int releaseId = CreateRelease(projectId, "Release to watch");
+
+            MembershipCreateStatus status;
+            string login = "watcher" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            MembershipUser watcher = ((SpiraMembershipProvider)Membership.Provider).CreateUser(login, "Watcher123", login + "@example.com", null, null, true, null, null, out status);
+            int watcherId = (int)watcher.ProviderUserKey;
+            new ProjectManager().InsertUserMembership(watcherId, projectId, (int)ProjectRole.RoleEnum.Observer);
+
+            NotificationManager notificationManager = new NotificationManager();
+            notificationManager.AddUserSubscription(watcherId, (int)Artifact.ArtifactTypeEnum.Release, releaseId);
+            Assert.AreEqual(watcherId, notificationManager.RetrieveSubscriptionsForArtifact((int)Artifact.ArtifactTypeEnum.Release, releaseId).Single().UserId);
+            Assert.AreEqual("Release to watch", notificationManager.RetrieveSubscriptionsForUser(watcherId).Single().ArtifactName);
+
+            //A change of the release is mailed to the subscriber (into the pickup folder of the test configuration)
+            Release release = ManagerBase.QueryFirst<Release>("SELECT * FROM TST_RELEASE WHERE RELEASE_ID = @ReleaseId", new { ReleaseId = releaseId });
+            release.StartTracking();
+            release.Name = "Release to watch, renamed";
+            Assert.AreEqual(1, notificationManager.SendNotificationForArtifact(release, null));
+
+            //So is a comment, which is then read back
+            int commentId = new DiscussionManager().Insert(ADMINISTRATOR_USER_ID, releaseId, Artifact.ArtifactTypeEnum.Release, "Looks good", projectId, false, true);
+            IDiscussion comment = new DiscussionManager().Retrieve(releaseId, Artifact.ArtifactTypeEnum.Release).Single();
+            Assert.AreEqual(commentId, comment.DiscussionId);
+            Assert.AreEqual("Looks good", comment.Text);
+            Assert.AreEqual("System Administrator", comment.CreatorName);
+
+            string mails = String.Join("\n", Directory.GetFiles("/tmp/elsalix/testmail", "*.eml").Select(File.ReadAllText));
+            StringAssert.Contains(login + "@example.com", mails);
+            StringAssert.Contains("Looks good", mails);
+
+            notificationManager.RemoveUserSubscription(watcherId, (int)Artifact.ArtifactTypeEnum.Release, releaseId);
+            Assert.AreEqual(0, notificationManager.SendNotificationForArtifact(release, null));
+        }
     }
 }

@@ -47,4 +47,37 @@ namespace Branonor.ElsaLix.DataModel
     public class DocumentDiscussion : Discussion
     {
     }
+
+    /// <summary>A comment on a requirement (TST_REQUIREMENT_DISCUSSION)</summary>
+    public class RequirementDiscussion : Discussion
+    {
+    }
+
+    /// <summary>A comment on a release (TST_RELEASE_DISCUSSION)</summary>
+    public class ReleaseDiscussion : Discussion
+    {
+    }
+
+    /// <summary>A comment on a task (TST_TASK_DISCUSSION)</summary>
+    public class TaskDiscussion : Discussion
+    {
+    }
+
+    /// <summary>A comment on a test case (TST_TEST_CASE_DISCUSSION)</summary>
+    public class TestCaseDiscussion : Discussion
+    {
+    }
+
+    /// <summary>A comment on a test set (TST_TEST_SET_DISCUSSION)</summary>
+    public class TestSetDiscussion : Discussion
+    {
+    }
+
+    /// <summary>
+    /// A comment on an incident: an incident's comments are its resolutions (TST_INCIDENT_RESOLUTION), shown as a
+    /// discussion (DiscussionId is the INCIDENT_RESOLUTION_ID, Text the RESOLUTION)
+    /// </summary>
+    public class IncidentDiscussion : Discussion
+    {
+    }
 }
