@@ -146,6 +146,13 @@ namespace Branonor.ElsaLix.Tests
 
             Assert.IsTrue(Membership.Provider.UnlockUser(login));
             Assert.IsTrue(Membership.ValidateUser(login, "Right123"));
+
+            //Deleted, the account no longer logs in; the system administrator cannot be deleted
+            UserManager userManager = new UserManager();
+            Assert.IsTrue(userManager.DeleteUser(userManager.GetUserByLogin(login).UserId, true));
+            Assert.IsFalse(Membership.ValidateUser(login, "Right123"));
+            Assert.Throws<ArtifactNotExistsException>(() => userManager.GetUserByLogin(login));
+            Assert.IsFalse(userManager.DeleteUser(ADMINISTRATOR_USER_ID, true));
         }
 
         /// <summary>

@@ -386,20 +386,36 @@ namespace Branonor.ElsaLix.Business
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
         }
 
+        /// <summary>The columns that name a user without a foreign key: (table, column, reassigned to the system administrator, else cleared)</summary>
+        private static readonly string[][] userColumnsOfArtifacts =
+        {
+            new[] { "TST_TASK", "CREATOR_ID", "Y" }, new[] { "TST_TASK", "OWNER_ID", "N" },
+            new[] { "TST_INCIDENT", "OPENER_ID", "Y" }, new[] { "TST_INCIDENT", "OWNER_ID", "Y" },
+            new[] { "TST_INCIDENT_RESOLUTION", "CREATOR_ID", "Y" },
+            new[] { "TST_TEST_CASE", "OWNER_ID", "Y" }, new[] { "TST_TEST_CASE", "AUTHOR_ID", "Y" },
+            new[] { "TST_TEST_SET", "OWNER_ID", "Y" }, new[] { "TST_TEST_SET", "CREATOR_ID", "Y" },
+            new[] { "TST_REQUIREMENT", "AUTHOR_ID", "Y" }, new[] { "TST_RELEASE", "CREATOR_ID", "Y" },
+            new[] { "TST_TEST_RUN", "TESTER_ID", "Y" },
+            new[] { "TST_ATTACHMENT", "AUTHOR_ID", "Y" }, new[] { "TST_ATTACHMENT", "EDITOR_ID", "Y" }, new[] { "TST_ATTACHMENT_VERSION", "AUTHOR_ID", "Y" }
+        };
+
         /// <summary>
-        /// Deletes a user. The system administrator cannot be deleted. The artifacts the user made or owns keep
-        /// their ids; what only makes sense with the user (memberships, contacts, subscriptions, messages,
-        /// saved filters) goes with the user.
+        /// Deletes a user. The system administrator cannot be deleted. With deleteAllRelatedData, what the user made
+        /// is handed over to the system administrator first (the artifacts he/she wrote, the history, links and
+        /// comments), the tasks he/she owned lose their owner and his/her pending test runs are deleted; what only
+        /// makes sense with the user (memberships, contacts, subscriptions, messages, saved filters) goes with the
+        /// user. Without it, a user that anything still refers to is not deleted.
         /// </summary>
         /// <param name="userId">The user</param>
-        /// <param name="deleteAllRelatedData">Also delete the user's history and comments (else a user that has any is not deleted)</param>
+        /// <param name="deleteAllRelatedData">Hand over what the user made first</param>
         /// <returns>True if the user was deleted</returns>
         public bool DeleteUser(int userId, bool deleteAllRelatedData)
         {
             const string METHOD_NAME = "DeleteUser";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
 
-            if (userId == ProjectManager.SYSTEM_ADMINISTRATOR_USER_ID)
+            int administratorId = ProjectManager.SYSTEM_ADMINISTRATOR_USER_ID;
+            if (userId == administratorId)
             {
                 Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
                 return false;
@@ -409,44 +425,53 @@ namespace Branonor.ElsaLix.Business
             using (NpgsqlConnection connection = OpenConnection())
             using (NpgsqlTransaction transaction = connection.BeginTransaction())
             {
-                //The tables whose rows name the user through a foreign key, other than those that cascade
-                List<string> referencingTables = new List<string>();
-                using (NpgsqlCommand command = new NpgsqlCommand(
-                    "SELECT CL.RELNAME, A.ATTNAME FROM PG_CONSTRAINT C INNER JOIN PG_CLASS CL ON C.CONRELID = CL.OID INNER JOIN PG_CLASS RCL ON C.CONFRELID = RCL.OID " +
-                    "INNER JOIN PG_ATTRIBUTE A ON A.ATTRELID = C.CONRELID AND A.ATTNUM = C.CONKEY[1] " +
-                    "WHERE C.CONTYPE = 'f' AND RCL.RELNAME = 'tst_user' AND C.CONFDELTYPE NOT IN ('c', 'n') AND CL.RELNAME <> 'tst_user'", connection, transaction))
-                using (NpgsqlDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        referencingTables.Add(reader.GetString(0) + "." + reader.GetString(1));
-                    }
-                }
-
                 try
                 {
                     if (deleteAllRelatedData)
                     {
-                        foreach (string reference in referencingTables.OrderBy(r => r.StartsWith("tst_history_changeset") ? 1 : 0))
+                        //The columns that name the user: those of the artifacts (if the schema has them) and every foreign key that does not cascade
+                        List<string[]> columns = new List<string[]>();
+                        using (NpgsqlCommand command = new NpgsqlCommand(
+                            "SELECT UPPER(TABLE_NAME), UPPER(COLUMN_NAME) FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = CURRENT_SCHEMA()", connection, transaction))
+                        using (NpgsqlDataReader reader = command.ExecuteReader())
                         {
-                            string[] parts = reference.Split('.');
-                            using (NpgsqlCommand command = new NpgsqlCommand("DELETE FROM " + parts[0] + " WHERE " + parts[1] + " = @UserId", connection, transaction))
+                            HashSet<string> existing = new HashSet<string>();
+                            while (reader.Read())
                             {
-                                command.Parameters.AddWithValue("UserId", userId);
-                                command.ExecuteNonQuery();
+                                existing.Add(reader.GetString(0) + "." + reader.GetString(1));
+                            }
+                            columns.AddRange(userColumnsOfArtifacts.Where(c => existing.Contains(c[0] + "." + c[1])));
+                        }
+                        using (NpgsqlCommand command = new NpgsqlCommand(
+                            "SELECT UPPER(CL.RELNAME), UPPER(A.ATTNAME) FROM PG_CONSTRAINT C INNER JOIN PG_CLASS CL ON C.CONRELID = CL.OID INNER JOIN PG_CLASS RCL ON C.CONFRELID = RCL.OID " +
+                            "INNER JOIN PG_ATTRIBUTE A ON A.ATTRELID = C.CONRELID AND A.ATTNUM = C.CONKEY[1] " +
+                            "WHERE C.CONTYPE = 'f' AND RCL.RELNAME = 'tst_user' AND C.CONFDELTYPE NOT IN ('c', 'n') AND CL.RELNAME <> 'tst_user'", connection, transaction))
+                        using (NpgsqlDataReader reader = command.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                string table = reader.GetString(0);
+                                string column = reader.GetString(1);
+                                if (!columns.Any(c => c[0] == table && c[1] == column))
+                                {
+                                    columns.Add(new[] { table, column, "Y" });
+                                }
                             }
                         }
+
+                        ExecuteIn(connection, transaction, "DELETE FROM TST_TEST_RUNS_PENDING WHERE TESTER_ID = @UserId", userId, administratorId);
+                        foreach (string[] column in columns)
+                        {
+                            ExecuteIn(connection, transaction, "UPDATE " + column[0] + " SET " + column[1] + " = " + ((column[2] == "Y") ? "@AdministratorId" : "NULL") +
+                                " WHERE " + column[1] + " = @UserId", userId, administratorId);
+                        }
                     }
-                    using (NpgsqlCommand command = new NpgsqlCommand("DELETE FROM TST_USER WHERE USER_ID = @UserId", connection, transaction))
-                    {
-                        command.Parameters.AddWithValue("UserId", userId);
-                        deleted = command.ExecuteNonQuery() > 0;
-                    }
+                    deleted = ExecuteIn(connection, transaction, "DELETE FROM TST_USER WHERE USER_ID = @UserId", userId, administratorId) > 0;
                     transaction.Commit();
                 }
                 catch (PostgresException exception) when (exception.SqlState == "23503")
                 {
-                    //Still referenced: the user cannot be deleted
+                    //Still referred to: the user cannot be deleted
                     Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, "User " + userId + " could not be deleted: " + exception.MessageText);
                     transaction.Rollback();
                     deleted = false;
@@ -455,6 +480,16 @@ namespace Branonor.ElsaLix.Business
 
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return deleted;
+        }
+
+        private static int ExecuteIn(NpgsqlConnection connection, NpgsqlTransaction transaction, string sql, int userId, int administratorId)
+        {
+            using (NpgsqlCommand command = new NpgsqlCommand(sql, connection, transaction))
+            {
+                command.Parameters.AddWithValue("UserId", userId);
+                command.Parameters.AddWithValue("AdministratorId", administratorId);
+                return command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>
