@@ -71,6 +71,17 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual("Changed by a test", changed.Description);
             Assert.AreEqual(7, changed.WorkingHours);
 
+            //The cached figures are recomputed from the (empty) project
+            projectManager.RefreshTestStatusAndTaskProgressCache(projectId, false);
+            projectManager.RefreshTestStatusAndTaskProgressCache(projectId, false, 1);
+            Assert.AreEqual(0, projectManager.RetrieveById(projectId).PercentComplete);
+
+            //A copy of the project has the same template and members
+            int copyId = projectManager.CreateFromExisting("Copy of " + project.Name, null, null, projectId, true, false);
+            Assert.AreEqual(changed.ProjectTemplateId, projectManager.RetrieveById(copyId).ProjectTemplateId);
+            Assert.IsNotNull(projectManager.RetrieveUserMembershipById(copyId, ADMINISTRATOR_USER_ID));
+            projectManager.Delete(ADMINISTRATOR_USER_ID, copyId);
+
             //Delete
             projectManager.Delete(ADMINISTRATOR_USER_ID, projectId);
             Assert.Throws<ArtifactNotExistsException>(() => projectManager.RetrieveById(projectId));
@@ -285,6 +296,40 @@ namespace Branonor.ElsaLix.Tests
 
             notificationManager.RemoveUserSubscription(watcherId, (int)Artifact.ArtifactTypeEnum.Release, releaseId);
             Assert.AreEqual(0, notificationManager.SendNotificationForArtifact(release, null));
+        }
+
+        [Test]
+        public void TemplateManager_CopiesATemplateWithWhatItHolds()
+        {
+            TemplateManager templateManager = new TemplateManager();
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            ProjectTemplate defaultTemplate = templateManager.RetrieveById(1);
+            CustomPropertyList list = customPropertyManager.CustomPropertyList_Add(defaultTemplate.ProjectTemplateId, "Sizes " + Guid.NewGuid().ToString("N").Substring(0, 6), true);
+            customPropertyManager.CustomPropertyList_AddValue(list.CustomPropertyListId, "Small", true);
+
+            int templateId = templateManager.Insert("Copied template", "A copy", true, defaultTemplate.ProjectTemplateId);
+            Assert.AreEqual("Copied template", templateManager.RetrieveById(templateId).Name);
+            Assert.IsTrue(templateManager.Retrieve().Any(t => t.ProjectTemplateId == templateId));
+            Assert.IsTrue(templateManager.IsAuthorizedToViewTemplate(ADMINISTRATOR_USER_ID, templateId));
+            Assert.IsTrue(templateManager.IsAuthorizedToEditTemplate(ADMINISTRATOR_USER_ID, templateId));
+
+            //The lookups and lists of the template are copied, with their values
+            foreach (string table in new[] { "TST_INCIDENT_TYPE", "TST_INCIDENT_STATUS", "TST_CUSTOM_PROPERTY_LIST" })
+            {
+                Assert.AreEqual(
+                    ManagerBase.Scalar<long>("SELECT COUNT(*) FROM " + table + " WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = defaultTemplate.ProjectTemplateId }),
+                    ManagerBase.Scalar<long>("SELECT COUNT(*) FROM " + table + " WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = templateId }), table);
+            }
+            CustomPropertyList copiedList = customPropertyManager.CustomPropertyList_RetrieveForProjectTemplate(templateId, true).First(l => l.Name == list.Name);
+            Assert.AreEqual("Small", copiedList.Values.Single().Name);
+
+            //A project of the template keeps it from being deleted
+            int projectId = new ProjectManager().Insert("Project of the copied template", null, null, null, true, templateId, ADMINISTRATOR_USER_ID);
+            Assert.Throws<DataValidationException>(() => templateManager.Delete(ADMINISTRATOR_USER_ID, templateId));
+            new ProjectManager().Delete(ADMINISTRATOR_USER_ID, projectId);
+            templateManager.Delete(ADMINISTRATOR_USER_ID, templateId);
+            Assert.Throws<ArtifactNotExistsException>(() => templateManager.RetrieveById(templateId));
+            Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_CUSTOM_PROPERTY_LIST WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = templateId }));
         }
     }
 }

@@ -365,6 +365,28 @@ namespace Branonor.ElsaLix.Business
                     }
                 }
 
+                //References that the schema cannot declare (the incident statuses are made after the workflows that
+                //name them): a column named as the key of a template table (or input_/output_ and that key)
+                foreach (string table in templateTables)
+                {
+                    foreach (string column in columns[table])
+                    {
+                        if ((serialKeys.ContainsKey(table) && serialKeys[table] == column) || foreignKeys[table].Any(k => k.Column == column))
+                        {
+                            continue;
+                        }
+                        foreach (KeyValuePair<string, string> serialKey in serialKeys)
+                        {
+                            if (serialKey.Key != table && templateTables.Contains(serialKey.Key)
+                                && (column == serialKey.Value || column == "input_" + serialKey.Value || column == "output_" + serialKey.Value))
+                            {
+                                foreignKeys[table].Add(new ForeignKey { Table = table, Column = column, ReferencedTable = serialKey.Key });
+                                break;
+                            }
+                        }
+                    }
+                }
+
                 //Parents first
                 HashSet<string> placed = new HashSet<string>();
                 while (placed.Count < templateTables.Count)
