@@ -353,6 +353,12 @@ namespace Branonor.ElsaLix.Business
                 ExecuteIn(connection, transaction,
                     "DELETE FROM TST_NOTIFICATION_USER_SUBSCRIPTION WHERE CAST(FN_ARTIFACT_COLUMN(ARTIFACT_TYPE_ID, ARTIFACT_ID, 'PROJECT_ID') AS INTEGER) = @ProjectId", projectId);
 
+                //The documents that are filed in this project only
+                ExecuteIn(connection, transaction,
+                    "DELETE FROM TST_ATTACHMENT A WHERE A.ATTACHMENT_ID IN (SELECT ATTACHMENT_ID FROM TST_PROJECT_ATTACHMENT WHERE PROJECT_ID = @ProjectId) " +
+                    "AND NOT EXISTS (SELECT 1 FROM TST_PROJECT_ATTACHMENT PA WHERE PA.ATTACHMENT_ID = A.ATTACHMENT_ID AND PA.PROJECT_ID <> @ProjectId)", projectId);
+                Report(updateBackgroundProcessStatus, 10, "Deleting the artifacts of the project");
+
                 //Then the rows of every table that has the project's id, in an order that the references allow
                 List<string> remaining = new List<string>(tables);
                 int total = Math.Max(1, remaining.Count);
