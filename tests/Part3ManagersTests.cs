@@ -52,6 +52,8 @@ namespace Branonor.ElsaLix.Tests
             TestCaseManager testCaseManager = new TestCaseManager();
             TestSetManager testSetManager = new TestSetManager();
             int failingId = NewTestCase(testCaseManager, projectId, "Log in");
+            TestCaseFolder folder = testCaseManager.TestCaseFolder_Create("Security", projectId, null, null);
+            testCaseManager.TestCase_UpdateFolder(failingId, folder.TestCaseFolderId);
             int notRunId = NewTestCase(testCaseManager, projectId, "Log out");
             int testSetId = NewTestSet(testSetManager, projectId, releaseId, "Smoke");
             int entryId = testSetManager.AddTestCase(projectId, testSetId, failingId, null, null, null);
@@ -69,6 +71,9 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(1, testSet.CountFailed);
             Assert.AreEqual(1, testSet.CountNotRun);
             Assert.AreEqual(0, testSet.CountPassed);
+            Assert.AreEqual(1, testCaseManager.TestCaseFolder_GetById(folder.TestCaseFolderId).CountFailed, "the folder counts its test cases");
+            TestCaseFolderReleaseView folderInRelease = testCaseManager.TestCaseFolder_GetByParentIdForRelease(projectId, null, releaseId).Single();
+            Assert.AreEqual(1, folderInRelease.CountFailed);
             TestRunView testRun = new TestRunManager().RetrieveById(testRunId);
             Assert.AreEqual(releaseId, testRun.ReleaseId, "the run takes the release of its test set");
             TestCaseReleaseView inRelease = testCaseManager.RetrieveByReleaseId(projectId, releaseId, "Name", true, 1, 10).Single();

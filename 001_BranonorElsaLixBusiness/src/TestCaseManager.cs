@@ -120,6 +120,9 @@ namespace Branonor.ElsaLix.Business
             testCase.LastUpdateDate = now;
             testCase.ConcurrencyDate = now;
             Update(testCase, "TST_TEST_CASE", "TEST_CASE_ID");
+            //The execution data and the steps flag are the runs' and the steps': put back what they give
+            TestRunManager.RefreshTestCase(testCase.TestCaseId);
+            RefreshHasSteps(testCase.TestCaseId);
             RefreshFolders(testCase.ProjectId);
             if (returnOriginalCustomProperty)
             {
