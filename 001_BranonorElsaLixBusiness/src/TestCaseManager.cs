@@ -95,6 +95,10 @@ namespace Branonor.ElsaLix.Business
                 ConcurrencyDate = now
             };
             int testCaseId = Insert(testCase, "TST_TEST_CASE", "TEST_CASE_ID");
+            if (logHistory)
+            {
+                new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.TestCase, testCaseId, testCase.Name, HistoryChangeSet.ChangeSetTypeEnum.Added, now);
+            }
             RefreshFolders(projectId);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return testCaseId;
@@ -117,6 +121,7 @@ namespace Branonor.ElsaLix.Business
             Dictionary<string, object> originalValues = testCase.ExtractChanges();
             TestingQuery.CheckConcurrency("TST_TEST_CASE", "TEST_CASE_ID", testCase.TestCaseId, testCase.ConcurrencyDate, "test case");
             DateTime now = DateTime.UtcNow;
+            new HistoryManager().RecordChanges(testCase.ProjectId, UserId, Artifact.ArtifactTypeEnum.TestCase, testCase.TestCaseId, testCase.Name, testCase, null, now);
             testCase.LastUpdateDate = now;
             testCase.ConcurrencyDate = now;
             Update(testCase, "TST_TEST_CASE", "TEST_CASE_ID");
@@ -143,6 +148,8 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Test case " + testCaseId + " doesn't exist in project " + projectId + ".");
             }
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.TestCase, testCaseId,
+                Scalar<string>("SELECT NAME FROM TST_TEST_CASE WHERE TEST_CASE_ID = @Id", new { Id = testCaseId }), HistoryChangeSet.ChangeSetTypeEnum.Deleted, now);
             RefreshFolders(projectId);
             foreach (int testSetId in QueryValues<int>("SELECT DISTINCT TEST_SET_ID FROM TST_TEST_SET_TEST_CASE WHERE TEST_CASE_ID = @Id", new { Id = testCaseId }))
             {
@@ -498,6 +505,10 @@ namespace Branonor.ElsaLix.Business
                 throw new DataValidationException("The description of a test step is required.");
             }
             int testStepId = InsertStepAt(testCaseId, position, description, expectedResult, sampleData, null, executionStatusId);
+            if (logHistory)
+            {
+                RecordStepChangeSet(userId, testCaseId, testStepId, description, HistoryChangeSet.ChangeSetTypeEnum.Added);
+            }
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return testStepId;
         }
@@ -536,8 +547,19 @@ namespace Branonor.ElsaLix.Business
                         new { TestStepId = testStepId, Value = parameter.Value, LinkedTestCaseId = linkedTestCaseId, Name = parameter.Key });
                 }
             }
+            if (logHistory)
+            {
+                RecordStepChangeSet(userId, testCaseId, testStepId, linkedName, HistoryChangeSet.ChangeSetTypeEnum.Added);
+            }
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return testStepId;
+        }
+
+        /// <summary>Records in the history a change set (added, deleted) of a test step</summary>
+        private static void RecordStepChangeSet(int userId, int testCaseId, int testStepId, string description, HistoryChangeSet.ChangeSetTypeEnum changeType)
+        {
+            int projectId = Scalar<int>("SELECT PROJECT_ID FROM TST_TEST_CASE WHERE TEST_CASE_ID = @Id", new { Id = testCaseId });
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.TestStep, testStepId, description, changeType);
         }
 
         /// <summary>Does a test case call another one, directly or through its link steps</summary>
@@ -600,6 +622,8 @@ namespace Branonor.ElsaLix.Business
             }
             TestingQuery.CheckConcurrency("TST_TEST_STEP", "TEST_STEP_ID", testStep.TestStepId, testStep.ConcurrencyDate, "test step");
             DateTime now = DateTime.UtcNow;
+            int projectId = Scalar<int>("SELECT PROJECT_ID FROM TST_TEST_CASE WHERE TEST_CASE_ID = @Id", new { Id = testStep.TestCaseId });
+            new HistoryManager().RecordChanges(projectId, userId, Artifact.ArtifactTypeEnum.TestStep, testStep.TestStepId, testStep.Description, testStep, null, now);
             testStep.LastUpdateDate = now;
             testStep.ConcurrencyDate = now;
             Update(testStep, "TST_TEST_STEP", "TEST_STEP_ID");
@@ -646,6 +670,8 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Test step " + testStepId + " doesn't exist in test case " + testCaseId + ".");
             }
+            RecordStepChangeSet(userId, testCaseId, testStepId, Scalar<string>("SELECT DESCRIPTION FROM TST_TEST_STEP WHERE TEST_STEP_ID = @Id", new { Id = testStepId }),
+                HistoryChangeSet.ChangeSetTypeEnum.Deleted);
             RefreshHasSteps(testCaseId);
         }
 

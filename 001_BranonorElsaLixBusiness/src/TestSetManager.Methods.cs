@@ -98,6 +98,7 @@ namespace Branonor.ElsaLix.Business
                 ConcurrencyDate = now
             };
             int testSetId = Insert(testSet, "TST_TEST_SET", "TEST_SET_ID");
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.TestSet, testSetId, testSet.Name, HistoryChangeSet.ChangeSetTypeEnum.Added, now);
             RefreshFolders(projectId);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return testSetId;
@@ -119,6 +120,10 @@ namespace Branonor.ElsaLix.Business
             }
             TestingQuery.CheckConcurrency("TST_TEST_SET", "TEST_SET_ID", testSet.TestSetId, testSet.ConcurrencyDate, "test set");
             DateTime now = DateTime.UtcNow;
+            if (updHistory)
+            {
+                new HistoryManager().RecordChanges(testSet.ProjectId, userId, Artifact.ArtifactTypeEnum.TestSet, testSet.TestSetId, testSet.Name, testSet, null, now);
+            }
             testSet.LastUpdateDate = now;
             testSet.ConcurrencyDate = now;
             Update(testSet, "TST_TEST_SET", "TEST_SET_ID");
@@ -137,6 +142,8 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Test set " + testSetId + " doesn't exist in project " + projectId + ".");
             }
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.TestSet, testSetId,
+                Scalar<string>("SELECT NAME FROM TST_TEST_SET WHERE TEST_SET_ID = @Id", new { Id = testSetId }), HistoryChangeSet.ChangeSetTypeEnum.Deleted, now);
             RefreshFolders(projectId);
         }
 
