@@ -77,6 +77,17 @@ namespace Branonor.ElsaLix.Tests
             Assert.IsTrue(list["B"].IsSummary);
             Assert.AreEqual(new[] { "A", "B", "D", "C" }, manager.Retrieve(ADMINISTRATOR_ID, projectId, 1, 100, null).Select(r => r.Name).ToArray());
 
+            //An update over a stale copy is refused
+            Requirement first = manager.RetrieveById3(projectId, a);
+            Requirement second = manager.RetrieveById3(projectId, a);
+            first.Description = "Changed first";
+            manager.Update(ADMINISTRATOR_ID, projectId, new List<Requirement> { first });
+            second.Description = "Changed second";
+            Exception stale = Assert.Catch(() => manager.Update(ADMINISTRATOR_ID, projectId, new List<Requirement> { second }));
+            Assert.AreEqual("System.Data.OptimisticConcurrencyException", stale.GetType().FullName);
+            Assert.AreEqual("Changed first", manager.RetrieveById2(projectId, a).Description);
+            Assert.AreEqual("AAA", manager.RetrieveById2(projectId, a).IndentLevel);
+
             //Deleting B deletes D and leaves the rest in place
             manager.MarkAsDeleted(ADMINISTRATOR_ID, projectId, b);
             Assert.AreEqual(new[] { "A", "C" }, manager.Retrieve(ADMINISTRATOR_ID, projectId, 1, 100, null).Select(r => r.Name).ToArray());

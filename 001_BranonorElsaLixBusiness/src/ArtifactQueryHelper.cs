@@ -158,6 +158,34 @@ namespace Branonor.ElsaLix.Business
             return ColumnOf(property.Name);
         }
 
+        /// <summary>The type the callers catch when an update comes with a stale ConcurrencyDate (in System.Data.Entity)</summary>
+        private static readonly Type optimisticConcurrencyExceptionType = Type.GetType(
+            "System.Data.OptimisticConcurrencyException, System.Data.Entity, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089", false);
+
+        /// <summary>
+        /// Checks that a row has not changed since the entity was read (its CONCURRENCY_DATE is the entity's);
+        /// else throws System.Data.OptimisticConcurrencyException, as the callers catch it
+        /// </summary>
+        /// <exception cref="ArtifactNotExistsException">The row is gone</exception>
+        public static void CheckConcurrency(string table, string keyColumn, int id, DateTime concurrencyDate)
+        {
+            DateTime? stored = ManagerBase.Scalar<DateTime?>("SELECT CONCURRENCY_DATE FROM " + table + " WHERE " + keyColumn + " = @Id", new { Id = id });
+            if (!stored.HasValue)
+            {
+                throw new ArtifactNotExistsException("Item " + id + " does not exist in " + table);
+            }
+            //The database keeps microseconds
+            if (Math.Abs((stored.Value - concurrencyDate).Ticks) >= 10)
+            {
+                string message = "Item " + id + " of " + table + " was changed by someone else since it was read";
+                if (optimisticConcurrencyExceptionType != null)
+                {
+                    throw (Exception)Activator.CreateInstance(optimisticConcurrencyExceptionType, message);
+                }
+                throw new DataAccessConcurrencyException(message);
+            }
+        }
+
         /// <summary>Runs a query made with its parameters, mapping the rows</summary>
         public static List<T> Query<T>(NpgsqlCommand command) where T : new()
         {

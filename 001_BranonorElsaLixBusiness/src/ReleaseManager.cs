@@ -290,6 +290,7 @@ namespace Branonor.ElsaLix.Business
                 {
                     throw new ArtifactNotExistsException("Release " + release.ReleaseId + " does not exist");
                 }
+                ArtifactQueryHelper.CheckConcurrency("TST_RELEASE", "RELEASE_ID", release.ReleaseId, release.ConcurrencyDate);
                 release.IndentLevel = stored.IndentLevel;
                 release.IsSummary = stored.IsSummary;
                 release.LastUpdateDate = DateTime.UtcNow;

@@ -119,15 +119,19 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new DataValidationException("The description of the step is required");
             }
+            ArtifactQueryHelper.CheckConcurrency("TST_REQUIREMENT_STEP", "REQUIREMENT_STEP_ID", requirementStep.RequirementStepId, requirementStep.ConcurrencyDate);
+            DateTime now = DateTime.UtcNow;
             int count = Execute(
                 "UPDATE TST_REQUIREMENT_STEP STP SET DESCRIPTION = @Description, IS_DELETED = @IsDeleted, LAST_UPDATE_DATE = @Now, CONCURRENCY_DATE = @Now " +
                 "FROM TST_REQUIREMENT REQ WHERE REQ.REQUIREMENT_ID = STP.REQUIREMENT_ID AND STP.REQUIREMENT_STEP_ID = @StepId AND REQ.PROJECT_ID = @ProjectId",
-                new { Description = requirementStep.Description, IsDeleted = requirementStep.IsDeleted, Now = DateTime.UtcNow, StepId = requirementStep.RequirementStepId, ProjectId = projectId });
+                new { Description = requirementStep.Description, IsDeleted = requirementStep.IsDeleted, Now = now, StepId = requirementStep.RequirementStepId, ProjectId = projectId });
             if (count == 0)
             {
                 throw new ArtifactNotExistsException("Requirement step " + requirementStep.RequirementStepId + " does not exist");
             }
             TouchRequirement(requirementStep.RequirementId);
+            requirementStep.LastUpdateDate = now;
+            requirementStep.ConcurrencyDate = now;
             requirementStep.AcceptChanges();
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
         }

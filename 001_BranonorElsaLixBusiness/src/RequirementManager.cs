@@ -342,6 +342,7 @@ namespace Branonor.ElsaLix.Business
                 {
                     throw new ArtifactNotExistsException("Requirement " + requirement.RequirementId + " does not exist");
                 }
+                ArtifactQueryHelper.CheckConcurrency("TST_REQUIREMENT", "REQUIREMENT_ID", requirement.RequirementId, requirement.ConcurrencyDate);
                 requirement.IndentLevel = stored.IndentLevel;
                 requirement.IsSummary = stored.IsSummary;
                 requirement.LastUpdateDate = DateTime.UtcNow;

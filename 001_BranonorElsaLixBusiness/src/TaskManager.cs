@@ -281,6 +281,7 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new DataValidationException("The end date of a task cannot be before its start date");
             }
+            ArtifactQueryHelper.CheckConcurrency("TST_TASK", "TASK_ID", task.TaskId, task.ConcurrencyDate);
             task.LastUpdateDate = DateTime.UtcNow;
             task.ConcurrencyDate = task.LastUpdateDate;
             if (ManagerBase.Update(task, "TST_TASK", "TASK_ID") == 0)
