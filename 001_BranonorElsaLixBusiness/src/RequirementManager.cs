@@ -126,7 +126,7 @@ namespace Branonor.ElsaLix.Business
         /// <summary>
         /// Retrieves a page of the requirements of a project in hierarchy order
         /// </summary>
-        /// <param name="userId">The user viewing them</param>
+        /// <param name="currentUserId">The user viewing them</param>
         /// <param name="projectId">The project</param>
         /// <param name="startRow">The first row (from 1)</param>
         /// <param name="numberOfRows">The number of rows</param>
@@ -134,7 +134,7 @@ namespace Branonor.ElsaLix.Business
         /// <param name="utcOffset">The user's offset from UTC in hours (for date filters)</param>
         /// <param name="includeDeleted">Include the deleted requirements</param>
         /// <returns>The requirements</returns>
-        public List<RequirementView> Retrieve(int userId, int projectId, int startRow, int numberOfRows, Hashtable filters, double utcOffset = 0, bool includeDeleted = false)
+        public List<RequirementView> Retrieve(int currentUserId, int projectId, int startRow, int numberOfRows, Hashtable filters, double utcOffset = 0, bool includeDeleted = false)
         {
             const string METHOD_NAME = "Retrieve";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
