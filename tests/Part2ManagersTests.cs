@@ -80,8 +80,13 @@ namespace Branonor.ElsaLix.Tests
             //An update over a stale copy is refused
             Requirement first = manager.RetrieveById3(projectId, a);
             Requirement second = manager.RetrieveById3(projectId, a);
+            first.StartTracking();
             first.Description = "Changed first";
             manager.Update(ADMINISTRATOR_ID, projectId, new List<Requirement> { first });
+            Assert.AreEqual("Changed first", ManagerBase.Scalar<string>(
+                "SELECT DET.NEW_VALUE FROM TST_HISTORY_DETAIL DET INNER JOIN TST_HISTORY_CHANGESET CHS ON CHS.CHANGE_SET_ID = DET.CHANGE_SET_ID " +
+                "WHERE CHS.ARTIFACT_TYPE_ID = 1 AND CHS.ARTIFACT_ID = @Id AND CHS.CHANGE_TYPE_ID = 1 AND DET.FIELD_NAME = 'Description'", new { Id = a }));
+            Assert.AreEqual(1L, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_HISTORY_CHANGESET WHERE ARTIFACT_TYPE_ID = 1 AND ARTIFACT_ID = @Id AND CHANGE_TYPE_ID = 3", new { Id = a }));
             second.Description = "Changed second";
             Exception stale = Assert.Catch(() => manager.Update(ADMINISTRATOR_ID, projectId, new List<Requirement> { second }));
             Assert.AreEqual("System.Data.OptimisticConcurrencyException", stale.GetType().FullName);

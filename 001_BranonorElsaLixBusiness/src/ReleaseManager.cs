@@ -255,6 +255,10 @@ namespace Branonor.ElsaLix.Business
                 }
                 hierarchy.Save();
             }
+            if (logHistory)
+            {
+                new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.Release, releaseId, name, HistoryChangeSet.ChangeSetTypeEnum.Added);
+            }
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return releaseId;
         }
@@ -291,6 +295,7 @@ namespace Branonor.ElsaLix.Business
                     throw new ArtifactNotExistsException("Release " + release.ReleaseId + " does not exist");
                 }
                 ArtifactQueryHelper.CheckConcurrency("TST_RELEASE", "RELEASE_ID", release.ReleaseId, release.ConcurrencyDate);
+                new HistoryManager().RecordChanges(projectId, userId, Artifact.ArtifactTypeEnum.Release, release.ReleaseId, release.Name, release);
                 release.IndentLevel = stored.IndentLevel;
                 release.IsSummary = stored.IsSummary;
                 release.LastUpdateDate = DateTime.UtcNow;
@@ -329,6 +334,8 @@ namespace Branonor.ElsaLix.Business
                 }
                 hierarchy.Save();
             }
+            ReleaseView deleted = RetrieveById2(projectId, releaseId, true);
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.Release, releaseId, deleted.Name, HistoryChangeSet.ChangeSetTypeEnum.Deleted);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
         }
 

@@ -228,6 +228,10 @@ namespace Branonor.ElsaLix.Business
                         hierarchy.MoveBefore(node, hierarchy.Find(existingRequirementId.Value));
                     }
                 });
+            if (logHistory)
+            {
+                new HistoryManager().RecordChangeSet(projectId, creatorId, Artifact.ArtifactTypeEnum.Requirement, requirementId, name, HistoryChangeSet.ChangeSetTypeEnum.Added);
+            }
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return requirementId;
         }
@@ -258,6 +262,7 @@ namespace Branonor.ElsaLix.Business
             RetrieveById2(projectId, parentRequirementId);
             int requirementId = InsertInHierarchy(projectId, releaseId, componentId, status, requirementTypeId, authorId, ownerId, importanceId, name, description,
                 estimatePoints, false, (hierarchy, node) => hierarchy.MoveUnder(node, hierarchy.Find(parentRequirementId)));
+            new HistoryManager().RecordChangeSet(projectId, creatorId, Artifact.ArtifactTypeEnum.Requirement, requirementId, name, HistoryChangeSet.ChangeSetTypeEnum.Added);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return requirementId;
         }
@@ -343,6 +348,11 @@ namespace Branonor.ElsaLix.Business
                     throw new ArtifactNotExistsException("Requirement " + requirement.RequirementId + " does not exist");
                 }
                 ArtifactQueryHelper.CheckConcurrency("TST_REQUIREMENT", "REQUIREMENT_ID", requirement.RequirementId, requirement.ConcurrencyDate);
+                if (updHistory)
+                {
+                    //The fields changed since the caller started tracking the requirement
+                    new HistoryManager().RecordChanges(projectId, userId, Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId, requirement.Name, requirement);
+                }
                 requirement.IndentLevel = stored.IndentLevel;
                 requirement.IsSummary = stored.IsSummary;
                 requirement.LastUpdateDate = DateTime.UtcNow;
@@ -383,6 +393,8 @@ namespace Branonor.ElsaLix.Business
                 }
                 hierarchy.Save();
             }
+            RequirementView deleted = RetrieveById2(projectId, requirementId, true);
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.Requirement, requirementId, deleted.Name, HistoryChangeSet.ChangeSetTypeEnum.Deleted);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
         }
 

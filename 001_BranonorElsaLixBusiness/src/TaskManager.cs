@@ -258,6 +258,7 @@ namespace Branonor.ElsaLix.Business
                 ConcurrencyDate = now
             };
             int taskId = ManagerBase.Insert(task, "TST_TASK", "TASK_ID");
+            new HistoryManager().RecordChangeSet(projectId, userId ?? creatorId, Artifact.ArtifactTypeEnum.Task, taskId, task.Name, HistoryChangeSet.ChangeSetTypeEnum.Added);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return taskId;
         }
@@ -282,6 +283,11 @@ namespace Branonor.ElsaLix.Business
                 throw new DataValidationException("The end date of a task cannot be before its start date");
             }
             ArtifactQueryHelper.CheckConcurrency("TST_TASK", "TASK_ID", task.TaskId, task.ConcurrencyDate);
+            if (updHistory)
+            {
+                //The fields changed since the caller started tracking the task
+                new HistoryManager().RecordChanges(task.ProjectId, userId, Artifact.ArtifactTypeEnum.Task, task.TaskId, task.Name, task);
+            }
             task.LastUpdateDate = DateTime.UtcNow;
             task.ConcurrencyDate = task.LastUpdateDate;
             if (ManagerBase.Update(task, "TST_TASK", "TASK_ID") == 0)
@@ -304,6 +310,7 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Task " + taskId + " does not exist in project " + projectId);
             }
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.Task, taskId, RetrieveById(taskId, true).Name, HistoryChangeSet.ChangeSetTypeEnum.Deleted);
         }
 
         /// <summary>
