@@ -131,8 +131,8 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Incident " + incident.IncidentId + " does not exist");
             }
-            //(the callers leave the date as retrieved, or set the one their client last saw)
-            if (Math.Abs((storedDate.Value - incident.ConcurrencyDate).TotalMilliseconds) >= 1)
+            //(the callers leave the date as retrieved, or set the one their client last saw; the database keeps microseconds)
+            if (Math.Abs((storedDate.Value - incident.ConcurrencyDate).Ticks) >= TimeSpan.TicksPerMillisecond / 1000)
             {
                 throw new OptimisticConcurrencyException("Incident " + incident.IncidentId + " was changed by another user");
             }
