@@ -248,6 +248,7 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual("hello.txt", file.Name);
             Assert.AreEqual("Bob Fixer", file.AuthorName);
             Assert.AreEqual(13, file.Size);
+            Assert.IsNull(sourceCodeManager.RetrieveFileByKey("/src/missing.txt", null));
             SourceCodeFileStream opened = sourceCodeManager.OpenFile("/src/hello.txt", null, null);
             Assert.AreEqual("Hello, world\n", Encoding.UTF8.GetString(ReadAll(opened.DataStream)));
             sourceCodeManager.CloseFile(opened);

@@ -77,17 +77,11 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves an external system
+        /// Retrieves an external system (null if there is none)
         /// </summary>
-        /// <exception cref="ArtifactNotExistsException">No such system</exception>
         public DataSyncSystem RetrieveDataSyncSystemById(int dataSyncSystemId)
         {
-            DataSyncSystem dataSyncSystem = QueryFirst<DataSyncSystem>("SELECT * FROM TST_DATA_SYNC_SYSTEM WHERE DATA_SYNC_SYSTEM_ID = @Id", new { Id = dataSyncSystemId });
-            if (dataSyncSystem == null)
-            {
-                throw new ArtifactNotExistsException("Data-sync system " + dataSyncSystemId + " does not exist");
-            }
-            return dataSyncSystem;
+            return QueryFirst<DataSyncSystem>("SELECT * FROM TST_DATA_SYNC_SYSTEM WHERE DATA_SYNC_SYSTEM_ID = @Id", new { Id = dataSyncSystemId });
         }
 
         /// <summary>

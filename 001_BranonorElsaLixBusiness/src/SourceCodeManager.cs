@@ -100,12 +100,11 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves a folder of a branch by its key
+        /// Retrieves a folder of a branch by its key (null if the branch has no such folder)
         /// </summary>
-        /// <exception cref="ArtifactNotExistsException">The branch has no such folder</exception>
         public SourceCodeFolder RetrieveFolderByKey(string folderKey, string branchKey)
         {
-            return Call(() => Folder(NormalizeKey(folderKey), Branch(branchKey)));
+            return Call(() => NullIfMissing(() => Folder(NormalizeKey(folderKey), Branch(branchKey))));
         }
 
         /// <summary>
@@ -113,27 +112,26 @@ namespace Branonor.ElsaLix.Business
         /// </summary>
         /// <param name="folderId">The number of the folder</param>
         /// <param name="branchKey">The branch (the default one when null; set to the branch used)</param>
-        /// <exception cref="ArtifactNotExistsException">No such folder</exception>
+        /// <returns>The folder, null if there is none</returns>
         public SourceCodeFolder RetrieveFolderById(int folderId, ref string branchKey)
         {
             string requestedBranch = branchKey;
             string branch = Call(() => Branch(requestedBranch));
             branchKey = branch;
-            return Call(() => Folder(KeyForId(KEY_TYPE_FOLDER, folderId), branch));
+            return Call(() => NullIfMissing(() => Folder(KeyForId(KEY_TYPE_FOLDER, folderId), branch)));
         }
 
         /// <summary>
-        /// Retrieves the folder holding a file
+        /// Retrieves the folder holding a file (null if the branch has no such file)
         /// </summary>
-        /// <exception cref="ArtifactNotExistsException">The branch has no such file</exception>
         public SourceCodeFolder RetrieveFolderByFileKey(string fileKey, string branchKey)
         {
-            return Call(() =>
+            return Call(() => NullIfMissing(() =>
             {
                 string branch = Branch(branchKey);
                 GitTreeEntry entry = FileEntry(NormalizeKey(fileKey), branch);
                 return Folder(KeyOf(entry.ParentPath), branch);
-            });
+            }));
         }
 
         #endregion
@@ -170,17 +168,16 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves a file of a branch by its key, with its last revision
+        /// Retrieves a file of a branch by its key, with its last revision (null if the branch has no such file)
         /// </summary>
-        /// <exception cref="ArtifactNotExistsException">The branch has no such file</exception>
         public SourceCodeFile RetrieveFileByKey(string fileKey, string branchKey)
         {
-            return Call(() =>
+            return Call(() => NullIfMissing(() =>
             {
                 string branch = Branch(branchKey);
                 GitTreeEntry entry = FileEntry(NormalizeKey(fileKey), branch);
                 return Files(new[] { entry }, branch, null)[0];
-            });
+            }));
         }
 
         /// <summary>
@@ -335,12 +332,11 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves a revision by its key (its hash, whole or abbreviated)
+        /// Retrieves a revision by its key (its hash, whole or abbreviated); null if there is none
         /// </summary>
-        /// <exception cref="ArtifactNotExistsException">No such revision</exception>
         public SourceCodeCommit RetrieveRevisionByKey(string revisionKey, string branchKey)
         {
-            return Call(() => Commits(new List<GitCommit> { Commit(revisionKey) })[0]);
+            return Call(() => NullIfMissing(() => Commits(new List<GitCommit> { Commit(revisionKey) })[0]));
         }
 
         /// <summary>
@@ -650,6 +646,19 @@ namespace Branonor.ElsaLix.Business
             catch (System.ComponentModel.Win32Exception exception)
             {
                 throw new SourceCodeProviderLoadingException("The git command cannot be run: " + exception.Message, exception);
+            }
+        }
+
+        /// <summary>Runs a lookup, giving null for a file, folder or revision that does not exist</summary>
+        private static T NullIfMissing<T>(Func<T> lookup) where T : class
+        {
+            try
+            {
+                return lookup();
+            }
+            catch (ArtifactNotExistsException)
+            {
+                return null;
             }
         }
 
