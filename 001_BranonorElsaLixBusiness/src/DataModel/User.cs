@@ -44,6 +44,7 @@ namespace Branonor.ElsaLix.DataModel
         public DateTime? LastLockoutDate { get; set; }
         /// <summary>Failed password attempt count</summary>
         public int FailedPasswordAttemptCount { get; set; }
+        public DateTime? LastActivityDate { get; set; }
 
         /// <summary>The person's details</summary>
         public UserProfile Profile { get; set; }
