@@ -88,6 +88,7 @@ namespace Branonor.ElsaLix.Tests
             //Resolve it with a comment
             int resolvedStatusId = incidentManager.IncidentStatus_Retrieve(1, true, false).Single(s => s.Name == "Resolved").IncidentStatusId;
             Incident incident = incidentManager.RetrieveById(incidentId, true);
+            incident.StartTracking();
             incident.IncidentStatusId = resolvedStatusId;
             incident.Resolutions.Add(new IncidentResolution { Resolution = "Fixed the click handler", CreatorId = ADMINISTRATOR_ID });
             incidentManager.Update(incident, ADMINISTRATOR_ID);
@@ -106,6 +107,10 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(incidentId, incidentManager.Retrieve(projectId, "Name", true, 1, 15, filters).Single().IncidentId);
             Exception stale = Assert.Catch(() => incidentManager.Update(incident, ADMINISTRATOR_ID));
             Assert.AreEqual("System.Data.OptimisticConcurrencyException", stale.GetType().FullName);
+
+            //The history has the creation and the change of status
+            List<HistoryChangeView> history = new HistoryManager().RetrieveByArtifactId(projectId, incidentId, Artifact.ArtifactTypeEnum.Incident, null, true, null, 1, Int32.MaxValue, 0, false);
+            Assert.IsTrue(history.Any(h => h.FieldName == "IncidentStatusId"), "the change of status is in the history");
 
             //Deleted incidents are left out
             incidentManager.MarkAsDeleted(projectId, incidentId, ADMINISTRATOR_ID);

@@ -88,6 +88,11 @@ namespace Branonor.ElsaLix.Business
             incident.LastUpdateDate = now;
             incident.ConcurrencyDate = now;
             int incidentId = Insert(incident, "TST_INCIDENT", "INCIDENT_ID");
+            if (logHistory)
+            {
+                new HistoryManager().RecordChangeSet(projectId, creatorId ?? openerId, Artifact.ArtifactTypeEnum.Incident, incidentId, incident.Name,
+                    HistoryChangeSet.ChangeSetTypeEnum.Added, now);
+            }
 
             if (testRunStepIds != null)
             {
@@ -149,6 +154,11 @@ namespace Branonor.ElsaLix.Business
             }
 
             DateTime now = DateTime.UtcNow;
+            if (updHistory)
+            {
+                //The fields changed since the caller started tracking the incident
+                new HistoryManager().RecordChanges(incident.ProjectId, userId, Artifact.ArtifactTypeEnum.Incident, incident.IncidentId, incident.Name, incident, null, now);
+            }
             incident.LastUpdateDate = now;
             incident.ConcurrencyDate = now;
             Update(incident, "TST_INCIDENT", "INCIDENT_ID");
@@ -182,12 +192,15 @@ namespace Branonor.ElsaLix.Business
             const string METHOD_NAME = "MarkAsDeleted";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
 
+            DateTime now = DateTime.UtcNow;
             int count = Execute("UPDATE TST_INCIDENT SET IS_DELETED = TRUE, LAST_UPDATE_DATE = @Now, CONCURRENCY_DATE = @Now WHERE INCIDENT_ID = @IncidentId AND PROJECT_ID = @ProjectId AND NOT IS_DELETED",
-                new { Now = DateTime.UtcNow, IncidentId = incidentId, ProjectId = projectId });
+                new { Now = now, IncidentId = incidentId, ProjectId = projectId });
             if (count == 0)
             {
                 throw new ArtifactNotExistsException("Incident " + incidentId + " does not exist in project " + projectId);
             }
+            string name = Scalar<string>("SELECT NAME FROM TST_INCIDENT WHERE INCIDENT_ID = @IncidentId", new { IncidentId = incidentId });
+            new HistoryManager().RecordChangeSet(projectId, userId, Artifact.ArtifactTypeEnum.Incident, incidentId, name, HistoryChangeSet.ChangeSetTypeEnum.Deleted, now);
 
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
         }
