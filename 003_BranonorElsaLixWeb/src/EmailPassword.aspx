@@ -1,7 +1,7 @@
 <%@ Page Language="C#" MasterPageFile="~/MasterPages/Login.master" AutoEventWireup="true" CodeBehind="EmailPassword.aspx.cs" Inherits="Branonor.ElsaLix.Web.EmailPassword" %>
 <asp:Content ID="cntMainContent" ContentPlaceHolderID="cplMainContent" runat="server">
     <asp:ValidationSummary ID="PasswordRecoveryValidationSummary" runat="server" ValidationGroup="PasswordRecovery" />
-    <tstsc:PasswordRecoveryEx ID="PasswordRecovery" runat="server" RenderOuterTable="false" SuccessPageUrl="">
+    <tstsc:PasswordRecoveryEx ID="PasswordRecovery" runat="server" SuccessPageUrl="">
         <UserNameTemplate>
             <p><asp:Literal ID="ltrEnterUserName" runat="server" Text="<%$ Resources:Main,Login_EnterUserNamePassword %>" /></p>
             <div class="Failure"><asp:Literal ID="FailureText" runat="server" EnableViewState="false" /></div>
@@ -29,7 +29,7 @@
         </QuestionTemplate>
         <SuccessTemplate>
             <p><asp:Literal ID="ltrSuccess" runat="server" Text="<%$ Resources:Main,EmailPassword_Title %>" /></p>
-            <asp:HyperLink ID="lnkReturn" runat="server" NavigateUrl="<%# ReturnUrl %>" Text="<%$ Resources:Buttons,Continue %>" />
+            <asp:HyperLink ID="lnkReturn" runat="server" NavigateUrl="~/Login.aspx" Text="<%$ Resources:Buttons,Continue %>" />
         </SuccessTemplate>
     </tstsc:PasswordRecoveryEx>
 </asp:Content>

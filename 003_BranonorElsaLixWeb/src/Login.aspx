@@ -1,6 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/MasterPages/Login.master" AutoEventWireup="true" CodeBehind="Login.aspx.cs" Inherits="Branonor.ElsaLix.Web.Login" %>
 <asp:Content ID="cntMainContent" ContentPlaceHolderID="cplMainContent" runat="server">
-    <tstsc:LoginEx ID="LoginUser" runat="server" DestinationPageUrl="~/Default.aspx" RenderOuterTable="false">
+    <tstsc:LoginEx ID="LoginUser" runat="server">
         <LayoutTemplate>
             <asp:PlaceHolder ID="plcAdminMessage" runat="server" Visible="false">
                 <div class="AdminMessage"><asp:Literal ID="ltrAdminMessage" runat="server" /></div>

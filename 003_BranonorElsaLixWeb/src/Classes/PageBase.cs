@@ -47,14 +47,14 @@ namespace Branonor.ElsaLix.Web
         protected override void OnInit(EventArgs e)
         {
             const string METHOD_NAME = CLASS_NAME + "OnInit";
-            if (Request.IsAuthenticated && Context.Session != null && !(Session[SESSION_USER_ID] is int))
+            if (Context != null && Context.Request.IsAuthenticated && Context.Session != null && !(Context.Session[SESSION_USER_ID] is int))
             {
                 try
                 {
                     MembershipUser membershipUser = Membership.GetUser();
                     if (membershipUser != null && membershipUser.ProviderUserKey is int)
                     {
-                        Session[SESSION_USER_ID] = (int)membershipUser.ProviderUserKey;
+                        Context.Session[SESSION_USER_ID] = (int)membershipUser.ProviderUserKey;
                     }
                 }
                 catch (Exception exception)

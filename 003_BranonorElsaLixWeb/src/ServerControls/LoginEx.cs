@@ -9,7 +9,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
     /// expired and must be changed
     /// </summary>
     [ToolboxData("<{0}:LoginEx runat=server></{0}:LoginEx>")]
-    public class LoginEx : Login
+    public class LoginEx : System.Web.UI.WebControls.Login
     {
         /// <summary>
         /// Raised when the user's password has expired and must be changed before going on
