@@ -22,6 +22,21 @@ namespace Branonor.ElsaLix.Web
         /// <summary>The session entry holding the id of the logged-in user</summary>
         public const string SESSION_USER_ID = "userId";
 
+        /// <summary>The session entry telling whether the logged-in user is a system administrator</summary>
+        public const string SESSION_USER_IS_ADMIN = "userIsAdmin";
+
+        /// <summary>The session entry holding the id of the current project</summary>
+        public const string SESSION_PROJECT_ID = "projectId";
+
+        /// <summary>The session entry holding the name of the current project</summary>
+        public const string SESSION_PROJECT_NAME = "projectName";
+
+        /// <summary>The session entry holding the user's role in the current project</summary>
+        public const string SESSION_PROJECT_ROLE_ID = "projectRoleId";
+
+        /// <summary>The session entry holding the name of the user's role in the current project</summary>
+        public const string SESSION_PROJECT_ROLE_NAME = "projectRoleName";
+
         private ProfileEx profile = null;
 
         /// <summary>
