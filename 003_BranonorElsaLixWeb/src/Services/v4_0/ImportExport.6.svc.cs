@@ -12,13 +12,13 @@ using System.ServiceModel.Activation;
 
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.DataModel.Custom;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Utils;
-using Branonor.ElsaLix.Common.UrlRoots;
+using static Branonor.ElsaLix.Common.UrlRoots;
 using Branonor.ElsaLix.Web.Exceptions;
+using ConfigurationSettings = Branonor.ElsaLix.Common.ConfigurationSettings;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0
 {

@@ -10,9 +10,7 @@ using System.Security.Authentication;
 using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Common.ServiceContracts;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.ServerControls.HtmlEditor.Common;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 
