@@ -1,3 +1,6 @@
+using System.Net.Configuration;
+using System.Net.Mail;
+using System.Web.Configuration;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -52,11 +55,53 @@ namespace Branonor.ElsaLix.Web.ServerControls
     }
 
     /// <summary>
-    /// The application's password recovery control. It renders as the standard ASP.NET one.
+    /// The application's password recovery control. It renders as the standard ASP.NET one, and delivers its mail
+    /// into the pickup folder when the configuration (system.net/mailSettings/smtp) asks for one: Mono's SmtpClient
+    /// ignores the configured delivery method and would try the network without a host.
     /// </summary>
     [ToolboxData("<{0}:PasswordRecoveryEx runat=server></{0}:PasswordRecoveryEx>")]
     public class PasswordRecoveryEx : PasswordRecovery
     {
+        private bool mailDelivered = false;
+
+        /// <summary>
+        /// Delivers the mail into the configured pickup folder (and stops the control from sending it again)
+        /// </summary>
+        /// <param name="e">The mail</param>
+        protected override void OnSendingMail(MailMessageEventArgs e)
+        {
+            base.OnSendingMail(e);
+            if (e.Cancel)
+            {
+                return;
+            }
+            SmtpSection smtpSection = WebConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+            if (smtpSection != null && smtpSection.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            {
+                using (SmtpClient smtpClient = new SmtpClient())
+                {
+                    smtpClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                    smtpClient.PickupDirectoryLocation = smtpSection.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                    smtpClient.Send(e.Message);
+                }
+                this.mailDelivered = true;
+                e.Cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// Ignores the failure of a second sending of a mail already delivered (Mono sends it even when cancelled)
+        /// </summary>
+        /// <param name="e">The failure</param>
+        protected override void OnSendMailError(SendMailErrorEventArgs e)
+        {
+            if (this.mailDelivered)
+            {
+                e.Handled = true;
+                return;
+            }
+            base.OnSendMailError(e);
+        }
     }
 
     /// <summary>
