@@ -83,5 +83,37 @@ namespace Branonor.ElsaLix.Tests
             again.Clear();
             again.Save();
         }
+        [Test]
+        public void ProfileEx_ReadsAndKeepsTheProfileOfAUser()
+        {
+            //The system administrator of a fresh database
+            ProfileEx profile = new ProfileEx("administrator");
+            Assert.AreEqual(1, profile.UserId);
+            Assert.IsTrue(profile.IsAdmin);
+            Assert.AreEqual("System", profile.FirstName);
+            Assert.AreEqual("Administrator", profile.LastName);
+            int? lastOpenedProjectGroupId = profile.LastOpenedProjectGroupId;
+            string department = profile.Department;
+
+            //What the pages remember, read back by a new profile
+            profile.LastOpenedProjectGroupId = 1;
+            profile.Department = "Quality";
+            profile.Save();
+            ProfileEx reread = new ProfileEx("Administrator");
+            Assert.AreEqual(1, reread.LastOpenedProjectGroupId);
+            Assert.AreEqual("Quality", reread.Department);
+            Assert.IsTrue(reread.IsAdmin);
+
+            //Put back what was there
+            reread.LastOpenedProjectGroupId = lastOpenedProjectGroupId;
+            reread.Department = department;
+            reread.Save();
+            Assert.AreEqual(lastOpenedProjectGroupId, new ProfileEx("administrator").LastOpenedProjectGroupId);
+
+            //No such user: an empty profile that cannot be saved
+            ProfileEx nobody = new ProfileEx("no-such-user");
+            Assert.AreEqual(0, nobody.UserId);
+            Assert.Throws<InvalidOperationException>(nobody.Save);
+        }
     }
 }
