@@ -1,0 +1,337 @@
+// Stand-in for the part of .NET Framework 4.8's WebHttpBehavior that Mono 6.8 lacks: the request formatter of
+// REST operations. Mono 6.8 cannot read a request body of several parts (WebMessageBodyStyle.Wrapped or
+// WrappedRequest, in JSON or XML: the operation is not called and the client gets 200 with an empty body), and
+// a POST with an empty JSON body brings the whole server process down. This formatter reads the request as
+// .NET does: the UriTemplate path and query variables go to their parameters, and the body's wrapper object
+// (JSON object or XML element) hands each member to the parameter of the same name; a bare body goes to the one
+// parameter left. An empty body is read as no parts. Replies are still written by the formatter that
+// WebHttpBehavior installed. Added to REST endpoints by WrappedRequestBehavior (web.config behavior extension
+// "wrappedRequests", or a service host factory), after webHttp.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Configuration;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
+using System.ServiceModel.Web;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace System.ServiceModel.Web
+{
+    /// <summary>
+    /// Reads the parameters of a REST operation from the request URL and body (see the top of the file)
+    /// </summary>
+    public class WrappedRequestFormatter : IDispatchMessageFormatter
+    {
+        private readonly OperationDescription operation;
+        private readonly IDispatchMessageFormatter replyFormatter;
+        private readonly Uri baseAddress;
+        private readonly UriTemplate template;
+        private readonly bool wrappedRequest;
+        private readonly List<MessagePartDescription> parts;
+        private readonly QueryStringConverter converter = new QueryStringConverter();
+
+        /// <summary>
+        /// Creates the formatter of one operation
+        /// </summary>
+        /// <param name="operation">The operation</param>
+        /// <param name="endpoint">The endpoint (its address is the base of the UriTemplate)</param>
+        /// <param name="replyFormatter">The formatter that writes the replies</param>
+        public WrappedRequestFormatter(OperationDescription operation, ServiceEndpoint endpoint, IDispatchMessageFormatter replyFormatter)
+        {
+            this.operation = operation;
+            this.replyFormatter = replyFormatter;
+            this.baseAddress = endpoint.Address.Uri;
+
+            WebGetAttribute webGet = operation.Behaviors.Find<WebGetAttribute>();
+            WebInvokeAttribute webInvoke = operation.Behaviors.Find<WebInvokeAttribute>();
+            this.parts = new List<MessagePartDescription>(operation.Messages[0].Body.Parts);
+
+            string uriTemplate = (webGet != null) ? webGet.UriTemplate : (webInvoke != null ? webInvoke.UriTemplate : null);
+            if (String.IsNullOrEmpty(uriTemplate))
+            {
+                //The default: the operation name, and for a GET each parameter in the query string
+                StringBuilder builder = new StringBuilder(operation.Name);
+                if (webGet != null)
+                {
+                    for (int i = 0; i < this.parts.Count; i++)
+                    {
+                        builder.Append(i == 0 ? "?" : "&").Append(this.parts[i].Name).Append("={").Append(this.parts[i].Name).Append("}");
+                    }
+                }
+                uriTemplate = builder.ToString();
+            }
+            this.template = new UriTemplate(uriTemplate);
+
+            WebMessageBodyStyle bodyStyle = (webGet != null) ? webGet.BodyStyle : (webInvoke != null ? webInvoke.BodyStyle : WebMessageBodyStyle.Bare);
+            this.wrappedRequest = (bodyStyle == WebMessageBodyStyle.Wrapped || bodyStyle == WebMessageBodyStyle.WrappedRequest);
+        }
+
+        /// <summary>
+        /// Fills the parameters of the operation from the request
+        /// </summary>
+        public void DeserializeRequest(Message message, object[] parameters)
+        {
+            //The variables of the UriTemplate (path and query)
+            NameValueCollection variables = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
+            Uri requestUri = RequestUri(message);
+            if (requestUri != null)
+            {
+                UriTemplateMatch match = this.template.Match(EndpointBase(requestUri), requestUri);
+                if (match != null)
+                {
+                    foreach (string key in match.BoundVariables.AllKeys)
+                    {
+                        variables[key] = match.BoundVariables[key];
+                    }
+                }
+            }
+
+            List<int> bodyParts = new List<int>();
+            for (int i = 0; i < this.parts.Count; i++)
+            {
+                MessagePartDescription part = this.parts[i];
+                string value = variables[part.Name];
+                if (value != null || IsTemplateVariable(part.Name))
+                {
+                    parameters[part.Index] = (value == null) ? DefaultOf(part.Type) : this.converter.ConvertStringToValue(value, part.Type);
+                }
+                else
+                {
+                    parameters[part.Index] = DefaultOf(part.Type);
+                    bodyParts.Add(i);
+                }
+            }
+            if (bodyParts.Count == 0)
+            {
+                return;
+            }
+
+            XElement body = ReadBody(message);
+            if (body == null)
+            {
+                //An empty body: no parts
+                return;
+            }
+            bool json = (body.Attribute("type") != null && body.Name.LocalName == "root");
+            if (!this.wrappedRequest && bodyParts.Count == 1)
+            {
+                MessagePartDescription part = this.parts[bodyParts[0]];
+                parameters[part.Index] = json ? ReadJson(body, part.Type, body.Name.LocalName) : ReadXml(body, part.Type, body.Name.LocalName, body.Name.NamespaceName);
+                return;
+            }
+            foreach (int i in bodyParts)
+            {
+                MessagePartDescription part = this.parts[i];
+                XElement member = null;
+                foreach (XElement element in body.Elements())
+                {
+                    if (element.Name.LocalName == part.Name || (json && element.Name.LocalName == "item" && (string)element.Attribute("item") == part.Name))
+                    {
+                        member = element;
+                        break;
+                    }
+                }
+                if (member != null)
+                {
+                    parameters[part.Index] = json ? ReadJson(member, part.Type, member.Name.LocalName) : ReadXml(member, part.Type, member.Name.LocalName, member.Name.NamespaceName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the reply (by the formatter that WebHttpBehavior installed)
+        /// </summary>
+        public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
+        {
+            return this.replyFormatter.SerializeReply(messageVersion, parameters, result);
+        }
+
+        private bool IsTemplateVariable(string name)
+        {
+            foreach (string variable in this.template.PathSegmentVariableNames)
+            {
+                if (String.Equals(variable, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            foreach (string variable in this.template.QueryValueVariableNames)
+            {
+                if (String.Equals(variable, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The base address of the endpoint as the client named the host (the request may name it differently)
+        /// </summary>
+        private Uri EndpointBase(Uri requestUri)
+        {
+            UriBuilder builder = new UriBuilder(requestUri);
+            builder.Path = this.baseAddress.AbsolutePath;
+            builder.Query = "";
+            builder.Fragment = "";
+            return builder.Uri;
+        }
+
+        private static Uri RequestUri(Message message)
+        {
+            if (message.Properties.ContainsKey("UriTemplateMatchResults"))
+            {
+                UriTemplateMatch match = message.Properties["UriTemplateMatchResults"] as UriTemplateMatch;
+                if (match != null && match.RequestUri != null)
+                {
+                    return match.RequestUri;
+                }
+            }
+            if (message.Properties.Via != null)
+            {
+                return message.Properties.Via;
+            }
+            return message.Headers.To;
+        }
+
+        private static object DefaultOf(Type type)
+        {
+            return (type.IsValueType) ? Activator.CreateInstance(type) : null;
+        }
+
+        /// <summary>
+        /// Reads the body as an element: the JSON infoset (root element 'root') or the XML; null if empty
+        /// </summary>
+        private static XElement ReadBody(Message message)
+        {
+            if (message.IsEmpty)
+            {
+                return null;
+            }
+            XmlDictionaryReader reader;
+            try
+            {
+                reader = message.GetReaderAtBodyContents();
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
+            using (reader)
+            {
+                reader.MoveToContent();
+                if (reader.NodeType != XmlNodeType.Element)
+                {
+                    return null;
+                }
+                if (reader.LocalName == "Binary" && reader.NamespaceURI == "")
+                {
+                    //A body of another content type (e.g. none given): read as JSON if it looks so, else as XML
+                    byte[] bytes = reader.ReadElementContentAsBase64();
+                    return ParseRaw(bytes);
+                }
+                XElement element = XElement.Load(reader.ReadSubtree());
+                if (element.Name.LocalName == "root" && element.Attribute("type") != null && !element.HasElements && element.Value.Length == 0
+                    && (string)element.Attribute("type") != "object")
+                {
+                    return null;
+                }
+                return element;
+            }
+        }
+
+        private static XElement ParseRaw(byte[] bytes)
+        {
+            string text = Encoding.UTF8.GetString(bytes).Trim().TrimStart('\uFEFF');
+            if (text.Length == 0)
+            {
+                return null;
+            }
+            if (text[0] == '{' || text[0] == '[')
+            {
+                byte[] json = Encoding.UTF8.GetBytes(text);
+                using (XmlDictionaryReader jsonReader = JsonReaderWriterFactory.CreateJsonReader(json, XmlDictionaryReaderQuotas.Max))
+                {
+                    return XElement.Load(jsonReader);
+                }
+            }
+            return XElement.Parse(text);
+        }
+
+        private static object ReadJson(XElement element, Type type, string rootName)
+        {
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(type, rootName);
+            using (XmlReader reader = element.CreateReader())
+            {
+                return serializer.ReadObject(reader);
+            }
+        }
+
+        private static object ReadXml(XElement element, Type type, string name, string ns)
+        {
+            DataContractSerializer serializer = new DataContractSerializer(type, name, ns);
+            using (XmlReader reader = element.CreateReader())
+            {
+                return serializer.ReadObject(reader);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Installs <see cref="WrappedRequestFormatter"/> on each operation of a REST endpoint (add it after webHttp)
+    /// </summary>
+    public class WrappedRequestBehavior : IEndpointBehavior
+    {
+        public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
+        {
+        }
+
+        public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
+        {
+            foreach (OperationDescription operation in endpoint.Contract.Operations)
+            {
+                if (!endpointDispatcher.DispatchRuntime.Operations.Contains(operation.Name))
+                {
+                    continue;
+                }
+                DispatchOperation dispatchOperation = endpointDispatcher.DispatchRuntime.Operations[operation.Name];
+                dispatchOperation.DeserializeRequest = true;
+                dispatchOperation.Formatter = new WrappedRequestFormatter(operation, endpoint, dispatchOperation.Formatter);
+            }
+        }
+
+        public void Validate(ServiceEndpoint endpoint)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The web.config element of <see cref="WrappedRequestBehavior"/> (behavior extension "wrappedRequests")
+    /// </summary>
+    public class WrappedRequestBehaviorElement : BehaviorExtensionElement
+    {
+        public override Type BehaviorType
+        {
+            get { return typeof(WrappedRequestBehavior); }
+        }
+
+        protected override object CreateBehavior()
+        {
+            return new WrappedRequestBehavior();
+        }
+    }
+}
