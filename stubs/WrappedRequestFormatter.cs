@@ -96,6 +96,12 @@ namespace System.ServiceModel.Web
                 }
             }
 
+            string accept = AcceptOf(message);
+            if (accept != null && accept.IndexOf("json", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                SetJsonReply();
+            }
+
             List<int> bodyParts = new List<int>();
             for (int i = 0; i < this.parts.Count; i++)
             {
@@ -117,6 +123,11 @@ namespace System.ServiceModel.Web
             }
 
             XElement body = ReadBody(message);
+            if (body != null && body.Name.LocalName == "root" && body.Attribute("type") != null)
+            {
+                //A JSON request is answered in JSON (unless the client asked otherwise), as automatic format selection does
+                SetJsonReplyUnlessAccepted(message);
+            }
             if (body == null)
             {
                 //An empty body: no parts
@@ -153,7 +164,60 @@ namespace System.ServiceModel.Web
         /// </summary>
         public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
         {
-            return this.replyFormatter.SerializeReply(messageVersion, parameters, result);
+            OperationContext context = OperationContext.Current;
+            if (context == null || !context.IncomingMessageProperties.ContainsKey(REPLY_JSON))
+            {
+                return this.replyFormatter.SerializeReply(messageVersion, parameters, result);
+            }
+
+            //A JSON reply: the return value as the body (bare), as .NET writes it
+            Message reply;
+            Type returnType = (this.operation.Messages.Count > 1 && this.operation.Messages[1].Body.ReturnValue != null) ? this.operation.Messages[1].Body.ReturnValue.Type : null;
+            if (returnType == null || returnType == typeof(void))
+            {
+                reply = Message.CreateMessage(messageVersion, (string)null);
+            }
+            else
+            {
+                reply = Message.CreateMessage(messageVersion, (string)null, result, new DataContractJsonSerializer(returnType));
+            }
+            reply.Properties.Add(WebBodyFormatMessageProperty.Name, new WebBodyFormatMessageProperty(WebContentFormat.Json));
+            HttpResponseMessageProperty response = new HttpResponseMessageProperty();
+            response.Headers[System.Net.HttpResponseHeader.ContentType] = "application/json; charset=utf-8";
+            reply.Properties.Add(HttpResponseMessageProperty.Name, response);
+            return reply;
+        }
+
+        /// <summary>
+        /// The property of the request that asks for a JSON reply
+        /// </summary>
+        private const string REPLY_JSON = "ElsaLix.ReplyJson";
+
+        private static void SetJsonReply()
+        {
+            OperationContext context = OperationContext.Current;
+            if (context != null && !context.IncomingMessageProperties.ContainsKey(REPLY_JSON))
+            {
+                context.IncomingMessageProperties.Add(REPLY_JSON, true);
+            }
+        }
+
+        private static void SetJsonReplyUnlessAccepted(Message message)
+        {
+            string accept = AcceptOf(message);
+            if (String.IsNullOrEmpty(accept) || accept.IndexOf("xml", StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                SetJsonReply();
+            }
+        }
+
+        private static string AcceptOf(Message message)
+        {
+            if (message.Properties.ContainsKey(HttpRequestMessageProperty.Name))
+            {
+                return ((HttpRequestMessageProperty)message.Properties[HttpRequestMessageProperty.Name]).Headers["Accept"];
+            }
+            return null;
         }
 
         private bool IsTemplateVariable(string name)
@@ -288,6 +352,153 @@ namespace System.ServiceModel.Web
     }
 
     /// <summary>
+    /// Wraps the message encoding of a REST binding so that a request with an empty body is read as an empty
+    /// message: Mono's web message encoder brings the server process down on an empty JSON body (see the top
+    /// of the file). Applied by <see cref="WrappedRequestBehavior.GuardEmptyBody"/>.
+    /// </summary>
+    public class EmptyBodyMessageEncodingBindingElement : MessageEncodingBindingElement
+    {
+        private readonly MessageEncodingBindingElement inner;
+
+        public EmptyBodyMessageEncodingBindingElement(MessageEncodingBindingElement inner)
+        {
+            this.inner = inner;
+        }
+
+        public override MessageVersion MessageVersion
+        {
+            get { return this.inner.MessageVersion; }
+            set { this.inner.MessageVersion = value; }
+        }
+
+        public override MessageEncoderFactory CreateMessageEncoderFactory()
+        {
+            return new EmptyBodyMessageEncoderFactory(this.inner.CreateMessageEncoderFactory());
+        }
+
+        public override BindingElement Clone()
+        {
+            return new EmptyBodyMessageEncodingBindingElement((MessageEncodingBindingElement)this.inner.Clone());
+        }
+
+        public override T GetProperty<T>(BindingContext context)
+        {
+            return this.inner.GetProperty<T>(context);
+        }
+
+        public override bool CanBuildChannelListener<TChannel>(BindingContext context)
+        {
+            return context.CanBuildInnerChannelListener<TChannel>();
+        }
+
+        public override IChannelListener<TChannel> BuildChannelListener<TChannel>(BindingContext context)
+        {
+            context.BindingParameters.Add(this);
+            return context.BuildInnerChannelListener<TChannel>();
+        }
+    }
+
+    internal class EmptyBodyMessageEncoderFactory : MessageEncoderFactory
+    {
+        private readonly MessageEncoderFactory inner;
+        private readonly EmptyBodyMessageEncoder encoder;
+
+        internal EmptyBodyMessageEncoderFactory(MessageEncoderFactory inner)
+        {
+            this.inner = inner;
+            this.encoder = new EmptyBodyMessageEncoder(inner.Encoder);
+        }
+
+        public override MessageEncoder Encoder
+        {
+            get { return this.encoder; }
+        }
+
+        public override MessageVersion MessageVersion
+        {
+            get { return this.inner.MessageVersion; }
+        }
+    }
+
+    internal class EmptyBodyMessageEncoder : MessageEncoder
+    {
+        private readonly MessageEncoder inner;
+
+        internal EmptyBodyMessageEncoder(MessageEncoder inner)
+        {
+            this.inner = inner;
+        }
+
+        public override string ContentType
+        {
+            get { return this.inner.ContentType; }
+        }
+
+        public override string MediaType
+        {
+            get { return this.inner.MediaType; }
+        }
+
+        public override MessageVersion MessageVersion
+        {
+            get { return this.inner.MessageVersion; }
+        }
+
+        public override bool IsContentTypeSupported(string contentType)
+        {
+            return this.inner.IsContentTypeSupported(contentType);
+        }
+
+        public override T GetProperty<T>()
+        {
+            return this.inner.GetProperty<T>();
+        }
+
+        public override Message ReadMessage(ArraySegment<byte> buffer, BufferManager bufferManager, string contentType)
+        {
+            if (buffer.Count == 0 || IsBlank(buffer.Array, buffer.Offset, buffer.Count))
+            {
+                return Message.CreateMessage(this.inner.MessageVersion, (string)null);
+            }
+            return this.inner.ReadMessage(buffer, bufferManager, contentType);
+        }
+
+        public override Message ReadMessage(Stream stream, int maxSizeOfHeaders, string contentType)
+        {
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            byte[] bytes = copy.ToArray();
+            if (bytes.Length == 0 || IsBlank(bytes, 0, bytes.Length))
+            {
+                return Message.CreateMessage(this.inner.MessageVersion, (string)null);
+            }
+            return this.inner.ReadMessage(new MemoryStream(bytes), maxSizeOfHeaders, contentType);
+        }
+
+        public override void WriteMessage(Message message, Stream stream)
+        {
+            this.inner.WriteMessage(message, stream);
+        }
+
+        public override ArraySegment<byte> WriteMessage(Message message, int maxMessageSize, BufferManager bufferManager, int messageOffset)
+        {
+            return this.inner.WriteMessage(message, maxMessageSize, bufferManager, messageOffset);
+        }
+
+        private static bool IsBlank(byte[] bytes, int offset, int count)
+        {
+            for (int i = offset; i < offset + count; i++)
+            {
+                if (bytes[i] != (byte)' ' && bytes[i] != (byte)'\t' && bytes[i] != (byte)'\r' && bytes[i] != (byte)'\n')
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
     /// Installs <see cref="WrappedRequestFormatter"/> on each operation of a REST endpoint (add it after webHttp)
     /// </summary>
     public class WrappedRequestBehavior : IEndpointBehavior
@@ -316,6 +527,33 @@ namespace System.ServiceModel.Web
 
         public void Validate(ServiceEndpoint endpoint)
         {
+        }
+
+        /// <summary>
+        /// Makes the binding of a REST endpoint read an empty request body as an empty message (see
+        /// <see cref="EmptyBodyMessageEncodingBindingElement"/>); call it before the host opens
+        /// </summary>
+        /// <param name="endpoint">The endpoint</param>
+        public static void GuardEmptyBody(ServiceEndpoint endpoint)
+        {
+            BindingElementCollection elements = endpoint.Binding.CreateBindingElements();
+            for (int i = 0; i < elements.Count; i++)
+            {
+                MessageEncodingBindingElement encoding = elements[i] as MessageEncodingBindingElement;
+                if (encoding != null && !(encoding is EmptyBodyMessageEncodingBindingElement))
+                {
+                    elements[i] = new EmptyBodyMessageEncodingBindingElement(encoding);
+                    CustomBinding binding = new CustomBinding(elements);
+                    binding.Name = endpoint.Binding.Name;
+                    binding.Namespace = endpoint.Binding.Namespace;
+                    binding.OpenTimeout = endpoint.Binding.OpenTimeout;
+                    binding.CloseTimeout = endpoint.Binding.CloseTimeout;
+                    binding.SendTimeout = endpoint.Binding.SendTimeout;
+                    binding.ReceiveTimeout = endpoint.Binding.ReceiveTimeout;
+                    endpoint.Binding = binding;
+                    return;
+                }
+            }
         }
     }
 

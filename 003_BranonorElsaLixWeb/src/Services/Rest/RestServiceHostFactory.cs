@@ -82,6 +82,8 @@ namespace Branonor.ElsaLix.Web.Services.Rest
                 {
                     continue;
                 }
+                //Mono's web encoder brings the process down on an empty JSON body
+                WrappedRequestBehavior.GuardEmptyBody(endpoint);
                 if (endpoint.Behaviors.Find<WebHttpBehavior>() == null)
                 {
                     WebHttpBehavior webHttp = new WebHttpBehavior();
