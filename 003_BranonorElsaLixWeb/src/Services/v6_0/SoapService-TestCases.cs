@@ -13,7 +13,7 @@ using Branonor.ElsaLix.Common;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {
-	public partial class SoapService : Web.Services.SoapService.SoapServiceBase, ISoapService
+	public partial class SoapService : SoapServiceBase, ISoapService
 	{
 		/// <summary>
 		/// Used to allow an existing test case to be updated
