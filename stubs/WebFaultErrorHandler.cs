@@ -39,7 +39,7 @@ namespace System.ServiceModel.Web
             bool json = WantsJson();
             if (detail == null)
             {
-                fault = Message.CreateMessage(version, null);
+                fault = Message.CreateMessage(version, null, new EmptyBodyWriter());
             }
             else if (json)
             {

@@ -175,7 +175,7 @@ namespace System.ServiceModel.Web
             Type returnType = (this.operation.Messages.Count > 1 && this.operation.Messages[1].Body.ReturnValue != null) ? this.operation.Messages[1].Body.ReturnValue.Type : null;
             if (returnType == null || returnType == typeof(void))
             {
-                reply = Message.CreateMessage(messageVersion, (string)null);
+                reply = Message.CreateMessage(messageVersion, (string)null, new EmptyBodyWriter());
             }
             else
             {
@@ -348,6 +348,22 @@ namespace System.ServiceModel.Web
             {
                 return serializer.ReadObject(reader);
             }
+        }
+    }
+
+    /// <summary>
+    /// The body of a reply that has none (a void operation, a fault without detail). Mono writes a message made
+    /// without a body as a nil element, which its JSON writer cannot write (the process goes down).
+    /// </summary>
+    internal class EmptyBodyWriter : BodyWriter
+    {
+        internal EmptyBodyWriter()
+            : base(true)
+        {
+        }
+
+        protected override void OnWriteBodyContents(XmlDictionaryWriter writer)
+        {
         }
     }
 

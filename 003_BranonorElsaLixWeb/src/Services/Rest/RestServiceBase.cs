@@ -32,8 +32,8 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <summary>The name of the query parameter or header that holds the API key</summary>
         public const string PARAMETER_API_KEY = "api-key";
 
-        private bool authenticationChecked = false;
-        private User authenticatedUser = null;
+        /// <summary>The property of the incoming message that keeps the user who made the call</summary>
+        private const string PROPERTY_AUTHENTICATED_USER = "ElsaLix.AuthenticatedUser";
 
         #region Authentication
 
@@ -79,22 +79,29 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         {
             get
             {
-                if (!this.authenticationChecked)
+                OperationContext context = OperationContext.Current;
+                if (context != null && context.IncomingMessageProperties.ContainsKey(PROPERTY_AUTHENTICATED_USER))
                 {
-                    this.authenticationChecked = true;
-                    string userName, password, apiKey;
-                    ReadCredentials(out userName, out password, out apiKey);
-                    if (!String.IsNullOrEmpty(password))
-                    {
-                        //The Basic password may be the user's API key or their password
-                        this.authenticatedUser = ServiceSecurity.AuthenticateUserByApiKeyOrPassword(userName, password);
-                    }
-                    else
-                    {
-                        this.authenticatedUser = ServiceSecurity.AuthenticateUser(userName, null, apiKey);
-                    }
+                    return context.IncomingMessageProperties[PROPERTY_AUTHENTICATED_USER] as User;
                 }
-                return this.authenticatedUser;
+
+                string userName, password, apiKey;
+                ReadCredentials(out userName, out password, out apiKey);
+                User user;
+                if (!String.IsNullOrEmpty(password))
+                {
+                    //The Basic password may be the user's API key or their password
+                    user = ServiceSecurity.AuthenticateUserByApiKeyOrPassword(userName, password);
+                }
+                else
+                {
+                    user = ServiceSecurity.AuthenticateUser(userName, null, apiKey);
+                }
+                if (context != null)
+                {
+                    context.IncomingMessageProperties[PROPERTY_AUTHENTICATED_USER] = user;
+                }
+                return user;
             }
         }
 
