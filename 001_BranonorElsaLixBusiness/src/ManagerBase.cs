@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -16,20 +15,12 @@ namespace Branonor.ElsaLix.Business
     /// </summary>
     public abstract class ManagerBase
     {
-        /// <summary>The name of the connection string in web.config (app.config for the tests)</summary>
-        public const string CONNECTION_STRING_NAME = "ElsaLixDatabase";
-
         private static readonly ConcurrentDictionary<string, HashSet<string>> tableColumns = new ConcurrentDictionary<string, HashSet<string>>();
 
         /// <summary>Opens a connection to the database</summary>
         public static NpgsqlConnection OpenConnection()
         {
-            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[CONNECTION_STRING_NAME];
-            if (settings == null)
-            {
-                throw new ConfigurationErrorsException("The connection string '" + CONNECTION_STRING_NAME + "' is missing");
-            }
-            NpgsqlConnection connection = new NpgsqlConnection(settings.ConnectionString);
+            NpgsqlConnection connection = new NpgsqlConnection(Common.Configuration.GetConnectionStringSetting());
             connection.Open();
             return connection;
         }
