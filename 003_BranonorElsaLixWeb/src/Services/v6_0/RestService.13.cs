@@ -9,7 +9,6 @@ using System.Data;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.Utilities;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;

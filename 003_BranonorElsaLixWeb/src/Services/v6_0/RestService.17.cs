@@ -13,18 +13,12 @@ using System.Security.Principal;
 using System.Xml.Serialization;
 using System.Linq;
 
-using Microsoft.ServiceModel.Samples;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.DataContracts;
-using Branonor.ElsaLix.Business.Services.v6_0;
 using Branonor.ElsaLix.Web.Services.Rest;
-using IncidentBuilderManager = Branonor.ElsaLix.Business.IncidentBuilderManager;
-using WebServiceUser = Branonor.ElsaLix.Business.Services.v6_0.WebServiceUser;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.JobResults;
 using System.Net;
 using System.IO;
 

@@ -11,9 +11,7 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
-using CustomList = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomList;
 using CustomProperty = Branonor.ElsaLix.DataModel.CustomProperty;
-using CustomPropertyValue = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomPropertyValue;
 using ProjectRole = Branonor.ElsaLix.DataModel.ProjectRole;
 using Resources;
 

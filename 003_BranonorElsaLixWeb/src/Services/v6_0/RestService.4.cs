@@ -11,19 +11,14 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using static Branonor.ElsaLix.Common.Configuration;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.Common;
-using Branonor.ElsaLix.Web.DataObjects;
-using Branonor.ElsaLix.Web.DataObjects.Serialization;
 using Branonor.ElsaLix.Web.Resources;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Serialization;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using RemoteIncident = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteIncident;
 using RemoteProject = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProject;
 using RemoteProjectUser = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProjectUser;
 using RemoteArtifactField = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteArtifactField;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PlanningBoard;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

@@ -13,8 +13,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.Rest.V2;
-using Branonor.ElsaLix.Web.Services.Rest.V3_0;
 using Branonor.ElsaLix.Web.Services.v5_0;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 

@@ -8,23 +8,13 @@ using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.Inflex;
-using Branonor.ElsaLix.Web.Services.ImportExport;
-using Branonor.ElsaLix.Web.Services.ImportExport.DataObjects;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Configuration;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.AttachmentValidation;
-using BranonorCustomFields = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomField;
-using BranonorCustomFieldValue = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomFieldValue;
-using BranonorCustomPropertyDefinition = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.CustomPropertyDefinition;
-using BranonorFilter = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.Filter;
 using EncodingConsts = Branonor.ElsaLix.Common.Consts;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.SimulationEditor;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.AutomationEngine;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

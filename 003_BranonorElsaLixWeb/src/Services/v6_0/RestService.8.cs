@@ -10,7 +10,6 @@ using Branonor.ElsaLix.Common;
 
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.PaginationEnums;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

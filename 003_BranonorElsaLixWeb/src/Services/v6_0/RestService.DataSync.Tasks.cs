@@ -11,7 +11,6 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using TST = Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.Services.v6_0.Utils;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Resources;
 

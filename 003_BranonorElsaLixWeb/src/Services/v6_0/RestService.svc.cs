@@ -13,10 +13,7 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PopulationFunctions;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.UpdateFunctions;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.Attributes;
 using HttpStatusCode = System.Net.HttpStatusCode;
 using ConfigurationSettings = Branonor.ElsaLix.Common.ConfigurationSettings;
 

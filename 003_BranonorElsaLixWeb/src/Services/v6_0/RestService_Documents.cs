@@ -15,7 +15,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.v6_0.RequestFunctions;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 
 using Resources;

@@ -10,6 +10,7 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
+using DateRange = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.DateRange;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

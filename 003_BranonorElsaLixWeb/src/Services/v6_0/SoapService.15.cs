@@ -29,7 +29,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.ServerControls;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.Validation;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Web.Classes;
 using System.Security.Cryptography.X509Certificates;

@@ -7,12 +7,10 @@ using System.Web;
 using System.Web.Security;
 using System.Xml.Serialization;
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Business.ExportImport;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.ServerControls;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Business.Imports;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

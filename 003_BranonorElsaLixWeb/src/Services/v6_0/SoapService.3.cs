@@ -5,7 +5,6 @@ using System.Linq;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PopulationFunctions;
 using Branonor.ElsaLix.Common;
 using Resources;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Web.ServiceReference_v6_0;
 using Branonor.ElsaLix.Web.Services.Wsdl.Documentation;
 using Branonor.ElsaLix.Web.Classes;
 

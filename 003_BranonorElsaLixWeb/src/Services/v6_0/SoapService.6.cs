@@ -8,9 +8,7 @@ using Branonor.ElsaLix.Web.Services;
 
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Classes;
-using Branonor.ElsaLix.Web.Classes.Ajax;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Utilities;
 
 
 namespace Branonor.ElsaLix.Web.Services.v6_0

@@ -7,10 +7,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.Factories;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.Filters;
-using Branonor.ElsaLix.Web.Services.v6_0.DataObjects.Sort;
-using Branonor.ElsaLix.Web.Support;
 using Task = System.Threading.Tasks.Task;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0

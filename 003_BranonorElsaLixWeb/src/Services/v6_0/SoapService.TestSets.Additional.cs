@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Web.ExceptionHandling;
-using Branonor.ElsaLix.Web.Services.v6_0.DataMapping;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
