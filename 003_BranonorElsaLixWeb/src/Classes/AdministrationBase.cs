@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Web;
+using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Attributes;
 using Branonor.ElsaLix.Web.Classes;
@@ -90,6 +91,28 @@ namespace Branonor.ElsaLix.Web
                     return projectTemplateId;
                 }
                 return 0;
+            }
+        }
+
+        /// <summary>
+        /// The name of the project template of the page (null if none)
+        /// </summary>
+        protected string ProjectTemplateName
+        {
+            get
+            {
+                if (ProjectTemplateId < 1)
+                {
+                    return null;
+                }
+                try
+                {
+                    return new TemplateManager().RetrieveById(ProjectTemplateId).Name;
+                }
+                catch (ArtifactNotExistsException)
+                {
+                    return null;
+                }
             }
         }
 
@@ -250,10 +273,7 @@ namespace Branonor.ElsaLix.Web
                 return false;
             }
             if (administrationLevel.Allows(AdministrationLevelAttribute.AdministrationLevels.ProjectTemplateAdmin) && ProjectTemplateId > 0 &&
-                CountMemberships(
-                    "SELECT COUNT(*) FROM TST_PROJECT_USER PU INNER JOIN TST_PROJECT PRJ ON PU.PROJECT_ID = PRJ.PROJECT_ID " +
-                    "INNER JOIN TST_PROJECT_ROLE R ON PU.PROJECT_ROLE_ID = R.PROJECT_ROLE_ID " +
-                    "WHERE PU.USER_ID = @userId AND PRJ.PROJECT_TEMPLATE_ID = @id AND R.IS_ADMIN = TRUE AND R.IS_ACTIVE = TRUE", ProjectTemplateId) > 0)
+                new TemplateManager().IsAuthorizedToEditTemplate(Profile.UserId, ProjectTemplateId))
             {
                 return true;
             }

@@ -1,8 +1,11 @@
 using System;
 using System.Globalization;
+using System.Web;
 using System.Web.Security;
+using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Npgsql;
+using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web
 {
@@ -32,6 +35,7 @@ namespace Branonor.ElsaLix.Web
         private int? userId = null;
         private bool projectLoaded = false;
         private string projectName = null;
+        private int projectTemplateId = 0;
         private int projectRoleId = 0;
 
         #region Properties
@@ -110,6 +114,18 @@ namespace Branonor.ElsaLix.Web
         }
 
         /// <summary>
+        /// The project template of the current project (0 if none)
+        /// </summary>
+        public int ProjectTemplateId
+        {
+            get
+            {
+                LoadProject();
+                return this.projectTemplateId;
+            }
+        }
+
+        /// <summary>
         /// The role of the logged-in user in the current project (0 when not a member)
         /// </summary>
         public int ProjectRoleId
@@ -181,31 +197,51 @@ namespace Branonor.ElsaLix.Web
             }
             try
             {
-                using (NpgsqlConnection connection = new NpgsqlConnection(Configuration.GetConnectionStringSetting()))
-                {
-                    connection.Open();
-                    using (NpgsqlCommand command = new NpgsqlCommand(
-                        "SELECT PRJ.NAME, PU.PROJECT_ROLE_ID FROM TST_PROJECT PRJ " +
-                        "LEFT JOIN TST_PROJECT_USER PU ON PU.PROJECT_ID = PRJ.PROJECT_ID AND PU.USER_ID = @userId " +
-                        "WHERE PRJ.PROJECT_ID = @projectId", connection))
-                    {
-                        command.Parameters.AddWithValue("userId", UserId);
-                        command.Parameters.AddWithValue("projectId", ProjectId);
-                        using (NpgsqlDataReader reader = command.ExecuteReader())
-                        {
-                            if (reader.Read())
-                            {
-                                this.projectName = reader.GetString(0);
-                                this.projectRoleId = reader.IsDBNull(1) ? 0 : reader.GetInt32(1);
-                            }
-                        }
-                    }
-                }
+                ProjectManager projectManager = new ProjectManager();
+                Project project = projectManager.RetrieveById(ProjectId);
+                this.projectName = project.Name;
+                this.projectTemplateId = project.ProjectTemplateId;
+                ProjectUserView projectUser = (UserId > 0) ? projectManager.RetrieveUserMembershipById(ProjectId, UserId) : null;
+                this.projectRoleId = (projectUser == null) ? 0 : projectUser.ProjectRoleId;
+            }
+            catch (ArtifactNotExistsException)
+            {
+                //No such project: no name, template or role
+                Logger.LogWarningEvent(METHOD_NAME, "Project " + ProjectId + " does not exist");
             }
             catch (Exception exception)
             {
                 Logger.LogErrorEvent(METHOD_NAME, exception);
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// Makes sure that an artifact shown by the page belongs to the current project: an artifact of another
+        /// project is shown under its own project when the user is a member of it (or a system administrator),
+        /// else the user goes back to the start page with a message
+        /// </summary>
+        /// <param name="artifactProjectId">The project of the artifact</param>
+        /// <param name="navigationLink">The page of the artifact</param>
+        /// <param name="artifactId">The artifact (0 for the list)</param>
+        protected void VerifyArtifactProject(int artifactProjectId, UrlRoots.NavigationLinkEnum navigationLink, int artifactId = 0)
+        {
+            if (artifactProjectId == ProjectId)
+            {
+                return;
+            }
+            bool isMember = UserIsAdmin || (UserId > 0 && new ProjectManager().RetrieveUserMembershipById(artifactProjectId, UserId) != null);
+            if (isMember)
+            {
+                //Keep the other parameters of the address (the project is in the new one)
+                System.Collections.Specialized.NameValueCollection parameters = HttpUtility.ParseQueryString(Request.Url.Query);
+                parameters.Remove(GlobalFunctions.PARAMETER_PROJECT_ID);
+                string query = parameters.ToString();
+                Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(navigationLink, artifactProjectId, artifactId) + (String.IsNullOrEmpty(query) ? "" : "?" + query), true);
+            }
+            else
+            {
+                Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.SystemHome) + "?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + HttpUtility.UrlEncode(global::Resources.Messages.GlobalNavigation_NotHavePermissionToView), true);
             }
         }
 

@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Web.UI.WebControls;
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Web.ServerControls;
+
 namespace Branonor.ElsaLix.Web
 {
     /// <summary>
@@ -5,5 +10,46 @@ namespace Branonor.ElsaLix.Web
     /// </summary>
     public class SourceCodePage : PageLayout
     {
+        /// <summary>
+        /// Fills the menu of the repository's branches and returns the branch shown: the one the user last chose
+        /// in the project, else the default branch
+        /// </summary>
+        /// <param name="sourceCodeManager">The source code of the project</param>
+        /// <param name="mnuBranches">The menu of the branches</param>
+        /// <param name="clickHandler">Handles the choice of a branch in the menu</param>
+        /// <returns>The key of the branch shown (null when the repository has none)</returns>
+        protected string LoadBranchList(SourceCodeManager sourceCodeManager, DropMenu mnuBranches, DropMenuEventHandler clickHandler)
+        {
+            List<SourceCodeBranch> branches = sourceCodeManager.RetrieveBranches();
+            string userBranchKey = SourceCodeManager.Get_UserSelectedBranch(UserId, ProjectId);
+
+            SourceCodeBranch selectedBranch = null;
+            SourceCodeBranch defaultBranch = null;
+            mnuBranches.Items.Clear();
+            foreach (SourceCodeBranch branch in branches)
+            {
+                mnuBranches.Items.Add(new ListItem(branch.Name, branch.BranchKey));
+                if (branch.BranchKey == userBranchKey)
+                {
+                    selectedBranch = branch;
+                }
+                if (branch.IsDefault && defaultBranch == null)
+                {
+                    defaultBranch = branch;
+                }
+            }
+            if (selectedBranch == null)
+            {
+                selectedBranch = defaultBranch ?? ((branches.Count > 0) ? branches[0] : null);
+            }
+
+            mnuBranches.Click += clickHandler;
+            if (selectedBranch == null)
+            {
+                return null;
+            }
+            mnuBranches.Text = selectedBranch.Name;
+            return selectedBranch.BranchKey;
+        }
     }
 }
