@@ -158,7 +158,7 @@ namespace Branonor.ElsaLix.Web
                     Context.Session[SESSION_USER_ID] = UserId;
                     Context.Session[SESSION_USER_IS_ADMIN] = UserIsAdmin;
                 }
-                if (ProjectId > 0)
+                if (ProjectId > 0 && ProjectName != null)
                 {
                     Context.Session[SESSION_PROJECT_ID] = ProjectId;
                     Context.Session[SESSION_PROJECT_ROLE_ID] = ProjectRoleId;
@@ -167,7 +167,7 @@ namespace Branonor.ElsaLix.Web
             }
 
             //Remember the project as the one the user last opened
-            if (UserId > 0 && ProjectId > 0 && this.projectName != null && Profile.LastOpenedProjectId != ProjectId)
+            if (UserId > 0 && ProjectId > 0 && ProjectName != null && Profile.LastOpenedProjectId != ProjectId)
             {
                 Profile.LastOpenedProjectId = ProjectId;
                 Profile.Save();
