@@ -1,13 +1,15 @@
 using System;
+using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
+using Branonor.ElsaLix.DataModel;
 using Npgsql;
 
 namespace Branonor.ElsaLix.Web
 {
     /// <summary>
     /// The profile of a user: the person's details and what they last opened. The details are kept in the
-    /// user's profile row (TST_USER_PROFILE); the last opened program (project group) in the user's settings
-    /// (collection <see cref="COLLECTION_NAME"/> of TST_USER_COLLECTION_ENTRY).
+    /// user's profile (TST_USER_PROFILE, read and saved through the UserManager); the last opened program
+    /// (project group) in the user's settings (collection <see cref="COLLECTION_NAME"/> of TST_USER_COLLECTION_ENTRY).
     /// </summary>
     /// <remarks>
     /// The values are read from the database on first use; <see cref="Save"/> writes them back.
@@ -225,35 +227,31 @@ namespace Branonor.ElsaLix.Web
 
             try
             {
+                User user;
+                try
+                {
+                    user = new UserManager().GetUserByLogin(this.userName);
+                }
+                catch (ArtifactNotExistsException)
+                {
+                    //No such user: an empty profile
+                    return;
+                }
+                this.userId = user.UserId;
+                if (user.Profile != null)
+                {
+                    this.firstName = user.Profile.FirstName;
+                    this.lastName = user.Profile.LastName;
+                    this.middleInitial = user.Profile.MiddleInitial;
+                    this.department = user.Profile.Department;
+                    this.isAdmin = user.Profile.IsAdmin;
+                    this.isEmailEnabled = user.Profile.IsEmailEnabled;
+                    this.lastOpenedProjectId = user.Profile.LastOpenedProjectId;
+                }
+
                 using (NpgsqlConnection connection = new NpgsqlConnection(Configuration.GetConnectionStringSetting()))
                 {
                     connection.Open();
-                    using (NpgsqlCommand command = new NpgsqlCommand(
-                        "SELECT U.USER_ID, P.FIRST_NAME, P.LAST_NAME, P.MIDDLE_INITIAL, P.DEPARTMENT, P.IS_ADMIN, P.IS_EMAIL_ENABLED, P.LAST_OPENED_PROJECT_ID, P.USER_ID " +
-                        "FROM TST_USER U LEFT JOIN TST_USER_PROFILE P ON U.USER_ID = P.USER_ID " +
-                        "WHERE LOWER(U.USER_NAME) = LOWER(@userName)", connection))
-                    {
-                        command.Parameters.AddWithValue("userName", this.userName);
-                        using (NpgsqlDataReader reader = command.ExecuteReader())
-                        {
-                            if (!reader.Read())
-                            {
-                                return;
-                            }
-                            this.userId = reader.GetInt32(0);
-                            if (!reader.IsDBNull(8))
-                            {
-                                this.firstName = reader.IsDBNull(1) ? null : reader.GetString(1);
-                                this.lastName = reader.IsDBNull(2) ? null : reader.GetString(2);
-                                this.middleInitial = reader.IsDBNull(3) ? null : reader.GetString(3);
-                                this.department = reader.IsDBNull(4) ? null : reader.GetString(4);
-                                this.isAdmin = reader.GetBoolean(5);
-                                this.isEmailEnabled = reader.GetBoolean(6);
-                                this.lastOpenedProjectId = reader.IsDBNull(7) ? (int?)null : reader.GetInt32(7);
-                            }
-                        }
-                    }
-
                     using (NpgsqlCommand command = new NpgsqlCommand(
                         "SELECT UCE.ENTRY_VALUE FROM TST_USER_COLLECTION_ENTRY UCE INNER JOIN TST_USER_COLLECTION UCL ON UCE.USER_COLLECTION_ID = UCL.USER_COLLECTION_ID " +
                         "WHERE UCE.USER_ID = @userId AND UCL.NAME = @collectionName AND UCE.ENTRY_KEY = @entryKey", connection))
@@ -292,31 +290,29 @@ namespace Branonor.ElsaLix.Web
 
             try
             {
+                //The person's details
+                UserManager userManager = new UserManager();
+                User user = userManager.GetUserById(this.userId);
+                if (user.Profile == null)
+                {
+                    user.Profile = new UserProfile();
+                    user.Profile.UserId = this.userId;
+                }
+                user.Profile.FirstName = this.firstName ?? "";
+                user.Profile.LastName = this.lastName ?? "";
+                user.Profile.MiddleInitial = String.IsNullOrEmpty(this.middleInitial) ? null : this.middleInitial;
+                user.Profile.Department = String.IsNullOrEmpty(this.department) ? null : this.department;
+                user.Profile.IsAdmin = this.isAdmin;
+                user.Profile.IsEmailEnabled = this.isEmailEnabled;
+                user.Profile.LastOpenedProjectId = this.lastOpenedProjectId;
+                userManager.Update(user);
+
+                //The last opened program, in the user's settings
                 using (NpgsqlConnection connection = new NpgsqlConnection(Configuration.GetConnectionStringSetting()))
                 {
                     connection.Open();
                     using (NpgsqlTransaction transaction = connection.BeginTransaction())
                     {
-                        using (NpgsqlCommand command = new NpgsqlCommand(
-                            "INSERT INTO TST_USER_PROFILE (USER_ID, FIRST_NAME, LAST_NAME, MIDDLE_INITIAL, DEPARTMENT, IS_ADMIN, IS_EMAIL_ENABLED, LAST_OPENED_PROJECT_ID, LAST_UPDATE_DATE) " +
-                            "VALUES (@userId, @firstName, @lastName, @middleInitial, @department, @isAdmin, @isEmailEnabled, @lastOpenedProjectId, @lastUpdateDate) " +
-                            "ON CONFLICT (USER_ID) DO UPDATE SET FIRST_NAME = EXCLUDED.FIRST_NAME, LAST_NAME = EXCLUDED.LAST_NAME, MIDDLE_INITIAL = EXCLUDED.MIDDLE_INITIAL, " +
-                            "DEPARTMENT = EXCLUDED.DEPARTMENT, IS_ADMIN = EXCLUDED.IS_ADMIN, IS_EMAIL_ENABLED = EXCLUDED.IS_EMAIL_ENABLED, " +
-                            "LAST_OPENED_PROJECT_ID = EXCLUDED.LAST_OPENED_PROJECT_ID, LAST_UPDATE_DATE = EXCLUDED.LAST_UPDATE_DATE",
-                            connection, transaction))
-                        {
-                            command.Parameters.AddWithValue("userId", this.userId);
-                            command.Parameters.AddWithValue("firstName", this.firstName ?? "");
-                            command.Parameters.AddWithValue("lastName", this.lastName ?? "");
-                            command.Parameters.AddWithValue("middleInitial", String.IsNullOrEmpty(this.middleInitial) ? (object)DBNull.Value : this.middleInitial);
-                            command.Parameters.AddWithValue("department", String.IsNullOrEmpty(this.department) ? (object)DBNull.Value : this.department);
-                            command.Parameters.AddWithValue("isAdmin", this.isAdmin);
-                            command.Parameters.AddWithValue("isEmailEnabled", this.isEmailEnabled);
-                            command.Parameters.AddWithValue("lastOpenedProjectId", this.lastOpenedProjectId.HasValue ? (object)this.lastOpenedProjectId.Value : DBNull.Value);
-                            command.Parameters.AddWithValue("lastUpdateDate", DateTime.UtcNow);
-                            command.ExecuteNonQuery();
-                        }
-
                         using (NpgsqlCommand command = new NpgsqlCommand(
                             "INSERT INTO TST_USER_COLLECTION (NAME) VALUES (@collectionName) ON CONFLICT (NAME) DO NOTHING; " +
                             "DELETE FROM TST_USER_COLLECTION_ENTRY WHERE USER_ID = @userId AND ENTRY_KEY = @entryKey " +
