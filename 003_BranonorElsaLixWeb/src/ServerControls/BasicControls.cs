@@ -1,6 +1,8 @@
+using System;
 using System.Net.Configuration;
 using System.Net.Mail;
 using System.Web.Configuration;
+using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -63,6 +65,31 @@ namespace Branonor.ElsaLix.Web.ServerControls
     public class PasswordRecoveryEx : PasswordRecovery
     {
         private bool mailDelivered = false;
+
+        /// <summary>
+        /// Stops the recovery of a user who has no e-mail address (the new password could not be sent to them),
+        /// before the password is reset, and shows the general failure text
+        /// </summary>
+        /// <param name="e">The arguments (Cancel stops the recovery)</param>
+        protected override void OnVerifyingUser(LoginCancelEventArgs e)
+        {
+            base.OnVerifyingUser(e);
+            if (e.Cancel)
+            {
+                return;
+            }
+            MembershipProvider provider = String.IsNullOrEmpty(MembershipProvider) ? Membership.Provider : Membership.Providers[MembershipProvider];
+            MembershipUser user = (provider == null) ? null : provider.GetUser(UserName, false);
+            if (user != null && String.IsNullOrWhiteSpace(user.Email))
+            {
+                e.Cancel = true;
+                ITextControl failureText = (UserNameTemplateContainer == null) ? null : UserNameTemplateContainer.FindControl("FailureText") as ITextControl;
+                if (failureText != null)
+                {
+                    failureText.Text = GeneralFailureText;
+                }
+            }
+        }
 
         /// <summary>
         /// Delivers the mail into the configured pickup folder (and stops the control from sending it again)
