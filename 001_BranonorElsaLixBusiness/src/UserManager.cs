@@ -562,5 +562,71 @@ namespace Branonor.ElsaLix.Business
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return users;
         }
+
+        #region User Settings
+
+        /// <summary>The id of a named settings collection (made on first use)</summary>
+        private static int SettingsCollectionId(string collectionName)
+        {
+            return Scalar<int>(
+                "INSERT INTO TST_USER_COLLECTION (NAME) VALUES (@Name) ON CONFLICT (NAME) DO NOTHING; " +
+                "SELECT USER_COLLECTION_ID FROM TST_USER_COLLECTION WHERE NAME = @Name", new { Name = collectionName });
+        }
+
+        /// <summary>
+        /// Retrieves a settings collection of a user: table UserCollection with EntryKey, EntryValue, EntryTypeCode
+        /// </summary>
+        /// <param name="userId">The id of the user</param>
+        /// <param name="collectionName">The name of the collection</param>
+        public System.Data.DataSet RetrieveSettings(int userId, string collectionName)
+        {
+            System.Data.DataSet dataSet = new System.Data.DataSet();
+            System.Data.DataTable table = dataSet.Tables.Add("UserCollection");
+            table.Columns.Add("EntryKey", typeof(string));
+            table.Columns.Add("EntryValue", typeof(string));
+            table.Columns.Add("EntryTypeCode", typeof(TypeCode));
+            using (NpgsqlConnection connection = OpenConnection())
+            using (NpgsqlCommand command = new NpgsqlCommand(
+                "SELECT UCE.ENTRY_KEY, UCE.ENTRY_VALUE, UCE.ENTRY_TYPE_CODE FROM TST_USER_COLLECTION_ENTRY UCE " +
+                "INNER JOIN TST_USER_COLLECTION UCL ON UCE.USER_COLLECTION_ID = UCL.USER_COLLECTION_ID " +
+                "WHERE UCE.USER_ID = @UserId AND UCL.NAME = @Name ORDER BY UCE.ENTRY_KEY", connection))
+            {
+                command.Parameters.AddWithValue("UserId", userId);
+                command.Parameters.AddWithValue("Name", collectionName);
+                using (NpgsqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        table.Rows.Add(reader.GetString(0), reader.IsDBNull(1) ? "" : reader.GetString(1), (TypeCode)reader.GetInt32(2));
+                    }
+                }
+            }
+            return dataSet;
+        }
+
+        /// <summary>Adds an entry to a settings collection of a user</summary>
+        public void InsertSetting(int userId, string collectionName, string entryKey, string entryValue, TypeCode typeCode)
+        {
+            Execute("INSERT INTO TST_USER_COLLECTION_ENTRY (USER_ID, USER_COLLECTION_ID, ENTRY_KEY, ENTRY_VALUE, ENTRY_TYPE_CODE) " +
+                "VALUES (@UserId, @CollectionId, @EntryKey, @EntryValue, @TypeCode)",
+                new { UserId = userId, CollectionId = SettingsCollectionId(collectionName), EntryKey = entryKey, EntryValue = entryValue, TypeCode = (int)typeCode });
+        }
+
+        /// <summary>Changes an entry of a settings collection of a user</summary>
+        public void UpdateSetting(int userId, string collectionName, string entryKey, string entryValue, TypeCode typeCode)
+        {
+            Execute("UPDATE TST_USER_COLLECTION_ENTRY SET ENTRY_VALUE = @EntryValue, ENTRY_TYPE_CODE = @TypeCode " +
+                "WHERE USER_ID = @UserId AND USER_COLLECTION_ID = @CollectionId AND ENTRY_KEY = @EntryKey",
+                new { UserId = userId, CollectionId = SettingsCollectionId(collectionName), EntryKey = entryKey, EntryValue = entryValue, TypeCode = (int)typeCode });
+        }
+
+        /// <summary>Removes an entry from a settings collection of a user</summary>
+        public void DeleteSetting(int userId, string collectionName, string entryKey)
+        {
+            Execute("DELETE FROM TST_USER_COLLECTION_ENTRY WHERE USER_ID = @UserId AND USER_COLLECTION_ID = @CollectionId AND ENTRY_KEY = @EntryKey",
+                new { UserId = userId, CollectionId = SettingsCollectionId(collectionName), EntryKey = entryKey });
+        }
+
+        #endregion
     }
 }

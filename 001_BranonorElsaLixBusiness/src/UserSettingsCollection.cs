@@ -41,7 +41,7 @@ namespace Branonor.ElsaLix.Business
         /// </summary>
         public void Save()
         {
-            User adapter = new User();
+            UserManager adapter = new UserManager();
             //First retrieve all the current items from the database
             DataSet currentSettings = adapter.RetrieveSettings(this.userId, this.collectionName);
 
@@ -168,7 +168,7 @@ namespace Branonor.ElsaLix.Business
         /// </summary>
         public void Restore()
         {
-            User adapter = new User();
+            UserManager adapter = new UserManager();
 
             //First retrieve all the current items from the database
             DataSet currentSettings = adapter.RetrieveSettings(this.userId, this.collectionName);
