@@ -135,7 +135,7 @@ namespace Branonor.ElsaLix.Web.Administration.ProjectTemplate
             {
                 ReleaseWorkflowManager workflowManager = new ReleaseWorkflowManager();
                 int statusId = ((ReleaseStatus)e.Row.DataItem).ReleaseStatusId;
-                List<ReleaseWorkflowTransition> workflowSteps = workflowManager.WorkflowTransition_RetrieveByInputStatus(workflowId, statusId);
+                List<DataModel.ReleaseWorkflowTransition> workflowSteps = workflowManager.WorkflowTransition_RetrieveByInputStatus(workflowId, statusId);
                 Repeater rptWorkflowStepTransitions = (Repeater)e.Row.FindControl("rptWorkflowStepTransitions");
                 if (rptWorkflowStepTransitions != null)
                 {

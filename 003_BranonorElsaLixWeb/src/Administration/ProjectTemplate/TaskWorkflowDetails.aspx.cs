@@ -138,7 +138,7 @@ namespace Branonor.ElsaLix.Web.Administration.ProjectTemplate
                 TaskWorkflowManager workflowManager = new TaskWorkflowManager();
                 // Runs once for each status row, so a grid of N statuses makes N transition
                 // queries.
-                List<TaskWorkflowTransition> transitions = workflowManager.WorkflowTransition_RetrieveByInputStatus(this.workflowId, sourceTaskStatusId);
+                List<DataModel.TaskWorkflowTransition> transitions = workflowManager.WorkflowTransition_RetrieveByInputStatus(this.workflowId, sourceTaskStatusId);
 
                 //Now find the repeater and databinding to it
                 Repeater rptWorkflowStepTransitions = (Repeater)e.Row.FindControl("rptWorkflowStepTransitions");
