@@ -21,10 +21,12 @@
     </div>
     <tstsc:GridViewEx ID="grdUserManagement" runat="server" AutoGenerateColumns="false" AllowPaging="true" CssClass="DataGrid">
         <Columns>
-            <tstsc:FilterSortFieldEx DataField="Profile.FirstName" SortExpression="Profile.FirstName" HeaderText="<%$ Resources:Fields,FirstName %>" HtmlEncode="true" />
-            <tstsc:FilterSortFieldEx DataField="Profile.LastName" SortExpression="Profile.LastName" HeaderText="<%$ Resources:Fields,LastName %>" HtmlEncode="true" />
+            <tstsc:FilterSortFieldEx DataField="FullName" SortExpression="Profile.FirstName" HeaderText="<%$ Resources:Fields,Name %>" HtmlEncode="true" />
             <tstsc:FilterSortFieldEx DataField="UserName" SortExpression="UserName" HeaderText="<%$ Resources:Fields,UserName %>" HtmlEncode="true" />
-            <tstsc:FilterSortFieldEx DataField="Profile.Department" SortExpression="Profile.Department" HeaderText="<%$ Resources:Fields,Department %>" HtmlEncode="true" />
+            <asp:TemplateField HeaderText="<%$ Resources:Fields,Department %>">
+                <ItemTemplate><%# Server.HtmlEncode((string)Eval("Profile.Department")) %></ItemTemplate>
+            </asp:TemplateField>
+            <tstsc:FilterSortFieldEx DataField="EmailAddress" SortExpression="EmailAddress" HeaderText="<%$ Resources:Fields,EmailAddress %>" HtmlEncode="true" />
             <tstsc:FilterSortFieldEx DataField="UserId" SortExpression="UserId" HeaderText="<%$ Resources:Fields,ID %>" />
             <asp:TemplateField HeaderText="<%$ Resources:Fields,ProjectGroupRole %>">
                 <ItemTemplate>
