@@ -176,7 +176,7 @@ namespace Branonor.ElsaLix.Tests
         private string root;
         private AdministrationSiteClient site;
 
-        private static void Run(string root, string script, string arguments)
+        internal static void Run(string root, string script, string arguments)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo("bash", script + " " + arguments);
             startInfo.WorkingDirectory = root;
