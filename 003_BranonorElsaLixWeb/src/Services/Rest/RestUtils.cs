@@ -19,7 +19,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The integer</returns>
-        public static int ConvertToInt32(string value, string parameterName)
+        public static int ConvertToInt32(this string value, string parameterName)
         {
             int result;
             if (value == null || !Int32.TryParse(value.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
@@ -35,7 +35,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The integer or null</returns>
-        public static int? ConvertToInt32Nullable(string value, string parameterName)
+        public static int? ConvertToInt32Nullable(this string value, string parameterName)
         {
             if (String.IsNullOrWhiteSpace(value) || value.Trim().Equals("null", StringComparison.OrdinalIgnoreCase))
             {
@@ -50,7 +50,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The boolean</returns>
-        public static bool ConvertToBoolean(string value, string parameterName)
+        public static bool ConvertToBoolean(this string value, string parameterName)
         {
             if (value != null)
             {
@@ -78,7 +78,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The date-time in UTC</returns>
-        public static DateTime ConvertToDateTime(string value, string parameterName)
+        public static DateTime ConvertToDateTime(this string value, string parameterName)
         {
             DateTime result;
             if (value == null || !DateTime.TryParse(value.Trim(), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out result))
@@ -94,7 +94,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The date-time in UTC or null</returns>
-        public static DateTime? ConvertToDateTimeNullable(string value, string parameterName)
+        public static DateTime? ConvertToDateTimeNullable(this string value, string parameterName)
         {
             if (String.IsNullOrWhiteSpace(value) || value.Trim().Equals("null", StringComparison.OrdinalIgnoreCase))
             {
@@ -109,7 +109,7 @@ namespace Branonor.ElsaLix.Web.Services.Rest
         /// <param name="value">The value passed</param>
         /// <param name="parameterName">The name of the parameter (for the fault message)</param>
         /// <returns>The filter</returns>
-        public static MultiValueFilter ConvertToMultiValueFilter(string value, string parameterName)
+        public static MultiValueFilter ConvertToMultiValueFilter(this string value, string parameterName)
         {
             MultiValueFilter filter = new MultiValueFilter();
             if (String.IsNullOrWhiteSpace(value))

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
@@ -13,7 +15,474 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
     /// Fills the v6.0 service data objects from the DataModel entities, and turns the filters the clients send
     /// into the filters of the managers
     /// </summary>
+    /// <remarks>
+    /// The members of a data object are named as the properties of the entity (or view) they come from
+    /// (e.g. RemoteTestCase.TestCaseId from TestCaseView.TestCaseId; a flag 'Active' from 'IsActive'), so each
+    /// function copies the members of the same name and then fills in what the entity names otherwise. The
+    /// functions take the entity or its list view, whichever the caller has.
+    /// </remarks>
     public static class PopulationFunctions
     {
+        #region Member copying
+
+        /// <summary>
+        /// Copies the values of the source's public properties/fields onto the target's members of the same name
+        /// (or the source's 'Is' + name for flags), converting between nullable and plain values, enums and integers
+        /// </summary>
+        /// <param name="target">The data object</param>
+        /// <param name="source">The entity</param>
+        internal static void CopyMatchingMembers(object target, object source)
+        {
+            if (target == null || source == null)
+            {
+                return;
+            }
+            Type sourceType = source.GetType();
+            foreach (MemberInfo member in target.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
+            {
+                Type targetMemberType;
+                FieldInfo field = member as FieldInfo;
+                PropertyInfo property = member as PropertyInfo;
+                if (field != null && !field.IsInitOnly)
+                {
+                    targetMemberType = field.FieldType;
+                }
+                else if (property != null && property.CanWrite && property.GetIndexParameters().Length == 0)
+                {
+                    targetMemberType = property.PropertyType;
+                }
+                else
+                {
+                    continue;
+                }
+
+                object value;
+                if (!TryReadMember(source, sourceType, member.Name, out value) && !TryReadMember(source, sourceType, "Is" + member.Name, out value))
+                {
+                    continue;
+                }
+                object converted;
+                if (!TryConvert(value, targetMemberType, out converted))
+                {
+                    continue;
+                }
+                if (field != null)
+                {
+                    field.SetValue(target, converted);
+                }
+                else
+                {
+                    property.SetValue(target, converted, null);
+                }
+            }
+        }
+
+        private static bool TryReadMember(object source, Type sourceType, string name, out object value)
+        {
+            PropertyInfo property = sourceType.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+            if (property != null && property.CanRead && property.GetIndexParameters().Length == 0)
+            {
+                value = property.GetValue(source, null);
+                return true;
+            }
+            FieldInfo field = sourceType.GetField(name, BindingFlags.Public | BindingFlags.Instance);
+            if (field != null)
+            {
+                value = field.GetValue(source);
+                return true;
+            }
+            value = null;
+            return false;
+        }
+
+        /// <summary>
+        /// Converts a value to the type of a member: the same type, nullable and plain forms, enums and integers,
+        /// lists of integers; other types are not copied
+        /// </summary>
+        private static bool TryConvert(object value, Type targetType, out object converted)
+        {
+            converted = null;
+            Type underlying = Nullable.GetUnderlyingType(targetType);
+            bool targetNullable = (underlying != null) || !targetType.IsValueType;
+            Type plainTarget = underlying ?? targetType;
+            if (value == null)
+            {
+                //A null is copied only onto a member that can hold it
+                return targetNullable;
+            }
+            Type valueType = value.GetType();
+            if (plainTarget.IsAssignableFrom(valueType))
+            {
+                converted = value;
+                return true;
+            }
+            if (plainTarget.IsEnum && (valueType == typeof(int)))
+            {
+                converted = Enum.ToObject(plainTarget, value);
+                return true;
+            }
+            if (plainTarget == typeof(int) && valueType.IsEnum)
+            {
+                converted = Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                return true;
+            }
+            if (plainTarget == typeof(List<int>) && value is IEnumerable<int>)
+            {
+                converted = new List<int>((IEnumerable<int>)value);
+                return true;
+            }
+            return false;
+        }
+
+        #endregion
+
+        #region Filters
+
+        /// <summary>
+        /// Turns the filters sent by a client into the filters of the managers (field name: value)
+        /// </summary>
+        /// <param name="remoteFilters">The filters (may be null)</param>
+        /// <returns>The filters (empty if none)</returns>
+        public static Hashtable PopulateFilters(List<RemoteFilter> remoteFilters)
+        {
+            Hashtable filters = new Hashtable();
+            if (remoteFilters == null)
+            {
+                return filters;
+            }
+            foreach (RemoteFilter remoteFilter in remoteFilters)
+            {
+                if (remoteFilter == null || String.IsNullOrEmpty(remoteFilter.PropertyName))
+                {
+                    continue;
+                }
+                object value = null;
+                if (remoteFilter.IntValue.HasValue)
+                {
+                    value = remoteFilter.IntValue.Value;
+                }
+                else if (remoteFilter.StringValue != null)
+                {
+                    value = remoteFilter.StringValue;
+                }
+                else if (remoteFilter.MultiValue != null)
+                {
+                    value = remoteFilter.MultiValue;
+                }
+                else if (remoteFilter.DateRangeValue != null)
+                {
+                    Common.DateRange dateRange = new Common.DateRange();
+                    dateRange.StartDate = remoteFilter.DateRangeValue.StartDate;
+                    dateRange.EndDate = remoteFilter.DateRangeValue.EndDate;
+                    value = dateRange;
+                }
+                if (value != null)
+                {
+                    filters[remoteFilter.PropertyName] = value;
+                }
+            }
+            return filters;
+        }
+
+        #endregion
+
+        #region Custom Properties
+
+        /// <summary>
+        /// Fills a custom property definition
+        /// </summary>
+        public static void PopulateCustomProperty(RemoteCustomProperty remoteCustomProperty, CustomProperty customProperty)
+        {
+            CopyMatchingMembers(remoteCustomProperty, customProperty);
+        }
+
+        /// <summary>
+        /// Fills the custom property values of a data object from its entity (or view) or its ArtifactCustomProperty,
+        /// for the given definitions
+        /// </summary>
+        /// <param name="remoteArtifact">The data object</param>
+        /// <param name="source">The entity, list view or ArtifactCustomProperty that holds the Custom_NN values (null: none)</param>
+        /// <param name="customProperties">The definitions of the custom properties of the artifact type</param>
+        public static void PopulateCustomProperties(RemoteArtifact remoteArtifact, object source, List<CustomProperty> customProperties)
+        {
+            remoteArtifact.CustomProperties = new List<RemoteArtifactCustomProperty>();
+            if (source == null || customProperties == null)
+            {
+                return;
+            }
+            Type sourceType = source.GetType();
+            foreach (CustomProperty customProperty in customProperties)
+            {
+                if (customProperty.IsDeleted)
+                {
+                    continue;
+                }
+                object value;
+                if (!TryReadMember(source, sourceType, String.Format("Custom_{0:00}", customProperty.PropertyNumber), out value))
+                {
+                    continue;
+                }
+                RemoteArtifactCustomProperty remoteValue = new RemoteArtifactCustomProperty();
+                remoteValue.PropertyNumber = customProperty.PropertyNumber;
+                remoteValue.Definition = new RemoteCustomProperty();
+                PopulateCustomProperty(remoteValue.Definition, customProperty);
+                SetRemoteValue(remoteValue, (CustomProperty.CustomPropertyTypeEnum)customProperty.CustomPropertyTypeId, value as string);
+                remoteArtifact.CustomProperties.Add(remoteValue);
+            }
+        }
+
+        /// <summary>
+        /// Fills the custom property values of a data object from the ArtifactCustomProperty of its artifact (with its definitions)
+        /// </summary>
+        /// <param name="remoteArtifact">The data object</param>
+        /// <param name="artifactCustomProperty">The custom property values (null: none)</param>
+        public static void PopulateCustomProperties(RemoteArtifact remoteArtifact, ArtifactCustomProperty artifactCustomProperty)
+        {
+            PopulateCustomProperties(remoteArtifact, artifactCustomProperty, (artifactCustomProperty == null) ? null : artifactCustomProperty.CustomPropertyDefinitions);
+        }
+
+        /// <summary>
+        /// Puts a serialized custom property value in the member of its type
+        /// </summary>
+        private static void SetRemoteValue(RemoteArtifactCustomProperty remoteValue, CustomProperty.CustomPropertyTypeEnum type, string value)
+        {
+            if (value == null)
+            {
+                return;
+            }
+            switch (type)
+            {
+                case CustomProperty.CustomPropertyTypeEnum.Text:
+                    remoteValue.StringValue = value;
+                    break;
+                case CustomProperty.CustomPropertyTypeEnum.Integer:
+                case CustomProperty.CustomPropertyTypeEnum.List:
+                case CustomProperty.CustomPropertyTypeEnum.User:
+                    remoteValue.IntegerValue = value.FromDatabaseSerialization_Int32();
+                    break;
+                case CustomProperty.CustomPropertyTypeEnum.Decimal:
+                    remoteValue.DecimalValue = value.FromDatabaseSerialization_Decimal();
+                    break;
+                case CustomProperty.CustomPropertyTypeEnum.Boolean:
+                    remoteValue.BooleanValue = value.FromDatabaseSerialization_Boolean();
+                    break;
+                case CustomProperty.CustomPropertyTypeEnum.Date:
+                    DateTime date;
+                    if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date))
+                    {
+                        remoteValue.DateTimeValue = date;
+                    }
+                    break;
+                case CustomProperty.CustomPropertyTypeEnum.MultiList:
+                case CustomProperty.CustomPropertyTypeEnum.IntegerList:
+                    remoteValue.IntegerListValue = value.FromDatabaseSerialization_List_Int32();
+                    break;
+                default:
+                    remoteValue.StringValue = value;
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region Artifacts
+
+        /// <summary>Fills a requirement from its entity or list view</summary>
+        public static void PopulateRequirement(RemoteRequirement remoteRequirement, object requirement)
+        {
+            CopyMatchingMembers(remoteRequirement, requirement);
+            remoteRequirement.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement;
+        }
+
+        /// <summary>Fills a release from its entity or list view</summary>
+        public static void PopulateRelease(RemoteRelease remoteRelease, object release)
+        {
+            CopyMatchingMembers(remoteRelease, release);
+            remoteRelease.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Release;
+        }
+
+        /// <summary>Fills a test case from its entity or list view</summary>
+        public static void PopulateTestCase(RemoteTestCase remoteTestCase, object testCase)
+        {
+            CopyMatchingMembers(remoteTestCase, testCase);
+            remoteTestCase.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.TestCase;
+        }
+
+        /// <summary>Fills a test step from its entity or view, in the project given</summary>
+        public static void PopulateTestStep(RemoteTestStep remoteTestStep, object testStep, int projectId)
+        {
+            CopyMatchingMembers(remoteTestStep, testStep);
+            remoteTestStep.ProjectId = projectId;
+            remoteTestStep.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.TestStep;
+        }
+
+        /// <summary>Fills a test set from its entity or list view</summary>
+        public static void PopulateTestSet(RemoteTestSet remoteTestSet, object testSet)
+        {
+            CopyMatchingMembers(remoteTestSet, testSet);
+            remoteTestSet.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.TestSet;
+        }
+
+        /// <summary>Fills an incident from its entity or list view</summary>
+        public static void PopulateIncident(RemoteIncident remoteIncident, object incident)
+        {
+            CopyMatchingMembers(remoteIncident, incident);
+            remoteIncident.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Incident;
+        }
+
+        /// <summary>Fills a task from its entity or list view</summary>
+        public static void PopulateTask(RemoteTask remoteTask, object task)
+        {
+            CopyMatchingMembers(remoteTask, task);
+            remoteTask.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Task;
+        }
+
+        /// <summary>Fills a document from its entity or list view</summary>
+        public static void PopulateDocument(RemoteDocument remoteDocument, object document)
+        {
+            CopyMatchingMembers(remoteDocument, document);
+            remoteDocument.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Document;
+        }
+
+        /// <summary>Fills a test run from its entity or list view, in the project given</summary>
+        public static void PopulateTestRun(RemoteTestRun remoteTestRun, object testRun, int projectId)
+        {
+            CopyMatchingMembers(remoteTestRun, testRun);
+            remoteTestRun.ProjectId = projectId;
+            remoteTestRun.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.TestRun;
+        }
+
+        /// <summary>Fills an automated test run from its entity or list view, in the project given</summary>
+        public static void PopulateAutomatedTestRun(RemoteAutomatedTestRun remoteTestRun, object testRun, int projectId)
+        {
+            PopulateTestRun(remoteTestRun, testRun, projectId);
+        }
+
+        /// <summary>Fills a manual test run from its entity or list view, in the project given</summary>
+        public static void PopulateManualTestRun(RemoteManualTestRun remoteTestRun, object testRun, int projectId)
+        {
+            PopulateTestRun(remoteTestRun, testRun, projectId);
+        }
+
+        /// <summary>Fills an automation host from its entity or list view</summary>
+        public static void PopulateAutomationHost(RemoteAutomationHost remoteAutomationHost, object automationHost)
+        {
+            CopyMatchingMembers(remoteAutomationHost, automationHost);
+            remoteAutomationHost.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.AutomationHost;
+        }
+
+        #endregion
+
+        #region Folders, lookups and other objects
+
+        /// <summary>Fills a test case folder</summary>
+        public static void PopulateTestCaseFolder(RemoteTestCaseFolder remoteTestCaseFolder, object testCaseFolder)
+        {
+            CopyMatchingMembers(remoteTestCaseFolder, testCaseFolder);
+        }
+
+        /// <summary>Fills a test set folder</summary>
+        public static void PopulateTestSetFolder(RemoteTestSetFolder remoteTestSetFolder, object testSetFolder)
+        {
+            CopyMatchingMembers(remoteTestSetFolder, testSetFolder);
+        }
+
+        /// <summary>Fills a task folder</summary>
+        public static void PopulateTaskFolder(RemoteTaskFolder remoteTaskFolder, object taskFolder)
+        {
+            CopyMatchingMembers(remoteTaskFolder, taskFolder);
+        }
+
+        /// <summary>Fills a document folder</summary>
+        public static void PopulateDocumentFolder(RemoteDocumentFolder remoteDocumentFolder, object documentFolder)
+        {
+            CopyMatchingMembers(remoteDocumentFolder, documentFolder);
+        }
+
+        /// <summary>Fills a project</summary>
+        public static void PopulateProject(RemoteProject remoteProject, object project)
+        {
+            CopyMatchingMembers(remoteProject, project);
+        }
+
+        /// <summary>Fills a project template</summary>
+        public static void PopulateProjectTemplate(RemoteProjectTemplate remoteProjectTemplate, object projectTemplate)
+        {
+            CopyMatchingMembers(remoteProjectTemplate, projectTemplate);
+        }
+
+        /// <summary>Fills a project role</summary>
+        public static void PopulateProjectRole(RemoteProjectRole remoteProjectRole, object projectRole)
+        {
+            CopyMatchingMembers(remoteProjectRole, projectRole);
+        }
+
+        /// <summary>Fills a project membership</summary>
+        public static void PopulateProjectUser(RemoteProjectUser remoteProjectUser, object projectUser)
+        {
+            CopyMatchingMembers(remoteProjectUser, projectUser);
+        }
+
+        /// <summary>
+        /// Fills a user with their profile; the API key (RSS token) is given only to the user themself or a system administrator
+        /// </summary>
+        /// <param name="remoteUser">The data object</param>
+        /// <param name="user">The user (with profile)</param>
+        /// <param name="showRssToken">May the RSS token be shown</param>
+        public static void PopulateUser(RemoteUser remoteUser, User user, bool showRssToken)
+        {
+            CopyMatchingMembers(remoteUser, user);
+            if (user.Profile != null)
+            {
+                remoteUser.FirstName = user.Profile.FirstName;
+                remoteUser.LastName = user.Profile.LastName;
+                remoteUser.MiddleInitial = user.Profile.MiddleInitial;
+                remoteUser.Department = user.Profile.Department;
+                remoteUser.Admin = user.Profile.IsAdmin;
+            }
+            remoteUser.FullName = user.FullName;
+            if (!showRssToken)
+            {
+                remoteUser.RssToken = null;
+            }
+        }
+
+        /// <summary>Fills a component</summary>
+        public static void PopulateComponent(RemoteComponent remoteComponent, object component)
+        {
+            CopyMatchingMembers(remoteComponent, component);
+        }
+
+        /// <summary>Fills a build</summary>
+        public static void PopulateBuild(RemoteBuild remoteBuild, object build)
+        {
+            CopyMatchingMembers(remoteBuild, build);
+        }
+
+        /// <summary>Fills an automation engine</summary>
+        public static void PopulateAutomationEngine(RemoteAutomationEngine remoteAutomationEngine, object automationEngine)
+        {
+            CopyMatchingMembers(remoteAutomationEngine, automationEngine);
+        }
+
+        /// <summary>Fills a data-sync system</summary>
+        public static void PopulateDataSyncSystem(RemoteDataSyncSystem remoteDataSyncSystem, object dataSyncSystem)
+        {
+            CopyMatchingMembers(remoteDataSyncSystem, dataSyncSystem);
+        }
+
+        /// <summary>Fills a test configuration set</summary>
+        public static void PopulateTestConfigurationSet(RemoteTestConfigurationSet remoteTestConfigurationSet, object testConfigurationSet)
+        {
+            CopyMatchingMembers(remoteTestConfigurationSet, testConfigurationSet);
+        }
+
+        /// <summary>Fills a requirement step</summary>
+        public static void PopulateRequirementStep(RemoteRequirementStep remoteRequirementStep, object requirementStep)
+        {
+            CopyMatchingMembers(remoteRequirementStep, requirementStep);
+        }
+
+        #endregion
     }
 }

@@ -1,18 +1,295 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.Services.Utils;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 {
     /// <summary>
     /// Copies the values of the v6.0 service data objects sent by the clients onto the DataModel entities
     /// </summary>
+    /// <remarks>
+    /// A member marked [ReadOnly] is filled by the server and never copied back; nor are the project and
+    /// artifact type of an artifact (an artifact does not change project through an update), nor a missing
+    /// (null) value for an entity property that cannot hold one (e.g. the id of a new artifact)
+    /// </remarks>
     public static class UpdateFunctions
     {
+        /// <summary>The members that an update never copies onto the entity</summary>
+        private static readonly string[] neverCopied = { "ProjectId", "ArtifactTypeId", "CustomProperties" };
+
+        /// <summary>
+        /// Copies the members of a data object onto the entity properties of the same name (or 'Is' + name for flags)
+        /// </summary>
+        /// <param name="entity">The entity</param>
+        /// <param name="remoteObject">The data object</param>
+        internal static void CopyMembersToEntity(object entity, object remoteObject)
+        {
+            if (entity == null || remoteObject == null)
+            {
+                return;
+            }
+            Type entityType = entity.GetType();
+            foreach (MemberInfo member in remoteObject.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object value;
+                FieldInfo field = member as FieldInfo;
+                PropertyInfo remoteProperty = member as PropertyInfo;
+                if (field != null)
+                {
+                    value = field.GetValue(remoteObject);
+                }
+                else if (remoteProperty != null && remoteProperty.CanRead && remoteProperty.GetIndexParameters().Length == 0)
+                {
+                    value = remoteProperty.GetValue(remoteObject, null);
+                }
+                else
+                {
+                    continue;
+                }
+                if (member.IsDefined(typeof(ReadOnlyAttribute), true) || Array.IndexOf(neverCopied, member.Name) >= 0)
+                {
+                    continue;
+                }
+
+                PropertyInfo property = entityType.GetProperty(member.Name, BindingFlags.Public | BindingFlags.Instance)
+                    ?? entityType.GetProperty("Is" + member.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (property == null || !property.CanWrite || property.GetIndexParameters().Length > 0)
+                {
+                    continue;
+                }
+                object converted;
+                if (TryConvert(value, property.PropertyType, out converted))
+                {
+                    property.SetValue(entity, converted, null);
+                }
+            }
+        }
+
+        private static bool TryConvert(object value, Type targetType, out object converted)
+        {
+            converted = null;
+            Type underlying = Nullable.GetUnderlyingType(targetType);
+            Type plainTarget = underlying ?? targetType;
+            if (value == null)
+            {
+                return (underlying != null) || !targetType.IsValueType;
+            }
+            Type valueType = value.GetType();
+            if (plainTarget.IsAssignableFrom(valueType))
+            {
+                converted = value;
+                return true;
+            }
+            if (plainTarget.IsEnum && valueType == typeof(int))
+            {
+                converted = Enum.ToObject(plainTarget, value);
+                return true;
+            }
+            if (plainTarget == typeof(int) && valueType.IsEnum)
+            {
+                converted = Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                return true;
+            }
+            return false;
+        }
+
+        #region Custom Properties
+
+        /// <summary>
+        /// Copies the custom property values sent with a data object onto the artifact's custom property values
+        /// (made when the artifact has none yet), and checks them against their definitions
+        /// </summary>
+        /// <param name="artifactCustomProperty">The artifact's values (null: new ones are made)</param>
+        /// <param name="remoteArtifact">The data object</param>
+        /// <param name="projectId">The project of the artifact</param>
+        /// <param name="artifactType">The type of artifact</param>
+        /// <param name="artifactId">The id of the artifact</param>
+        /// <param name="projectTemplateId">The template of the project (where the definitions are)</param>
+        /// <returns>The message of each value that is not valid (field name: message); empty if all are valid</returns>
+        public static Dictionary<string, string> UpdateCustomPropertyData(ref ArtifactCustomProperty artifactCustomProperty, RemoteArtifact remoteArtifact, int? projectId, Artifact.ArtifactTypeEnum artifactType, int artifactId, int projectTemplateId)
+        {
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            List<CustomProperty> definitions = (artifactCustomProperty != null && artifactCustomProperty.CustomPropertyDefinitions != null && artifactCustomProperty.CustomPropertyDefinitions.Count > 0)
+                ? artifactCustomProperty.CustomPropertyDefinitions
+                : customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType, false);
+            if (artifactCustomProperty == null)
+            {
+                artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_CreateNew(projectId ?? remoteArtifact.ProjectId, artifactType, artifactId, definitions);
+            }
+            else
+            {
+                artifactCustomProperty.CustomPropertyDefinitions = definitions;
+            }
+
+            if (remoteArtifact.CustomProperties != null)
+            {
+                foreach (RemoteArtifactCustomProperty remoteValue in remoteArtifact.CustomProperties)
+                {
+                    if (remoteValue == null)
+                    {
+                        continue;
+                    }
+                    CustomProperty definition = definitions.FirstOrDefault(d => d.PropertyNumber == remoteValue.PropertyNumber && !d.IsDeleted);
+                    if (definition == null)
+                    {
+                        continue;
+                    }
+                    artifactCustomProperty.SetCustomProperty(definition.PropertyNumber, ValueOf(remoteValue, (CustomProperty.CustomPropertyTypeEnum)definition.CustomPropertyTypeId));
+                }
+            }
+
+            return customPropertyManager.CustomProperty_Check(definitions, artifactCustomProperty) ?? new Dictionary<string, string>();
+        }
+
+        /// <summary>
+        /// The value of a custom property sent by a client, from the member of its type
+        /// </summary>
+        private static object ValueOf(RemoteArtifactCustomProperty remoteValue, CustomProperty.CustomPropertyTypeEnum type)
+        {
+            switch (type)
+            {
+                case CustomProperty.CustomPropertyTypeEnum.Text:
+                    return remoteValue.StringValue;
+                case CustomProperty.CustomPropertyTypeEnum.Integer:
+                case CustomProperty.CustomPropertyTypeEnum.List:
+                case CustomProperty.CustomPropertyTypeEnum.User:
+                    return remoteValue.IntegerValue;
+                case CustomProperty.CustomPropertyTypeEnum.Decimal:
+                    return remoteValue.DecimalValue;
+                case CustomProperty.CustomPropertyTypeEnum.Boolean:
+                    return remoteValue.BooleanValue;
+                case CustomProperty.CustomPropertyTypeEnum.Date:
+                    return remoteValue.DateTimeValue;
+                case CustomProperty.CustomPropertyTypeEnum.MultiList:
+                case CustomProperty.CustomPropertyTypeEnum.IntegerList:
+                    return (remoteValue.IntegerListValue == null || remoteValue.IntegerListValue.Count == 0) ? null : remoteValue.IntegerListValue;
+                default:
+                    return remoteValue.StringValue;
+            }
+        }
+
+        #endregion
+
+        #region Artifacts
+
+        /// <summary>Copies a requirement sent by a client onto its entity</summary>
+        public static void UpdateRequirementData(Requirement requirement, RemoteRequirement remoteRequirement)
+        {
+            CopyMembersToEntity(requirement, remoteRequirement);
+        }
+
+        /// <summary>Copies a release sent by a client onto its entity</summary>
+        public static void UpdateReleaseData(Release release, RemoteRelease remoteRelease)
+        {
+            CopyMembersToEntity(release, remoteRelease);
+        }
+
+        /// <summary>Copies a test case sent by a client onto its entity</summary>
+        public static void UpdateTestCaseData(TestCase testCase, RemoteTestCase remoteTestCase)
+        {
+            CopyMembersToEntity(testCase, remoteTestCase);
+        }
+
+        /// <summary>Copies a test step sent by a client onto its entity</summary>
+        public static void UpdateTestStepData(TestStep testStep, RemoteTestStep remoteTestStep)
+        {
+            CopyMembersToEntity(testStep, remoteTestStep);
+        }
+
+        /// <summary>Copies a test set sent by a client onto its entity</summary>
+        public static void UpdateTestSetData(TestSet testSet, RemoteTestSet remoteTestSet)
+        {
+            CopyMembersToEntity(testSet, remoteTestSet);
+        }
+
+        /// <summary>Copies an incident sent by a client onto its entity</summary>
+        public static void UpdateIncidentData(Incident incident, RemoteIncident remoteIncident)
+        {
+            CopyMembersToEntity(incident, remoteIncident);
+        }
+
+        /// <summary>Copies a task sent by a client onto its entity</summary>
+        public static void UpdateTaskData(Task task, RemoteTask remoteTask)
+        {
+            CopyMembersToEntity(task, remoteTask);
+        }
+
+        /// <summary>Copies an automation host sent by a client onto its entity</summary>
+        public static void UpdateAutomationHostData(AutomationHost automationHost, RemoteAutomationHost remoteAutomationHost)
+        {
+            CopyMembersToEntity(automationHost, remoteAutomationHost);
+        }
+
+        #endregion
+
+        #region Folders and other objects
+
+        /// <summary>Copies a test case folder sent by a client onto its entity</summary>
+        public static void UpdateTestCaseFolderData(TestCaseFolder testCaseFolder, RemoteTestCaseFolder remoteTestCaseFolder)
+        {
+            CopyMembersToEntity(testCaseFolder, remoteTestCaseFolder);
+        }
+
+        /// <summary>Copies a test set folder sent by a client onto its entity</summary>
+        public static void UpdateTestSetFolderData(TestSetFolder testSetFolder, RemoteTestSetFolder remoteTestSetFolder)
+        {
+            CopyMembersToEntity(testSetFolder, remoteTestSetFolder);
+        }
+
+        /// <summary>Copies a task folder sent by a client onto its entity</summary>
+        public static void UpdateTaskFolderData(TaskFolder taskFolder, RemoteTaskFolder remoteTaskFolder)
+        {
+            CopyMembersToEntity(taskFolder, remoteTaskFolder);
+        }
+
+        /// <summary>Copies a project sent by a client onto its entity</summary>
+        public static void UpdateProject(Project project, RemoteProject remoteProject)
+        {
+            CopyMembersToEntity(project, remoteProject);
+        }
+
+        /// <summary>Copies a project template sent by a client onto its entity</summary>
+        public static void UpdateProjectTemplate(ProjectTemplate projectTemplate, RemoteProjectTemplate remoteProjectTemplate)
+        {
+            CopyMembersToEntity(projectTemplate, remoteProjectTemplate);
+        }
+
+        /// <summary>Copies a component sent by a client onto its entity</summary>
+        public static void UpdateComponent(Component component, RemoteComponent remoteComponent)
+        {
+            CopyMembersToEntity(component, remoteComponent);
+        }
+
+        /// <summary>Copies a data-sync system sent by a client onto its entity</summary>
+        public static void UpdateDataSyncSystem(DataSyncSystem dataSyncSystem, RemoteDataSyncSystem remoteDataSyncSystem)
+        {
+            CopyMembersToEntity(dataSyncSystem, remoteDataSyncSystem);
+        }
+
+        /// <summary>Copies a user sent by a client onto the user and their profile (the API key and the password are not changed here)</summary>
+        public static void UpdateUser(User user, RemoteUser remoteUser)
+        {
+            string rssToken = user.RssToken;
+            CopyMembersToEntity(user, remoteUser);
+            user.RssToken = rssToken;
+            if (user.Profile != null)
+            {
+                user.Profile.FirstName = remoteUser.FirstName;
+                user.Profile.LastName = remoteUser.LastName;
+                user.Profile.MiddleInitial = remoteUser.MiddleInitial;
+                user.Profile.Department = remoteUser.Department;
+                user.Profile.IsAdmin = remoteUser.Admin;
+            }
+        }
+
+        #endregion
     }
 }
