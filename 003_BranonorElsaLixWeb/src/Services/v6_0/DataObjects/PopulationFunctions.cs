@@ -330,6 +330,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             remoteIncident.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Incident;
         }
 
+        /// <summary>Fills an incident from its entity or list view, with the ids of the test run steps it is linked to</summary>
+        public static void PopulateIncident(RemoteIncident remoteIncident, object incident, List<int> testRunStepIds)
+        {
+            PopulateIncident(remoteIncident, incident);
+            remoteIncident.TestRunStepIds = testRunStepIds;
+        }
+
         /// <summary>Fills a task from its entity or list view</summary>
         public static void PopulateTask(RemoteTask remoteTask, object task)
         {
@@ -373,6 +380,201 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         #endregion
 
+        #region Lookups
+
+        /// <summary>Fills a test case type</summary>
+        public static void PopulateTestCaseType(RemoteTestCaseType remoteTestCaseType, object testCaseType)
+        {
+            CopyMatchingMembers(remoteTestCaseType, testCaseType);
+        }
+
+        /// <summary>Fills a test case status</summary>
+        public static void PopulateTestCaseStatus(RemoteTestCaseStatus remoteTestCaseStatus, object testCaseStatus)
+        {
+            CopyMatchingMembers(remoteTestCaseStatus, testCaseStatus);
+        }
+
+        /// <summary>Fills a test case priority</summary>
+        public static void PopulateTestCasePriority(RemoteTestCasePriority remoteTestCasePriority, object testCasePriority)
+        {
+            CopyMatchingMembers(remoteTestCasePriority, testCasePriority);
+        }
+
+        /// <summary>Fills a task type</summary>
+        public static void PopulateTaskType(RemoteTaskType remoteTaskType, object taskType)
+        {
+            CopyMatchingMembers(remoteTaskType, taskType);
+        }
+
+        /// <summary>Fills a task status</summary>
+        public static void PopulateTaskStatus(RemoteTaskStatus remoteTaskStatus, object taskStatus)
+        {
+            CopyMatchingMembers(remoteTaskStatus, taskStatus);
+        }
+
+        /// <summary>Fills a task priority</summary>
+        public static void PopulateTaskPriority(RemoteTaskPriority remoteTaskPriority, object taskPriority)
+        {
+            CopyMatchingMembers(remoteTaskPriority, taskPriority);
+        }
+
+        /// <summary>Fills a requirement type</summary>
+        public static void PopulateRequirementType(RemoteRequirementType remoteRequirementType, object requirementType)
+        {
+            CopyMatchingMembers(remoteRequirementType, requirementType);
+        }
+
+        /// <summary>Fills a requirement status</summary>
+        public static void PopulateRequirementStatus(RemoteRequirementStatus remoteRequirementStatus, object requirementStatus)
+        {
+            CopyMatchingMembers(remoteRequirementStatus, requirementStatus);
+        }
+
+        /// <summary>Fills a requirement importance</summary>
+        public static void PopulateRequirementImportance(RemoteRequirementImportance remoteRequirementImportance, object requirementImportance)
+        {
+            CopyMatchingMembers(remoteRequirementImportance, requirementImportance);
+        }
+
+        /// <summary>Fills a release status</summary>
+        public static void PopulateReleaseStatus(RemoteReleaseStatus remoteReleaseStatus, object releaseStatus)
+        {
+            CopyMatchingMembers(remoteReleaseStatus, releaseStatus);
+        }
+
+        /// <summary>Fills a release type</summary>
+        public static void PopulateReleaseType(RemoteReleaseType remoteReleaseType, object releaseType)
+        {
+            CopyMatchingMembers(remoteReleaseType, releaseType);
+        }
+
+        /// <summary>Fills a document type</summary>
+        public static void PopulateDocumentType(RemoteDocumentType remoteDocumentType, object documentType)
+        {
+            CopyMatchingMembers(remoteDocumentType, documentType);
+        }
+
+        /// <summary>Fills a document version</summary>
+        public static void PopulateDocumentVersion(RemoteDocumentVersion remoteDocumentVersion, object documentVersion)
+        {
+            CopyMatchingMembers(remoteDocumentVersion, documentVersion);
+        }
+
+        #endregion
+
+        #region Workflows
+
+        /// <summary>
+        /// Fills a workflow transition from the transition of any artifact type's workflow (its workflow id, input and
+        /// output status ids end with WorkflowId and StatusId, e.g. RequirementWorkflowId, InputRequirementStatusId)
+        /// </summary>
+        public static void PopulateWorkflowTransition(RemoteWorkflowTransition remoteWorkflowTransition, object workflowTransition)
+        {
+            CopyMatchingMembers(remoteWorkflowTransition, workflowTransition);
+            foreach (PropertyInfo property in workflowTransition.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object value = (property.GetIndexParameters().Length == 0) ? property.GetValue(workflowTransition, null) : null;
+                string name = property.Name;
+                if (name == "WorkflowTransitionId" && value is int)
+                {
+                    remoteWorkflowTransition.TransitionId = (int)value;
+                }
+                else if (name.EndsWith("WorkflowId") && value is int)
+                {
+                    remoteWorkflowTransition.WorkflowId = (int)value;
+                }
+                else if (name.StartsWith("Input") && name.EndsWith("StatusId") && value is int)
+                {
+                    remoteWorkflowTransition.StatusId_Input = (int)value;
+                }
+                else if (name.StartsWith("Output") && name.EndsWith("StatusId") && value is int)
+                {
+                    remoteWorkflowTransition.StatusId_Output = (int)value;
+                }
+                else if (name.StartsWith("Input") && name.EndsWith("Status") && value != null)
+                {
+                    remoteWorkflowTransition.StatusName_Input = NameOf(value);
+                }
+                else if (name.StartsWith("Output") && name.EndsWith("Status") && value != null)
+                {
+                    remoteWorkflowTransition.StatusName_Output = NameOf(value);
+                }
+                else if (name == "IsExecuteByCreator" && value is bool)
+                {
+                    remoteWorkflowTransition.ExecuteByCreator = (bool)value;
+                }
+                else if (name == "IsExecuteByOwner" && value is bool)
+                {
+                    remoteWorkflowTransition.ExecuteByOwner = (bool)value;
+                }
+                else if (name == "IsSignatureRequired" && value is bool)
+                {
+                    remoteWorkflowTransition.RequireSignature = (bool)value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills the state of a standard field in a workflow step (from any artifact type's workflow field)
+        /// </summary>
+        public static void PopulateWorkflowField(RemoteWorkflowField remoteWorkflowField, object workflowField)
+        {
+            object value;
+            Type type = workflowField.GetType();
+            if (TryReadMember(workflowField, type, "ArtifactFieldId", out value) && value is int)
+            {
+                remoteWorkflowField.FieldId = (int)value;
+            }
+            if (TryReadMember(workflowField, type, "WorkflowFieldStateId", out value) && value is int)
+            {
+                remoteWorkflowField.FieldStateId = (int)value;
+            }
+            if (TryReadMember(workflowField, type, "Field", out value) && value != null)
+            {
+                object name, caption;
+                if (TryReadMember(value, value.GetType(), "Name", out name))
+                {
+                    remoteWorkflowField.FieldName = name as string;
+                }
+                if (TryReadMember(value, value.GetType(), "Caption", out caption))
+                {
+                    remoteWorkflowField.FieldCaption = caption as string;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills the state of a custom property in a workflow step (from any artifact type's workflow custom property)
+        /// </summary>
+        public static void PopulateWorkflowCustomProperty(RemoteWorkflowCustomProperty remoteWorkflowCustomProperty, object workflowCustomProperty)
+        {
+            object value;
+            Type type = workflowCustomProperty.GetType();
+            if (TryReadMember(workflowCustomProperty, type, "CustomPropertyId", out value) && value is int)
+            {
+                remoteWorkflowCustomProperty.CustomPropertyId = (int)value;
+            }
+            if (TryReadMember(workflowCustomProperty, type, "WorkflowFieldStateId", out value) && value is int)
+            {
+                remoteWorkflowCustomProperty.FieldStateId = (int)value;
+            }
+            if (TryReadMember(workflowCustomProperty, type, "CustomProperty", out value) && value is CustomProperty)
+            {
+                CustomProperty customProperty = (CustomProperty)value;
+                remoteWorkflowCustomProperty.FieldName = customProperty.CustomPropertyFieldName;
+                remoteWorkflowCustomProperty.FieldCaption = customProperty.Name;
+            }
+        }
+
+        /// <summary>The Name of an entity (e.g. a status)</summary>
+        private static string NameOf(object entity)
+        {
+            object name;
+            return TryReadMember(entity, entity.GetType(), "Name", out name) ? name as string : null;
+        }
+
+        #endregion
+
         #region Folders, lookups and other objects
 
         /// <summary>Fills a test case folder</summary>
@@ -391,6 +593,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateTaskFolder(RemoteTaskFolder remoteTaskFolder, object taskFolder)
         {
             CopyMatchingMembers(remoteTaskFolder, taskFolder);
+        }
+
+        /// <summary>Fills a task folder, with the indent level given (when the folder has none of its own)</summary>
+        public static void PopulateTaskFolder(RemoteTaskFolder remoteTaskFolder, object taskFolder, string indentLevel)
+        {
+            CopyMatchingMembers(remoteTaskFolder, taskFolder);
+            if (String.IsNullOrEmpty(remoteTaskFolder.IndentLevel))
+            {
+                remoteTaskFolder.IndentLevel = indentLevel;
+            }
         }
 
         /// <summary>Fills a document folder</summary>
