@@ -6,6 +6,7 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
+using DateRange = Branonor.ElsaLix.Common.DateRange;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

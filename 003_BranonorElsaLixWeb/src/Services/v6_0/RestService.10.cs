@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Branonor.ElsaLix.Web.Services.Rest;
+using Branonor.ElsaLix.Business;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

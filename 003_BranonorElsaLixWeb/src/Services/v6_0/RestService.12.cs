@@ -13,6 +13,7 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Newtonsoft.Json;
+using DateRange = Branonor.ElsaLix.Common.DateRange;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

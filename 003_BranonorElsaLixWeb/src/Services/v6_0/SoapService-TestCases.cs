@@ -10,6 +10,7 @@ using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
+using System.Data;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

@@ -7,6 +7,7 @@ using System.ServiceModel;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
+using Branonor.ElsaLix.Business;
 
 
 

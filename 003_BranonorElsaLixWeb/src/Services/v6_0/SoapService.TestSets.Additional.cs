@@ -8,6 +8,7 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
+using DateRange = Branonor.ElsaLix.Common.DateRange;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

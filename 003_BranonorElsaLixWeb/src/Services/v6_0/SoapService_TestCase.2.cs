@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Branonor.ElsaLix.Business;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {

@@ -575,6 +575,111 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         #endregion
 
+        #region Associations, history, builds and test configurations
+
+        /// <summary>
+        /// Fills an association of an artifact from its link: the source is the artifact whose associations were asked
+        /// for, the destination the artifact at the other end of the link
+        /// </summary>
+        /// <param name="remoteAssociation">The data object</param>
+        /// <param name="artifactLink">The link as seen from the artifact</param>
+        /// <param name="artifactId">The id of the artifact whose associations were asked for</param>
+        /// <param name="artifactTypeId">Its artifact type</param>
+        public static void PopulateAssociation(RemoteAssociation remoteAssociation, ArtifactLinkView artifactLink, int artifactId, int artifactTypeId)
+        {
+            CopyMatchingMembers(remoteAssociation, artifactLink);
+            remoteAssociation.SourceArtifactId = artifactId;
+            remoteAssociation.SourceArtifactTypeId = artifactTypeId;
+            remoteAssociation.DestArtifactId = artifactLink.ArtifactId;
+            remoteAssociation.DestArtifactTypeId = artifactLink.ArtifactTypeId;
+        }
+
+        /// <summary>Fills an artifact linked to another from the link</summary>
+        public static void PopulateArtifactLink(RemoteLinkedArtifact remoteLinkedArtifact, ArtifactLinkView artifactLink)
+        {
+            remoteLinkedArtifact.ArtifactId = artifactLink.ArtifactId;
+            remoteLinkedArtifact.ArtifactTypeId = artifactLink.ArtifactTypeId;
+            remoteLinkedArtifact.Name = artifactLink.ArtifactName;
+        }
+
+        /// <summary>Fills a history change set</summary>
+        public static void PopulateHistoryChangeSet(RemoteHistoryChangeSet remoteHistoryChangeSet, HistoryChangeSet historyChangeSet)
+        {
+            CopyMatchingMembers(remoteHistoryChangeSet, historyChangeSet);
+        }
+
+        /// <summary>Fills a source code revision of a build</summary>
+        public static void PopulateBuildSourceCode(RemoteBuildSourceCode remoteBuildSourceCode, BuildSourceCode buildSourceCode)
+        {
+            CopyMatchingMembers(remoteBuildSourceCode, buildSourceCode);
+        }
+
+        /// <summary>
+        /// Fills the entries of a test configuration set: one entry per configuration, with the value of each of its parameters
+        /// </summary>
+        public static void PopulateTestConfigurationEntries(RemoteTestConfigurationSet remoteTestConfigurationSet, List<TestConfigurationEntry> testConfigurationEntries)
+        {
+            remoteTestConfigurationSet.Entries = new List<RemoteTestConfigurationEntry>();
+            if (testConfigurationEntries == null)
+            {
+                return;
+            }
+            foreach (IGrouping<int, TestConfigurationEntry> entry in testConfigurationEntries.GroupBy(e => e.TestConfigurationEntryId))
+            {
+                RemoteTestConfigurationEntry remoteEntry = new RemoteTestConfigurationEntry();
+                remoteEntry.TestConfigurationEntryId = entry.Key;
+                remoteEntry.ParameterValues = new List<RemoteTestConfigurationParameterValue>();
+                foreach (TestConfigurationEntry parameterValue in entry)
+                {
+                    RemoteTestConfigurationParameterValue remoteValue = new RemoteTestConfigurationParameterValue();
+                    remoteValue.TestCaseParameterId = parameterValue.TestCaseParameterId;
+                    remoteValue.Name = parameterValue.ParameterName;
+                    remoteValue.Value = parameterValue.ParameterValue;
+                    remoteEntry.ParameterValues.Add(remoteValue);
+                }
+                remoteTestConfigurationSet.Entries.Add(remoteEntry);
+            }
+        }
+
+        #endregion
+
+        #region Source code
+
+        /// <summary>Fills a branch of the source code repository</summary>
+        public static void PopulateSourceCodeBranch(RemoteSourceCodeBranch remoteSourceCodeBranch, SourceCodeBranch sourceCodeBranch)
+        {
+            CopyMatchingMembers(remoteSourceCodeBranch, sourceCodeBranch);
+            remoteSourceCodeBranch.Id = sourceCodeBranch.BranchKey;
+        }
+
+        /// <summary>Fills a folder of the source code repository</summary>
+        public static void PopulateSourceCodeFolder(RemoteSourceCodeFolder remoteSourceCodeFolder, SourceCodeFolder sourceCodeFolder)
+        {
+            CopyMatchingMembers(remoteSourceCodeFolder, sourceCodeFolder);
+            remoteSourceCodeFolder.Id = sourceCodeFolder.FolderKey;
+        }
+
+        /// <summary>Fills a file of the source code repository, with its last revision</summary>
+        public static void PopulateSourceCodeFile(RemoteSourceCodeFile remoteSourceCodeFile, SourceCodeFile sourceCodeFile)
+        {
+            CopyMatchingMembers(remoteSourceCodeFile, sourceCodeFile);
+            remoteSourceCodeFile.Id = sourceCodeFile.FileKey;
+            remoteSourceCodeFile.LastRevision = new RemoteSourceCodeRevision();
+            remoteSourceCodeFile.LastRevision.Id = sourceCodeFile.RevisionKey;
+            remoteSourceCodeFile.LastRevision.Name = sourceCodeFile.RevisionName;
+            remoteSourceCodeFile.LastRevision.AuthorName = sourceCodeFile.AuthorName;
+            remoteSourceCodeFile.LastRevision.UpdateDate = sourceCodeFile.LastUpdateDate;
+        }
+
+        /// <summary>Fills a revision (commit) of the source code repository</summary>
+        public static void PopulateSourceCodeRevision(RemoteSourceCodeRevision remoteSourceCodeRevision, SourceCodeCommit sourceCodeCommit)
+        {
+            CopyMatchingMembers(remoteSourceCodeRevision, sourceCodeCommit);
+            remoteSourceCodeRevision.Id = sourceCodeCommit.RevisionKey;
+        }
+
+        #endregion
+
         #region Folders, lookups and other objects
 
         /// <summary>Fills a test case folder</summary>
@@ -593,6 +698,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateTaskFolder(RemoteTaskFolder remoteTaskFolder, object taskFolder)
         {
             CopyMatchingMembers(remoteTaskFolder, taskFolder);
+        }
+
+        /// <summary>Fills a task folder of a project from the folder hierarchy (or the folder)</summary>
+        public static void PopulateTaskFolder(int projectId, RemoteTaskFolder remoteTaskFolder, object taskFolder)
+        {
+            CopyMatchingMembers(remoteTaskFolder, taskFolder);
+            remoteTaskFolder.ProjectId = projectId;
         }
 
         /// <summary>Fills a task folder, with the indent level given (when the folder has none of its own)</summary>
