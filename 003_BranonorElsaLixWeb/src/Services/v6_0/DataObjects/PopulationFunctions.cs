@@ -680,6 +680,66 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         #endregion
 
+        #region Sorting, messages, history details and attachments
+
+        /// <summary>
+        /// The sort expression of a sort sent by a client: the property name followed by ASC or DESC
+        /// </summary>
+        public static string PopulateSort(RemoteSort remoteSort)
+        {
+            if (remoteSort == null || String.IsNullOrEmpty(remoteSort.PropertyName))
+            {
+                return "";
+            }
+            return remoteSort.PropertyName + (remoteSort.SortAscending ? " ASC" : " DESC");
+        }
+
+        /// <summary>
+        /// The value of an enumeration from its id, null when no id is given
+        /// </summary>
+        public static T? DeriveNullableEnum<T>(int? id) where T : struct
+        {
+            if (!id.HasValue)
+            {
+                return null;
+            }
+            return (T)Enum.ToObject(typeof(T), id.Value);
+        }
+
+        /// <summary>Fills a message, with its sender, recipient and the artifact it was sent about (ids only)</summary>
+        public static void PopulateMessage(RemoteMessage remoteMessage, Message message)
+        {
+            CopyMatchingMembers(remoteMessage, message);
+            remoteMessage.SenderUser = new RemoteUser();
+            remoteMessage.SenderUser.UserId = message.SenderUserId;
+            remoteMessage.RecipientUser = new RemoteUser();
+            remoteMessage.RecipientUser.UserId = message.RecipientUserId;
+            if (message.RecipientArtifactId.HasValue && message.RecipientArtifactTypeId.HasValue)
+            {
+                remoteMessage.RecipientArtifact = new RemoteLinkedArtifact();
+                remoteMessage.RecipientArtifact.ArtifactId = message.RecipientArtifactId.Value;
+                remoteMessage.RecipientArtifact.ArtifactTypeId = message.RecipientArtifactTypeId.Value;
+            }
+        }
+
+        /// <summary>Fills one change of a history change set</summary>
+        public static void PopulateHistoryChange(RemoteHistoryChange remoteHistoryChange, HistoryDetail historyDetail)
+        {
+            CopyMatchingMembers(remoteHistoryChange, historyDetail);
+            remoteHistoryChange.HistoryChangeId = historyDetail.ArtifactHistoryId;
+        }
+
+        /// <summary>Fills an artifact that a document is attached to</summary>
+        public static void PopulateArtifactAttachment(RemoteLinkedArtifact remoteLinkedArtifact, ArtifactAttachmentView artifactAttachment)
+        {
+            remoteLinkedArtifact.ArtifactId = artifactAttachment.ArtifactId;
+            remoteLinkedArtifact.ArtifactTypeId = artifactAttachment.ArtifactTypeId;
+            remoteLinkedArtifact.Name = artifactAttachment.ArtifactName;
+            remoteLinkedArtifact.Status = artifactAttachment.ArtifactStatusName;
+        }
+
+        #endregion
+
         #region Folders, lookups and other objects
 
         /// <summary>Fills a test case folder</summary>

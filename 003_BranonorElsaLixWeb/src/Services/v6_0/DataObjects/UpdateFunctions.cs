@@ -230,6 +230,99 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         #endregion
 
+        #region Automated test runs
+
+        /// <summary>
+        /// Gives an automated test run to be executed the values of its test case's parameters: the value set on the
+        /// test case in the test set, else the value set on the test set, else the parameter's default value
+        /// </summary>
+        /// <param name="remoteTestRun">The test run to be executed</param>
+        /// <param name="testCaseParameters">The parameters of the test case</param>
+        /// <param name="testSetParameters">The parameter values of the test set (may be null)</param>
+        /// <param name="testSetTestCaseParameters">The parameter values of the test case in the test set (may be null)</param>
+        public static void AddParameterValues(RemoteAutomatedTestRun remoteTestRun, List<TestCaseParameter> testCaseParameters, List<TestSetParameter> testSetParameters, List<TestSetTestCaseParameter> testSetTestCaseParameters)
+        {
+            if (remoteTestRun.Parameters == null)
+            {
+                remoteTestRun.Parameters = new List<RemoteTestSetTestCaseParameter>();
+            }
+            if (testCaseParameters == null)
+            {
+                return;
+            }
+            foreach (TestCaseParameter testCaseParameter in testCaseParameters)
+            {
+                string value = testCaseParameter.DefaultValue;
+                TestSetParameter testSetParameter = (testSetParameters == null) ? null : testSetParameters.FirstOrDefault(p => p.TestCaseParameterId == testCaseParameter.TestCaseParameterId);
+                if (testSetParameter != null && testSetParameter.Value != null)
+                {
+                    value = testSetParameter.Value;
+                }
+                TestSetTestCaseParameter testSetTestCaseParameter = (testSetTestCaseParameters == null) ? null : testSetTestCaseParameters.FirstOrDefault(p => p.TestCaseParameterId == testCaseParameter.TestCaseParameterId);
+                if (testSetTestCaseParameter != null && testSetTestCaseParameter.Value != null)
+                {
+                    value = testSetTestCaseParameter.Value;
+                }
+                if (value == null)
+                {
+                    continue;
+                }
+                RemoteTestSetTestCaseParameter remoteParameter = new RemoteTestSetTestCaseParameter();
+                remoteParameter.TestSetTestCaseId = remoteTestRun.TestSetTestCaseId ?? 0;
+                remoteParameter.TestCaseParameterId = testCaseParameter.TestCaseParameterId;
+                remoteParameter.Name = testCaseParameter.Name;
+                remoteParameter.Value = value;
+                remoteTestRun.Parameters.Add(remoteParameter);
+            }
+        }
+
+        /// <summary>
+        /// Gives the automated test runs made from a test set the values of the test set's custom properties, for
+        /// each test run custom property that has the name and type of a test set one
+        /// </summary>
+        /// <param name="projectId">The project</param>
+        /// <param name="projectTemplateId">The template of the project</param>
+        /// <param name="testSetId">The test set</param>
+        /// <param name="remoteTestRuns">The test runs made from the test set</param>
+        public static void AddCustomPropertyValuesToAutomatedTestRun(int projectId, int projectTemplateId, int testSetId, List<RemoteAutomatedTestRun> remoteTestRuns)
+        {
+            if (remoteTestRuns == null || remoteTestRuns.Count == 0)
+            {
+                return;
+            }
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            ArtifactCustomProperty testSetValues = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, testSetId, Artifact.ArtifactTypeEnum.TestSet, true);
+            if (testSetValues == null)
+            {
+                return;
+            }
+            List<CustomProperty> testRunDefinitions = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestRun, false);
+            List<RemoteArtifactCustomProperty> values = new List<RemoteArtifactCustomProperty>();
+            foreach (CustomProperty testRunDefinition in testRunDefinitions)
+            {
+                CustomProperty testSetDefinition = testSetValues.CustomPropertyDefinitions.FirstOrDefault(d => !d.IsDeleted && d.Name == testRunDefinition.Name && d.CustomPropertyTypeId == testRunDefinition.CustomPropertyTypeId);
+                if (testSetDefinition == null)
+                {
+                    continue;
+                }
+                RemoteArtifact holder = new RemoteArtifact();
+                PopulationFunctions.PopulateCustomProperties(holder, testSetValues, new List<CustomProperty> { testSetDefinition });
+                foreach (RemoteArtifactCustomProperty value in holder.CustomProperties)
+                {
+                    value.PropertyNumber = testRunDefinition.PropertyNumber;
+                    value.Definition = new RemoteCustomProperty();
+                    PopulationFunctions.PopulateCustomProperty(value.Definition, testRunDefinition);
+                    values.Add(value);
+                }
+            }
+            foreach (RemoteAutomatedTestRun remoteTestRun in remoteTestRuns)
+            {
+                remoteTestRun.CustomProperties = new List<RemoteArtifactCustomProperty>(values);
+            }
+        }
+
+        #endregion
+
         #region Folders and other objects
 
         /// <summary>Copies a test case folder sent by a client onto its entity</summary>
