@@ -608,6 +608,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             CopyMatchingMembers(remoteHistoryChangeSet, historyChangeSet);
         }
 
+        /// <summary>Fills one change of an artifact's history from the history list view</summary>
+        public static void PopulateHistoryChangeSet(RemoteHistoryChange remoteHistoryChange, HistoryChangeView historyChange)
+        {
+            CopyMatchingMembers(remoteHistoryChange, historyChange);
+        }
+
         /// <summary>Fills a source code revision of a build</summary>
         public static void PopulateBuildSourceCode(RemoteBuildSourceCode remoteBuildSourceCode, BuildSourceCode buildSourceCode)
         {
