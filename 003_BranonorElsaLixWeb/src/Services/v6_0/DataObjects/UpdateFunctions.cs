@@ -323,6 +323,108 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         #endregion
 
+        #region Manual test runs
+
+        /// <summary>
+        /// Fills a new pending test run set from the manual test runs sent by a client: the set's project, tester and
+        /// name, and one test run (with its steps) for each run sent, in the order sent
+        /// </summary>
+        /// <param name="testRunsPending">The new pending set</param>
+        /// <param name="remoteTestRuns">The manual test runs</param>
+        /// <param name="projectId">The project</param>
+        /// <param name="userId">The user executing the runs (the tester unless a run names one)</param>
+        public static void UpdatePendingTestRun(TestRunsPending testRunsPending, List<RemoteManualTestRun> remoteTestRuns, int projectId, int userId)
+        {
+            DateTime now = DateTime.UtcNow;
+            testRunsPending.ProjectId = projectId;
+            testRunsPending.TesterId = userId;
+            testRunsPending.CreationDate = now;
+            testRunsPending.LastUpdateDate = now;
+            if (remoteTestRuns == null || remoteTestRuns.Count == 0)
+            {
+                return;
+            }
+            testRunsPending.TestSetId = remoteTestRuns[0].TestSetId;
+            testRunsPending.Name = remoteTestRuns[0].Name;
+            foreach (RemoteManualTestRun remoteTestRun in remoteTestRuns)
+            {
+                TestRun testRun = new TestRun();
+                testRun.ProjectId = projectId;
+                testRun.TesterId = userId;
+                testRun.TestRunTypeId = (int)TestRun.TestRunTypeEnum.Manual;
+                testRun.ConcurrencyDate = now;
+                CopyRunData(testRun, remoteTestRun);
+                testRun.MarkAsAdded();
+                testRunsPending.TestRuns.Add(testRun);
+            }
+        }
+
+        /// <summary>
+        /// Copies a manual test run sent by a client (and its steps) onto its run in the pending set: the run of the
+        /// same id, or else the run made from it by <see cref="UpdatePendingTestRun"/> (same test case, test set entry and start)
+        /// </summary>
+        /// <param name="testRunsPending">The pending set</param>
+        /// <param name="remoteTestRun">The manual test run</param>
+        public static void UpdateManualTestRunData(TestRunsPending testRunsPending, RemoteManualTestRun remoteTestRun)
+        {
+            TestRun testRun = null;
+            if (remoteTestRun.TestRunId.HasValue && remoteTestRun.TestRunId.Value > 0)
+            {
+                testRun = testRunsPending.TestRuns.FirstOrDefault(r => r.TestRunId == remoteTestRun.TestRunId.Value);
+            }
+            if (testRun == null)
+            {
+                testRun = testRunsPending.TestRuns.FirstOrDefault(r => r.TestCaseId == remoteTestRun.TestCaseId && r.TestSetTestCaseId == remoteTestRun.TestSetTestCaseId && r.StartDate == remoteTestRun.StartDate);
+            }
+            if (testRun == null)
+            {
+                return;
+            }
+            CopyRunData(testRun, remoteTestRun);
+        }
+
+        /// <summary>
+        /// Copies the values of a manual test run and its steps (matched by id, else by position; new steps added)
+        /// </summary>
+        private static void CopyRunData(TestRun testRun, RemoteManualTestRun remoteTestRun)
+        {
+            int? tester = remoteTestRun.TesterId;
+            CopyMembersToEntity(testRun, remoteTestRun);
+            if (tester.HasValue)
+            {
+                testRun.TesterId = tester.Value;
+            }
+            if (remoteTestRun.TestRunSteps == null)
+            {
+                return;
+            }
+            foreach (RemoteTestRunStep remoteStep in remoteTestRun.TestRunSteps)
+            {
+                TestRunStep testRunStep = null;
+                if (remoteStep.TestRunStepId.HasValue && remoteStep.TestRunStepId.Value > 0)
+                {
+                    testRunStep = testRun.TestRunSteps.FirstOrDefault(s => s.TestRunStepId == remoteStep.TestRunStepId.Value);
+                }
+                if (testRunStep == null)
+                {
+                    testRunStep = testRun.TestRunSteps.FirstOrDefault(s => s.Position == remoteStep.Position);
+                }
+                if (testRunStep == null)
+                {
+                    testRunStep = new TestRunStep();
+                    testRunStep.MarkAsAdded();
+                    testRun.TestRunSteps.Add(testRunStep);
+                }
+                int testRunStepId = testRunStep.TestRunStepId;
+                int testRunId = testRunStep.TestRunId;
+                CopyMembersToEntity(testRunStep, remoteStep);
+                testRunStep.TestRunStepId = testRunStepId;
+                testRunStep.TestRunId = testRunId;
+            }
+        }
+
+        #endregion
+
         #region Folders and other objects
 
         /// <summary>Copies a test case folder sent by a client onto its entity</summary>
