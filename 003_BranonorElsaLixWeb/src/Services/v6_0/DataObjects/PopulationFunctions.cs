@@ -167,7 +167,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 }
                 else if (remoteFilter.MultiValue != null)
                 {
-                    value = remoteFilter.MultiValue;
+                    //The managers filter by the server-side filter that the data object wraps
+                    value = remoteFilter.MultiValue.Internal;
                 }
                 else if (remoteFilter.DateRangeValue != null)
                 {
@@ -182,6 +183,58 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 }
             }
             return filters;
+        }
+
+        /// <summary>
+        /// Fills a filter from an entry of a saved filter (its key, and its value of the System.TypeCode it was saved as:
+        /// integers as an integer value, a comma-separated list of ids as a multi-value, a date as a one-day range,
+        /// anything else as text)
+        /// </summary>
+        /// <param name="remoteFilter">The filter</param>
+        /// <param name="savedFilterEntry">The entry of the saved filter</param>
+        /// <param name="savedFilterManager">The manager the saved filter was read with</param>
+        public static void PopulateFilters(RemoteFilter remoteFilter, SavedFilterEntry savedFilterEntry, SavedFilterManager savedFilterManager)
+        {
+            remoteFilter.PropertyName = savedFilterEntry.EntryKey;
+            string value = savedFilterEntry.EntryValue;
+            if (value == null)
+            {
+                return;
+            }
+            switch ((TypeCode)savedFilterEntry.EntryTypeCode)
+            {
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    int intValue;
+                    if (Int32.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue))
+                    {
+                        remoteFilter.IntValue = intValue;
+                        return;
+                    }
+                    break;
+                case TypeCode.DateTime:
+                    DateTime date;
+                    if (DateTime.TryParseExact(value, "yyyyMMddTHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                    {
+                        remoteFilter.DateRangeValue = new DateRange();
+                        remoteFilter.DateRangeValue.StartDate = date.Date;
+                        remoteFilter.DateRangeValue.EndDate = date.Date.AddDays(1).AddSeconds(-1);
+                        return;
+                    }
+                    break;
+            }
+            if (System.Text.RegularExpressions.Regex.IsMatch(value, @"^\d+(,\d+)+$"))
+            {
+                Common.MultiValueFilter multiValue = new Common.MultiValueFilter();
+                foreach (string id in value.Split(','))
+                {
+                    multiValue.Values.Add(Int32.Parse(id, CultureInfo.InvariantCulture));
+                }
+                remoteFilter.MultiValue = new MultiValueFilter(multiValue);
+                return;
+            }
+            remoteFilter.StringValue = value;
         }
 
         #endregion
