@@ -13,6 +13,7 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.Wsdl;
+using V6 = Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 using NUnit.Framework;
 
 namespace Branonor.ElsaLix.Tests
@@ -384,6 +385,53 @@ namespace Branonor.ElsaLix.Tests
             {
                 factory.Abort();
             }
+        }
+
+        [Test]
+        public void PopulationAndUpdateFunctions_ConvertBetweenEntitiesAndV6DataObjects()
+        {
+            //Entity to data object: the members of the same name, nullable and plain
+            TestCase testCase = new TestCase();
+            testCase.TestCaseId = 12;
+            testCase.ProjectId = 3;
+            testCase.Name = "Login works";
+            testCase.OwnerId = null;
+            testCase.ExecutionStatusId = 2;
+            V6.RemoteTestCase remoteTestCase = new V6.RemoteTestCase();
+            V6.PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
+            Assert.AreEqual(12, remoteTestCase.TestCaseId);
+            Assert.AreEqual(3, remoteTestCase.ProjectId);
+            Assert.AreEqual("Login works", remoteTestCase.Name);
+            Assert.IsNull(remoteTestCase.OwnerId);
+            Assert.AreEqual(2, remoteTestCase.ExecutionStatusId);
+            Assert.AreEqual((int)Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.ArtifactTypeId);
+
+            //Data object to entity: the project does not change, an owner is set
+            remoteTestCase.ProjectId = 99;
+            remoteTestCase.OwnerId = 5;
+            remoteTestCase.Name = "Login still works";
+            V6.UpdateFunctions.UpdateTestCaseData(testCase, remoteTestCase);
+            Assert.AreEqual(3, testCase.ProjectId);
+            Assert.AreEqual(5, testCase.OwnerId);
+            Assert.AreEqual("Login still works", testCase.Name);
+
+            //Filters: integer, text, several ids and a date range
+            V6.MultiValueFilter ids = new V6.MultiValueFilter(new Branonor.ElsaLix.Common.MultiValueFilter());
+            ids.Internal.Values.Add(4);
+            ids.Internal.Values.Add(7);
+            List<V6.RemoteFilter> remoteFilters = new List<V6.RemoteFilter>
+            {
+                new V6.RemoteFilter { PropertyName = "OwnerId", IntValue = 5 },
+                new V6.RemoteFilter { PropertyName = "Name", StringValue = "Login" },
+                new V6.RemoteFilter { PropertyName = "TestCaseStatusId", MultiValue = ids },
+                new V6.RemoteFilter { PropertyName = "CreationDate", DateRangeValue = new V6.DateRange { StartDate = new DateTime(2020, 1, 1) } }
+            };
+            System.Collections.Hashtable filters = V6.PopulationFunctions.PopulateFilters(remoteFilters);
+            Assert.AreEqual(5, filters["OwnerId"]);
+            Assert.AreEqual("Login", filters["Name"]);
+            Assert.AreEqual("4,7", filters["TestCaseStatusId"].ToString());
+            Assert.AreEqual(new DateTime(2020, 1, 1), ((Branonor.ElsaLix.Common.DateRange)filters["CreationDate"]).StartDate);
+            Assert.AreEqual(0, V6.PopulationFunctions.PopulateFilters(null).Count);
         }
 
         [Test]
