@@ -629,7 +629,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
         public long TestSet_CountForFolder(string project_id, string test_folder_id, string release_id)
         {
             // Passes null filters to the full overload, so both forms count folders the same way.
-            return TestSet_CountForFolder(project_id, test_folder_id, release_id, null);
+            return TestSet_CountForFolder2(project_id, test_folder_id, release_id, null);
         }
     }
 }

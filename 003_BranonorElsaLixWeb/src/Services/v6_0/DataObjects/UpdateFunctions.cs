@@ -445,6 +445,15 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             CopyMembersToEntity(taskFolder, remoteTaskFolder);
         }
 
+        /// <summary>
+        /// Copies an association sent by a client onto its link: its type and comment (the artifacts it links stay)
+        /// </summary>
+        public static void UpdateAssociationData(ArtifactLink artifactLink, RemoteAssociation remoteAssociation)
+        {
+            artifactLink.ArtifactLinkTypeId = remoteAssociation.ArtifactLinkTypeId;
+            artifactLink.Comment = remoteAssociation.Comment;
+        }
+
         /// <summary>Copies a project sent by a client onto its entity</summary>
         public static void UpdateProject(Project project, RemoteProject remoteProject)
         {
