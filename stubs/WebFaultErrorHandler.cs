@@ -1,6 +1,7 @@
 // Stand-in for the part of .NET Framework 4.8's WebHttpBehavior that Mono 6.8 lacks: it answers a
 // WebFaultException (or WebFaultException<T>) thrown by a REST operation with its HTTP status code and its
-// detail, serialized as JSON when the request asks for JSON, else as XML. Added to a REST endpoint by
+// detail, serialized as JSON when the request asks for JSON, else as XML; any other exception with 500 and the
+// generic message. Added to a REST endpoint by
 // web.config (behavior extension "webFaults") or by a service host factory.
 using System;
 using System.Configuration;
@@ -19,7 +20,9 @@ namespace System.ServiceModel.Web
     {
         public bool HandleError(Exception error)
         {
-            return error is WebFaultException || WebFaultDetail(error, out _, out _);
+            //Every error of a REST operation is answered here: Mono's own fault for any other exception cannot be
+            //written by its web encoder and brings the process down
+            return true;
         }
 
         public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
@@ -33,7 +36,9 @@ namespace System.ServiceModel.Web
             }
             else if (!WebFaultDetail(error, out statusCode, out detail))
             {
-                return;
+                //Any other exception: 500 with the generic message, as .NET answers it (no exception detail)
+                statusCode = HttpStatusCode.InternalServerError;
+                detail = "The server encountered an error processing the request.";
             }
 
             bool json = WantsJson();

@@ -81,6 +81,30 @@ namespace System.ServiceModel.Web
         /// </summary>
         public void DeserializeRequest(Message message, object[] parameters)
         {
+            try
+            {
+                ReadParameters(message, parameters);
+            }
+            catch (Exception exception)
+            {
+                //A request that cannot be read is answered with 400, as WCF does. Mono answers an exception thrown
+                //here with an empty 200, so the parameter inspector throws it instead (RequestErrorInspector)
+                bool badRequest = (exception is SerializationException || exception is XmlException || exception is FormatException
+                    || exception is InvalidCastException || exception is OverflowException || exception is ArgumentException);
+                Exception error = badRequest
+                    ? new WebFaultException<string>("The request could not be read: " + exception.Message, System.Net.HttpStatusCode.BadRequest)
+                    : exception;
+                OperationContext context = OperationContext.Current;
+                if (context == null)
+                {
+                    throw error;
+                }
+                context.IncomingMessageProperties[RequestErrorInspector.PROPERTY_REQUEST_ERROR] = error;
+            }
+        }
+
+        private void ReadParameters(Message message, object[] parameters)
+        {
             //The variables of the UriTemplate (path and query)
             NameValueCollection variables = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
             Uri requestUri = RequestUri(message);
@@ -352,6 +376,30 @@ namespace System.ServiceModel.Web
     }
 
     /// <summary>
+    /// Stops the call of a REST operation whose request could not be read: it throws the error the
+    /// <see cref="WrappedRequestFormatter"/> met, so that the error handlers answer it
+    /// </summary>
+    public class RequestErrorInspector : IParameterInspector
+    {
+        /// <summary>The property of the request that holds the error met while reading it</summary>
+        public const string PROPERTY_REQUEST_ERROR = "ElsaLix.RequestError";
+
+        public object BeforeCall(string operationName, object[] inputs)
+        {
+            OperationContext context = OperationContext.Current;
+            if (context != null && context.IncomingMessageProperties.ContainsKey(RequestErrorInspector.PROPERTY_REQUEST_ERROR))
+            {
+                throw (Exception)context.IncomingMessageProperties[RequestErrorInspector.PROPERTY_REQUEST_ERROR];
+            }
+            return null;
+        }
+
+        public void AfterCall(string operationName, object[] outputs, object returnValue, object correlationState)
+        {
+        }
+    }
+
+    /// <summary>
     /// The body of a reply that has none (a void operation, a fault without detail). Mono writes a message made
     /// without a body as a nil element, which its JSON writer cannot write (the process goes down).
     /// </summary>
@@ -538,6 +586,7 @@ namespace System.ServiceModel.Web
                 DispatchOperation dispatchOperation = endpointDispatcher.DispatchRuntime.Operations[operation.Name];
                 dispatchOperation.DeserializeRequest = true;
                 dispatchOperation.Formatter = new WrappedRequestFormatter(operation, endpoint, dispatchOperation.Formatter);
+                dispatchOperation.ParameterInspectors.Add(new RequestErrorInspector());
             }
         }
 

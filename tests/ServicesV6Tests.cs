@@ -296,6 +296,10 @@ namespace Branonor.ElsaLix.Tests
             StringAssert.Contains("project_id", response);
             Assert.AreEqual(HttpStatusCode.OK, Post("Item_Echo", AdminQuery, "application/json", "{\"Name\":\"Bare\"}", out response), response);
             StringAssert.Contains("Bare", response);
+
+            //A body that does not fit the parameter: 400, and the host still answers afterwards
+            Assert.AreEqual(HttpStatusCode.BadRequest, Post("Item_Create", AdminQuery, "application/json", "{\"project_id\":{\"a\":1}}", out response), response);
+            Assert.AreEqual(HttpStatusCode.OK, Post("Item_Echo", AdminQuery, "application/json", "{\"Name\":\"Again\"}", out response), response);
         }
 
         [Test]

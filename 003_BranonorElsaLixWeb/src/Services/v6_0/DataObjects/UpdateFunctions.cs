@@ -17,13 +17,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
     /// </summary>
     /// <remarks>
     /// A member marked [ReadOnly] is filled by the server and never copied back; nor are the project and
-    /// artifact type of an artifact (an artifact does not change project through an update), nor a missing
+    /// artifact type of an artifact (an artifact does not change project through an update), nor the dates the
+    /// server keeps (creation, last update; the concurrency date is copied, it detects concurrent changes), nor a missing
     /// (null) value for an entity property that cannot hold one (e.g. the id of a new artifact)
     /// </remarks>
     public static class UpdateFunctions
     {
         /// <summary>The members that an update never copies onto the entity</summary>
-        private static readonly string[] neverCopied = { "ProjectId", "ArtifactTypeId", "CustomProperties" };
+        private static readonly string[] neverCopied = { "ProjectId", "ArtifactTypeId", "CustomProperties", "CreationDate", "LastUpdateDate" };
 
         /// <summary>
         /// Copies the members of a data object onto the entity properties of the same name (or 'Is' + name for flags)
