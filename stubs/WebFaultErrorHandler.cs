@@ -41,6 +41,13 @@ namespace System.ServiceModel.Web
                 detail = "The server encountered an error processing the request.";
             }
 
+            //The status goes to the client as it is: forms authentication must not turn a 401 into a redirect to the log-in page
+            System.Web.HttpContext httpContext = System.ServiceModel.Activation.AspNetCompatibilityContext.Current;
+            if (httpContext != null)
+            {
+                httpContext.Response.SuppressFormsAuthenticationRedirect = true;
+            }
+
             bool json = WantsJson();
             if (detail == null)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.ServiceModel.Activation;
 using System.Web;
 
 using Branonor.ElsaLix.Business;
@@ -16,7 +17,7 @@ namespace Branonor.ElsaLix.Web.Services
     /// </summary>
     /// <remarks>
     /// The services run in ASP.NET compatibility mode (web.config enables it), so the session is the
-    /// ASP.NET session (<see cref="HttpContext.Current"/>); it keeps the ids of the user, project and
+    /// ASP.NET session (of the call's HttpContext, see AspNetCompatibilityContext); it keeps the ids of the user, project and
     /// project role under the same keys that the pages use
     /// </remarks>
     public class SoapServiceBase
@@ -89,7 +90,7 @@ namespace Branonor.ElsaLix.Web.Services
         {
             get
             {
-                HttpContext context = HttpContext.Current;
+                HttpContext context = AspNetCompatibilityContext.Current;
                 return (context != null && context.Session != null && context.Session[ServiceSecurity.SESSION_USER_IS_ADMIN] is bool && (bool)context.Session[ServiceSecurity.SESSION_USER_IS_ADMIN]);
             }
         }
@@ -101,7 +102,7 @@ namespace Branonor.ElsaLix.Web.Services
         {
             get
             {
-                HttpContext context = HttpContext.Current;
+                HttpContext context = AspNetCompatibilityContext.Current;
                 if (context == null || context.Session == null || !AuthorizedProject.HasValue)
                 {
                     return null;
@@ -123,7 +124,7 @@ namespace Branonor.ElsaLix.Web.Services
 
         private static int? SessionInt(string key)
         {
-            HttpContext context = HttpContext.Current;
+            HttpContext context = AspNetCompatibilityContext.Current;
             if (context == null || context.Session == null || !(context.Session[key] is int))
             {
                 return null;
@@ -133,7 +134,7 @@ namespace Branonor.ElsaLix.Web.Services
 
         private static void SetSessionValue(string key, object value)
         {
-            HttpContext context = HttpContext.Current;
+            HttpContext context = AspNetCompatibilityContext.Current;
             if (context != null && context.Session != null)
             {
                 context.Session[key] = value;

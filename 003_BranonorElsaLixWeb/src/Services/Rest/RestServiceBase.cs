@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Net;
 using System.ServiceModel;
+using System.ServiceModel.Activation;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Web;
 using System.Text;
@@ -123,10 +124,10 @@ namespace Branonor.ElsaLix.Web.Services.Rest
                 headers = request.Headers;
                 query = HttpUtility.ParseQueryString(request.QueryString ?? "");
             }
-            else if (HttpContext.Current != null)
+            else if (AspNetCompatibilityContext.Current != null)
             {
-                headers = HttpContext.Current.Request.Headers;
-                query = HttpContext.Current.Request.QueryString;
+                headers = AspNetCompatibilityContext.Current.Request.Headers;
+                query = AspNetCompatibilityContext.Current.Request.QueryString;
             }
             if (headers == null)
             {
