@@ -8,12 +8,35 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 {
     /// <summary>
     /// The operations of the version 4.0 SOAP web service that are shared by the whole service
-    /// rather than one kind of artifact: the system information (System_*)
+    /// rather than one kind of artifact: the connection of the session (Connection_*) and the system information (System_*)
     /// </summary>
     /// <remarks>Implemented by <see cref="ImportExport"/>; <see cref="IImportExport"/> extends it</remarks>
     [ServiceContract(Namespace = "http://www.branonor.com/ElsaLix/Services/v4.0/", SessionMode = SessionMode.Allowed)]
     public interface IService
     {
+        #region "Connection"
+
+        /// <summary>
+        /// Authenticates the user against the system, starting an authenticated session (kept in a cookie)
+        /// </summary>
+        /// <param name="userName">The login of the user</param>
+        /// <param name="password">The password of the user</param>
+        /// <returns>True if the user was authenticated</returns>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFaultMessage))]
+        bool Connection_Authenticate(string userName, string password);
+
+        /// <summary>
+        /// Connects the authenticated session to a project that the user is a member of
+        /// </summary>
+        /// <param name="projectId">The id of the project</param>
+        /// <returns>True if connected to the project</returns>
+        [OperationContract]
+        [FaultContract(typeof(ServiceFaultMessage))]
+        bool Connection_ConnectToProject(int projectId);
+
+        #endregion
+
         #region "System"
 
         /// <summary>
