@@ -37,7 +37,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
@@ -45,7 +45,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             try
             {
@@ -95,14 +95,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.LogExitingEvent(THIS + METHOD_NAME);
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated); ;
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(THIS + METHOD_NAME);
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             try
             {
@@ -154,7 +154,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
@@ -162,7 +162,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we have permissions to view attachment in this project
             if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Document, (int)Project.PermissionEnum.Open) == null)
@@ -264,7 +264,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
@@ -272,7 +272,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             //Check permissions either to view the artifact or the attachments for the project and artifact
             if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, artifactTypeId, (int)Project.PermissionEnum.Open) == null)
@@ -350,14 +350,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.LogExitingEvent(THIS + METHOD_NAME);
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(THIS + METHOD_NAME);
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we have the necessary permissions to add attachment to an artifact 
             //unless we're the "site administrator"
@@ -423,7 +423,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
@@ -431,7 +431,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we have the necessary permissions to add documents.
             if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Document, (int)Project.PermissionEnum.Create) == null)
@@ -540,7 +540,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_SESSION_NOT_AUTHENTICATED, Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = this.AuthenticatedUserId.Value;
+            int userId = this.AuthenticatedUserId;
 
             if (!IsAuthorized)
             {
@@ -548,7 +548,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.Flush();
                 throw CreateFault(FAULT_NOT_CONNECTED_TO_PROJECT, Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = this.AuthorizedProject.Value;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we have the necessary permissions to add documents.
             if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Document, (int)Project.PermissionEnum.Create) == null)
