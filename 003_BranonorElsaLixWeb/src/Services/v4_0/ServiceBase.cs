@@ -395,5 +395,54 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
         }
 
         #endregion
+
+        #region Faults
+
+        /// <summary>
+        /// Creates the SOAP fault to throw
+        /// </summary>
+        /// <param name="type">The type of fault (e.g. SessionNotAuthenticated)</param>
+        /// <param name="message">The message</param>
+        /// <returns>The fault exception</returns>
+        protected SoapServiceFaultException CreateFault(string type, string message)
+        {
+            ServiceFaultMessage detail = new ServiceFaultMessage();
+            detail.Type = type;
+            detail.Message = message;
+            return new SoapServiceFaultException(detail);
+        }
+
+        /// <summary>
+        /// Creates the SOAP fault that reports invalid data
+        /// </summary>
+        /// <param name="messages">The message of each field that is not valid (field name, message)</param>
+        /// <returns>The fault exception</returns>
+        protected FaultException<ValidationFaultMessage> CreateValidationException(Dictionary<string, string> messages)
+        {
+            ValidationFaultMessage detail = ServiceSecurity.CreateValidationFaultMessage(messages);
+            return new FaultException<ValidationFaultMessage>(detail, new FaultReason(detail.Summary), new FaultCode("ValidationFault"));
+        }
+
+        /// <summary>
+        /// Turns an exception raised by the business layer into the SOAP fault the client receives
+        /// (a fault already made is passed through)
+        /// </summary>
+        /// <param name="exception">The exception</param>
+        /// <returns>The fault exception</returns>
+        protected FaultException ConvertExceptions(Exception exception)
+        {
+            FaultException fault = exception as FaultException;
+            if (fault != null)
+            {
+                return fault;
+            }
+            ServiceFaultMessage detail = new ServiceFaultMessage();
+            detail.Type = ServiceSecurity.FaultTypeOf(exception);
+            detail.Message = exception.Message;
+            detail.ExceptionType = exception.GetType().FullName;
+            return new SoapServiceFaultException(detail);
+        }
+
+        #endregion
     }
 }
