@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using Business = Branonor.ElsaLix.Business;
 using DataModel = Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.DataModel;
 using Common = Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;

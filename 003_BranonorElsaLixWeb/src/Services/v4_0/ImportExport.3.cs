@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity.Validation;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web.Services.Description;

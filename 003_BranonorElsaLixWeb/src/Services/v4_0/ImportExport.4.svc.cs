@@ -6,7 +6,6 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v4_0.ServiceContracts;
 
 
 namespace Branonor.ElsaLix.Web.Services.v4_0

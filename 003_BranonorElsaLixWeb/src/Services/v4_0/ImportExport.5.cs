@@ -243,7 +243,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             // Only StartDate is set, so the range has no upper bound: every task created at or
             // after creationDate matches. ConsiderTimes makes the time of day count, so 10:30
             // excludes a task created at 10:00 on the same day.
-            DateRange range = new DateRange();
+            Branonor.ElsaLix.Common.DateRange range = new Branonor.ElsaLix.Common.DateRange();
             range.StartDate = creationDate;
             range.ConsiderTimes = true;
             filters.Add("CreationDate", range);

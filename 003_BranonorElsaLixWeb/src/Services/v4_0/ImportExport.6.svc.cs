@@ -17,7 +17,6 @@ using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Utils;
 using static Branonor.ElsaLix.Common.UrlRoots;
-using Branonor.ElsaLix.Web.Exceptions;
 using ConfigurationSettings = Branonor.ElsaLix.Common.ConfigurationSettings;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0

@@ -11,6 +11,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
     /// </summary>
     public partial class ImportExport : ServiceBase
     {
+        /// <summary>
+        /// The name of the class for logging (as some of the web method files name it)
+        /// </summary>
+        private const string THIS = "Branonor.ElsaLix.Web.Services.v4_0.ImportExport::";
+
         #region Connection Methods
 
         /// <summary>

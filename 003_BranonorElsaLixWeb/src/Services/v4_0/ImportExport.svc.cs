@@ -10,8 +10,6 @@ using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects.ScheduleApi;
 using System.ServiceModel;
-using Branonor.ElsaLix.Web.Services.v4_0.Integration;
-using Branonor.ElsaLix.Web.Services.v4_0.ServiceContracts;
 using Resources = Branonor.ElsaLix.Resources.Web.Services;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0

@@ -301,7 +301,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             {
                 //Get the project template id first
                 TemplateManager templateManager = new TemplateManager();
-				Project activeProject = templateManager.RetrieveForProject(projectId);
+				ProjectTemplate activeProject = templateManager.RetrieveForProject(projectId);
 				int projectTemplateId = activeProject.ProjectTemplateId;
 
                 //Now get the system types

@@ -413,6 +413,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
         }
 
         /// <summary>
+        /// Creates the SOAP fault to throw, its type given as one of the fault type enumerations
+        /// </summary>
+        /// <param name="type">The type of fault (its name is the fault type)</param>
+        /// <param name="message">The message</param>
+        /// <returns>The fault exception</returns>
+        protected SoapServiceFaultException CreateFault(Enum type, string message)
+        {
+            return CreateFault(type.ToString(), message);
+        }
+
+        /// <summary>
         /// Creates the SOAP fault that reports invalid data
         /// </summary>
         /// <param name="messages">The message of each field that is not valid (field name, message)</param>

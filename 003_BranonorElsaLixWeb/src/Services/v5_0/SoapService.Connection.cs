@@ -11,6 +11,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
     /// </summary>
     public partial class SoapService : SoapServiceBase
     {
+        /// <summary>
+        /// The name of the class for logging (as some of the web method files name it)
+        /// </summary>
+        private const string THIS = "Branonor.ElsaLix.Web.Services.v5_0.SoapService::";
+
         #region Connection Methods
 
         /// <summary>

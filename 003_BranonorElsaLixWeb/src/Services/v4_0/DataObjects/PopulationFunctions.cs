@@ -98,9 +98,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
         /// Populates the custom properties of a data object from the custom property fields (Custom_01 ...) of the artifact's row
         /// </summary>
         /// <param name="remoteArtifact">The data object</param>
-        /// <param name="artifact">The artifact's row</param>
+        /// <param name="artifact">The artifact's row (a row without the fields gives no values)</param>
         /// <param name="customProperties">The definitions of the artifact type's custom properties</param>
-        public static void PopulateCustomProperties(RemoteArtifact remoteArtifact, Artifact artifact, List<CustomProperty> customProperties)
+        public static void PopulateCustomProperties(RemoteArtifact remoteArtifact, Entity artifact, List<CustomProperty> customProperties)
         {
             remoteArtifact.CustomProperties = new List<RemoteArtifactCustomProperty>();
             if (artifact == null || customProperties == null)
@@ -109,11 +109,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             }
             foreach (CustomProperty customProperty in customProperties)
             {
-                if (customProperty.IsDeleted || !artifact.ContainsProperty(customProperty.CustomPropertyFieldName))
+                PropertyInfo fieldProperty = artifact.GetType().GetProperty(customProperty.CustomPropertyFieldName, BindingFlags.Public | BindingFlags.Instance);
+                if (customProperty.IsDeleted || fieldProperty == null)
                 {
                     continue;
                 }
-                PropertyInfo fieldProperty = artifact.GetType().GetProperty(customProperty.CustomPropertyFieldName);
                 string value = fieldProperty.GetValue(artifact, null) as string;
                 remoteArtifact.CustomProperties.Add(CreateRemoteCustomProperty(customProperty, value));
             }
