@@ -802,6 +802,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
             remoteTestCase.ConcurrencyDate = testCase.ConcurrencyDate;
             remoteTestCase.IsAttachments = testCase.IsAttachments;
             remoteTestCase.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.TestCase;
+            remoteTestCase.ComponentIds = testCase.ComponentIds.FromDatabaseSerialization_List_Int32();
         }
 
         /// <summary>Populates a test case data object from the row of a test case in a release</summary>
