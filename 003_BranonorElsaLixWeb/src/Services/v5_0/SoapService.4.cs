@@ -12,7 +12,6 @@ using Branonor.ElsaLix.Common;
 
 using Branonor.ElsaLix.Web.Services;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.Utils;
 using Branonor.ElsaLix.Web.Services.Utils;
 
 using Branonor.ElsaLix.Web.Resources;

@@ -9,9 +9,6 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Classes;
-using Branonor.ElsaLix.Web.Manager;
-using Branonor.ElsaLix.Web.Services.Sld;
-using Branonor.ElsaLix.Web.Services.ServiceUtilities;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
 

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.DataTransferObjects;
 using Branonor.ElsaLix.Common;
 
 using Branonor.ElsaLix.Business;
@@ -26,7 +25,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
         /// <remarks>
         /// This is an obsolete method, use TestRun_CreateForAutomationHost2 instead.
         /// </remarks>
-        public List<Services.v5_0.DataObjects.RemoteAutomatedTestRun> TestRun_CreateForAutomationHost(string automationHostToken, DateRange dateRange)
+        public List<Services.v5_0.DataObjects.RemoteAutomatedTestRun> TestRun_CreateForAutomationHost(string automationHostToken, DataObjects.DateRange dateRange)
         {
             //Log the event
             Logger.LogEnteringEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestRun_CreateForAutomationHost");

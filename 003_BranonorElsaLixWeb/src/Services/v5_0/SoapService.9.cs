@@ -10,7 +10,6 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.Utils;
 
 using Resources;
 

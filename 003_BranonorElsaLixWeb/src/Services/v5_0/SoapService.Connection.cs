@@ -16,6 +16,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
         /// </summary>
         private const string THIS = "Branonor.ElsaLix.Web.Services.v5_0.SoapService::";
 
+        /// <summary>The fault types that some of the web method files name by constant</summary>
+        private const string FAULT_SESSION_NOT_AUTHENTICATED = "SessionNotAuthenticated";
+        private const string FAULT_NOT_CONNECTED_TO_PROJECT = "NotConnectedToProject";
+        private const string FAULT_AUTHORIZATION_VIOLATION = "AuthorizationViolation";
+        private const string FAULT_DATAOBJECT_PRIMARYKEY_NOTNULL = "DataObjectPrimaryKeyNotNull";
+        private const string FAULT_ARGUMENT_MISSING = "ArgumentMissing";
+
         #region Connection Methods
 
         /// <summary>

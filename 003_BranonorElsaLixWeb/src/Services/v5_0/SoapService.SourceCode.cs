@@ -10,8 +10,6 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Reporting;
-using Branonor.ElsaLix.Business.BlockingObjects;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

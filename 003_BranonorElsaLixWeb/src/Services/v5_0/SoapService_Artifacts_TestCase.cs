@@ -12,7 +12,6 @@ using System.Web;
 using System.Xml.Serialization;
 
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.BusinessObjects;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Resources;
