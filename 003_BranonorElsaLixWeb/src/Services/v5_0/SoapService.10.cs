@@ -17,6 +17,7 @@ using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.Common;
 using Business = Branonor.ElsaLix.Business;
 using DataModel = Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.DataModel;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

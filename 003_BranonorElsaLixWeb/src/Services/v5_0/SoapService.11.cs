@@ -221,7 +221,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to view releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
             {
                 Logger.LogExitingEvent(CLASS_NAME + "::" + METHOD_NAME);
                 Logger.Flush();
@@ -317,7 +317,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to view releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
             {
                 // This uses the same release view permission as the build list, so access to
                 // builds follows access to releases.
@@ -413,7 +413,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to create releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_Create) == null)
             {
                 Logger.LogExitingEvent(CLASS_NAME + "::" + METHOD_NAME);
                 Logger.Flush();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.Utils;
+using Branonor.ElsaLix.DataModel;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {
@@ -43,7 +44,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to view test sets
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Business.Permission.PermissionEnum.View) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)DataModel.Permission.PermissionEnum.View) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_CountForFolder");
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedViewTestSets);
@@ -98,7 +99,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to view test sets
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Business.Permission.PermissionEnum.View) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)DataModel.Permission.PermissionEnum.View) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_Retrieve");
                 Logger.Flush();
@@ -183,7 +184,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to view test sets
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Business.Permission.PermissionEnum.View) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)DataModel.Permission.PermissionEnum.View) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_RetrieveByFolder");
                 Logger.Flush();
@@ -312,7 +313,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to modify test sets
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Business.Permission.PermissionEnum.Edit) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)DataModel.Permission.PermissionEnum.Edit) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_Move");
                 Logger.Flush();
@@ -398,7 +399,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to view test cases
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)Business.Permission.PermissionEnum.View) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)DataModel.Permission.PermissionEnum.View) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::" + METHOD_NAME);
                 Logger.Flush();
@@ -486,7 +487,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to edit test cases
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)Business.Permission.PermissionEnum.Edit) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)DataModel.Permission.PermissionEnum.Edit) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_AddTestMapping");
                 Logger.Flush();
@@ -569,7 +570,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = AuthorizedProject;
 
             //Ensure that the user has permissions to edit test cases
-            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)Business.Permission.PermissionEnum.Edit) == null))
+            if ((ProjectRolePermissions == null) || (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)DataModel.Permission.PermissionEnum.Edit) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::TestSet_RemoveTestMapping");
                 Logger.Flush();

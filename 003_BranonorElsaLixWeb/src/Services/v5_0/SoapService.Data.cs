@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Branonor.ElsaLix.Web.Services.Utils;
+using Branonor.ElsaLix.DataModel;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

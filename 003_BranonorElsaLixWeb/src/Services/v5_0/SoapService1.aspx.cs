@@ -13,6 +13,7 @@ using System.Net;
 
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Web.Help;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {
