@@ -717,11 +717,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
                 //Retrieve all the files in the folder (no paging mechanism unfortunately)
                 string sortField = "Filename";
-                int totalRows;
+                int totalRows = 0;
                 // Starting at row 1 with Int32.MaxValue rows asks for every file in the folder in
                 // one call, sorted by Filename ascending. branchId is passed by ref, so the
                 // manager may replace it with the branch it actually used.
-                List<Business.SourceCodeFile> files = sourceCodeManager.RetrieveFilesByFolderId(folderInternalId, sortField, true, 1, Int32.MaxValue, null, ref branchId, out totalRows);
+                List<Business.SourceCodeFile> files = sourceCodeManager.RetrieveFilesByFolderId(folderInternalId, sortField, true, 1, Int32.MaxValue, null, ref branchId, ref totalRows);
                 // A null file list gives a null result. Files are returned in the manager's sort
                 // order, by filename.
                 if (files == null)
