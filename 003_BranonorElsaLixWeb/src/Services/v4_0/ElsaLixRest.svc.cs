@@ -16,7 +16,6 @@ using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 using System.Net;
 using System.Net.Mail;
-using Branonor.ElsaLix.Web.LookupObjects;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0
 {

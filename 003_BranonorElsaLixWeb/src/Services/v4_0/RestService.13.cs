@@ -7,6 +7,7 @@ using System.ServiceModel.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
+using Branonor.ElsaLix.Web.Services.Rest;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0
 {

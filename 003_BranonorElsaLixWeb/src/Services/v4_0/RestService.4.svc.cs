@@ -12,8 +12,6 @@ using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 
 using Newtonsoft.Json;
 
-using ProjectItem = Branonor.ElsaLix.Web.Services.v4_0.DataObjects.ProjectItem;
-using User = Branonor.ElsaLix.Web.Services.v4_0.DataObjects.User;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
 

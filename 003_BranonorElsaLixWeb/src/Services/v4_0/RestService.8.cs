@@ -15,9 +15,8 @@ using Branonor.ElsaLix.Common;
 using static Branonor.ElsaLix.Common.Configuration;
 using Branonor.ElsaLix.Web.Classes;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.Rest.Responses;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v4_0.DataObjects.UpdateFunctions;
+using static Branonor.ElsaLix.Web.Services.v4_0.DataObjects.UpdateFunctions;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

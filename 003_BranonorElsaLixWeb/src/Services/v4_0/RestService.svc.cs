@@ -6,15 +6,11 @@ using System.Net;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Business.DocumentMetadata;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.Web.Services.v4_0.DataMapping;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
-using ArtifactField = Branonor.ElsaLix.Business.DocumentMetadata.ArtifactField;
-using ArtifactType = Branonor.ElsaLix.Business.DocumentMetadata.ArtifactType;
 using Task = Branonor.ElsaLix.DataModel.Task;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0

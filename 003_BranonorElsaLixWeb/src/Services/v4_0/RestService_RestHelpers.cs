@@ -13,7 +13,6 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Resources;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v4_0.Utilities;
 
 namespace Branonor.ElsaLix.Web.Services.v4_0
 {

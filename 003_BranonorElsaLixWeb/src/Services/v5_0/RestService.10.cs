@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
+using Branonor.ElsaLix.Web.Services.Rest;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

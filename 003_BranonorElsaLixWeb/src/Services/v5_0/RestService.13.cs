@@ -8,11 +8,8 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Reporting;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Workflow;
 using Branonor.ElsaLix.Web.Services.Rest;
 using System.ServiceModel.Web;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Search;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

@@ -8,14 +8,11 @@ using System.Security.Principal;
 using System.ServiceModel.Web;
 using System.Web;
 
-using Branonor.ElsaLix.BusinessObjects;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.Rest.Classes;
-using Branonor.ElsaLix.Web.Services.Rest.Exceptions;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

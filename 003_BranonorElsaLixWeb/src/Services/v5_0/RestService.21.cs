@@ -33,7 +33,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
         /// The endpoint is: Services/v5_0/RestService.svc/projects/{project_id}/test-runs/scheduled
         /// Permissions Required: Execute Test Runs
         /// </remarks>
-        public List<RemoteAutomatedTestRun> TestRun_CreateForAutomationHost(string project_id, string automation_host_token, DateRange dateRange)
+        public List<RemoteAutomatedTestRun> TestRun_CreateForAutomationHost(string project_id, string automation_host_token, DataObjects.DateRange dateRange)
         {
             Logger.LogEnteringEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_CreateForAutomationHost");
 

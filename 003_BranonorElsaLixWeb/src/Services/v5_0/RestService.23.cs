@@ -11,7 +11,6 @@ using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
 using Branonor.ElsaLix.Web.Services.Rest;
-using Branonor.ElsaLix.Web.Services.v5_0.DataObjects.Utilities;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

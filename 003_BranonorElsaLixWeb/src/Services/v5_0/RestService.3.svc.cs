@@ -5,6 +5,7 @@ using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
+using Branonor.ElsaLix.Web.Services.Rest;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

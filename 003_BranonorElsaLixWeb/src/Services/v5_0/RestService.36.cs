@@ -7,14 +7,12 @@ using System.Net;
 
 
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.Communication;
 
 using System.ServiceModel.Web;
 
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Web.Services.Functions;
 using Branonor.ElsaLix.Web.Services.Rest;
 
 

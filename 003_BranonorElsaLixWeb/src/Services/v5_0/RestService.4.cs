@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.DataModel;
-using Branonor.ElsaLix.IFileStore;
 using Branonor.ElsaLix.Web.Resources;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;

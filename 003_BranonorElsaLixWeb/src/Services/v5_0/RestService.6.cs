@@ -10,6 +10,7 @@ using Business = Branonor.ElsaLix.Business;
 using Common = Branonor.ElsaLix.Common;
 using Data = Branonor.ElsaLix.DataModel;
 using DataObjects = Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
+using Branonor.ElsaLix.Web.Services.Rest;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

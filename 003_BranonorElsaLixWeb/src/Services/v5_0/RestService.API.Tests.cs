@@ -12,7 +12,6 @@ using System.Net;
 using System.ServiceModel.Web;
 using System.Web.Services.Description;
 using Exception = System.Exception;
-using Branonor.ElsaLix.Web.Common;
 
 namespace Branonor.ElsaLix.Web.Services.v5_0
 {

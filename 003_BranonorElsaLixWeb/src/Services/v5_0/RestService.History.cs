@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Entity.Validation;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
@@ -10,9 +9,7 @@ using System.Net;
 
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Business.Internal;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.Web.Validation;
 using Branonor.ElsaLix.Web.Properties;
 using Branonor.ElsaLix.Web.Services.Rest;
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;

@@ -18,8 +18,6 @@ using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web.Services.Rest;
 
 using Branonor.ElsaLix.Web.Services.v5_0.DataObjects;
-using Branonor.ElsaLix.Web.Services.Imports.Rest;
-using Branonor.ElsaLix.Web.Services.Imports.Rest.v5_0;
 
 using Branonor.ElsaLix.Common;
 
