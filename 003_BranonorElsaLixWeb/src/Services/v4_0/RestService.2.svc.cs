@@ -277,7 +277,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             if (requirementId > 0)
             {
                 //The underlying method just uses the artifact id, so nothing further needed here
-                remoteComments = base.commentRetrieve(projectId, requirementId, Artifact.ArtifactTypeEnum.Requirement);
+                remoteComments = this.commentRetrieve(projectId, requirementId, Artifact.ArtifactTypeEnum.Requirement);
             }
 
             return remoteComments;
@@ -298,7 +298,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             RestUtils.ConvertToInt32(requirement_id, "requirement_id");
 
             //Call the main method
-            return base.createComment(projectId, remoteComment, Artifact.ArtifactTypeEnum.Requirement);
+            return this.createComment(projectId, remoteComment, Artifact.ArtifactTypeEnum.Requirement);
         }
         #endregion
 

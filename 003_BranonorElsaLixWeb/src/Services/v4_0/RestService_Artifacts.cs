@@ -530,7 +530,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //Retrieve the tasks added since the specified date
             TaskManager taskManager = new TaskManager();
             Hashtable filters = new Hashtable();
-            DateRange dateRange = new DateRange();
+            Common.DateRange dateRange = new Common.DateRange();
             dateRange.StartDate = creationDate;
             dateRange.ConsiderTimes = true;
             filters.Add("CreationDate", dateRange);

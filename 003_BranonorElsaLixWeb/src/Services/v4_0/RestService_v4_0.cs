@@ -123,7 +123,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Branonor.ElsaLix.Common.Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::TestSet_Delete", exception.Message);
                 // Concurrency conflicts are logged as warnings and converted by the shared base
                 // helper, so clients get the same fault shape as other endpoints.
-                throw RestServiceBase.ConvertExceptions(exception);
+                throw ConvertExceptions(exception);
             }
             catch (ArtifactNotExistsException)
             {

@@ -151,11 +151,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
 			//We also need to populate any custom properties
 			var customPropertyManager = new Business.CustomPropertyManager();
-			DataModel.ArtifactCustomProperty artifactCustomProperties;
+			DataModel.ArtifactCustomProperty artifactCustomProperties = null;
 
 			// Custom properties are handled after the insert because they need the new
 			// RequirementId. If validation fails here, the requirement has already been inserted.
-			var validationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(out artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
+			var validationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
 			if (validationErrors != null && validationErrors.Count > 0)
 			{
 				throw CreateValidationException(validationErrors);
@@ -305,10 +305,10 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
 			//We also need to populate any custom properties
 			var customPropertyManager = new Business.CustomPropertyManager();
-			DataModel.ArtifactCustomProperty artifactCustomProperties;
+			DataModel.ArtifactCustomProperty artifactCustomProperties = null;
 
 			// This needs RequirementId, which only exists after one of the inserts above.
-			var validationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(out artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
+			var validationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
 			if (validationErrors != null && validationErrors.Count > 0)
 			{
 				throw CreateValidationException(validationErrors);

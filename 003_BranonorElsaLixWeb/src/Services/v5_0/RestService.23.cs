@@ -346,12 +346,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 int folderIdNumber = sourceManager.RetrieveFolderByKey(folderId, branchId).FolderId;
 
                 //Now retrieve the files
-                int count;
+                int count = 0;
                 // Sorted by "Filename" ascending, starting at row 1 with Int32.MaxValue as the
                 // page size, so every file in the folder comes back in one page. The out parameter
                 // overwrites branchId, so any use of the caller's branch has to come before this
                 // call, as it does on the line above.
-                List<SourceCodeFile> files = sourceManager.RetrieveFilesByFolderId(folderIdNumber, "Filename", true, 1, Int32.MaxValue, null, out branchId, out count);
+                List<SourceCodeFile> files = sourceManager.RetrieveFilesByFolderId(folderIdNumber, "Filename", true, 1, Int32.MaxValue, null, ref branchId, ref count);
 
                 if (files == null)
                 {
@@ -583,7 +583,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     // Files store their parent as a numeric id, but clients address folders by
                     // key, so the folder is fetched to expose FolderKey as the parent's Id. The
                     // out parameter overwrites branchId, which is not read again after this point.
-                    SourceCodeFolder folder = sourceManager.RetrieveFolderById(file.ParentFolderId.Value, out branchId);
+                    SourceCodeFolder folder = sourceManager.RetrieveFolderById(file.ParentFolderId.Value, ref branchId);
                     // If the folder lookup returns null, the file is still returned, just without
                     // a ParentFolder.
                     if (folder != null)

@@ -359,7 +359,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //Get the project's template (to ensure they are globally available)
                 TemplateManager templateManager = new TemplateManager();
-                Template template = templateManager.RetrieveForProject(projectId);
+                ProjectTemplate template = templateManager.RetrieveForProject(projectId);
                 int templateId = template.ProjectTemplateId;
 
                 //Call the business method

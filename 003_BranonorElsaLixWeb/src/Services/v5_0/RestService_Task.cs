@@ -395,7 +395,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             // Only a start date is set, so the range is open-ended: tasks created at or after
             // creation_date. ConsiderTimes makes the time of day count, so 10:30 excludes a task
             // created at 09:00 on the same day.
-            DateRange dateRange = new DateRange();
+            Common.DateRange dateRange = new Common.DateRange();
             dateRange.StartDate = creationDate;
             dateRange.ConsiderTimes = true;
             filters.Add("CreationDate", dateRange);

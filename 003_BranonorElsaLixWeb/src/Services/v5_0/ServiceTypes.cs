@@ -17,6 +17,39 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
     }
 
     /// <summary>
+    /// The enumerations of the v5.0 web services
+    /// </summary>
+    public static class Enums
+    {
+        /// <summary>
+        /// The fault type names that the web methods raise
+        /// </summary>
+        public static class WebServiceErrorNames
+        {
+            public const string SessionNotAuthenticated = "SessionNotAuthenticated";
+            public const string NotConnectedToProject = "NotConnectedToProject";
+            public const string AuthorizationViolation = "AuthorizationViolation";
+            public const string ItemNotBelongToProject = "ItemNotBelongToProject";
+        }
+    }
+
+    /// <summary>
+    /// The event log categories the web services write their events to
+    /// </summary>
+    public static class EventLogEntryCategory
+    {
+        public const string Application = Common.EventLogNames.Application;
+    }
+
+    /// <summary>
+    /// The event log groups the notifications of the web services are logged in
+    /// </summary>
+    public static class EventLogNotificationGroup
+    {
+        public const string Application = Common.EventLogNames.Application;
+    }
+
+    /// <summary>
     /// The permissions that a project role has on a type of artifact (the ids of the project permissions)
     /// </summary>
     public enum ProjectRolePermissionEnum

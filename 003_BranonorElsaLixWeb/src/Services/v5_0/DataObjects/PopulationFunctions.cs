@@ -566,6 +566,25 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
             remoteRequirementStep.CreationDate = requirementStep.CreationDate;
         }
 
+        /// <summary>Populates a test case status data object from the test case status entity</summary>
+        public static void PopulateTestCaseStatus(RemoteTestCaseStatus remoteTestCaseStatus, TestCaseStatus testCaseStatus)
+        {
+            remoteTestCaseStatus.TestCaseStatusId = testCaseStatus.TestCaseStatusId;
+            remoteTestCaseStatus.Name = testCaseStatus.Name;
+            remoteTestCaseStatus.Active = testCaseStatus.IsActive;
+            remoteTestCaseStatus.Position = testCaseStatus.Position;
+        }
+
+        /// <summary>Populates a test case type data object from the test case type entity</summary>
+        public static void PopulateTestCaseType(RemoteTestCaseType remoteTestCaseType, TestCaseType testCaseType)
+        {
+            remoteTestCaseType.TestCaseTypeId = testCaseType.TestCaseTypeId;
+            remoteTestCaseType.Name = testCaseType.Name;
+            remoteTestCaseType.WorkflowId = testCaseType.WorkflowId;
+            remoteTestCaseType.Active = testCaseType.IsActive;
+            remoteTestCaseType.Position = testCaseType.Position;
+        }
+
         /// <summary>Populates a task status data object from the task status entity</summary>
         public static void PopulateTaskStatus(RemoteTaskStatus remoteTaskStatus, TaskStatus taskStatus)
         {
