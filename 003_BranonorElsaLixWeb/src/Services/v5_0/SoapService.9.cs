@@ -701,7 +701,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 remoteTestSet.IsDynamic,
                 remoteTestSet.BuildExecuteTimeInterval,
                 remoteTestSet.DynamicQuery,
-                null).TestSetId;
+                null);
 
             //Update the custom properties
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
