@@ -54,13 +54,20 @@ namespace Branonor.ElsaLix.Common
         /// <exception cref="ConfigurationErrorsException">The configuration file has no such entry</exception>
         public static string GetConnectionStringSetting()
         {
-            ConnectionStringSettings connectionString = ConfigurationManager.ConnectionStrings[CONNECTION_STRING_NAME];
-            if (connectionString == null || String.IsNullOrWhiteSpace(connectionString.ConnectionString))
+            // Kept once read: on Mono, a non-web process that touches System.Web loses its app.config connection strings
+            if (connectionStringSetting == null)
             {
-                throw new ConfigurationErrorsException("The configuration file has no connection string named '" + CONNECTION_STRING_NAME + "'.");
+                ConnectionStringSettings connectionString = ConfigurationManager.ConnectionStrings[CONNECTION_STRING_NAME];
+                if (connectionString == null || String.IsNullOrWhiteSpace(connectionString.ConnectionString))
+                {
+                    throw new ConfigurationErrorsException("The configuration file has no connection string named '" + CONNECTION_STRING_NAME + "'.");
+                }
+                connectionStringSetting = connectionString.ConnectionString;
             }
-            return connectionString.ConnectionString;
+            return connectionStringSetting;
         }
+
+        private static string connectionStringSetting;
 
         /// <summary>
         /// Reads all the settings stored in the database
