@@ -71,7 +71,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to create a new test run
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)PermissionManager.PermissionIdEnum.Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.PermissionIdEnum.Create) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -261,7 +261,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to create a new test run
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)PermissionManager.PermissionIdEnum.Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.PermissionIdEnum.Create) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -367,7 +367,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to view test sets
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)PermissionManager.PermissionIdEnum.View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Permission.PermissionIdEnum.View) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 throw CreateFault(ServiceErrorMessage.AuthorizationViolation, Resources.Messages.Services_NotAuthorizedViewTestSets);
@@ -425,7 +425,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to create test sets
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)PermissionManager.PermissionIdEnum.Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Permission.PermissionIdEnum.Create) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -500,7 +500,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to create test sets
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)PermissionManager.PermissionIdEnum.Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestSet, (int)Permission.PermissionIdEnum.Create) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -594,7 +594,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Make sure they are permitted to view test cases
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)PermissionManager.PermissionIdEnum.View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestCase, (int)Permission.PermissionIdEnum.View) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();

@@ -89,7 +89,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // Paging is passed straight through. startingRow and numberOfRows are used
                     // exactly as parsed, with no range check here.
                     List<RequirementView> requirementViews = requirementManager.Retrieve(
-                        userId: 0,
+                        currentUserId: 0,
                         projectId: projectId,
                         startRow: startingRow,
                         numberOfRows: numberOfRows,
