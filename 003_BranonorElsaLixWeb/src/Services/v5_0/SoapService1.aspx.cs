@@ -31,11 +31,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //We need to get the URI for the *.svc version of this service
                 string svcUrl = Request.Url.GetLeftPart(UriPartial.Path);
-                // GetLeftPart already dropped the query string. Lowercasing first lets ".ASPX"
-                // match too, e.g. "/Services/v5_0/SoapService1.aspx" becomes
-                // "/services/v5_0/soapservice1.svc". Every ".aspx" in the path is replaced, not
-                // only the extension.
-                svcUrl = svcUrl.ToLowerInvariant().Replace(".aspx", ".svc");
+                // GetLeftPart already dropped the query string. ".aspx" is matched in any case
+                // (so ".ASPX" matches too) while the rest of the path keeps its case, as the web
+                // server's file names are case-sensitive, e.g. "/Services/v5_0/SoapService.aspx"
+                // becomes "/Services/v5_0/SoapService.svc". Every ".aspx" in the path is replaced,
+                // not only the extension.
+                svcUrl = System.Text.RegularExpressions.Regex.Replace(svcUrl, @"\.aspx", ".svc", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
                 //Now get the WSDL for the service 
                 WebClient client = new WebClient();
