@@ -4,7 +4,6 @@ using System.Web.Services;
 
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
-using Branonor.ElsaLix.DataSets;
 
 namespace Branonor.ElsaLix.Web.Services.Ajax
 {
@@ -65,6 +64,21 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
             set
             {
                 fields = value;
+            }
+        }
+
+        /// <summary>
+        /// The id of the artifact of the row (-1 if none)
+        /// </summary>
+        public int PrimaryKey
+        {
+            get
+            {
+                return primaryKey;
+            }
+            set
+            {
+                primaryKey = value;
             }
         }
     }
