@@ -71,6 +71,17 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual("Changed by a test", changed.Description);
             Assert.AreEqual(7, changed.WorkingHours);
 
+            //The cached figures are recomputed from the (empty) project
+            projectManager.RefreshTestStatusAndTaskProgressCache(projectId, false);
+            projectManager.RefreshTestStatusAndTaskProgressCache(projectId, false, 1);
+            Assert.AreEqual(0, projectManager.RetrieveById(projectId).PercentComplete);
+
+            //A copy of the project has the same template and members
+            int copyId = projectManager.CreateFromExisting("Copy of " + project.Name, null, null, projectId, true, false);
+            Assert.AreEqual(changed.ProjectTemplateId, projectManager.RetrieveById(copyId).ProjectTemplateId);
+            Assert.IsNotNull(projectManager.RetrieveUserMembershipById(copyId, ADMINISTRATOR_USER_ID));
+            projectManager.Delete(ADMINISTRATOR_USER_ID, copyId);
+
             //Delete
             projectManager.Delete(ADMINISTRATOR_USER_ID, projectId);
             Assert.Throws<ArtifactNotExistsException>(() => projectManager.RetrieveById(projectId));
@@ -146,6 +157,13 @@ namespace Branonor.ElsaLix.Tests
 
             Assert.IsTrue(Membership.Provider.UnlockUser(login));
             Assert.IsTrue(Membership.ValidateUser(login, "Right123"));
+
+            //Deleted, the account no longer logs in; the system administrator cannot be deleted
+            UserManager userManager = new UserManager();
+            Assert.IsTrue(userManager.DeleteUser(userManager.GetUserByLogin(login).UserId, true));
+            Assert.IsFalse(Membership.ValidateUser(login, "Right123"));
+            Assert.Throws<ArtifactNotExistsException>(() => userManager.GetUserByLogin(login));
+            Assert.IsFalse(userManager.DeleteUser(ADMINISTRATOR_USER_ID, true));
         }
 
         /// <summary>
@@ -240,6 +258,78 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual((int)HistoryChangeSet.ChangeSetTypeEnum.Modified, changeSet.ChangeTypeId);
             CollectionAssert.AreEquivalent(new[] { "Name", "WorkingDays" }, changeSet.Details.Select(d => d.FieldName).ToArray());
             Assert.AreEqual("5", changeSet.Details.First(d => d.FieldName == "WorkingDays").OldValue);
+        }
+
+        [Test]
+        public void NotificationManager_MailsTheSubscribersOfAChangedOrCommentedArtifact()
+        {
+            int projectId = CreateProject("Notifications");
+            int releaseId = CreateRelease(projectId, "Release to watch");
+
+            MembershipCreateStatus status;
+            string login = "watcher" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            MembershipUser watcher = ((SpiraMembershipProvider)Membership.Provider).CreateUser(login, "Watcher123", login + "@example.com", null, null, true, null, null, out status);
+            int watcherId = (int)watcher.ProviderUserKey;
+            new ProjectManager().InsertUserMembership(watcherId, projectId, (int)ProjectRole.RoleEnum.Observer);
+
+            NotificationManager notificationManager = new NotificationManager();
+            notificationManager.AddUserSubscription(watcherId, (int)Artifact.ArtifactTypeEnum.Release, releaseId);
+            Assert.AreEqual(watcherId, notificationManager.RetrieveSubscriptionsForArtifact((int)Artifact.ArtifactTypeEnum.Release, releaseId).Single().UserId);
+            Assert.AreEqual("Release to watch", notificationManager.RetrieveSubscriptionsForUser(watcherId).Single().ArtifactName);
+
+            //A change of the release is mailed to the subscriber (into the pickup folder of the test configuration)
+            Release release = ManagerBase.QueryFirst<Release>("SELECT * FROM TST_RELEASE WHERE RELEASE_ID = @ReleaseId", new { ReleaseId = releaseId });
+            release.StartTracking();
+            release.Name = "Release to watch, renamed";
+            Assert.AreEqual(1, notificationManager.SendNotificationForArtifact(release, null));
+
+            //So is a comment, which is then read back
+            int commentId = new DiscussionManager().Insert(ADMINISTRATOR_USER_ID, releaseId, Artifact.ArtifactTypeEnum.Release, "Looks good", projectId, false, true);
+            IDiscussion comment = new DiscussionManager().Retrieve(releaseId, Artifact.ArtifactTypeEnum.Release).Single();
+            Assert.AreEqual(commentId, comment.DiscussionId);
+            Assert.AreEqual("Looks good", comment.Text);
+            Assert.AreEqual("System Administrator", comment.CreatorName);
+
+            string mails = String.Join("\n", Directory.GetFiles("/tmp/elsalix/testmail", "*.eml").Select(File.ReadAllText));
+            StringAssert.Contains(login + "@example.com", mails);
+            StringAssert.Contains("Looks good", mails);
+
+            notificationManager.RemoveUserSubscription(watcherId, (int)Artifact.ArtifactTypeEnum.Release, releaseId);
+            Assert.AreEqual(0, notificationManager.SendNotificationForArtifact(release, null));
+        }
+
+        [Test]
+        public void TemplateManager_CopiesATemplateWithWhatItHolds()
+        {
+            TemplateManager templateManager = new TemplateManager();
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            ProjectTemplate defaultTemplate = templateManager.RetrieveById(1);
+            CustomPropertyList list = customPropertyManager.CustomPropertyList_Add(defaultTemplate.ProjectTemplateId, "Sizes " + Guid.NewGuid().ToString("N").Substring(0, 6), true);
+            customPropertyManager.CustomPropertyList_AddValue(list.CustomPropertyListId, "Small", true);
+
+            int templateId = templateManager.Insert("Copied template", "A copy", true, defaultTemplate.ProjectTemplateId);
+            Assert.AreEqual("Copied template", templateManager.RetrieveById(templateId).Name);
+            Assert.IsTrue(templateManager.Retrieve().Any(t => t.ProjectTemplateId == templateId));
+            Assert.IsTrue(templateManager.IsAuthorizedToViewTemplate(ADMINISTRATOR_USER_ID, templateId));
+            Assert.IsTrue(templateManager.IsAuthorizedToEditTemplate(ADMINISTRATOR_USER_ID, templateId));
+
+            //The lookups and lists of the template are copied, with their values
+            foreach (string table in new[] { "TST_INCIDENT_TYPE", "TST_INCIDENT_STATUS", "TST_CUSTOM_PROPERTY_LIST" })
+            {
+                Assert.AreEqual(
+                    ManagerBase.Scalar<long>("SELECT COUNT(*) FROM " + table + " WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = defaultTemplate.ProjectTemplateId }),
+                    ManagerBase.Scalar<long>("SELECT COUNT(*) FROM " + table + " WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = templateId }), table);
+            }
+            CustomPropertyList copiedList = customPropertyManager.CustomPropertyList_RetrieveForProjectTemplate(templateId, true).First(l => l.Name == list.Name);
+            Assert.AreEqual("Small", copiedList.Values.Single().Name);
+
+            //A project of the template keeps it from being deleted
+            int projectId = new ProjectManager().Insert("Project of the copied template", null, null, null, true, templateId, ADMINISTRATOR_USER_ID);
+            Assert.Throws<DataValidationException>(() => templateManager.Delete(ADMINISTRATOR_USER_ID, templateId));
+            new ProjectManager().Delete(ADMINISTRATOR_USER_ID, projectId);
+            templateManager.Delete(ADMINISTRATOR_USER_ID, templateId);
+            Assert.Throws<ArtifactNotExistsException>(() => templateManager.RetrieveById(templateId));
+            Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_CUSTOM_PROPERTY_LIST WHERE PROJECT_TEMPLATE_ID = @Id", new { Id = templateId }));
         }
     }
 }
