@@ -5,11 +5,10 @@ using System.Collections.Generic;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Business;
-using Branonor.ElsaLix.Web.ExceptionHandling;
-using Branonor.ElsaLix.Web.Services.v6_0.DataMapping;
 using Branonor.ElsaLix.Web.Services.v6_0.DataObjects;
 
 using Artifact = Branonor.ElsaLix.DataModel.Artifact;
+using DateRange = Branonor.ElsaLix.Common.DateRange;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {
