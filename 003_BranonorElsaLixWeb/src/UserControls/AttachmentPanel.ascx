@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="AttachmentPanel.ascx.cs" Inherits="Branonor.ElsaLix.Web.UserControls.AttachmentPanel" %>
