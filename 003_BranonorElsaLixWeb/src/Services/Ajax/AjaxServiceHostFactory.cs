@@ -55,6 +55,35 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         /// </summary>
         protected override void OnOpening()
         {
+            //Without a configured endpoint, the service is reached through the contract that carries the others
+            //(e.g. ITestExecutionExploratoryService with the navigation and form contracts)
+            if (this.Description.Endpoints.Count == 0)
+            {
+                Type contract = MainContract(this.Description.ServiceType);
+                foreach (Uri baseAddress in this.BaseAddresses)
+                {
+                    if (contract != null && (baseAddress.Scheme == Uri.UriSchemeHttp || baseAddress.Scheme == Uri.UriSchemeHttps))
+                    {
+                        WebHttpBinding binding = new WebHttpBinding(baseAddress.Scheme == Uri.UriSchemeHttps ? WebHttpSecurityMode.Transport : WebHttpSecurityMode.None);
+                        binding.MaxReceivedMessageSize = Int32.MaxValue;
+                        binding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
+                        binding.ReaderQuotas.MaxArrayLength = Int32.MaxValue;
+                        AddServiceEndpoint(contract, binding, baseAddress);
+                    }
+                }
+            }
+
+            //No help page, as WebServiceHost does: Mono serves it by a listener of its own (a WSHttpBinding one, whose
+            //transaction flow leaves an open transaction on the thread that opens the host)
+            ServiceDebugBehavior debug = this.Description.Behaviors.Find<ServiceDebugBehavior>();
+            if (debug == null)
+            {
+                debug = new ServiceDebugBehavior();
+                this.Description.Behaviors.Add(debug);
+            }
+            debug.HttpHelpPageEnabled = false;
+            debug.HttpsHelpPageEnabled = false;
+
             base.OnOpening();
             foreach (ServiceEndpoint endpoint in this.Description.Endpoints)
             {
@@ -64,6 +93,21 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     endpoint.Behaviors.Add(new AjaxFaultBehavior());
                 }
             }
+        }
+        /// <summary>
+        /// The service contract of the service class that inherits the most other contracts
+        /// </summary>
+        private static Type MainContract(Type serviceType)
+        {
+            Type main = null;
+            foreach (Type type in serviceType.GetInterfaces())
+            {
+                if (type.IsDefined(typeof(ServiceContractAttribute), false) && (main == null || type.GetInterfaces().Length > main.GetInterfaces().Length))
+                {
+                    main = type;
+                }
+            }
+            return main;
         }
     }
 

@@ -38,24 +38,19 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         /// </summary>
         private const string FIELD_NOT_VALID_FORMAT = "{0} is not valid.";
 
-        private int? currentUserId;
-        private bool currentUserRead = false;
-
         #region Current user
 
         /// <summary>
         /// The id of the user logged in to the pages, null if the caller is not logged in
         /// </summary>
+        /// <remarks>
+        /// Read from each request (the host may keep one instance of the service for several calls)
+        /// </remarks>
         protected int? CurrentUserId
         {
             get
             {
-                if (!this.currentUserRead)
-                {
-                    this.currentUserId = ReadCurrentUserId();
-                    this.currentUserRead = true;
-                }
-                return this.currentUserId;
+                return ReadCurrentUserId();
             }
         }
 
