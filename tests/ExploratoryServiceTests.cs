@@ -126,6 +126,24 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void FormRetrieve_GivesThePendingRunsFields()
+        {
+            string response;
+            Assert.AreEqual(HttpStatusCode.OK, Post("Form_Retrieve", "{\"projectId\":" + this.projectId + ",\"artifactId\":" + this.pendingId + "}", out response), response);
+            StringAssert.Contains("\"PrimaryKey\":" + this.pendingId, response);
+            StringAssert.Contains("\"FieldName\":\"WizardTitle\"", response);
+        }
+
+        [Test]
+        public void RetrieveStep_GivesTheStepAndItsRun()
+        {
+            string response;
+            Assert.AreEqual(HttpStatusCode.OK, Post("RetrieveTestRunStep", "{\"projectId\":" + this.projectId + ",\"testRunStepId\":" + this.stepIds[1] + "}", out response), response);
+            StringAssert.Contains("\"TextValue\":\"TR" + this.testRunId + "\"", response);
+            StringAssert.Contains("\"PrimaryKey\":" + this.stepIds[1], response);
+        }
+
+        [Test]
         public void PassStep_RecordsPassedAndNamesTheNextStep()
         {
             string response;

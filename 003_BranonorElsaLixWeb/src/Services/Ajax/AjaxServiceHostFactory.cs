@@ -189,20 +189,24 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
 
     /// <summary>
     /// Writes the reply of an operation: a <see cref="JsonDictionaryOfStrings"/> as one JSON object whose members are
-    /// its entries (Mono's JSON serializer would write a list of key/value pairs); any other reply by the formatter
-    /// it wraps, which also reads the requests
+    /// its entries (Mono's JSON serializer would write a list of key/value pairs); a reply of a type derived from the
+    /// operation's return type (e.g. a SortedDataItem for a DataItem) with its known types; any other reply by the
+    /// formatter it wraps, which also reads the requests
     /// </summary>
     public class AjaxReplyFormatter : IDispatchMessageFormatter
     {
         private readonly IDispatchMessageFormatter formatter;
+        private readonly OperationDescription operation;
 
         /// <summary>
         /// Wraps the formatter of an operation
         /// </summary>
         /// <param name="formatter">The formatter that reads the requests and writes the other replies</param>
-        public AjaxReplyFormatter(IDispatchMessageFormatter formatter)
+        /// <param name="operation">The operation (null if not known)</param>
+        public AjaxReplyFormatter(IDispatchMessageFormatter formatter, OperationDescription operation)
         {
             this.formatter = formatter;
+            this.operation = operation;
         }
 
         /// <summary>
@@ -219,11 +223,22 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
         {
             JsonDictionaryOfStrings dictionary = result as JsonDictionaryOfStrings;
-            if (dictionary == null)
+            Type returnType = (this.operation != null && this.operation.Messages.Count > 1 && this.operation.Messages[1].Body.ReturnValue != null) ? this.operation.Messages[1].Body.ReturnValue.Type : null;
+            Message reply;
+            if (dictionary != null)
+            {
+                reply = Message.CreateMessage(messageVersion, (string)null, new JsonObjectBodyWriter(dictionary));
+            }
+            else if (result != null && returnType != null && result.GetType() != returnType)
+            {
+                System.Collections.Generic.List<Type> knownTypes = new System.Collections.Generic.List<Type>(this.operation.KnownTypes);
+                knownTypes.Add(result.GetType());
+                reply = Message.CreateMessage(messageVersion, (string)null, result, new DataContractJsonSerializer(returnType, knownTypes));
+            }
+            else
             {
                 return this.formatter.SerializeReply(messageVersion, parameters, result);
             }
-            Message reply = Message.CreateMessage(messageVersion, (string)null, new JsonObjectBodyWriter(dictionary));
             reply.Properties.Add(WebBodyFormatMessageProperty.Name, new WebBodyFormatMessageProperty(WebContentFormat.Json));
             HttpResponseMessageProperty response = new HttpResponseMessageProperty();
             response.Headers[HttpResponseHeader.ContentType] = "application/json; charset=utf-8";
@@ -288,7 +303,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
             {
                 if (dispatchOperation.Formatter != null && !(dispatchOperation.Formatter is AjaxReplyFormatter))
                 {
-                    dispatchOperation.Formatter = new AjaxReplyFormatter(dispatchOperation.Formatter);
+                    dispatchOperation.Formatter = new AjaxReplyFormatter(dispatchOperation.Formatter, endpoint.Contract.Operations.Find(dispatchOperation.Name));
                 }
             }
         }
