@@ -1,10 +1,13 @@
 #!/usr/bin/env bash
-# Builds the solution and runs the tests under Mono against a fresh test database; ends with "N passed, N failed".
+# Builds the solution and runs the tests under Mono against a fresh test database (ELSALIX_TEST_DATABASE, default
+# elsalix_test); ends with "N passed, N failed".
 set -euo pipefail
 cd "$(dirname "$0")"
 scripts/deps.sh
-scripts/db.sh elsalix_test --fresh
+database=${ELSALIX_TEST_DATABASE:-elsalix_test}
+scripts/db.sh "$database" --fresh
 dotnet build ElsaLix.sln -nologo -v q -clp:ErrorsOnly
+sed -i "s/Database=elsalix_test;/Database=$database;/" tests/bin/Branonor.ElsaLix.Tests.dll.config
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 mkdir -p tests/bin/results /tmp/elsalix/testmail
 set +e
