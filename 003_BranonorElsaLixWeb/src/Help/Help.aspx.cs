@@ -1,3 +1,5 @@
+using Branonor.ElsaLix.Common;
+
 namespace Branonor.ElsaLix.Web.Help
 {
     public class Default : System.Web.UI.Page

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="IncidentSelector.ashx.cs" Class="Branonor.ElsaLix.Web.IncidentSelector" %>
