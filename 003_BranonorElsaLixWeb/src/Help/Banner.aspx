@@ -7,7 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <h2><asp:Label ID="lblProductName" runat="server" /> <asp:Literal ID="ltrHelp" runat="server" Text="<%$ Resources:Main,Help_HelpViewer %>" /></h2>
+        <h2><asp:Label ID="lblProductName" runat="server" /> Online Help</h2>
     </form>
 </body>
 </html>
