@@ -1662,5 +1662,32 @@ namespace Resources {
                 return ResourceManager.GetString("WebPartBase_NotAuthorizedToEditProjectTemplate", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The URL needs to be a web address such as http://www.example.com.
+        /// </summary>
+        internal static string FileUploadDialog_UrlInvalid {
+            get {
+                return ResourceManager.GetString("FileUploadDialog_UrlInvalid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The version number may only contain letters, digits, dots, dashes and underscores.
+        /// </summary>
+        internal static string FileUploadDialog_VersionNumberInvalid {
+            get {
+                return ResourceManager.GetString("FileUploadDialog_VersionNumberInvalid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The tags may only contain letters, digits, spaces, commas, dots and dashes.
+        /// </summary>
+        internal static string FileUploadDialog_TagsInvalid {
+            get {
+                return ResourceManager.GetString("FileUploadDialog_TagsInvalid", resourceCulture);
+            }
+        }
     }
 }
