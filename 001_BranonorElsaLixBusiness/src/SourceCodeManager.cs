@@ -392,7 +392,7 @@ namespace Branonor.ElsaLix.Business
                 new { ProjectId = projectId, FileKey = key, Type = (int)artifactType, ArtifactId = artifactId });
             if (existing > 0)
             {
-                throw new ArtifactLinkDuplicateException("The artifact is already associated with the file");
+                throw new EntityConstraintViolationException("The artifact is already associated with the file");
             }
             int id = Scalar<int>(
                 @"INSERT INTO TST_ARTIFACT_SOURCE_CODE_FILE (PROJECT_ID, ARTIFACT_TYPE_ID, ARTIFACT_ID, FILE_KEY, BRANCH_KEY, CREATION_DATE, COMMENT)
@@ -425,7 +425,7 @@ namespace Branonor.ElsaLix.Business
                 new { ProjectId = projectId, RevisionKey = revisionKey.Trim(), Type = (int)artifactType, ArtifactId = artifactId });
             if (existing > 0)
             {
-                throw new ArtifactLinkDuplicateException("The artifact is already associated with the revision");
+                throw new EntityConstraintViolationException("The artifact is already associated with the revision");
             }
             int id = Scalar<int>(
                 @"INSERT INTO TST_ARTIFACT_SOURCE_CODE_REVISION (PROJECT_ID, ARTIFACT_TYPE_ID, ARTIFACT_ID, REVISION_KEY, BRANCH_KEY, CREATION_DATE, COMMENT)

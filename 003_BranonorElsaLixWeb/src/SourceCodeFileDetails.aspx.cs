@@ -23,6 +23,8 @@ using Branonor.ElsaLix.Web.ServerControls;
 using Branonor.ElsaLix.Web.UserControls;
 using Branonor.ElsaLix.Web.Attributes;
 using Branonor.ElsaLix.Web.MasterPages;
+using GlobalNavigation = Branonor.ElsaLix.Web.UserControls.GlobalNavigation;
+using Main = Branonor.ElsaLix.Web.MasterPages.Main;
 
 namespace Branonor.ElsaLix.Web
 {

@@ -51,5 +51,22 @@ namespace Branonor.ElsaLix.Web
             mnuBranches.Text = selectedBranch.Name;
             return selectedBranch.BranchKey;
         }
+
+        /// <summary>
+        /// The types of artifact that can be associated with a file or revision (for the association dialog):
+        /// the id of each type and its name
+        /// </summary>
+        protected SortedList<int, string> GetArtifactTypeList()
+        {
+            SortedList<int, string> artifactTypes = new SortedList<int, string>();
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.Requirement, Resources.Fields.Requirement);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.TestCase, Resources.Fields.TestCase);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.Incident, Resources.Fields.Incident);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.Release, Resources.Fields.Release);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.TestRun, Resources.Fields.TestRun);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.Task, Resources.Fields.Task);
+            artifactTypes.Add((int)DataModel.Artifact.ArtifactTypeEnum.TestSet, Resources.Fields.TestSet);
+            return artifactTypes;
+        }
     }
 }

@@ -47,11 +47,58 @@ namespace Branonor.ElsaLix.Web.ServerControls
     }
 
     /// <summary>
-    /// The application's data list. It renders as the standard ASP.NET data list.
+    /// The application's data list. It renders as the standard ASP.NET data list; the item to select can be
+    /// given by its key value (DataKeyField) before the list is bound.
     /// </summary>
     [ToolboxData("<{0}:DataListEx runat=server></{0}:DataListEx>")]
     public class DataListEx : DataList
     {
+        private object selectedValueToBind = null;
+
+        /// <summary>
+        /// The key value (DataKeyField) of the selected item. Set before binding, the item of the data source with
+        /// that key is selected when the list is bound (no item if none has it).
+        /// </summary>
+        public new object SelectedValue
+        {
+            get
+            {
+                return base.SelectedValue;
+            }
+            set
+            {
+                this.selectedValueToBind = value;
+            }
+        }
+
+        /// <summary>
+        /// Selects the item whose key is the value set, then binds the list
+        /// </summary>
+        public override void DataBind()
+        {
+            if (this.selectedValueToBind != null && !string.IsNullOrEmpty(DataKeyField))
+            {
+                int selectedIndex = -1;
+                System.Collections.IEnumerable items = DataSource as System.Collections.IEnumerable;
+                if (items != null)
+                {
+                    int index = 0;
+                    foreach (object item in items)
+                    {
+                        object key = DataBinder.GetPropertyValue(item, DataKeyField);
+                        if (key != null && key.ToString() == this.selectedValueToBind.ToString())
+                        {
+                            selectedIndex = index;
+                            break;
+                        }
+                        index++;
+                    }
+                }
+                SelectedIndex = selectedIndex;
+                this.selectedValueToBind = null;
+            }
+            base.DataBind();
+        }
     }
 
     /// <summary>
