@@ -24,7 +24,7 @@
         </tstsc:SidebarPanel>
         <div class="DetailsMain">
             <div class="Toolbar">
-                <tstsc:HyperLinkEx ID="btnBack" runat="server" Text="<%$ Resources:Main,DocumentDetails_BackToList %>" />
+                <tstsc:HyperLinkEx ID="btnBack" runat="server" Text="<%$ Resources:Main,SourceCodeRevisions_BackToRepository %>" />
                 <tstsc:LabelEx ID="LabelEx1" runat="server" AssociatedControlID="mnuBranches" Text="<%$ Resources:Main,SourceCodeList_CurrentBranch %>" />:
                 <tstsc:DropMenu ID="mnuBranches" runat="server" />
             </div>

@@ -350,7 +350,8 @@ namespace Branonor.ElsaLix.Common
         }
 
         /// <summary>
-        /// Returns what a file is, from the extension of its name: the keys 'description', 'icon' and 'mimetype'
+        /// Returns what a file is, from the extension of its name: the keys 'description', 'icon', 'mimetype' and
+        /// 'extension' (the extension without its dot, empty if none)
         /// </summary>
         public static Dictionary<string, string> GetFileTypeInformation(string filename)
         {
@@ -359,6 +360,7 @@ namespace Branonor.ElsaLix.Common
             information.Add("description", fileType.Description);
             information.Add("icon", fileType.Icon);
             information.Add("mimetype", fileType.MimeType);
+            information.Add("extension", String.IsNullOrEmpty(filename) ? "" : Path.GetExtension(filename.Trim()).TrimStart('.'));
             return information;
         }
 

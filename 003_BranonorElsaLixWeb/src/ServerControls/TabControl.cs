@@ -9,7 +9,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
     /// tab's panel is shown and the other tabs' panels are hidden; clicking a tab posts back and
     /// selects it. SelectedTab, the client id of the selected panel, is kept in view state.
     /// </summary>
-    [ToolboxData("<{0}:TabControl runat=server></{0}:TabControl>")]
+    [ToolboxData("<{0}:TabControl runat=server></{0}:TabControl>"), ParseChildren(false), PersistChildren(true)]
     public class TabControl : WebControl, IPostBackEventHandler
     {
         /// <summary>
