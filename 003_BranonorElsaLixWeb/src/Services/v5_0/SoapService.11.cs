@@ -221,7 +221,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to view releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
             {
                 Logger.LogExitingEvent(CLASS_NAME + "::" + METHOD_NAME);
                 Logger.Flush();
@@ -317,7 +317,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to view releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_View) == null)
             {
                 // This uses the same release view permission as the build list, so access to
                 // builds follows access to releases.
@@ -413,7 +413,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             int projectId = this.AuthorizedProject;
 
             //Make sure we have the permission to create releases in the project
-            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, Artifact.ArtifactTypeEnum.Release, Project.Permission_Create) == null)
+            if (this.ProjectRolePermissions == null || this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, (int)Artifact.ArtifactTypeEnum.Release, Project.Permission_Create) == null)
             {
                 Logger.LogExitingEvent(CLASS_NAME + "::" + METHOD_NAME);
                 Logger.Flush();
@@ -717,11 +717,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
                 //Retrieve all the files in the folder (no paging mechanism unfortunately)
                 string sortField = "Filename";
-                int totalRows;
+                int totalRows = 0;
                 // Starting at row 1 with Int32.MaxValue rows asks for every file in the folder in
                 // one call, sorted by Filename ascending. branchId is passed by ref, so the
                 // manager may replace it with the branch it actually used.
-                List<Business.SourceCodeFile> files = sourceCodeManager.RetrieveFilesByFolderId(folderInternalId, sortField, true, 1, Int32.MaxValue, null, ref branchId, out totalRows);
+                List<Business.SourceCodeFile> files = sourceCodeManager.RetrieveFilesByFolderId(folderInternalId, sortField, true, 1, Int32.MaxValue, null, ref branchId, ref totalRows);
                 // A null file list gives a null result. Files are returned in the manager's sort
                 // order, by filename.
                 if (files == null)
