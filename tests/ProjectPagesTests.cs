@@ -10,6 +10,7 @@ using System.Xml.Xsl;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.DataModel;
 using Branonor.ElsaLix.Web;
+using XHTMLWriter = Branonor.ElsaLix.Web.Help.XHTMLWriter;
 using UserSettingsCollection = Branonor.ElsaLix.Business.UserSettingsCollection;
 using Branonor.ElsaLix.Web.ServerControls;
 using NUnit.Framework;
