@@ -362,6 +362,36 @@ namespace Branonor.ElsaLix.Web
         }
 
         /// <summary>
+        /// Gets a collection of the logged-in user's settings, read once per request
+        /// </summary>
+        /// <param name="collectionName">The name of the collection</param>
+        /// <returns>The settings (empty if the user has none)</returns>
+        protected UserSettingsCollection GetUserSettings(string collectionName)
+        {
+            UserSettingsCollection settings = Context.Items[collectionName] as UserSettingsCollection;
+            if (settings == null || settings.UserId != UserId)
+            {
+                settings = new UserSettingsCollection(UserId, collectionName);
+                settings.Restore();
+                Context.Items[collectionName] = settings;
+            }
+            return settings;
+        }
+
+        /// <summary>
+        /// Saves one setting of the logged-in user in a collection of the user's settings
+        /// </summary>
+        /// <param name="collectionName">The name of the collection</param>
+        /// <param name="entryKey">The setting</param>
+        /// <param name="entryValue">The value</param>
+        protected void SaveUserSetting(string collectionName, string entryKey, object entryValue)
+        {
+            UserSettingsCollection settings = GetUserSettings(collectionName);
+            settings[entryKey] = entryValue;
+            settings.Save();
+        }
+
+        /// <summary>
         /// Reads a setting of the logged-in user from the user's settings (TST_USER_COLLECTION_ENTRY)
         /// </summary>
         /// <returns>The value (typed), or null when it is missing</returns>
