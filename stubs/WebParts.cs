@@ -234,7 +234,8 @@ namespace System.Web.UI.WebControls.WebParts
 
     /// <summary>
     /// The web part that wraps a control that is not itself a WebPart (a user control placed in a zone); its
-    /// title and the other IWebPart values come from the control when it is an IWebPart.
+    /// title and the other IWebPart values come from the control when it is an IWebPart. The zone holds and
+    /// renders the wrapped control (Mono's Part cannot hold child controls in the page's tree).
     /// </summary>
     public class GenericWebPart : WebPart
     {
@@ -321,15 +322,6 @@ namespace System.Web.UI.WebControls.WebParts
             {
                 IWebPart webPart = this.childControl as IWebPart;
                 return (webPart == null) ? string.Empty : (webPart.Subtitle ?? string.Empty);
-            }
-        }
-
-        /// <summary>Adds the wrapped control as the part's only child.</summary>
-        protected override void CreateChildControls()
-        {
-            if (!Controls.Contains(this.childControl))
-            {
-                Controls.Add(this.childControl);
             }
         }
     }
@@ -465,6 +457,8 @@ namespace System.Web.UI.WebControls.WebParts
                 path = userControl.AppRelativeVirtualPath;
             }
             WebPartAuthorizationEventArgs e = new WebPartAuthorizationEventArgs(control.GetType(), path, webPart.AuthorizationFilter, true);
+            // Authorized unless a handler says no (Mono's event arguments start at false)
+            e.IsAuthorized = true;
             OnAuthorizeWebPart(e);
             return e.IsAuthorized;
         }
@@ -639,10 +633,12 @@ namespace System.Web.UI.WebControls.WebParts
             }
             this.webParts.Insert(zoneIndex, webPart);
             Controls.Add(webPart);
+            // Mono's Part keeps its Controls outside the page's control tree, so the wrapped control is placed in
+            // the zone itself (next to its part), where it gets its events and view state
             GenericWebPart genericWebPart = webPart as GenericWebPart;
-            if (genericWebPart != null && genericWebPart.ChildControl.Parent != genericWebPart)
+            if (genericWebPart != null && genericWebPart.ChildControl.Parent != this)
             {
-                genericWebPart.Controls.Add(genericWebPart.ChildControl);
+                Controls.Add(genericWebPart.ChildControl);
             }
             WebPartManager manager = WebPartManager;
             manager.RegisterWebPart(webPart);
@@ -688,9 +684,13 @@ namespace System.Web.UI.WebControls.WebParts
                 {
                     writer.AddAttribute(HtmlTextWriterAttribute.Class, "WebPartBody");
                     writer.RenderBeginTag(HtmlTextWriterTag.Div);
-                    foreach (Control child in webPart.Controls)
+                    if (genericWebPart != null)
                     {
-                        child.RenderControl(writer);
+                        genericWebPart.ChildControl.RenderControl(writer);
+                    }
+                    else
+                    {
+                        webPart.RenderControl(writer);
                     }
                     writer.RenderEndTag();
                 }

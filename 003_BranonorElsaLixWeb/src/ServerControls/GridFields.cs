@@ -283,6 +283,22 @@ namespace Branonor.ElsaLix.Web.ServerControls
         }
 
         /// <summary>
+        /// Leaves a data cell's link in place: the link binds itself (Mono's BoundField also binds the cell,
+        /// which would replace the link with the cell's text)
+        /// </summary>
+        /// <param name="sender">The cell or control being bound</param>
+        /// <param name="e">The event arguments</param>
+        protected override void OnDataBindField(object sender, EventArgs e)
+        {
+            DataControlFieldCell cell = sender as DataControlFieldCell;
+            if (cell != null && cell.Controls.Count == 1 && cell.Controls[0] is HyperLinkEx)
+            {
+                return;
+            }
+            base.OnDataBindField(sender, e);
+        }
+
+        /// <summary>
         /// Sets the link's text from the DataField and its URL from the item's key
         /// </summary>
         private void link_DataBinding(object sender, EventArgs e)
