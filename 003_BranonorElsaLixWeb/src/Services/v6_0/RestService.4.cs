@@ -19,6 +19,7 @@ using RemoteIncident = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteInci
 using RemoteProject = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProject;
 using RemoteProjectUser = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteProjectUser;
 using RemoteArtifactField = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteArtifactField;
+using PopulationFunctions = Branonor.ElsaLix.Web.Services.v6_0.DataObjects.PopulationFunctions;
 
 namespace Branonor.ElsaLix.Web.Services.v6_0
 {
