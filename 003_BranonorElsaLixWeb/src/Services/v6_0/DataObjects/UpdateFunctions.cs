@@ -69,6 +69,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 object converted;
                 if (TryConvert(value, property.PropertyType, out converted))
                 {
+                    //A date sent back in JSON carries whole milliseconds only: the concurrency date the entity was
+                    //read with stays when the one sent back is the same to the millisecond
+                    if (member.Name == "ConcurrencyDate" && converted is DateTime && property.GetValue(entity, null) is DateTime)
+                    {
+                        DateTime current = (DateTime)property.GetValue(entity, null);
+                        if (Math.Abs((current - (DateTime)converted).TotalMilliseconds) < 1)
+                        {
+                            continue;
+                        }
+                    }
                     property.SetValue(entity, converted, null);
                 }
             }
