@@ -74,6 +74,30 @@ namespace Branonor.ElsaLix.Business
         /// <param name="utcOffset">The offset of the user's time zone (hours), for the date filters</param>
         /// <returns>The changes</returns>
         public List<HistoryChangeView> RetrieveByArtifactId(int projectId, int artifactId, Artifact.ArtifactTypeEnum artifactType, string sortProperty, bool sortAscending,
+            Hashtable filters, int startRow, int numberOfRows, out double count, bool includeDeleted, double utcOffset = 0)
+        {
+            int intCount;
+            List<HistoryChangeView> changes = RetrieveByArtifactId(projectId, artifactId, artifactType, sortProperty, sortAscending, filters, startRow, numberOfRows, out intCount, includeDeleted, utcOffset);
+            count = intCount;
+            return changes;
+        }
+
+        /// <summary>
+        /// Retrieves the changed fields of an artifact, with their number
+        /// </summary>
+        /// <param name="projectId">The project</param>
+        /// <param name="artifactId">The artifact</param>
+        /// <param name="artifactType">The type of the artifact</param>
+        /// <param name="sortProperty">The field to sort by (null: by date, newest first)</param>
+        /// <param name="sortAscending">Sort ascending</param>
+        /// <param name="filters">Filters: field name -> value (text matches the start; DateRange, int)</param>
+        /// <param name="startRow">The first row (1-based; -1 for all rows)</param>
+        /// <param name="numberOfRows">The number of rows</param>
+        /// <param name="count">The number of changes that match</param>
+        /// <param name="includeDeleted">Also when the artifact is deleted (else a deleted artifact has no history)</param>
+        /// <param name="utcOffset">The offset of the user's time zone (hours), for the date filters</param>
+        /// <returns>The changes</returns>
+        public List<HistoryChangeView> RetrieveByArtifactId(int projectId, int artifactId, Artifact.ArtifactTypeEnum artifactType, string sortProperty, bool sortAscending,
             Hashtable filters, int startRow, int numberOfRows, out int count, bool includeDeleted, double utcOffset = 0)
         {
             const string METHOD_NAME = "RetrieveByArtifactId";

@@ -32,7 +32,7 @@ namespace Branonor.ElsaLix.Business
         /// <param name="detectedReleaseId">The release it was found in</param>
         /// <param name="resolvedReleaseId">The release it is to be fixed in</param>
         /// <param name="verifiedReleaseId">The release the fix was verified in</param>
-        /// <param name="incidentTypeId">The type</param>
+        /// <param name="incidentTypeId">The type (null for the default type of the project's template)</param>
         /// <param name="incidentStatusId">The status (null for the default status of the project's template)</param>
         /// <param name="creationDate">When it was opened</param>
         /// <param name="startDate">When work on it started</param>
@@ -47,7 +47,7 @@ namespace Branonor.ElsaLix.Business
         /// <returns>The id of the new incident</returns>
         public int Insert(int projectId, int? priorityId, int? severityId, int openerId, int? ownerId, List<int> testRunStepIds,
             string name, string description, int? detectedReleaseId, int? resolvedReleaseId, int? verifiedReleaseId,
-            int incidentTypeId, int? incidentStatusId, DateTime creationDate, DateTime? startDate, DateTime? closedDate,
+            int? incidentTypeId, int? incidentStatusId, DateTime creationDate, DateTime? startDate, DateTime? closedDate,
             int? estimatedEffort, int? actualEffort, int? remainingEffort, int? fixedBuildId, List<int> componentIds,
             int? creatorId = null, bool logHistory = true)
         {
@@ -62,6 +62,10 @@ namespace Branonor.ElsaLix.Business
             {
                 incidentStatusId = IncidentStatus_RetrieveDefault(ProjectTemplateIdOf(projectId)).IncidentStatusId;
             }
+            if (!incidentTypeId.HasValue)
+            {
+                incidentTypeId = GetDefaultIncidentType(ProjectTemplateIdOf(projectId));
+            }
 
             DateTime now = DateTime.UtcNow;
             Incident incident = new Incident();
@@ -75,7 +79,7 @@ namespace Branonor.ElsaLix.Business
             incident.DetectedReleaseId = detectedReleaseId;
             incident.ResolvedReleaseId = resolvedReleaseId;
             incident.VerifiedReleaseId = verifiedReleaseId;
-            incident.IncidentTypeId = incidentTypeId;
+            incident.IncidentTypeId = incidentTypeId.Value;
             incident.IncidentStatusId = incidentStatusId.Value;
             incident.StartDate = startDate;
             incident.ClosedDate = closedDate;

@@ -243,7 +243,7 @@ namespace Branonor.ElsaLix.Business
         /// <param name="projectId">The project</param>
         /// <param name="releaseId">Its release</param>
         /// <param name="componentId">Its component</param>
-        /// <param name="parentRequirementId">Its parent</param>
+        /// <param name="parentRequirementId">Its parent (null: it goes at the end of the top level)</param>
         /// <param name="status">Its status</param>
         /// <param name="requirementTypeId">Its type (null for the template's default type)</param>
         /// <param name="authorId">Its author</param>
@@ -254,14 +254,23 @@ namespace Branonor.ElsaLix.Business
         /// <param name="estimatePoints">Its estimate in points</param>
         /// <param name="creatorId">The user recorded as making the change</param>
         /// <returns>The id of the new requirement</returns>
-        public int InsertChild(int userId, int projectId, int? releaseId, int? componentId, int parentRequirementId, Requirement.RequirementStatusEnum status,
+        public int InsertChild(int userId, int projectId, int? releaseId, int? componentId, int? parentRequirementId, Requirement.RequirementStatusEnum status,
             int? requirementTypeId, int authorId, int? ownerId, int? importanceId, string name, string description, decimal? estimatePoints, int creatorId)
         {
             const string METHOD_NAME = "InsertChild";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
-            RetrieveById2(projectId, parentRequirementId);
+            if (parentRequirementId.HasValue)
+            {
+                RetrieveById2(projectId, parentRequirementId.Value);
+            }
             int requirementId = InsertInHierarchy(projectId, releaseId, componentId, status, requirementTypeId, authorId, ownerId, importanceId, name, description,
-                estimatePoints, false, (hierarchy, node) => hierarchy.MoveUnder(node, hierarchy.Find(parentRequirementId)));
+                estimatePoints, false, (hierarchy, node) =>
+                {
+                    if (parentRequirementId.HasValue)
+                    {
+                        hierarchy.MoveUnder(node, hierarchy.Find(parentRequirementId.Value));
+                    }
+                });
             new HistoryManager().RecordChangeSet(projectId, creatorId, Artifact.ArtifactTypeEnum.Requirement, requirementId, name, HistoryChangeSet.ChangeSetTypeEnum.Added);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return requirementId;

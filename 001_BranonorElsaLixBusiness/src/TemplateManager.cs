@@ -21,12 +21,12 @@ namespace Branonor.ElsaLix.Business
         /// <param name="projectId">The project</param>
         /// <returns>The template</returns>
         /// <exception cref="ArtifactNotExistsException">There is no such project</exception>
-        public ProjectTemplate RetrieveForProject(int projectId)
+        public Template RetrieveForProject(int projectId)
         {
             const string METHOD_NAME = "RetrieveForProject";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
 
-            ProjectTemplate template = QueryFirst<ProjectTemplate>(
+            Template template = QueryFirst<Template>(
                 "SELECT T.* FROM TST_PROJECT_TEMPLATE T INNER JOIN TST_PROJECT P ON T.PROJECT_TEMPLATE_ID = P.PROJECT_TEMPLATE_ID WHERE P.PROJECT_ID = @ProjectId",
                 new { ProjectId = projectId });
             if (template == null)

@@ -877,21 +877,26 @@ namespace Branonor.ElsaLix.Business
         /// <param name="parentTestCaseFolderId">The parent folder (null: the top)</param>
         /// <param name="sortProperty">The property to sort by (null: the name)</param>
         /// <param name="sortAscending">Sort ascending</param>
-        public List<TestCaseFolder> TestCaseFolder_GetByParentId(int projectId, int? parentTestCaseFolderId, string sortProperty = null, bool sortAscending = true)
+        /// <param name="filters">The filters (property name -> value), null for none</param>
+        /// <param name="utcOffset">The offset of the user's time zone (hours), for date filters</param>
+        public List<TestCaseFolder> TestCaseFolder_GetByParentId(int projectId, int? parentTestCaseFolderId, string sortProperty = null, bool sortAscending = true, Hashtable filters = null, double utcOffset = 0)
         {
             TestingQuery query = new TestingQuery(typeof(TestCaseFolder));
             query.Add("PROJECT_ID = {0}", projectId);
             query.AddFolder("PARENT_TEST_CASE_FOLDER_ID", parentTestCaseFolderId, false);
+            query.AddFilters(filters, utcOffset);
             return query.Query<TestCaseFolder>("SELECT * FROM TST_TEST_CASE_FOLDER WHERE TRUE" + query.Where + query.OrderAndPage(sortProperty, sortAscending, "NAME, TEST_CASE_FOLDER_ID", 1, int.MaxValue));
         }
 
         /// <summary>Retrieves the folders of a project in one folder (null: at the top) with the execution data of a release</summary>
-        public List<TestCaseFolderReleaseView> TestCaseFolder_GetByParentIdForRelease(int projectId, int? parentTestCaseFolderId, int releaseId, string sortProperty = null, bool sortAscending = true)
+        public List<TestCaseFolderReleaseView> TestCaseFolder_GetByParentIdForRelease(int projectId, int? parentTestCaseFolderId, int releaseId, string sortProperty = null, bool sortAscending = true,
+            Hashtable filters = null, double utcOffset = 0)
         {
             TestingQuery query = new TestingQuery(typeof(TestCaseFolderReleaseView));
             query.Add("PROJECT_ID = {0}", projectId);
             query.Add("RELEASE_ID = {0}", releaseId);
             query.AddFolder("PARENT_TEST_CASE_FOLDER_ID", parentTestCaseFolderId, false);
+            query.AddFilters(filters, utcOffset);
             return query.Query<TestCaseFolderReleaseView>("SELECT * FROM VW_TEST_CASE_FOLDER_RELEASE_LIST WHERE TRUE" + query.Where
                 + query.OrderAndPage(sortProperty, sortAscending, "NAME, TEST_CASE_FOLDER_ID", 1, int.MaxValue));
         }

@@ -343,9 +343,16 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
+    /// The template of a project, as the services read it to find the project's template id (the same row of TST_PROJECT_TEMPLATE)
+    /// </summary>
+    public class ProjectView : ProjectTemplate
+    {
+    }
+
+    /// <summary>
     /// A project template, as the template manager returns it (the same row of TST_PROJECT_TEMPLATE)
     /// </summary>
-    public class Template : ProjectTemplate
+    public class Template : ProjectView
     {
     }
 }

@@ -17,6 +17,34 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
+    /// An execution status (table TST_EXECUTION_STATUS)
+    /// </summary>
+    public class ExecutionStatus : Entity
+    {
+        /// <summary>
+        /// The execution statuses (same numbers as DataModel.ExecutionStatusEnum)
+        /// </summary>
+        public enum ExecutionStatusEnum
+        {
+            Failed = DataModel.ExecutionStatusEnum.Failed,
+            Passed = DataModel.ExecutionStatusEnum.Passed,
+            NotRun = DataModel.ExecutionStatusEnum.NotRun,
+            NotApplicable = DataModel.ExecutionStatusEnum.NotApplicable,
+            Blocked = DataModel.ExecutionStatusEnum.Blocked,
+            Caution = DataModel.ExecutionStatusEnum.Caution
+        }
+
+        /// <summary>Execution status id</summary>
+        public int ExecutionStatusId { get; set; }
+        /// <summary>Name</summary>
+        public string Name { get; set; }
+        /// <summary>Is active</summary>
+        public bool IsActive { get; set; }
+        /// <summary>Position</summary>
+        public int Position { get; set; }
+    }
+
+    /// <summary>
     /// The types of test run (TST_TEST_RUN_TYPE.TEST_RUN_TYPE_ID)
     /// </summary>
     public enum TestRunTypeEnum

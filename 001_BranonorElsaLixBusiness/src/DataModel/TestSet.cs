@@ -368,9 +368,9 @@ namespace Branonor.ElsaLix.DataModel
     }
 
     /// <summary>
-    /// A test case in a test set with the test case's data (view VW_TEST_SET_TEST_CASE_LIST over TST_TEST_SET_TEST_CASE)
+    /// A test case in a test set (table TST_TEST_SET_TEST_CASE)
     /// </summary>
-    public class TestSetTestCaseView : Entity
+    public class TestSetTestCase : Entity
     {
         /// <summary>The id of the entry</summary>
         public int TestSetTestCaseId { get; set; }
@@ -382,6 +382,13 @@ namespace Branonor.ElsaLix.DataModel
         public int? OwnerId { get; set; }
         /// <summary>The position in the test set</summary>
         public int Position { get; set; }
+    }
+
+    /// <summary>
+    /// A test case in a test set with the test case's data (view VW_TEST_SET_TEST_CASE_LIST over TST_TEST_SET_TEST_CASE)
+    /// </summary>
+    public class TestSetTestCaseView : TestSetTestCase
+    {
         /// <summary>The id of the project</summary>
         public int ProjectId { get; set; }
         /// <summary>The name of the test case</summary>

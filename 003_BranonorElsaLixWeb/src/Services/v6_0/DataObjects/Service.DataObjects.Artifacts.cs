@@ -1378,7 +1378,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         /// <summary>
         /// The date the artifact was last updated
         /// </summary>
-        public DateTime LastUpdateDate;
+        public DateTime? LastUpdateDate;
 
         /// <summary>
         /// The id of the project of the artifact
