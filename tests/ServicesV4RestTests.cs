@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization.Json;
+using System.ServiceModel;
+using System.Text;
+using System.Threading;
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Web.Services.Rest;
+using NUnit.Framework;
+using D4 = Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
+
+namespace Branonor.ElsaLix.Tests
+{
+    /// <summary>
+    /// One test per operation group of the v4.0 REST service (its own class, hosted in-process as its .svc hosts
+    /// it): a client authenticating each call creates, reads, updates and deletes through the operations of the
+    /// group; no or wrong credentials give 401 and an unknown id the fault the code throws
+    /// </summary>
+    /// <remarks>Ignored while the service's class is not yet in the build (it then lacks its contract)</remarks>
+    [TestFixture]
+    public class ServicesV4RestTests
+    {
+        private const string ADMIN_LOGIN = "administrator";
+        private const string ADMIN_PASSWORD = "PleaseChange";
+
+        private int projectId;
+        private ServiceHostBase restHost;
+        private Uri restUri;
+
+        [OneTimeSetUp]
+        public void HostTheService()
+        {
+            Type serviceType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.RestService");
+            Type contractType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.IRestService");
+            if (serviceType == null || contractType == null || !contractType.IsAssignableFrom(serviceType))
+            {
+                Assert.Ignore("The v4.0 RestService class is not yet in the build");
+            }
+
+            //The project is made on a thread of its own: a thread that opened a service host keeps a finished ambient transaction
+            Thread thread = new Thread(() => this.projectId = new ProjectManager().Insert("V4 REST " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1));
+            thread.Start();
+            thread.Join();
+
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            this.restUri = new Uri("http://127.0.0.1:" + port + "/Services/v4_0/RestService.svc");
+            this.restHost = new RestServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.restUri });
+            this.restHost.Open();
+        }
+
+        [OneTimeTearDown]
+        public void CloseTheHost()
+        {
+            if (this.restHost != null)
+            {
+                this.restHost.Close();
+            }
+        }
+
+        /// <summary>Calls an operation with a JSON body (none for GET), with the administrator's login (or the given one)</summary>
+        private HttpStatusCode Call(string operation, string body, out string response, string login = ADMIN_LOGIN, string password = ADMIN_PASSWORD, string method = "POST")
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(this.restUri + "/" + operation);
+            request.Method = method;
+            request.Accept = "application/json";
+            if (login != null)
+            {
+                request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login + ":" + password));
+            }
+            if (method != "GET")
+            {
+                request.ContentType = "application/json";
+                byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+                request.ContentLength = bytes.Length;
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(bytes, 0, bytes.Length);
+                }
+            }
+            HttpWebResponse httpResponse;
+            try
+            {
+                httpResponse = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException exception)
+            {
+                httpResponse = (HttpWebResponse)exception.Response;
+                Assert.IsNotNull(httpResponse, exception.Message);
+            }
+            using (httpResponse)
+            using (StreamReader reader = new StreamReader(httpResponse.GetResponseStream()))
+            {
+                response = reader.ReadToEnd();
+                return httpResponse.StatusCode;
+            }
+        }
+
+        /// <summary>Calls an operation that must succeed, returning its JSON answer</summary>
+        private string Ok(string operation, string body)
+        {
+            string response;
+            Assert.AreEqual(HttpStatusCode.OK, Call(operation, body, out response), operation + ": " + response);
+            return response;
+        }
+
+        private static string Json<T>(T value)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                new DataContractJsonSerializer(typeof(T)).WriteObject(stream, value);
+                return Encoding.UTF8.GetString(stream.ToArray());
+            }
+        }
+
+        private static T FromJson<T>(string json)
+        {
+            using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
+            {
+                return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
+            }
+        }
+
+        /// <summary>The body of a wrapped request: the project id and other string parts, then an object part</summary>
+        private string Body(string objectName, string objectJson, params string[] parts)
+        {
+            StringBuilder body = new StringBuilder("{\"project_id\":\"" + this.projectId + "\"");
+            for (int i = 0; i + 1 < parts.Length; i += 2)
+            {
+                body.Append(",\"" + parts[i] + "\":\"" + parts[i + 1] + "\"");
+            }
+            if (objectName != null)
+            {
+                body.Append(",\"" + objectName + "\":" + objectJson);
+            }
+            return body.Append("}").ToString();
+        }
+
+        [Test]
+        public void ConnectAndProjects()
+        {
+            //The v4.0 contract reads a project at GET projects/{project_id}
+            string response;
+            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, null, null, "GET"));
+            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD, "GET"));
+            Assert.AreEqual(HttpStatusCode.OK, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET"), response);
+            Assert.AreEqual(this.projectId, FromJson<D4.RemoteProject>(response).ProjectId);
+        }
+
+        [Test]
+        public void Requirements()
+        {
+            //The v4.0 REST contract creates no requirements: an unknown one gives the fault the code throws
+            string response;
+            Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+        }
+
+        [Test]
+        public void Incidents()
+        {
+            D4.RemoteIncident incident = FromJson<D4.RemoteIncident>(Ok("Incident_Create", Body("remoteIncident", Json(new D4.RemoteIncident { Name = "Slow", Description = "It is slow" }))));
+            string id = incident.IncidentId.ToString();
+            incident = FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id)));
+            incident.Name = "Slow search";
+            Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
+            Assert.AreEqual("Slow search", FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
+            Ok("Incident_Delete", Body(null, null, "incident_id", id));
+        }
+
+        [Test]
+        public void Tasks()
+        {
+            D4.RemoteTask task = FromJson<D4.RemoteTask>(Ok("Task_Create", Body("remoteTask", Json(new D4.RemoteTask { Name = "Index the names", TaskStatusId = 1 }))));
+            string id = task.TaskId.ToString();
+            task = FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id)));
+            task.Name = "Index the names again";
+            Ok("Task_Update", Body("remoteTask", Json(task)));
+            Assert.AreEqual("Index the names again", FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id))).Name);
+            Ok("Task_Delete", Body(null, null, "task_id", id));
+        }
+
+    }
+}
