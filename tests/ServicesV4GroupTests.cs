@@ -32,34 +32,40 @@ namespace Branonor.ElsaLix.Tests
         [OneTimeSetUp]
         public void HostTheService()
         {
-            Type serviceType = typeof(V4.IImportExport).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.ImportExport");
-            if (serviceType == null || !typeof(V4.IImportExport).IsAssignableFrom(serviceType))
+            FreshThread.Run(() =>
             {
-                Assert.Ignore("The v4.0 ImportExport class is not yet in the build");
-            }
+                Type serviceType = typeof(V4.IImportExport).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.ImportExport");
+                if (serviceType == null || !typeof(V4.IImportExport).IsAssignableFrom(serviceType))
+                {
+                    Assert.Ignore("The v4.0 ImportExport class is not yet in the build");
+                }
 
-            this.projectId = new ProjectManager().Insert("V4 groups " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1);
+                this.projectId = new ProjectManager().Insert("V4 groups " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1);
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            this.soapUri = new Uri("http://127.0.0.1:" + port + "/Services/v4_0/ImportExport.svc");
-            this.soapHost = new TestFlatWsdlServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.soapUri });
-            this.soapHost.Open();
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                this.soapUri = new Uri("http://127.0.0.1:" + port + "/Services/v4_0/ImportExport.svc");
+                this.soapHost = new TestFlatWsdlServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.soapUri });
+                this.soapHost.Open();
+            });
         }
 
         [OneTimeTearDown]
         public void CloseTheHost()
         {
-            foreach (ChannelFactory<V4.IImportExport> factory in this.factories)
+            FreshThread.Run(() =>
             {
-                factory.Abort();
-            }
-            if (this.soapHost != null)
-            {
-                this.soapHost.Close();
-            }
+                foreach (ChannelFactory<V4.IImportExport> factory in this.factories)
+                {
+                    factory.Abort();
+                }
+                if (this.soapHost != null)
+                {
+                    this.soapHost.Close();
+                }
+            });
         }
 
         private V4.IImportExport NewClient()
@@ -83,150 +89,186 @@ namespace Branonor.ElsaLix.Tests
         [Test]
         public void ConnectAndSystem()
         {
-            V4.IImportExport client = NewClient();
-            Assert.IsFalse(client.Connection_Authenticate(ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
-            FaultException<ServiceFaultMessage> fault = Assert.Throws<FaultException<ServiceFaultMessage>>(() => client.Requirement_RetrieveById(1));
-            Assert.AreEqual("SessionNotAuthenticated", fault.Detail.Type);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = NewClient();
+                Assert.IsFalse(client.Connection_Authenticate(ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
+                FaultException<ServiceFaultMessage> fault = Assert.Throws<FaultException<ServiceFaultMessage>>(() => client.Requirement_RetrieveById(1));
+                Assert.AreEqual("SessionNotAuthenticated", fault.Detail.Type);
 
-            client = Connected();
-            Assert.IsNotNull(client.System_GetProductVersion().Version);
+                client = Connected();
+                Assert.IsNotNull(client.System_GetProductVersion().Version);
+            });
         }
 
         [Test]
         public void ProjectsUsersAndRoles()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteProject project = client.Project_Create(new D4.RemoteProject { Name = "V4 made " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true }, null);
-            Assert.AreEqual(project.Name, client.Project_RetrieveById(project.ProjectId.Value).Name);
-            Assert.IsNotEmpty(client.ProjectRole_Retrieve());
-            client.Project_Delete(project.ProjectId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteProject project = client.Project_Create(new D4.RemoteProject { Name = "V4 made " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true }, null);
+                Assert.AreEqual(project.Name, client.Project_RetrieveById(project.ProjectId.Value).Name);
+                Assert.IsNotEmpty(client.ProjectRole_Retrieve());
+                client.Project_Delete(project.ProjectId.Value);
+            });
         }
 
         [Test]
         public void Requirements()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteRequirement requirement = client.Requirement_Create1(new D4.RemoteRequirement { Name = "Export", StatusId = 1 }, 0);
-            requirement = client.Requirement_RetrieveById(requirement.RequirementId.Value);
-            Assert.AreEqual("Export", requirement.Name);
-            requirement.Name = "Export to CSV";
-            client.Requirement_Update(requirement);
-            Assert.AreEqual("Export to CSV", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
-            client.Requirement_Delete(requirement.RequirementId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteRequirement requirement = client.Requirement_Create1(new D4.RemoteRequirement { Name = "Export", StatusId = 1 }, 0);
+                requirement = client.Requirement_RetrieveById(requirement.RequirementId.Value);
+                Assert.AreEqual("Export", requirement.Name);
+                requirement.Name = "Export to CSV";
+                client.Requirement_Update(requirement);
+                Assert.AreEqual("Export to CSV", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
+                client.Requirement_Delete(requirement.RequirementId.Value);
+            });
         }
 
         [Test]
         public void Releases()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteRelease release = client.Release_Create(new D4.RemoteRelease { Name = "1.0", VersionNumber = "1.0." + Guid.NewGuid().ToString("N").Substring(0, 4), Active = true, StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddDays(30) }, null);
-            Assert.IsTrue(release.ReleaseId.HasValue);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteRelease release = client.Release_Create(new D4.RemoteRelease { Name = "1.0", VersionNumber = "1.0." + Guid.NewGuid().ToString("N").Substring(0, 4), Active = true, StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddDays(30) }, null);
+                Assert.IsTrue(release.ReleaseId.HasValue);
+            });
         }
 
         [Test]
         public void TestCases()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Exports a file", Active = true }, null);
-            testCase = client.TestCase_RetrieveById(testCase.TestCaseId.Value);
-            testCase.Name = "Exports a CSV file";
-            client.TestCase_Update(testCase);
-            Assert.AreEqual("Exports a CSV file", client.TestCase_RetrieveById(testCase.TestCaseId.Value).Name);
-            client.TestCase_Delete(testCase.TestCaseId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Exports a file", Active = true }, null);
+                testCase = client.TestCase_RetrieveById(testCase.TestCaseId.Value);
+                testCase.Name = "Exports a CSV file";
+                client.TestCase_Update(testCase);
+                Assert.AreEqual("Exports a CSV file", client.TestCase_RetrieveById(testCase.TestCaseId.Value).Name);
+                client.TestCase_Delete(testCase.TestCaseId.Value);
+            });
         }
 
         [Test]
         public void TestSetsAndRuns()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteTestSet testSet = client.TestSet_Create(new D4.RemoteTestSet { Name = "Regression", TestSetStatusId = 1 }, null);
-            testSet = client.TestSet_RetrieveById(testSet.TestSetId.Value);
-            testSet.Name = "Full regression";
-            client.TestSet_Update(testSet);
-            Assert.AreEqual("Full regression", client.TestSet_RetrieveById(testSet.TestSetId.Value).Name);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteTestSet testSet = client.TestSet_Create(new D4.RemoteTestSet { Name = "Regression", TestSetStatusId = 1 }, null);
+                testSet = client.TestSet_RetrieveById(testSet.TestSetId.Value);
+                testSet.Name = "Full regression";
+                client.TestSet_Update(testSet);
+                Assert.AreEqual("Full regression", client.TestSet_RetrieveById(testSet.TestSetId.Value).Name);
 
-            D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Run by hand", Active = true }, null);
-            List<D4.RemoteManualTestRun> testRuns = client.TestRun_CreateFromTestCases(new List<int> { testCase.TestCaseId.Value }, null);
-            Assert.AreEqual(1, testRuns.Count);
-            testRuns[0].ExecutionStatusId = 2;
-            List<D4.RemoteManualTestRun> saved = client.TestRun_Save(testRuns, DateTime.UtcNow);
-            Assert.IsTrue(saved[0].TestRunId.HasValue);
+                D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Run by hand", Active = true }, null);
+                List<D4.RemoteManualTestRun> testRuns = client.TestRun_CreateFromTestCases(new List<int> { testCase.TestCaseId.Value }, null);
+                Assert.AreEqual(1, testRuns.Count);
+                testRuns[0].ExecutionStatusId = 2;
+                List<D4.RemoteManualTestRun> saved = client.TestRun_Save(testRuns, DateTime.UtcNow);
+                Assert.IsTrue(saved[0].TestRunId.HasValue);
 
-            client.TestSet_Delete(testSet.TestSetId.Value);
+                client.TestSet_Delete(testSet.TestSetId.Value);
+            });
         }
 
         [Test]
         public void AutomationHosts()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteAutomationHost host = client.AutomationHost_Create(new D4.RemoteAutomationHost { Name = "Agent", Token = "agent" + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true });
-            host = client.AutomationHost_RetrieveById(host.AutomationHostId.Value);
-            host.Description = "The nightly agent";
-            client.AutomationHost_Update(host);
-            Assert.AreEqual("The nightly agent", client.AutomationHost_RetrieveById(host.AutomationHostId.Value).Description);
-            client.AutomationHost_Delete(host.AutomationHostId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteAutomationHost host = client.AutomationHost_Create(new D4.RemoteAutomationHost { Name = "Agent", Token = "agent" + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true });
+                host = client.AutomationHost_RetrieveById(host.AutomationHostId.Value);
+                host.Description = "The nightly agent";
+                client.AutomationHost_Update(host);
+                Assert.AreEqual("The nightly agent", client.AutomationHost_RetrieveById(host.AutomationHostId.Value).Description);
+                client.AutomationHost_Delete(host.AutomationHostId.Value);
+            });
         }
 
         [Test]
         public void Incidents()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteIncident incident = client.Incident_Create(new D4.RemoteIncident { Name = "Hangs", Description = "It hangs" });
-            incident = client.Incident_RetrieveById(incident.IncidentId.Value);
-            incident.Name = "Hangs on export";
-            client.Incident_Update(incident);
-            Assert.AreEqual("Hangs on export", client.Incident_RetrieveById(incident.IncidentId.Value).Name);
-            client.Incident_Delete(incident.IncidentId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteIncident incident = client.Incident_Create(new D4.RemoteIncident { Name = "Hangs", Description = "It hangs" });
+                incident = client.Incident_RetrieveById(incident.IncidentId.Value);
+                incident.Name = "Hangs on export";
+                client.Incident_Update(incident);
+                Assert.AreEqual("Hangs on export", client.Incident_RetrieveById(incident.IncidentId.Value).Name);
+                client.Incident_Delete(incident.IncidentId.Value);
+            });
         }
 
         [Test]
         public void Tasks()
         {
-            V4.IImportExport client = Connected();
-            List<D4.RemoteTask> tasks = client.Task_Retrieve(null, new D4.RemoteSort { PropertyName = "Name", SortAscending = true }, 1, 10);
-            Assert.IsNotNull(tasks);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                List<D4.RemoteTask> tasks = client.Task_Retrieve(null, new D4.RemoteSort { PropertyName = "Name", SortAscending = true }, 1, 10);
+                Assert.IsNotNull(tasks);
+            });
         }
 
         [Test]
         public void Documents()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteDocument document = client.Document_AddUrl(new D4.RemoteDocument { FilenameOrUrl = "http://www.example.com/manual", Description = "The manual" });
-            Assert.AreEqual("http://www.example.com/manual", client.Document_RetrieveById(document.AttachmentId.Value).FilenameOrUrl);
-            client.Document_Delete(document.AttachmentId.Value);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteDocument document = client.Document_AddUrl(new D4.RemoteDocument { FilenameOrUrl = "http://www.example.com/manual", Description = "The manual" });
+                Assert.AreEqual("http://www.example.com/manual", client.Document_RetrieveById(document.AttachmentId.Value).FilenameOrUrl);
+                client.Document_Delete(document.AttachmentId.Value);
+            });
         }
 
         [Test]
         public void CustomPropertiesAndLists()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteCustomList list = client.CustomProperty_AddCustomList(new D4.RemoteCustomList { Name = "Sizes", Active = true });
-            client.CustomProperty_AddCustomListValue(new D4.RemoteCustomListValue { CustomPropertyListId = list.CustomPropertyListId.Value, Name = "Large" });
-            list = client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value);
-            Assert.AreEqual(1, list.Values.Count);
-            list.Name = "Shirt sizes";
-            client.CustomProperty_UpdateCustomList(list);
-            Assert.AreEqual("Shirt sizes", client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value).Name);
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteCustomList list = client.CustomProperty_AddCustomList(new D4.RemoteCustomList { Name = "Sizes", Active = true });
+                client.CustomProperty_AddCustomListValue(new D4.RemoteCustomListValue { CustomPropertyListId = list.CustomPropertyListId.Value, Name = "Large" });
+                list = client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value);
+                Assert.AreEqual(1, list.Values.Count);
+                list.Name = "Shirt sizes";
+                client.CustomProperty_UpdateCustomList(list);
+                Assert.AreEqual("Shirt sizes", client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value).Name);
+            });
         }
 
         [Test]
         public void Associations()
         {
-            V4.IImportExport client = Connected();
-            D4.RemoteRequirement requirement = client.Requirement_Create1(new D4.RemoteRequirement { Name = "Linked", StatusId = 1 }, 0);
-            D4.RemoteIncident incident = client.Incident_Create(new D4.RemoteIncident { Name = "Linked bug", Description = "d" });
-            D4.RemoteAssociation association = client.Association_Create(new D4.RemoteAssociation
+            FreshThread.Run(() =>
             {
-                SourceArtifactId = requirement.RequirementId.Value,
-                SourceArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement,
-                DestArtifactId = incident.IncidentId.Value,
-                DestArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Incident,
-                Comment = "Made by a test"
+                V4.IImportExport client = Connected();
+                D4.RemoteRequirement requirement = client.Requirement_Create1(new D4.RemoteRequirement { Name = "Linked", StatusId = 1 }, 0);
+                D4.RemoteIncident incident = client.Incident_Create(new D4.RemoteIncident { Name = "Linked bug", Description = "d" });
+                D4.RemoteAssociation association = client.Association_Create(new D4.RemoteAssociation
+                {
+                    SourceArtifactId = requirement.RequirementId.Value,
+                    SourceArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement,
+                    DestArtifactId = incident.IncidentId.Value,
+                    DestArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Incident,
+                    Comment = "Made by a test"
+                });
+                association.Comment = "Changed by a test";
+                client.Association_Update(association);
+                List<D4.RemoteAssociation> associations = client.Association_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId.Value, null, new D4.RemoteSort { PropertyName = "CreationDate", SortAscending = true });
+                Assert.AreEqual("Changed by a test", associations.Find(a => a.ArtifactLinkId == association.ArtifactLinkId).Comment);
             });
-            association.Comment = "Changed by a test";
-            client.Association_Update(association);
-            List<D4.RemoteAssociation> associations = client.Association_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId.Value, null, new D4.RemoteSort { PropertyName = "CreationDate", SortAscending = true });
-            Assert.AreEqual("Changed by a test", associations.Find(a => a.ArtifactLinkId == association.ArtifactLinkId).Comment);
         }
     }
 }

@@ -32,34 +32,40 @@ namespace Branonor.ElsaLix.Tests
         [OneTimeSetUp]
         public void HostTheService()
         {
-            Type serviceType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.RestService");
-            Type contractType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.IRestService");
-            if (serviceType == null || contractType == null || !contractType.IsAssignableFrom(serviceType))
+            FreshThread.Run(() =>
             {
-                Assert.Ignore("The v4.0 RestService class is not yet in the build");
-            }
+                Type serviceType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.RestService");
+                Type contractType = typeof(D4.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v4_0.IRestService");
+                if (serviceType == null || contractType == null || !contractType.IsAssignableFrom(serviceType))
+                {
+                    Assert.Ignore("The v4.0 RestService class is not yet in the build");
+                }
 
-            //The project is made on a thread of its own: a thread that opened a service host keeps a finished ambient transaction
-            Thread thread = new Thread(() => this.projectId = new ProjectManager().Insert("V4 REST " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1));
-            thread.Start();
-            thread.Join();
+                //The project is made on a thread of its own: a thread that opened a service host keeps a finished ambient transaction
+                Thread thread = new Thread(() => this.projectId = new ProjectManager().Insert("V4 REST " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1));
+                thread.Start();
+                thread.Join();
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            this.restUri = new Uri("http://127.0.0.1:" + port + "/Services/v4_0/RestService.svc");
-            this.restHost = new RestServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.restUri });
-            this.restHost.Open();
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                this.restUri = new Uri("http://127.0.0.1:" + port + "/Services/v4_0/RestService.svc");
+                this.restHost = new RestServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.restUri });
+                this.restHost.Open();
+            });
         }
 
         [OneTimeTearDown]
         public void CloseTheHost()
         {
-            if (this.restHost != null)
+            FreshThread.Run(() =>
             {
-                this.restHost.Close();
-            }
+                if (this.restHost != null)
+                {
+                    this.restHost.Close();
+                }
+            });
         }
 
         /// <summary>Calls an operation with a JSON body (none for GET), with the administrator's login (or the given one)</summary>
@@ -143,44 +149,56 @@ namespace Branonor.ElsaLix.Tests
         [Test]
         public void ConnectAndProjects()
         {
-            //The v4.0 contract reads a project at GET projects/{project_id}
-            string response;
-            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, null, null, "GET"));
-            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD, "GET"));
-            Assert.AreEqual(HttpStatusCode.OK, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET"), response);
-            Assert.AreEqual(this.projectId, FromJson<D4.RemoteProject>(response).ProjectId);
+            FreshThread.Run(() =>
+            {
+                //The v4.0 contract reads a project at GET projects/{project_id}
+                string response;
+                Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, null, null, "GET"));
+                Assert.AreEqual(HttpStatusCode.Unauthorized, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD, "GET"));
+                Assert.AreEqual(HttpStatusCode.OK, Call("projects/" + this.projectId, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET"), response);
+                Assert.AreEqual(this.projectId, FromJson<D4.RemoteProject>(response).ProjectId);
+            });
         }
 
         [Test]
         public void Requirements()
         {
-            //The v4.0 REST contract creates no requirements: an unknown one gives the fault the code throws
-            string response;
-            Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+            FreshThread.Run(() =>
+            {
+                //The v4.0 REST contract creates no requirements: an unknown one gives the fault the code throws
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+            });
         }
 
         [Test]
         public void Incidents()
         {
-            D4.RemoteIncident incident = FromJson<D4.RemoteIncident>(Ok("Incident_Create", Body("remoteIncident", Json(new D4.RemoteIncident { Name = "Slow", Description = "It is slow" }))));
-            string id = incident.IncidentId.ToString();
-            incident = FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id)));
-            incident.Name = "Slow search";
-            Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
-            Assert.AreEqual("Slow search", FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
-            Ok("Incident_Delete", Body(null, null, "incident_id", id));
+            FreshThread.Run(() =>
+            {
+                D4.RemoteIncident incident = FromJson<D4.RemoteIncident>(Ok("Incident_Create", Body("remoteIncident", Json(new D4.RemoteIncident { Name = "Slow", Description = "It is slow" }))));
+                string id = incident.IncidentId.ToString();
+                incident = FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id)));
+                incident.Name = "Slow search";
+                Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
+                Assert.AreEqual("Slow search", FromJson<D4.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
+                Ok("Incident_Delete", Body(null, null, "incident_id", id));
+            });
         }
 
         [Test]
         public void Tasks()
         {
-            D4.RemoteTask task = FromJson<D4.RemoteTask>(Ok("Task_Create", Body("remoteTask", Json(new D4.RemoteTask { Name = "Index the names", TaskStatusId = 1 }))));
-            string id = task.TaskId.ToString();
-            task = FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id)));
-            task.Name = "Index the names again";
-            Ok("Task_Update", Body("remoteTask", Json(task)));
-            Assert.AreEqual("Index the names again", FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id))).Name);
-            Ok("Task_Delete", Body(null, null, "task_id", id));
+            FreshThread.Run(() =>
+            {
+                D4.RemoteTask task = FromJson<D4.RemoteTask>(Ok("Task_Create", Body("remoteTask", Json(new D4.RemoteTask { Name = "Index the names", TaskStatusId = 1 }))));
+                string id = task.TaskId.ToString();
+                task = FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id)));
+                task.Name = "Index the names again";
+                Ok("Task_Update", Body("remoteTask", Json(task)));
+                Assert.AreEqual("Index the names again", FromJson<D4.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id))).Name);
+                Ok("Task_Delete", Body(null, null, "task_id", id));
+            });
         }
 
     }

@@ -32,34 +32,40 @@ namespace Branonor.ElsaLix.Tests
         [OneTimeSetUp]
         public void HostTheService()
         {
-            Type serviceType = typeof(V5.ISoapService).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.SoapService");
-            if (serviceType == null || !typeof(V5.ISoapService).IsAssignableFrom(serviceType))
+            FreshThread.Run(() =>
             {
-                Assert.Ignore("The v5.0 SoapService class is not yet in the build");
-            }
+                Type serviceType = typeof(V5.ISoapService).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.SoapService");
+                if (serviceType == null || !typeof(V5.ISoapService).IsAssignableFrom(serviceType))
+                {
+                    Assert.Ignore("The v5.0 SoapService class is not yet in the build");
+                }
 
-            this.projectId = new ProjectManager().Insert("V5 groups " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1);
+                this.projectId = new ProjectManager().Insert("V5 groups " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1);
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            this.soapUri = new Uri("http://127.0.0.1:" + port + "/Services/v5_0/SoapService.svc");
-            this.soapHost = new TestFlatWsdlServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.soapUri });
-            this.soapHost.Open();
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                this.soapUri = new Uri("http://127.0.0.1:" + port + "/Services/v5_0/SoapService.svc");
+                this.soapHost = new TestFlatWsdlServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.soapUri });
+                this.soapHost.Open();
+            });
         }
 
         [OneTimeTearDown]
         public void CloseTheHost()
         {
-            foreach (ChannelFactory<V5.ISoapService> factory in this.factories)
+            FreshThread.Run(() =>
             {
-                factory.Abort();
-            }
-            if (this.soapHost != null)
-            {
-                this.soapHost.Close();
-            }
+                foreach (ChannelFactory<V5.ISoapService> factory in this.factories)
+                {
+                    factory.Abort();
+                }
+                if (this.soapHost != null)
+                {
+                    this.soapHost.Close();
+                }
+            });
         }
 
         /// <summary>A client that keeps the session cookie, not yet authenticated</summary>
@@ -91,192 +97,234 @@ namespace Branonor.ElsaLix.Tests
         [Test]
         public void ConnectAndSystem()
         {
-            V5.ISoapService client = NewClient();
-            Assert.IsFalse(client.Connection_Authenticate(ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
-            Assert.AreEqual("SessionNotAuthenticated", FaultType(() => client.Project_RetrieveById(this.projectId)));
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = NewClient();
+                Assert.IsFalse(client.Connection_Authenticate(ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
+                Assert.AreEqual("SessionNotAuthenticated", FaultType(() => client.Project_RetrieveById(this.projectId)));
 
-            client = Connected();
-            Assert.IsNotNull(client.System_GetProductVersion().Version);
-            Assert.IsNotNull(client.System_GetSettings());
+                client = Connected();
+                Assert.IsNotNull(client.System_GetProductVersion().Version);
+                Assert.IsNotNull(client.System_GetSettings());
+            });
         }
 
         [Test]
         public void ProjectsUsersAndRoles()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteProject project = client.Project_Create(new D5.RemoteProject { Name = "V5 made " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true }, null);
-            Assert.IsTrue(project.ProjectId.HasValue);
-            Assert.AreEqual(project.Name, client.Project_RetrieveById(project.ProjectId.Value).Name);
-            Assert.IsNotEmpty(client.ProjectRole_Retrieve());
-            Assert.AreEqual(ADMIN_LOGIN, client.User_RetrieveByUserName(ADMIN_LOGIN, false).UserName);
-            client.Project_Delete(project.ProjectId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteProject project = client.Project_Create(new D5.RemoteProject { Name = "V5 made " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true }, null);
+                Assert.IsTrue(project.ProjectId.HasValue);
+                Assert.AreEqual(project.Name, client.Project_RetrieveById(project.ProjectId.Value).Name);
+                Assert.IsNotEmpty(client.ProjectRole_Retrieve());
+                Assert.AreEqual(ADMIN_LOGIN, client.User_RetrieveByUserName(ADMIN_LOGIN, false).UserName);
+                client.Project_Delete(project.ProjectId.Value);
+            });
         }
 
         [Test]
         public void Requirements()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteRequirement requirement = client.Requirement_Create1(new D5.RemoteRequirement { Name = "Log in", StatusId = 1, RequirementTypeId = 1 }, 0);
-            requirement = client.Requirement_RetrieveById(requirement.RequirementId.Value);
-            Assert.AreEqual("Log in", requirement.Name);
-            requirement.Name = "Log in safely";
-            client.Requirement_Update(requirement);
-            Assert.AreEqual("Log in safely", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
-            client.Requirement_Delete(requirement.RequirementId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteRequirement requirement = client.Requirement_Create1(new D5.RemoteRequirement { Name = "Log in", StatusId = 1, RequirementTypeId = 1 }, 0);
+                requirement = client.Requirement_RetrieveById(requirement.RequirementId.Value);
+                Assert.AreEqual("Log in", requirement.Name);
+                requirement.Name = "Log in safely";
+                client.Requirement_Update(requirement);
+                Assert.AreEqual("Log in safely", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
+                client.Requirement_Delete(requirement.RequirementId.Value);
 
-            //An unknown requirement is returned as null, as the code returns it
-            Assert.IsNull(client.Requirement_RetrieveById(-1));
+                //An unknown requirement is returned as null, as the code returns it
+                Assert.IsNull(client.Requirement_RetrieveById(-1));
+            });
         }
 
         [Test]
         public void Components()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteComponent component = client.Component_Create(new D5.RemoteComponent { Name = "Front end", IsActive = true });
-            component = client.Component_RetrieveById(component.ComponentId.Value);
-            component.Name = "Front end 2";
-            client.Component_Update(component);
-            Assert.AreEqual("Front end 2", client.Component_RetrieveById(component.ComponentId.Value).Name);
-            client.Component_Delete(component.ComponentId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteComponent component = client.Component_Create(new D5.RemoteComponent { Name = "Front end", IsActive = true });
+                component = client.Component_RetrieveById(component.ComponentId.Value);
+                component.Name = "Front end 2";
+                client.Component_Update(component);
+                Assert.AreEqual("Front end 2", client.Component_RetrieveById(component.ComponentId.Value).Name);
+                client.Component_Delete(component.ComponentId.Value);
 
-            //A deleted (or unknown) component is a fault
-            Assert.Throws<FaultException<ServiceFaultMessage>>(() => client.Component_RetrieveById(component.ComponentId.Value));
+                //A deleted (or unknown) component is a fault
+                Assert.Throws<FaultException<ServiceFaultMessage>>(() => client.Component_RetrieveById(component.ComponentId.Value));
+            });
         }
 
         [Test]
         public void TestCases()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteTestCase testCase = client.TestCase_Create(new D5.RemoteTestCase { Name = "Log in works", TestCaseStatusId = 1, TestCaseTypeId = 1 });
-            testCase = client.TestCase_RetrieveById(testCase.TestCaseId.Value);
-            testCase.Name = "Log in still works";
-            client.TestCase_Update(testCase);
-            Assert.AreEqual("Log in still works", client.TestCase_RetrieveById(testCase.TestCaseId.Value).Name);
-            client.TestCase_Delete(testCase.TestCaseId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteTestCase testCase = client.TestCase_Create(new D5.RemoteTestCase { Name = "Log in works", TestCaseStatusId = 1, TestCaseTypeId = 1 });
+                testCase = client.TestCase_RetrieveById(testCase.TestCaseId.Value);
+                testCase.Name = "Log in still works";
+                client.TestCase_Update(testCase);
+                Assert.AreEqual("Log in still works", client.TestCase_RetrieveById(testCase.TestCaseId.Value).Name);
+                client.TestCase_Delete(testCase.TestCaseId.Value);
+            });
         }
 
         [Test]
         public void TestSetsAndRuns()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteTestCase testCase = client.TestCase_Create(new D5.RemoteTestCase { Name = "Run me", TestCaseStatusId = 1, TestCaseTypeId = 1 });
-            D5.RemoteTestSet testSet = client.TestSet_Create(new D5.RemoteTestSet { Name = "Smoke", TestSetStatusId = 1, TestRunTypeId = 1 });
-            Assert.IsTrue(testSet.TestSetId.HasValue);
-
-            D5.RemoteAutomatedTestRun testRun = client.TestRun_RecordAutomated1(new D5.RemoteAutomatedTestRun
+            FreshThread.Run(() =>
             {
-                TestCaseId = testCase.TestCaseId.Value,
-                ExecutionStatusId = 2,
-                StartDate = DateTime.UtcNow.AddMinutes(-1),
-                EndDate = DateTime.UtcNow,
-                RunnerName = "NUnit",
-                RunnerTestName = "Run me",
-                TestRunFormatId = 1
+                V5.ISoapService client = Connected();
+                D5.RemoteTestCase testCase = client.TestCase_Create(new D5.RemoteTestCase { Name = "Run me", TestCaseStatusId = 1, TestCaseTypeId = 1 });
+                D5.RemoteTestSet testSet = client.TestSet_Create(new D5.RemoteTestSet { Name = "Smoke", TestSetStatusId = 1, TestRunTypeId = 1 });
+                Assert.IsTrue(testSet.TestSetId.HasValue);
+
+                D5.RemoteAutomatedTestRun testRun = client.TestRun_RecordAutomated1(new D5.RemoteAutomatedTestRun
+                {
+                    TestCaseId = testCase.TestCaseId.Value,
+                    ExecutionStatusId = 2,
+                    StartDate = DateTime.UtcNow.AddMinutes(-1),
+                    EndDate = DateTime.UtcNow,
+                    RunnerName = "NUnit",
+                    RunnerTestName = "Run me",
+                    TestRunFormatId = 1
+                });
+                Assert.AreEqual(testCase.TestCaseId.Value, client.TestRun_RetrieveById(testRun.TestRunId.Value).TestCaseId);
             });
-            Assert.AreEqual(testCase.TestCaseId.Value, client.TestRun_RetrieveById(testRun.TestRunId.Value).TestCaseId);
         }
 
         [Test]
         public void AutomationHosts()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteAutomationHost host = client.AutomationHost_Create(new D5.RemoteAutomationHost { Name = "Runner", Token = "runner" + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true });
-            host = client.AutomationHost_RetrieveById(host.AutomationHostId.Value);
-            host.Description = "The build machine";
-            client.AutomationHost_Update(host);
-            Assert.AreEqual("The build machine", client.AutomationHost_RetrieveById(host.AutomationHostId.Value).Description);
-            client.AutomationHost_Delete(host.AutomationHostId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteAutomationHost host = client.AutomationHost_Create(new D5.RemoteAutomationHost { Name = "Runner", Token = "runner" + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true });
+                host = client.AutomationHost_RetrieveById(host.AutomationHostId.Value);
+                host.Description = "The build machine";
+                client.AutomationHost_Update(host);
+                Assert.AreEqual("The build machine", client.AutomationHost_RetrieveById(host.AutomationHostId.Value).Description);
+                client.AutomationHost_Delete(host.AutomationHostId.Value);
+            });
         }
 
         [Test]
         public void Incidents()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteIncident incident = client.Incident_Create(new D5.RemoteIncident { Name = "Crash", Description = "It crashes" });
-            incident = client.Incident_RetrieveById(incident.IncidentId.Value);
-            incident.Name = "Crash on start";
-            client.Incident_Update(incident);
-            Assert.AreEqual("Crash on start", client.Incident_RetrieveById(incident.IncidentId.Value).Name);
-            client.Incident_Delete(incident.IncidentId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteIncident incident = client.Incident_Create(new D5.RemoteIncident { Name = "Crash", Description = "It crashes" });
+                incident = client.Incident_RetrieveById(incident.IncidentId.Value);
+                incident.Name = "Crash on start";
+                client.Incident_Update(incident);
+                Assert.AreEqual("Crash on start", client.Incident_RetrieveById(incident.IncidentId.Value).Name);
+                client.Incident_Delete(incident.IncidentId.Value);
+            });
         }
 
         [Test]
         public void Tasks()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Write the page", TaskStatusId = 1, TaskTypeId = 1 });
-            task = client.Task_RetrieveById(task.TaskId.Value);
-            task.Name = "Write the log-in page";
-            client.Task_Update(task);
-            Assert.AreEqual("Write the log-in page", client.Task_RetrieveById(task.TaskId.Value).Name);
-            client.Task_Delete(task.TaskId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Write the page", TaskStatusId = 1, TaskTypeId = 1 });
+                task = client.Task_RetrieveById(task.TaskId.Value);
+                task.Name = "Write the log-in page";
+                client.Task_Update(task);
+                Assert.AreEqual("Write the log-in page", client.Task_RetrieveById(task.TaskId.Value).Name);
+                client.Task_Delete(task.TaskId.Value);
+            });
         }
 
         [Test]
         public void Documents()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteDocument document = client.Document_AddUrl(new D5.RemoteDocument { FilenameOrUrl = "http://www.example.com/spec", Description = "The specification" });
-            Assert.AreEqual("http://www.example.com/spec", client.Document_RetrieveById(document.AttachmentId.Value).FilenameOrUrl);
-            client.Document_Delete(document.AttachmentId.Value);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteDocument document = client.Document_AddUrl(new D5.RemoteDocument { FilenameOrUrl = "http://www.example.com/spec", Description = "The specification" });
+                Assert.AreEqual("http://www.example.com/spec", client.Document_RetrieveById(document.AttachmentId.Value).FilenameOrUrl);
+                client.Document_Delete(document.AttachmentId.Value);
+            });
         }
 
         [Test]
         public void CustomPropertiesAndLists()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteCustomList list = client.CustomProperty_AddCustomList(new D5.RemoteCustomList { Name = "Colours", Active = true });
-            client.CustomProperty_AddCustomListValue(new D5.RemoteCustomListValue { CustomPropertyListId = list.CustomPropertyListId.Value, Name = "Red", Active = true });
-            list = client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value);
-            Assert.AreEqual(1, list.Values.Count);
-            list.Name = "Colors";
-            client.CustomProperty_UpdateCustomList(list);
-            Assert.AreEqual("Colors", client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value).Name);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteCustomList list = client.CustomProperty_AddCustomList(new D5.RemoteCustomList { Name = "Colours", Active = true });
+                client.CustomProperty_AddCustomListValue(new D5.RemoteCustomListValue { CustomPropertyListId = list.CustomPropertyListId.Value, Name = "Red", Active = true });
+                list = client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value);
+                Assert.AreEqual(1, list.Values.Count);
+                list.Name = "Colors";
+                client.CustomProperty_UpdateCustomList(list);
+                Assert.AreEqual("Colors", client.CustomProperty_RetrieveCustomListById(list.CustomPropertyListId.Value).Name);
+            });
         }
 
         [Test]
         public void DataSyncSystems()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteDataSyncSystem system = client.DataSyncSystem_Create(new D5.RemoteDataSyncSystem { Name = "Sync" + Guid.NewGuid().ToString("N").Substring(0, 6), DisplayName = "Sync", ConnectionString = "http://tracker", Login = "sync", TimeOffsetHours = 0 });
-            system = client.DataSyncSystem_RetrieveById(system.DataSyncSystemId);
-            system.Description = "The tracker";
-            client.DataSyncSystem_Update(system);
-            Assert.AreEqual("The tracker", client.DataSyncSystem_RetrieveById(system.DataSyncSystemId).Description);
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteDataSyncSystem system = client.DataSyncSystem_Create(new D5.RemoteDataSyncSystem { Name = "Sync" + Guid.NewGuid().ToString("N").Substring(0, 6), DisplayName = "Sync", ConnectionString = "http://tracker", Login = "sync", TimeOffsetHours = 0 });
+                system = client.DataSyncSystem_RetrieveById(system.DataSyncSystemId);
+                system.Description = "The tracker";
+                client.DataSyncSystem_Update(system);
+                Assert.AreEqual("The tracker", client.DataSyncSystem_RetrieveById(system.DataSyncSystemId).Description);
+            });
         }
 
         [Test]
         public void Associations()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteRequirement requirement = client.Requirement_Create1(new D5.RemoteRequirement { Name = "Linked", StatusId = 1, RequirementTypeId = 1 }, 0);
-            D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Linked task", TaskStatusId = 1, TaskTypeId = 1 });
-            D5.RemoteAssociation association = client.Association_Create(new D5.RemoteAssociation
+            FreshThread.Run(() =>
             {
-                SourceArtifactId = requirement.RequirementId.Value,
-                SourceArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement,
-                DestArtifactId = task.TaskId.Value,
-                DestArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Task,
-                ArtifactLinkTypeId = 1,
-                Comment = "Made by a test"
+                V5.ISoapService client = Connected();
+                D5.RemoteRequirement requirement = client.Requirement_Create1(new D5.RemoteRequirement { Name = "Linked", StatusId = 1, RequirementTypeId = 1 }, 0);
+                D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Linked task", TaskStatusId = 1, TaskTypeId = 1 });
+                D5.RemoteAssociation association = client.Association_Create(new D5.RemoteAssociation
+                {
+                    SourceArtifactId = requirement.RequirementId.Value,
+                    SourceArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement,
+                    DestArtifactId = task.TaskId.Value,
+                    DestArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Task,
+                    ArtifactLinkTypeId = 1,
+                    Comment = "Made by a test"
+                });
+                association.Comment = "Changed by a test";
+                client.Association_Update(association);
+                List<D5.RemoteAssociation> associations = client.Association_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId.Value, null, new D5.RemoteSort { PropertyName = "CreationDate", SortAscending = true });
+                Assert.AreEqual("Changed by a test", associations.Find(a => a.ArtifactLinkId == association.ArtifactLinkId).Comment);
             });
-            association.Comment = "Changed by a test";
-            client.Association_Update(association);
-            List<D5.RemoteAssociation> associations = client.Association_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId.Value, null, new D5.RemoteSort { PropertyName = "CreationDate", SortAscending = true });
-            Assert.AreEqual("Changed by a test", associations.Find(a => a.ArtifactLinkId == association.ArtifactLinkId).Comment);
         }
 
         [Test]
         public void HistoryAndMessages()
         {
-            V5.ISoapService client = Connected();
-            D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Tracked", TaskStatusId = 1, TaskTypeId = 1 });
-            task = client.Task_RetrieveById(task.TaskId.Value);
-            task.Name = "Tracked and changed";
-            client.Task_Update(task);
-            Assert.IsNotNull(client.History_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Task, task.TaskId.Value, 1, 10, new D5.RemoteSort { PropertyName = "ChangeDate", SortAscending = false }, null));
-            Assert.Greater(client.Message_PostNew(1, "A note to myself"), 0);
-            Assert.IsNotNull(client.Message_GetInfo());
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteTask task = client.Task_Create(new D5.RemoteTask { Name = "Tracked", TaskStatusId = 1, TaskTypeId = 1 });
+                task = client.Task_RetrieveById(task.TaskId.Value);
+                task.Name = "Tracked and changed";
+                client.Task_Update(task);
+                Assert.IsNotNull(client.History_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Task, task.TaskId.Value, 1, 10, new D5.RemoteSort { PropertyName = "ChangeDate", SortAscending = false }, null));
+                Assert.Greater(client.Message_PostNew(1, "A note to myself"), 0);
+                Assert.IsNotNull(client.Message_GetInfo());
+            });
         }
     }
 }

@@ -32,34 +32,40 @@ namespace Branonor.ElsaLix.Tests
         [OneTimeSetUp]
         public void HostTheService()
         {
-            Type serviceType = typeof(D5.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.RestService");
-            Type contractType = typeof(D5.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.IRestService");
-            if (serviceType == null || contractType == null || !contractType.IsAssignableFrom(serviceType))
+            FreshThread.Run(() =>
             {
-                Assert.Ignore("The v5.0 RestService class is not yet in the build");
-            }
+                Type serviceType = typeof(D5.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.RestService");
+                Type contractType = typeof(D5.RemoteProject).Assembly.GetType("Branonor.ElsaLix.Web.Services.v5_0.IRestService");
+                if (serviceType == null || contractType == null || !contractType.IsAssignableFrom(serviceType))
+                {
+                    Assert.Ignore("The v5.0 RestService class is not yet in the build");
+                }
 
-            //The project is made on a thread of its own: a thread that opened a service host keeps a finished ambient transaction
-            Thread thread = new Thread(() => this.projectId = new ProjectManager().Insert("V5 REST " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1));
-            thread.Start();
-            thread.Join();
+                //The project is made on a thread of its own: a thread that opened a service host keeps a finished ambient transaction
+                Thread thread = new Thread(() => this.projectId = new ProjectManager().Insert("V5 REST " + Guid.NewGuid().ToString("N").Substring(0, 8), null, "Made by a test", null, true, null, 1));
+                thread.Start();
+                thread.Join();
 
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            this.restUri = new Uri("http://127.0.0.1:" + port + "/Services/v5_0/RestService.svc");
-            this.restHost = new RestServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.restUri });
-            this.restHost.Open();
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                this.restUri = new Uri("http://127.0.0.1:" + port + "/Services/v5_0/RestService.svc");
+                this.restHost = new RestServiceHostFactory().CreateServiceHost(serviceType.FullName, new Uri[] { this.restUri });
+                this.restHost.Open();
+            });
         }
 
         [OneTimeTearDown]
         public void CloseTheHost()
         {
-            if (this.restHost != null)
+            FreshThread.Run(() =>
             {
-                this.restHost.Close();
-            }
+                if (this.restHost != null)
+                {
+                    this.restHost.Close();
+                }
+            });
         }
 
         /// <summary>Calls an operation with a JSON body (none for GET), with the administrator's login (or the given one)</summary>
@@ -143,74 +149,92 @@ namespace Branonor.ElsaLix.Tests
         [Test]
         public void ConnectAndProjects()
         {
-            string response;
-            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("Project_RetrieveById", "\"" + this.projectId + "\"", out response, null, null));
-            Assert.AreEqual(HttpStatusCode.Unauthorized, Call("Project_RetrieveById", "\"" + this.projectId + "\"", out response, ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
-            D5.RemoteProject project = FromJson<D5.RemoteProject>(Ok("Project_RetrieveById", "\"" + this.projectId + "\""));
-            Assert.AreEqual(this.projectId, project.ProjectId);
+            FreshThread.Run(() =>
+            {
+                string response;
+                Assert.AreEqual(HttpStatusCode.Unauthorized, Call("Project_RetrieveById", "\"" + this.projectId + "\"", out response, null, null));
+                Assert.AreEqual(HttpStatusCode.Unauthorized, Call("Project_RetrieveById", "\"" + this.projectId + "\"", out response, ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD));
+                D5.RemoteProject project = FromJson<D5.RemoteProject>(Ok("Project_RetrieveById", "\"" + this.projectId + "\""));
+                Assert.AreEqual(this.projectId, project.ProjectId);
+            });
         }
 
         [Test]
         public void Requirements()
         {
-            D5.RemoteRequirement requirement = FromJson<D5.RemoteRequirement>(Ok("Requirement_Create1", Body("remoteRequirement", Json(new D5.RemoteRequirement { Name = "Search", StatusId = 1, RequirementTypeId = 1 }))));
-            string id = requirement.RequirementId.ToString();
-            requirement = FromJson<D5.RemoteRequirement>(Ok("Requirement_RetrieveById", Body(null, null, "requirement_id", id)));
-            requirement.Name = "Search by name";
-            Ok("Requirement_Update", Body("remoteRequirement", Json(requirement)));
-            Assert.AreEqual("Search by name", FromJson<D5.RemoteRequirement>(Ok("Requirement_RetrieveById", Body(null, null, "requirement_id", id))).Name);
-            Ok("Requirement_Delete", Body(null, null, "requirement_id", id));
+            FreshThread.Run(() =>
+            {
+                D5.RemoteRequirement requirement = FromJson<D5.RemoteRequirement>(Ok("Requirement_Create1", Body("remoteRequirement", Json(new D5.RemoteRequirement { Name = "Search", StatusId = 1, RequirementTypeId = 1 }))));
+                string id = requirement.RequirementId.ToString();
+                requirement = FromJson<D5.RemoteRequirement>(Ok("Requirement_RetrieveById", Body(null, null, "requirement_id", id)));
+                requirement.Name = "Search by name";
+                Ok("Requirement_Update", Body("remoteRequirement", Json(requirement)));
+                Assert.AreEqual("Search by name", FromJson<D5.RemoteRequirement>(Ok("Requirement_RetrieveById", Body(null, null, "requirement_id", id))).Name);
+                Ok("Requirement_Delete", Body(null, null, "requirement_id", id));
 
-            string response;
-            Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+            });
         }
 
         [Test]
         public void Incidents()
         {
-            D5.RemoteIncident incident = FromJson<D5.RemoteIncident>(Ok("Incident_Create", Body("remoteIncident", Json(new D5.RemoteIncident { Name = "Slow", Description = "It is slow" }))));
-            string id = incident.IncidentId.ToString();
-            incident = FromJson<D5.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id)));
-            incident.Name = "Slow search";
-            Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
-            Assert.AreEqual("Slow search", FromJson<D5.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
-            Ok("Incident_Delete", Body(null, null, "incident_id", id));
+            FreshThread.Run(() =>
+            {
+                D5.RemoteIncident incident = FromJson<D5.RemoteIncident>(Ok("Incident_Create", Body("remoteIncident", Json(new D5.RemoteIncident { Name = "Slow", Description = "It is slow" }))));
+                string id = incident.IncidentId.ToString();
+                incident = FromJson<D5.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id)));
+                incident.Name = "Slow search";
+                Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
+                Assert.AreEqual("Slow search", FromJson<D5.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
+                Ok("Incident_Delete", Body(null, null, "incident_id", id));
+            });
         }
 
         [Test]
         public void Tasks()
         {
-            D5.RemoteTask task = FromJson<D5.RemoteTask>(Ok("Task_Create", Body("remoteTask", Json(new D5.RemoteTask { Name = "Index the names", TaskStatusId = 1, TaskTypeId = 1 }))));
-            string id = task.TaskId.ToString();
-            task = FromJson<D5.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id)));
-            task.Name = "Index the names again";
-            Ok("Task_Update", Body("remoteTask", Json(task)));
-            Assert.AreEqual("Index the names again", FromJson<D5.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id))).Name);
-            Ok("Task_Delete", Body(null, null, "task_id", id));
+            FreshThread.Run(() =>
+            {
+                D5.RemoteTask task = FromJson<D5.RemoteTask>(Ok("Task_Create", Body("remoteTask", Json(new D5.RemoteTask { Name = "Index the names", TaskStatusId = 1, TaskTypeId = 1 }))));
+                string id = task.TaskId.ToString();
+                task = FromJson<D5.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id)));
+                task.Name = "Index the names again";
+                Ok("Task_Update", Body("remoteTask", Json(task)));
+                Assert.AreEqual("Index the names again", FromJson<D5.RemoteTask>(Ok("Task_RetrieveById", Body(null, null, "task_id", id))).Name);
+                Ok("Task_Delete", Body(null, null, "task_id", id));
+            });
         }
 
         [Test]
         public void TestCases()
         {
-            D5.RemoteTestCase testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_Create", Body("remoteTestCase", Json(new D5.RemoteTestCase { Name = "Searches", TestCaseStatusId = 1, TestCaseTypeId = 1 }))));
-            string id = testCase.TestCaseId.ToString();
-            testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id)));
-            testCase.Name = "Searches by name";
-            Ok("TestCase_Update", Body("remoteTestCase", Json(testCase)));
-            Assert.AreEqual("Searches by name", FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id))).Name);
-            Ok("TestCase_Delete", Body(null, null, "test_case_id", id));
+            FreshThread.Run(() =>
+            {
+                D5.RemoteTestCase testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_Create", Body("remoteTestCase", Json(new D5.RemoteTestCase { Name = "Searches", TestCaseStatusId = 1, TestCaseTypeId = 1 }))));
+                string id = testCase.TestCaseId.ToString();
+                testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id)));
+                testCase.Name = "Searches by name";
+                Ok("TestCase_Update", Body("remoteTestCase", Json(testCase)));
+                Assert.AreEqual("Searches by name", FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id))).Name);
+                Ok("TestCase_Delete", Body(null, null, "test_case_id", id));
+            });
         }
 
         [Test]
         public void Components()
         {
-            D5.RemoteComponent component = FromJson<D5.RemoteComponent>(Ok("Component_Create", Body("remoteComponent", Json(new D5.RemoteComponent { Name = "Search", IsActive = true }))));
-            string id = component.ComponentId.ToString();
-            component = FromJson<D5.RemoteComponent>(Ok("Component_RetrieveById", Body(null, null, "component_id", id)));
-            component.Name = "Search engine";
-            Ok("Component_Update", Body("remoteComponent", Json(component), "component_id", id));
-            Assert.AreEqual("Search engine", FromJson<D5.RemoteComponent>(Ok("Component_RetrieveById", Body(null, null, "component_id", id))).Name);
-            Ok("Component_Delete", Body(null, null, "component_id", id));
+            FreshThread.Run(() =>
+            {
+                D5.RemoteComponent component = FromJson<D5.RemoteComponent>(Ok("Component_Create", Body("remoteComponent", Json(new D5.RemoteComponent { Name = "Search", IsActive = true }))));
+                string id = component.ComponentId.ToString();
+                component = FromJson<D5.RemoteComponent>(Ok("Component_RetrieveById", Body(null, null, "component_id", id)));
+                component.Name = "Search engine";
+                Ok("Component_Update", Body("remoteComponent", Json(component), "component_id", id));
+                Assert.AreEqual("Search engine", FromJson<D5.RemoteComponent>(Ok("Component_RetrieveById", Body(null, null, "component_id", id))).Name);
+                Ok("Component_Delete", Body(null, null, "component_id", id));
+            });
         }
     }
 }
