@@ -1,3 +1,5 @@
+using Branonor.ElsaLix.Common;
+
 namespace Branonor.ElsaLix.Web.Help
 {
     public class Default : System.Web.UI.Page
@@ -82,7 +84,7 @@ namespace Branonor.ElsaLix.Web.Help
                     //Render our content as a new XML file, we need this to get the links to work correctly
                     using (System.IO.MemoryStream memStream = new System.IO.MemoryStream())
                     {
-                        using (Business.XHTMLWriter xhtmlWriter = new Business.XHTMLWriter(memStream, System.Text.Encoding.UTF8))
+                        using (XHTMLWriter xhtmlWriter = new XHTMLWriter(memStream, System.Text.Encoding.UTF8))
                         {
                             helpToXmlConvertor.Transform(helpDoc, argsList, xhtmlWriter);
 
@@ -115,7 +117,7 @@ namespace Branonor.ElsaLix.Web.Help
                     System.Text.StringBuilder outputHtml = new System.Text.StringBuilder("");
                     using (System.IO.MemoryStream memStream = new System.IO.MemoryStream())
                     {
-                        using (Business.XHTMLWriter xhtmlWriter = new Business.XHTMLWriter(memStream, System.Text.Encoding.UTF8))
+                        using (XHTMLWriter xhtmlWriter = new XHTMLWriter(memStream, System.Text.Encoding.UTF8))
                         {
                             helpToXmlConvertor.Transform(helpDoc, argsList, xhtmlWriter);
 

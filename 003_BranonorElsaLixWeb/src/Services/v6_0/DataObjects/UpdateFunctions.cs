@@ -17,13 +17,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
     /// </summary>
     /// <remarks>
     /// A member marked [ReadOnly] is filled by the server and never copied back; nor are the project and
-    /// artifact type of an artifact (an artifact does not change project through an update), nor a missing
+    /// artifact type of an artifact (an artifact does not change project through an update), nor the dates the
+    /// server keeps (creation, last update; the concurrency date is copied, it detects concurrent changes), nor a missing
     /// (null) value for an entity property that cannot hold one (e.g. the id of a new artifact)
     /// </remarks>
     public static class UpdateFunctions
     {
         /// <summary>The members that an update never copies onto the entity</summary>
-        private static readonly string[] neverCopied = { "ProjectId", "ArtifactTypeId", "CustomProperties" };
+        private static readonly string[] neverCopied = { "ProjectId", "ArtifactTypeId", "CustomProperties", "CreationDate", "LastUpdateDate" };
 
         /// <summary>
         /// Copies the members of a data object onto the entity properties of the same name (or 'Is' + name for flags)
@@ -68,6 +69,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 object converted;
                 if (TryConvert(value, property.PropertyType, out converted))
                 {
+                    //A date sent back in JSON carries whole milliseconds only: the concurrency date the entity was
+                    //read with stays when the one sent back is the same to the millisecond
+                    if (member.Name == "ConcurrencyDate" && converted is DateTime && property.GetValue(entity, null) is DateTime)
+                    {
+                        DateTime current = (DateTime)property.GetValue(entity, null);
+                        if (Math.Abs((current - (DateTime)converted).TotalMilliseconds) < 1)
+                        {
+                            continue;
+                        }
+                    }
                     property.SetValue(entity, converted, null);
                 }
             }
@@ -443,6 +454,15 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void UpdateTaskFolderData(TaskFolder taskFolder, RemoteTaskFolder remoteTaskFolder)
         {
             CopyMembersToEntity(taskFolder, remoteTaskFolder);
+        }
+
+        /// <summary>
+        /// Copies an association sent by a client onto its link: its type and comment (the artifacts it links stay)
+        /// </summary>
+        public static void UpdateAssociationData(ArtifactLink artifactLink, RemoteAssociation remoteAssociation)
+        {
+            artifactLink.ArtifactLinkTypeId = remoteAssociation.ArtifactLinkTypeId;
+            artifactLink.Comment = remoteAssociation.Comment;
         }
 
         /// <summary>Copies a project sent by a client onto its entity</summary>
