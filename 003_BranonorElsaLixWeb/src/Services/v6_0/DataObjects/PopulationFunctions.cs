@@ -344,6 +344,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateRequirement(RemoteRequirement remoteRequirement, object requirement)
         {
             CopyMatchingMembers(remoteRequirement, requirement);
+            //The status is RequirementStatusId on the entities and StatusId on the data object
+            object statusId;
+            if (requirement != null && TryReadMember(requirement, requirement.GetType(), "RequirementStatusId", out statusId) && statusId is int)
+            {
+                remoteRequirement.StatusId = (int)statusId;
+            }
             remoteRequirement.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement;
         }
 

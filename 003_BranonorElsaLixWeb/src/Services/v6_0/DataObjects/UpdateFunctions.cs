@@ -195,6 +195,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void UpdateRequirementData(Requirement requirement, RemoteRequirement remoteRequirement)
         {
             CopyMembersToEntity(requirement, remoteRequirement);
+            //The status is StatusId on the data object and RequirementStatusId on the entity
+            if (remoteRequirement.StatusId.HasValue)
+            {
+                requirement.RequirementStatusId = remoteRequirement.StatusId.Value;
+            }
         }
 
         /// <summary>Copies a release sent by a client onto its entity</summary>
