@@ -120,6 +120,7 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Requirement " + requirementId + " does not exist");
             }
+            requirement.StartTracking();
             return requirement;
         }
 

@@ -407,6 +407,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateDocument(RemoteDocument remoteDocument, object document)
         {
             CopyMatchingMembers(remoteDocument, document);
+            //The file name (or URL) is Filename on the entities and FilenameOrUrl on the data object
+            object filename;
+            if (document != null && remoteDocument.FilenameOrUrl == null && TryReadMember(document, document.GetType(), "Filename", out filename))
+            {
+                remoteDocument.FilenameOrUrl = filename as string;
+            }
             remoteDocument.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Document;
         }
 
