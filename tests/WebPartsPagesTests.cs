@@ -78,10 +78,13 @@ namespace Branonor.ElsaLix.Tests
             }
         }
 
-        /// <summary>Runs a statement on the site's database; returns the first value (null if none)</summary>
+        /// <summary>
+        /// Runs a statement on the site's database; returns the first value (null if none). It takes no part in an
+        /// ambient transaction another test may have left on the thread.
+        /// </summary>
         private static object Sql(string sql, params object[] values)
         {
-            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix" }.ConnectionString;
+            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix", Enlist = false }.ConnectionString;
             using (NpgsqlConnection connection = new NpgsqlConnection(siteDatabase))
             using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
             {
