@@ -174,8 +174,8 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Item " + id + " does not exist in " + table);
             }
-            //The database keeps microseconds
-            if (Math.Abs((stored.Value - concurrencyDate).Ticks) >= 10)
+            //To the millisecond: the database keeps microseconds, the services' JSON dates milliseconds
+            if (Math.Abs((stored.Value - concurrencyDate).TotalMilliseconds) >= 1)
             {
                 string message = "Item " + id + " of " + table + " was changed by someone else since it was read";
                 if (optimisticConcurrencyExceptionType != null)

@@ -137,7 +137,7 @@ namespace Branonor.ElsaLix.Business
                 throw new ArtifactNotExistsException("Incident " + incident.IncidentId + " does not exist");
             }
             //(the callers leave the date as retrieved, or set the one their client last saw; the database keeps microseconds)
-            if (Math.Abs((storedDate.Value - incident.ConcurrencyDate).Ticks) >= TimeSpan.TicksPerMillisecond / 1000)
+            if (Math.Abs((storedDate.Value - incident.ConcurrencyDate).TotalMilliseconds) >= 1)
             {
                 throw new OptimisticConcurrencyException("Incident " + incident.IncidentId + " was changed by another user");
             }
