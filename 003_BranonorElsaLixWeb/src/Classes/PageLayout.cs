@@ -246,6 +246,24 @@ namespace Branonor.ElsaLix.Web
         }
 
         /// <summary>
+        /// Creates the list of the columns that the user can show or hide in the list page of an artifact type:
+        /// the active fields of the artifact type
+        /// </summary>
+        /// <param name="artifactType">The artifact type of the list</param>
+        /// <returns>The field names (keys) and their captions (values), in the order of the fields</returns>
+        protected System.Collections.Generic.Dictionary<string, string> CreateShowHideColumnsList(Artifact.ArtifactTypeEnum artifactType)
+        {
+            System.Collections.Generic.Dictionary<string, string> columns = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (ArtifactField artifactField in ManagerBase.Query<ArtifactField>(
+                "SELECT * FROM TST_ARTIFACT_FIELD WHERE ARTIFACT_TYPE_ID = @ArtifactTypeId AND IS_ACTIVE ORDER BY ARTIFACT_FIELD_ID",
+                new { ArtifactTypeId = (int)artifactType }))
+            {
+                columns[artifactField.Name] = artifactField.Caption;
+            }
+            return columns;
+        }
+
+        /// <summary>
         /// Returns the settings the user keeps for the current project in a collection
         /// </summary>
         /// <param name="collectionName">The name of the collection</param>

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Common;
+using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.Classes;
+using Branonor.ElsaLix.Web.ServerControls;
+
+namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
+{
+    /// <summary>
+    /// WebPart that displays the open incidents of the project counted by age (days since they were created) in bands
+    /// </summary>
+    public class IncidentAging : WebPartBase, IWebPartReloadable
+    {
+        private const string CLASS_NAME = "Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome.IncidentAging::";
+
+        protected GridViewEx grdIncidentAging;
+        private const int AGING_INTERVAL = 15;
+        private const int AGING_RANGE = 90;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            const string METHOD_NAME = CLASS_NAME + "Page_Load";
+
+            try
+            {
+                //Hidden parts skip the database query
+                if (this.WebPartVisible)
+                {
+                    this.LoadAndBindData();
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.LogErrorEvent(METHOD_NAME, exception);
+                Logger.Flush();
+                //The error is shown only when the part has a message box, so the rest of the page still renders
+                if (this.Message != null)
+                {
+                    Message.Text = Resources.Messages.Global_UnableToLoad + " '" + this.Title + "'";
+                    Message.Type = MessageBox.MessageType.Error;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The user viewing the page (0 outside a project page)
+        /// </summary>
+        private int CurrentUserId
+        {
+            get
+            {
+                PageLayout pageLayout = Page as PageLayout;
+                return (pageLayout == null) ? 0 : pageLayout.UserId;
+            }
+        }
+
+        /// <summary>
+        /// The template of the project (0 outside a project page)
+        /// </summary>
+        private int ProjectTemplateId
+        {
+            get
+            {
+                PageLayout pageLayout = Page as PageLayout;
+                return (pageLayout == null) ? 0 : pageLayout.ProjectTemplateId;
+            }
+        }
+
+        #region IWebPartReloadable Members
+
+        /// <summary>
+        /// Our reload event handler
+        /// </summary>
+        [ConnectionProvider("ReloadableProvider", "ReloadableProvider")]
+        public IWebPartReloadable GetReloadable()
+        {
+            return this;
+        }
+
+        /// <summary>
+        /// Loads the open incidents counted by age band and binds them to the grid
+        /// </summary>
+        public void LoadAndBindData()
+        {
+            //Load the open incidents of the project
+            IncidentManager incidentManager = new IncidentManager();
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue).Where(i => i.IncidentStatusIsOpenStatus).ToList();
+            //Count them in bands of AGING_INTERVAL days up to AGING_RANGE days, the older ones in the last band
+            DateTime now = DateTime.UtcNow;
+            var rows = new List<object>();
+            for (int start = 0; start < AGING_RANGE; start += AGING_INTERVAL)
+            {
+                int end = start + AGING_INTERVAL;
+                int count = incidents.Count(i => (now - i.CreationDate).TotalDays >= start && (now - i.CreationDate).TotalDays < end);
+                rows.Add(new { Name = start + "-" + end + " " + Resources.Main.Global_Days, Count = count });
+            }
+            rows.Add(new { Name = "> " + AGING_RANGE + " " + Resources.Main.Global_Days, Count = incidents.Count(i => (now - i.CreationDate).TotalDays >= AGING_RANGE) });
+            this.grdIncidentAging.DataSource = rows;
+            this.grdIncidentAging.DataBind();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Common;
+using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.Classes;
+using Branonor.ElsaLix.Web.ServerControls;
+
+namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
+{
+    /// <summary>
+    /// WebPart that displays the open incidents of the project, organized by priority or by severity
+    /// </summary>
+    public class OpenIssues : WebPartBase, IWebPartReloadable
+    {
+        private const string CLASS_NAME = "Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome.OpenIssues::";
+
+        protected GridViewEx grdOpenIssues;
+
+        /// <summary>
+        /// The ways the open issues can be organized
+        /// </summary>
+        public enum OpenIssueOrganizeBy
+        {
+            Priority = 1,
+            Severity = 2
+        }
+
+        /// <summary>
+        /// Whether the open issues are organized by priority (the default) or by severity
+        /// </summary>
+        [WebBrowsable, Personalizable]
+        public OpenIssueOrganizeBy OrganizeBy
+        {
+            get
+            {
+                return this.organizeBy;
+            }
+            set
+            {
+                this.organizeBy = value;
+            }
+        }
+        private OpenIssueOrganizeBy organizeBy = OpenIssueOrganizeBy.Priority;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            const string METHOD_NAME = CLASS_NAME + "Page_Load";
+
+            try
+            {
+                //Hidden parts skip the database query
+                if (this.WebPartVisible)
+                {
+                    this.LoadAndBindData();
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.LogErrorEvent(METHOD_NAME, exception);
+                Logger.Flush();
+                //The error is shown only when the part has a message box, so the rest of the page still renders
+                if (this.Message != null)
+                {
+                    Message.Text = Resources.Messages.Global_UnableToLoad + " '" + this.Title + "'";
+                    Message.Type = MessageBox.MessageType.Error;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The user viewing the page (0 outside a project page)
+        /// </summary>
+        private int CurrentUserId
+        {
+            get
+            {
+                PageLayout pageLayout = Page as PageLayout;
+                return (pageLayout == null) ? 0 : pageLayout.UserId;
+            }
+        }
+
+        /// <summary>
+        /// The template of the project (0 outside a project page)
+        /// </summary>
+        private int ProjectTemplateId
+        {
+            get
+            {
+                PageLayout pageLayout = Page as PageLayout;
+                return (pageLayout == null) ? 0 : pageLayout.ProjectTemplateId;
+            }
+        }
+
+        #region IWebPartReloadable Members
+
+        /// <summary>
+        /// Our reload event handler
+        /// </summary>
+        [ConnectionProvider("ReloadableProvider", "ReloadableProvider")]
+        public IWebPartReloadable GetReloadable()
+        {
+            return this;
+        }
+
+        /// <summary>
+        /// Loads the open incidents of the project and binds them to the grid
+        /// </summary>
+        public void LoadAndBindData()
+        {
+            //Load the open incidents of the project
+            IncidentManager incidentManager = new IncidentManager();
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue).Where(i => i.IncidentStatusIsOpenStatus).ToList();
+            List<IncidentView> rows;
+            if (this.OrganizeBy == OpenIssueOrganizeBy.Severity)
+            {
+                rows = incidents.OrderBy(i => i.SeverityId.HasValue ? 0 : 1).ThenBy(i => i.SeverityId).ThenBy(i => i.IncidentId).ToList();
+            }
+            else
+            {
+                rows = incidents.OrderBy(i => i.PriorityId.HasValue ? 0 : 1).ThenBy(i => i.PriorityId).ThenBy(i => i.IncidentId).ToList();
+            }
+            this.grdOpenIssues.DataSource = rows;
+            this.grdOpenIssues.DataBind();
+        }
+
+        #endregion
+    }
+}
