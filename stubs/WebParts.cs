@@ -255,6 +255,15 @@ namespace System.Web.UI.WebControls.WebParts
             }
         }
 
+        /// <summary>
+        /// Binds the part: raises its DataBinding event (Mono's Part.DataBind is not implemented, and a page's
+        /// DataBind reaches every part); the wrapped control is bound through the zone that holds it.
+        /// </summary>
+        public override void DataBind()
+        {
+            OnDataBinding(EventArgs.Empty);
+        }
+
         /// <summary>The wrapped control.</summary>
         public Control ChildControl
         {

@@ -34,9 +34,9 @@
         </div>
         <div class="ListInfo">
             <asp:Localize ID="Localize1" runat="server" Text="<%$ Resources:Main,Global_Displaying %>" />
-            <asp:Label ID="lblVisibleCount" runat="server" Text="0" />
+            <asp:Label ID="lblVisibleCount" runat="server" />
             <asp:Localize ID="Localize2" runat="server" Text="<%$ Resources:Main,Global_OutOf %>" />
-            <asp:Label ID="lblTotalCount" runat="server" Text="0" />
+            <asp:Label ID="lblTotalCount" runat="server" />
             <asp:Localize ID="Localize3" runat="server" Text="<%$ Resources:Main,Global_Items %>" />
             <tstsc:LabelEx ID="lblFilterInfo" runat="server" />
         </div>

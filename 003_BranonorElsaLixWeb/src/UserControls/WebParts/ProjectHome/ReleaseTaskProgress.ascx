@@ -3,7 +3,7 @@
     <Columns>
         <asp:BoundField DataField="Name" HeaderText="<%$ Resources:Fields,Release %>" HtmlEncode="true" />
         <asp:BoundField DataField="Count" HeaderText="<%$ Resources:Fields,Tasks %>" />
-        <asp:BoundField DataField="LateStarting" HeaderText="<%$ Resources:Fields,StartDate %>" />
-        <asp:BoundField DataField="LateFinishing" HeaderText="<%$ Resources:Fields,EndDate %>" />
+        <asp:BoundField DataField="LateStarting" HeaderText="<%$ Resources:Main,ProjectHome_LateStartingTasks %>" />
+        <asp:BoundField DataField="LateFinishing" HeaderText="<%$ Resources:Main,ProjectHome_LateFinishingTasks %>" />
     </Columns>
 </tstsc:GridViewEx>
