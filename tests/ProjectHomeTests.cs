@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using Branonor.ElsaLix.Common;
+using Npgsql;
+using NUnit.Framework;
+
+namespace Branonor.ElsaLix.Tests
+{
+    /// <summary>
+    /// The project home dashboard (ProjectHome.aspx and its widgets) and the requirements list page through the site
+    /// started by start.sh (on the port of the administration pages' tests; the site's database elsalix), on a project
+    /// the test makes with a requirement, an open incident and a task late in starting
+    /// </summary>
+    [TestFixture]
+    public class ProjectHomeTests
+    {
+        private const string PORT = "8193";
+        private const string CONTENT = "ctl00$cplMainContent$";
+        private string root;
+        private AdministrationSiteClient site;
+        private int projectId;
+        private string suffix;
+
+        /// <summary>Runs a statement on the site's database; returns the first value (null if none)</summary>
+        private static object Sql(string sql, params object[] values)
+        {
+            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix" }.ConnectionString;
+            using (NpgsqlConnection connection = new NpgsqlConnection(siteDatabase))
+            using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
+            {
+                connection.Open();
+                for (int i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("p" + i, values[i]);
+                }
+                return command.ExecuteScalar();
+            }
+        }
+
+        [OneTimeSetUp]
+        public void StartTheSiteMakeAProjectAndLogIn()
+        {
+            //A project (default template and group) of which the administrator is a member, with a requirement,
+            //an incident opened 20 days ago and a task that should have started yesterday
+            this.suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            this.projectId = (int)Sql("INSERT INTO TST_PROJECT (PROJECT_GROUP_ID, PROJECT_TEMPLATE_ID, NAME) VALUES (1, 1, @p0) RETURNING PROJECT_ID", "Home " + this.suffix);
+            Sql("INSERT INTO TST_PROJECT_USER (PROJECT_ID, USER_ID, PROJECT_ROLE_ID) VALUES (@p0, 1, 1)", this.projectId);
+            DateTime now = DateTime.UtcNow;
+            Sql("INSERT INTO TST_REQUIREMENT (PROJECT_ID, REQUIREMENT_STATUS_ID, REQUIREMENT_TYPE_ID, AUTHOR_ID, INDENT_LEVEL, NAME, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@p0, 1, (SELECT MIN(REQUIREMENT_TYPE_ID) FROM TST_REQUIREMENT_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, 'AAA', @p1, @p2, @p2, @p2)", this.projectId, "Req " + this.suffix, now);
+            Sql("INSERT INTO TST_INCIDENT (PROJECT_ID, INCIDENT_STATUS_ID, INCIDENT_TYPE_ID, OPENER_ID, NAME, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@p0, 1, (SELECT MIN(INCIDENT_TYPE_ID) FROM TST_INCIDENT_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p1, @p2, @p3, @p3)", this.projectId, "Inc " + this.suffix, now.AddDays(-20), now);
+            Sql("INSERT INTO TST_TASK (PROJECT_ID, TASK_STATUS_ID, TASK_TYPE_ID, CREATOR_ID, NAME, START_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@p0, 1, (SELECT MIN(TASK_TYPE_ID) FROM TST_TASK_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p1, @p2, @p3, @p3, @p3)", this.projectId, "Task " + this.suffix, now.AddDays(-1), now);
+
+            this.root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
+            AdministrationPagesSiteTests.Run(this.root, "./start.sh", "");
+            this.site = new AdministrationSiteClient("http://127.0.0.1:" + PORT);
+            this.site.Get("/Login.aspx");
+            this.site.PostBack(new System.Collections.Generic.Dictionary<string, string>
+            {
+                { CONTENT + "LoginUser$UserName", "administrator" },
+                { CONTENT + "LoginUser$Password", "PleaseChange" },
+                { CONTENT + "LoginUser$LoginButton", "Login" }
+            });
+            StringAssert.DoesNotContain("Login.aspx", this.site.Url, "The log-in failed");
+        }
+
+        [OneTimeTearDown]
+        public void StopTheSite()
+        {
+            if (this.root != null)
+            {
+                AdministrationPagesSiteTests.Run(this.root, "./stop.sh", "--web-only");
+            }
+        }
+
+        [Test]
+        public void ProjectHome_ShowsTheProjectsDataInItsWidgets()
+        {
+            this.site.Get("/" + this.projectId + ".aspx");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains("PR" + this.projectId, this.site.Body);
+            //Open issues and the activity feed list the incident, the late starting tasks the task
+            StringAssert.Contains("Inc " + this.suffix, this.site.Body);
+            StringAssert.Contains("Task " + this.suffix, this.site.Body);
+            StringAssert.Contains("Req " + this.suffix, this.site.Body);
+            //The incident is counted in the 15-30 days band of the aging widget
+            StringAssert.IsMatch("15-30 [^<]*</td><td>1</td>", this.site.Body.Replace("\r", "").Replace("\n", "").Replace("\t", "").Replace(" </td>", "</td>"));
+        }
+
+        [Test]
+        public void RequirementsList_OpensWithItsFiltersAndTheGridSettings()
+        {
+            this.site.Get("/" + this.projectId + "/Requirement/List.aspx");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains("QuickFilterPanel", this.site.Body);
+            StringAssert.Contains("data-project-id=\"" + this.projectId + "\" data-base-url=\"/" + this.projectId + "/Requirement/{art}.aspx\" data-artifact-prefix=\"RQ\"", this.site.Body);
+        }
+    }
+}
