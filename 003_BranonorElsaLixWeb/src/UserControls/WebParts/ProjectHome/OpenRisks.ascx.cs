@@ -47,18 +47,6 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         }
 
         /// <summary>
-        /// The user viewing the page (0 outside a project page)
-        /// </summary>
-        private int CurrentUserId
-        {
-            get
-            {
-                PageLayout pageLayout = Page as PageLayout;
-                return (pageLayout == null) ? 0 : pageLayout.UserId;
-            }
-        }
-
-        /// <summary>
         /// The template of the project (0 outside a project page)
         /// </summary>
         private int ProjectTemplateId
