@@ -210,8 +210,8 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         }
 
         /// <summary>
-        /// Adds to a row the columns that vary with the project: one per custom property that the template defines
-        /// for the type of artifact
+        /// Adds to a row the columns of a type of artifact: its standard fields (TST_ARTIFACT_FIELD) and one per custom
+        /// property that the template defines for it
         /// </summary>
         /// <param name="artifactType">The type of artifact</param>
         /// <param name="filterList">The filter values to show in the columns (keyed by field name), null if none</param>
@@ -222,6 +222,25 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         /// <param name="excludedFieldNames">The fields not to add, null if none</param>
         protected void AddDynamicColumns(Artifact.ArtifactTypeEnum artifactType, Hashtable filterList, int projectId, int projectTemplateId, int userId, SortedDataItem dataItem, List<string> excludedFieldNames)
         {
+            //The standard fields of the artifact type
+            List<ArtifactField> artifactFields = ManagerBase.Query<ArtifactField>(
+                "SELECT * FROM TST_ARTIFACT_FIELD WHERE ARTIFACT_TYPE_ID = @ArtifactTypeId AND IS_ACTIVE ORDER BY ARTIFACT_FIELD_ID",
+                new { ArtifactTypeId = (int)artifactType });
+            foreach (ArtifactField artifactField in artifactFields)
+            {
+                if (dataItem.Fields.ContainsKey(artifactField.Name) || (excludedFieldNames != null && excludedFieldNames.Contains(artifactField.Name)))
+                {
+                    continue;
+                }
+                DataItemField dataItemField = new DataItemField();
+                dataItemField.FieldName = artifactField.Name;
+                dataItemField.caption = artifactField.Caption;
+                dataItemField.AllowDragAndDrop = true;
+                dataItemField.FieldType = (Artifact.ArtifactFieldTypeEnum)artifactField.ArtifactFieldTypeId;
+                dataItem.Fields.Add(artifactField.Name, dataItemField);
+            }
+
+            //Then its custom properties
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
             List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType, false, false, false);
             foreach (CustomProperty customProperty in customProperties)
