@@ -334,7 +334,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     remoteSubscription.ProjectId = subscription.ProjectId;
                     remoteSubscription.ProjectName = subscription.ProjectName;
                     remoteSubscription.UserId = subscription.UserId;
-                    remoteSubscription.LastUpdateDate = subscription.LastUpdateDate;
+                    remoteSubscription.LastUpdateDate = subscription.LastUpdateDate.GetValueOrDefault();
 
                     remoteSubscriptions.Add(remoteSubscription);
                 }

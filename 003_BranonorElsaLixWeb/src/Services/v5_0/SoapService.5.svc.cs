@@ -817,7 +817,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     remoteArtifactSubscription.ProjectId = systemSubscription.ProjectId;
                     remoteArtifactSubscription.ProjectName = systemSubscription.ProjectName;
                     remoteArtifactSubscription.UserId = systemSubscription.UserId;
-                    remoteArtifactSubscription.LastUpdateDate = systemSubscription.LastUpdateDate;
+                    remoteArtifactSubscription.LastUpdateDate = systemSubscription.LastUpdateDate.GetValueOrDefault();
                     remoteArtifactSubscriptions.Add(remoteArtifactSubscription);
                 }
 
