@@ -285,11 +285,12 @@ namespace System.ServiceModel.Web
                     return match.RequestUri;
                 }
             }
-            if (message.Properties.Via != null)
+            //Mono gives the endpoint's address as Via; the request's own address is the message's To
+            if (message.Headers.To != null)
             {
-                return message.Properties.Via;
+                return message.Headers.To;
             }
-            return message.Headers.To;
+            return message.Properties.Via;
         }
 
         private static object DefaultOf(Type type)
