@@ -214,10 +214,14 @@ namespace Branonor.ElsaLix.Tests
             {
                 D5.RemoteTestCase testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_Create", Body("remoteTestCase", Json(new D5.RemoteTestCase { Name = "Searches", TestCaseStatusId = 1, TestCaseTypeId = 1 }))));
                 string id = testCase.TestCaseId.ToString();
-                testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id)));
+                //The v5.0 contract reads a test case at GET {project_id}/test-cases/{test_case_id} and updates it at POST {project_id}/test-cases
+                string response;
+                Assert.AreEqual(HttpStatusCode.OK, Call(this.projectId + "/test-cases/" + id, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET"), response);
+                testCase = FromJson<D5.RemoteTestCase>(response);
                 testCase.Name = "Searches by name";
-                Ok("TestCase_Update", Body("remoteTestCase", Json(testCase)));
-                Assert.AreEqual("Searches by name", FromJson<D5.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id))).Name);
+                Ok(this.projectId + "/test-cases", Json(testCase));
+                Assert.AreEqual(HttpStatusCode.OK, Call(this.projectId + "/test-cases/" + id, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET"), response);
+                Assert.AreEqual("Searches by name", FromJson<D5.RemoteTestCase>(response).Name);
                 Ok("TestCase_Delete", Body(null, null, "test_case_id", id));
             });
         }
