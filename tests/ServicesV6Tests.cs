@@ -347,7 +347,7 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
-        public void Soap_ServesTheWsdl()
+        public void Soap_ServesOneFlatWsdl()
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(this.soapUri + "?wsdl");
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
@@ -357,6 +357,9 @@ namespace Branonor.ElsaLix.Tests
                 Assert.AreEqual(HttpStatusCode.OK, response.StatusCode);
                 StringAssert.Contains("definitions", wsdl);
                 StringAssert.Contains("Project_Connect", wsdl);
+                //One document (what the documentation pages read): the service and the operations, no import
+                StringAssert.Contains("<wsdl:service", wsdl);
+                StringAssert.DoesNotContain("wsdl:import", wsdl);
             }
         }
 

@@ -30,7 +30,10 @@ namespace Branonor.ElsaLix.Web.Services.Wsdl
         /// <param name="baseAddresses">The base addresses of the service</param>
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
-            return new FlatWsdlServiceHost(serviceType, baseAddresses);
+            FlatWsdlServiceHost host = new FlatWsdlServiceHost(serviceType, baseAddresses);
+            //Mono does not call the flat WSDL export extension: its ?wsdl is made flat once the host is open
+            host.Opened += (sender, e) => System.ServiceModel.Description.FlatWsdlMetadata.Apply(host);
+            return host;
         }
     }
 }
