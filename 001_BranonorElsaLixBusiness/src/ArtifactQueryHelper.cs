@@ -158,10 +158,6 @@ namespace Branonor.ElsaLix.Business
             return ColumnOf(property.Name);
         }
 
-        /// <summary>The type the callers catch when an update comes with a stale ConcurrencyDate (in System.Data.Entity)</summary>
-        private static readonly Type optimisticConcurrencyExceptionType = Type.GetType(
-            "System.Data.OptimisticConcurrencyException, System.Data.Entity, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089", false);
-
         /// <summary>
         /// Checks that a row has not changed since the entity was read (its CONCURRENCY_DATE is the entity's);
         /// else throws System.Data.OptimisticConcurrencyException, as the callers catch it
@@ -177,12 +173,7 @@ namespace Branonor.ElsaLix.Business
             //To the millisecond: the database keeps microseconds, the services' JSON dates milliseconds
             if (Math.Abs((stored.Value - concurrencyDate).TotalMilliseconds) >= 1)
             {
-                string message = "Item " + id + " of " + table + " was changed by someone else since it was read";
-                if (optimisticConcurrencyExceptionType != null)
-                {
-                    throw (Exception)Activator.CreateInstance(optimisticConcurrencyExceptionType, message);
-                }
-                throw new DataAccessConcurrencyException(message);
+                throw new System.Data.OptimisticConcurrencyException("Item " + id + " of " + table + " was changed by someone else since it was read");
             }
         }
 
