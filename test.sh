@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds the solution and runs the tests under Mono against a fresh test database (ELSALIX_TEST_DATABASE, default
-# elsalix_test); ends with "N passed, N failed".
+# elsalix_test); ends with "N passed, N failed". Arguments go to nunit3-console (e.g. --where "class =~ Pages").
 set -euo pipefail
 cd "$(dirname "$0")"
 scripts/deps.sh
@@ -12,7 +12,7 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //'
 mkdir -p tests/bin/results /tmp/elsalix/testmail
 set +e
 MONO_IOMAP=all mono "$packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe" tests/bin/Branonor.ElsaLix.Tests.dll \
-    --noheader --work=tests/bin/results > tests/bin/results/console.txt 2>&1
+    --noheader --work=tests/bin/results "$@" > tests/bin/results/console.txt 2>&1
 code=$?
 set -e
 awk '/Errors, Failures and Warnings|Test Run Summary/{p=1} p' tests/bin/results/console.txt | head -200

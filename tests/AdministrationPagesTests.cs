@@ -169,8 +169,8 @@ namespace Branonor.ElsaLix.Tests
     [TestFixture]
     public class AdministrationPagesSiteTests
     {
-        private const string PORT = "8193";
-        private const string FASTCGI_PORT = "9193";
+        private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
+        private static readonly string FASTCGI_PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_FASTCGI_PORT") ?? "9193";
         private const string CONTENT = "ctl00$cplMainContent$";
 
         private string root;

@@ -14,7 +14,7 @@ namespace Branonor.ElsaLix.Tests
     [TestFixture]
     public class LoginPagesTests
     {
-        private const string PORT = "8193";
+        private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
         private const string CONTENT = "ctl00$cplMainContent$";
         private string root;
 

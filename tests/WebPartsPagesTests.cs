@@ -18,7 +18,7 @@ namespace Branonor.ElsaLix.Tests
     [TestFixture]
     public class WebPartsPagesTests
     {
-        private const string PORT = "8193";
+        private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
         private const string CONTENT = "ctl00$cplMainContent$";
         private const string TEST_PAGE = "WebPartsTestPage.aspx";
 
