@@ -4,6 +4,8 @@ using System.Web.Script.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
+using Branonor.ElsaLix.Web.Services.Ajax.Json;
+
 namespace Branonor.ElsaLix.Web.ServerControls
 {
     /// <summary>
@@ -117,6 +119,27 @@ namespace Branonor.ElsaLix.Web.ServerControls
             set
             {
                 ViewState["AutoLoad"] = value;
+            }
+        }
+
+        /// <summary>
+        /// The full name of the class that serves the list (an <see cref="ISortedListService"/>, e.g.
+        /// Branonor.ElsaLix.Web.Services.Ajax.RequirementsService)
+        /// </summary>
+        [Bindable(true), Category("Data"), DefaultValue("")]
+        public string WebServiceClass
+        {
+            get
+            {
+                if (ViewState["WebServiceClass"] == null)
+                {
+                    return "";
+                }
+                return (string)ViewState["WebServiceClass"];
+            }
+            set
+            {
+                ViewState["WebServiceClass"] = value;
             }
         }
 
