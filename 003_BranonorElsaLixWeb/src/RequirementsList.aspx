@@ -41,7 +41,7 @@
             <tstsc:LabelEx ID="lblFilterInfo" runat="server" />
         </div>
         <tstsc:MessageBox ID="divMessage" runat="server" />
-        <tstsc:SortedGrid ID="grdRequirementsList" runat="server" AutoLoad="true" />
+        <tstsc:SortedGrid ID="grdRequirementsList" runat="server" AutoLoad="true" WebServiceClass="Branonor.ElsaLix.Web.Services.Ajax.RequirementsService" />
         <asp:Button ID="btnEnterCatch" runat="server" />
     </div>
 </asp:Content>

@@ -1,9 +1,14 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Web.Script.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Web.Services.Ajax;
 using Branonor.ElsaLix.Web.Services.Ajax.Json;
 
 namespace Branonor.ElsaLix.Web.ServerControls
@@ -14,10 +19,27 @@ namespace Branonor.ElsaLix.Web.ServerControls
     /// the project, the artifact URL (BaseUrl, in which {art} stands for an artifact's id), the
     /// artifact prefix, whether to load at once, the fixed filters and the client event handlers
     /// (all as JSON where they are lists).
+    /// When it loads at once, the list is served on the server by its <see cref="WebServiceClass"/> and rendered
+    /// in the DIV as a table: the captions, a row of filter boxes with the Filter button, then the items.
     /// </summary>
     [ToolboxData("<{0}:SortedGrid runat=server></{0}:SortedGrid>")]
-    public class SortedGrid : WebControl
+    public class SortedGrid : WebControl, IPostBackDataHandler
     {
+        /// <summary>
+        /// The name of the Filter button (after the grid's UniqueID)
+        /// </summary>
+        private const string FILTER_BUTTON = "Filter";
+
+        /// <summary>
+        /// The list served for this request (the columns first, then the rows); null when not loaded
+        /// </summary>
+        protected List<SortedDataItem> items = null;
+
+        /// <summary>
+        /// The message of a filter that could not be applied, null if none
+        /// </summary>
+        protected string message = null;
+
         /// <summary>
         /// Map of client-side event names to handler names. It is a plain field outside view state,
         /// so it has to be supplied again on every request before rendering.
@@ -144,6 +166,22 @@ namespace Branonor.ElsaLix.Web.ServerControls
         }
 
         /// <summary>
+        /// The filters the user entered in the filter row (field name to value), kept in view state so that they
+        /// stay applied on later postbacks
+        /// </summary>
+        protected Hashtable UserFilters
+        {
+            get
+            {
+                if (ViewState["UserFilters"] == null)
+                {
+                    ViewState["UserFilters"] = new Hashtable();
+                }
+                return (Hashtable)ViewState["UserFilters"];
+            }
+        }
+
+        /// <summary>
         /// Sets the filters that scope the list (e.g. the branch and the file of a revision list)
         /// </summary>
         /// <param name="filters">The filters, name to value</param>
@@ -161,6 +199,195 @@ namespace Branonor.ElsaLix.Web.ServerControls
         {
             // Replaces any earlier map rather than merging with it.
             this.handlers = handlers;
+        }
+
+        /// <summary>
+        /// Reads back the filters posted from the filter row (an empty box removes its filter)
+        /// </summary>
+        /// <param name="postDataKey">The key of the control</param>
+        /// <param name="postCollection">The posted values</param>
+        /// <returns>False: the grid raises no change event</returns>
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string prefix = UniqueID + IdSeparator;
+            foreach (string key in postCollection.AllKeys)
+            {
+                if (key == null || !key.StartsWith(prefix) || key == prefix + FILTER_BUTTON)
+                {
+                    continue;
+                }
+                string fieldName = key.Substring(prefix.Length);
+                string value = postCollection[key].Trim();
+                if (value == "")
+                {
+                    UserFilters.Remove(fieldName);
+                }
+                else
+                {
+                    UserFilters[fieldName] = value;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The grid raises no change event (the filters are applied when it loads)
+        /// </summary>
+        public void RaisePostDataChangedEvent()
+        {
+        }
+
+        /// <summary>
+        /// Asks for the posted filters on the next postback, and loads the list when the grid is shown and loads at
+        /// once: the filters set by the page and those of the user. A filter value that the service cannot apply
+        /// gives its message, and the list is then loaded without the user's filters.
+        /// </summary>
+        /// <param name="e">The event arguments</param>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            Page.RegisterRequiresPostBack(this);
+            if (!Visible || !AutoLoad || String.IsNullOrEmpty(WebServiceClass))
+            {
+                return;
+            }
+            ISortedListService service = (ISortedListService)Activator.CreateInstance(System.Web.Compilation.BuildManager.GetType(WebServiceClass, true));
+            JsonDictionaryOfStrings standardFilters = new JsonDictionaryOfStrings();
+            foreach (DictionaryEntry userFilter in UserFilters)
+            {
+                standardFilters[(string)userFilter.Key] = (string)userFilter.Value;
+            }
+            AddFilters(standardFilters);
+            try
+            {
+                this.items = service.SortedList_Retrieve(ProjectId, standardFilters);
+            }
+            catch (DataValidationException exception)
+            {
+                this.message = exception.Message;
+                UserFilters.Clear();
+                standardFilters = new JsonDictionaryOfStrings();
+                AddFilters(standardFilters);
+                this.items = service.SortedList_Retrieve(ProjectId, standardFilters);
+            }
+        }
+
+        /// <summary>
+        /// Adds the filters set by the page (as text) to the filters passed to the service
+        /// </summary>
+        /// <param name="standardFilters">The filters passed to the service</param>
+        private void AddFilters(JsonDictionaryOfStrings standardFilters)
+        {
+            if (this.filters == null)
+            {
+                return;
+            }
+            foreach (KeyValuePair<string, object> filter in this.filters)
+            {
+                standardFilters[filter.Key] = (filter.Value == null) ? null : filter.Value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Renders the list loaded (if any) as a table: the captions, the filter row, the message of a filter that
+        /// could not be applied, then one row per item (its id linking to its page, then its field values)
+        /// </summary>
+        /// <param name="writer">The output writer</param>
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            base.RenderContents(writer);
+            if (this.items == null || this.items.Count == 0)
+            {
+                return;
+            }
+            SortedDataItem columns = this.items[0];
+            writer.RenderBeginTag(HtmlTextWriterTag.Table);
+
+            //The captions
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "Header");
+            writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+            writer.RenderBeginTag(HtmlTextWriterTag.Th);
+            writer.WriteEncodedText(Resources.Fields.ID);
+            writer.RenderEndTag();
+            foreach (DataItemField column in columns.Fields.Values)
+            {
+                writer.RenderBeginTag(HtmlTextWriterTag.Th);
+                writer.WriteEncodedText(column.caption ?? column.FieldName);
+                writer.RenderEndTag();
+            }
+            writer.RenderEndTag();
+
+            //The filter row, with the filters applied
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "Filters");
+            writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+            writer.RenderBeginTag(HtmlTextWriterTag.Td);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + IdSeparator + FILTER_BUTTON);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, Resources.Buttons.Filter);
+            writer.RenderBeginTag(HtmlTextWriterTag.Input);
+            writer.RenderEndTag();
+            writer.RenderEndTag();
+            foreach (DataItemField column in columns.Fields.Values)
+            {
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "TextBox");
+                writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + IdSeparator + column.FieldName);
+                writer.AddAttribute(HtmlTextWriterAttribute.Value, TextOf(column));
+                writer.RenderBeginTag(HtmlTextWriterTag.Input);
+                writer.RenderEndTag();
+                writer.RenderEndTag();
+            }
+            writer.RenderEndTag();
+
+            //The message of a filter that could not be applied
+            if (this.message != null)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "ValidationMessage");
+                writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+                writer.AddAttribute(HtmlTextWriterAttribute.Colspan, (columns.Fields.Count + 1).ToString());
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                writer.WriteEncodedText(this.message);
+                writer.RenderEndTag();
+                writer.RenderEndTag();
+            }
+
+            //The items
+            for (int i = 1; i < this.items.Count; i++)
+            {
+                SortedDataItem item = this.items[i];
+                writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                writer.AddAttribute(HtmlTextWriterAttribute.Href, ResolveUrl(BaseUrl).Replace("{art}", item.PrimaryKey.ToString()));
+                writer.RenderBeginTag(HtmlTextWriterTag.A);
+                writer.WriteEncodedText(ArtifactPrefix + item.PrimaryKey);
+                writer.RenderEndTag();
+                writer.RenderEndTag();
+                foreach (DataItemField column in columns.Fields.Values)
+                {
+                    DataItemField field;
+                    writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                    if (item.Fields.TryGetValue(column.FieldName, out field))
+                    {
+                        writer.WriteEncodedText(TextOf(field));
+                    }
+                    writer.RenderEndTag();
+                }
+                writer.RenderEndTag();
+            }
+            writer.RenderEndTag();
+        }
+
+        /// <summary>
+        /// The value of a field as text: its text, else its integer value
+        /// </summary>
+        private static string TextOf(DataItemField field)
+        {
+            if (field.TextValue != null)
+            {
+                return field.TextValue;
+            }
+            return field.IntValue.HasValue ? field.IntValue.Value.ToString() : "";
         }
 
         /// <summary>
