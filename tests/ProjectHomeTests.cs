@@ -16,6 +16,7 @@ namespace Branonor.ElsaLix.Tests
     {
         private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
         private const string CONTENT = "ctl00$cplMainContent$";
+        private const string GRID = CONTENT + "grdRequirementsList$";
         private string root;
         private AdministrationSiteClient site;
         private int projectId;
@@ -96,6 +97,30 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(200, this.site.Status, this.site.Body);
             StringAssert.Contains("QuickFilterPanel", this.site.Body);
             StringAssert.Contains("data-project-id=\"" + this.projectId + "\" data-base-url=\"/" + this.projectId + "/Requirement/{art}.aspx\" data-artifact-prefix=\"RQ\"", this.site.Body);
+
+            //The grid lists the requirement (its RQ id linking to it, its name), and a filter on the name keeps it or removes it
+            int requirementId = (int)Sql("SELECT REQUIREMENT_ID FROM TST_REQUIREMENT WHERE PROJECT_ID = @p0", this.projectId);
+            string link = "<a href=\"/" + this.projectId + "/Requirement/" + requirementId + ".aspx\">RQ" + requirementId + "</a>";
+            StringAssert.Contains(link, this.site.Body);
+            StringAssert.Contains("Req " + this.suffix, this.site.Body);
+            this.site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { GRID + "Name", "req " + this.suffix }, { GRID + "Filter", "Filter" } });
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains(link, this.site.Body);
+            StringAssert.Contains("value=\"req " + this.suffix + "\"", this.site.Body);
+            this.site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { GRID + "Name", "other " + this.suffix }, { GRID + "Filter", "Filter" } });
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.DoesNotContain(link, this.site.Body);
+            StringAssert.DoesNotContain("Req " + this.suffix, this.site.Body);
+        }
+
+        [Test]
+        public void RequirementsList_AFilterOfLettersOnTheStatusGivesAMessage()
+        {
+            this.site.Get("/" + this.projectId + "/Requirement/List.aspx");
+            this.site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { GRID + "RequirementStatusId", "abc" }, { GRID + "Filter", "Filter" } });
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains("Status must be an integer number.", this.site.Body);
+            StringAssert.Contains("Req " + this.suffix, this.site.Body);
         }
     }
 }
