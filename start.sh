@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts ElsaLix: builds if needed, brings up PostgreSQL with the elsalix database, then fastcgi-mono-server4
 # serving 003_BranonorElsaLixWeb/src behind nginx on 127.0.0.1:$ELSALIX_PORT (default 8080). ./stop.sh ends it.
+# ELSALIX_DATABASE names another database for the site (the tests start it on theirs).
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$(pwd)
@@ -11,7 +12,7 @@ mkdir -p "$run" /tmp/elsalix/mail
 pg_was_up=$(pg_lsclusters --no-header 2>/dev/null | awk '$4 == "online" {print "yes"; exit}')
 scripts/deps.sh
 [ -n "$pg_was_up" ] || pg_lsclusters --no-header | awk '{print $1, $2; exit}' > "$run/pg_started"
-scripts/db.sh elsalix
+scripts/db.sh "${ELSALIX_DATABASE:-elsalix}"
 if [ ! -f 003_BranonorElsaLixWeb/src/bin/Branonor.ElsaLix.Web.dll ]; then
     dotnet build ElsaLix.sln -nologo -v q -clp:ErrorsOnly
 fi

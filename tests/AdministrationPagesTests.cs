@@ -163,7 +163,7 @@ namespace Branonor.ElsaLix.Tests
 
     /// <summary>
     /// Drives the administration pages through the site, as a user does: starts the program with the start script on
-    /// its own port (database elsalix), logs in as the administrator, and uses each page. What a test changes, it
+    /// its own port (the tests' database), logs in as the administrator, and uses each page. What a test changes, it
     /// puts back.
     /// </summary>
     [TestFixture]
@@ -185,6 +185,7 @@ namespace Branonor.ElsaLix.Tests
             startInfo.RedirectStandardError = true;
             startInfo.EnvironmentVariables["ELSALIX_PORT"] = PORT;
             startInfo.EnvironmentVariables["ELSALIX_FASTCGI_PORT"] = FASTCGI_PORT;
+            startInfo.EnvironmentVariables["ELSALIX_DATABASE"] = new Npgsql.NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()).Database;
             using (Process process = Process.Start(startInfo))
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();

@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
-    /// The log-in pages through the site started by start.sh (on the port of the administration pages' tests; the site's database elsalix)
+    /// The log-in pages through the site started by start.sh (on the port of the administration pages' tests; the tests' database)
     /// </summary>
     [TestFixture]
     public class LoginPagesTests
@@ -71,7 +71,7 @@ namespace Branonor.ElsaLix.Tests
         {
             //A user with an e-mail address in the site's database
             string userName = "recover" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix" }.ConnectionString;
+            string siteDatabase = Configuration.GetConnectionStringSetting();
             using (NpgsqlConnection connection = new NpgsqlConnection(siteDatabase))
             using (NpgsqlCommand command = new NpgsqlCommand(
                 "INSERT INTO TST_USER (USER_NAME, PASSWORD, EMAIL_ADDRESS) VALUES (@Name, 'X', @Email) RETURNING USER_ID;", connection))

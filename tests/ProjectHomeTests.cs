@@ -8,7 +8,7 @@ namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
     /// The project home dashboard (ProjectHome.aspx and its widgets) and the requirements list page through the site
-    /// started by start.sh (on the port of the administration pages' tests; the site's database elsalix), on a project
+    /// started by start.sh (on the port of the administration pages' tests; the tests' database), on a project
     /// the test makes with a requirement, an open incident and a task late in starting
     /// </summary>
     [TestFixture]
@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.Tests
         /// <summary>Runs a statement on the site's database; returns the first value (null if none)</summary>
         private static object Sql(string sql, params object[] values)
         {
-            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix" }.ConnectionString;
+            string siteDatabase = Configuration.GetConnectionStringSetting();
             using (NpgsqlConnection connection = new NpgsqlConnection(siteDatabase))
             using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
             {

@@ -11,7 +11,7 @@ namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
     /// The pages and web parts that wait on the web parts stand-in, through the site started by start.sh (on the
-    /// port of the administration pages' tests; the site's database elsalix): MembershipAdd adds a user to a
+    /// port of the administration pages' tests; the tests' database): MembershipAdd adds a user to a
     /// program; LockedOutUsers and RecentBuilds, which no page places yet, on a page the test puts in the web root
     /// for its run (a WebPartManagerEx and a WebPartZoneEx holding the two controls)
     /// </summary>
@@ -84,7 +84,7 @@ namespace Branonor.ElsaLix.Tests
         /// </summary>
         private static object Sql(string sql, params object[] values)
         {
-            string siteDatabase = new NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()) { Database = "elsalix", Enlist = false }.ConnectionString;
+            string siteDatabase = Configuration.GetConnectionStringSetting();
             using (NpgsqlConnection connection = new NpgsqlConnection(siteDatabase))
             using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
             {

@@ -63,6 +63,13 @@ namespace Branonor.ElsaLix.Common
                     throw new ConfigurationErrorsException("The configuration file has no connection string named '" + CONNECTION_STRING_NAME + "'.");
                 }
                 connectionStringSetting = connectionString.ConnectionString;
+
+                //A site started with start.sh's ELSALIX_DATABASE uses that database
+                string database = Environment.GetEnvironmentVariable("ELSALIX_DATABASE");
+                if (!String.IsNullOrEmpty(database))
+                {
+                    connectionStringSetting = new NpgsqlConnectionStringBuilder(connectionStringSetting) { Database = database }.ConnectionString;
+                }
             }
             return connectionStringSetting;
         }
