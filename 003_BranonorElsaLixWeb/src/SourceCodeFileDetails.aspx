@@ -75,7 +75,7 @@
                     <tstsc:HyperLinkEx ID="lnkRefreshRQTK" runat="server" NavigateUrl="javascript:void(0)" Text="<%$ Resources:Buttons,Refresh %>" />
                     <tstsc:DropMenu ID="btnFilters" runat="server" Text="<%$ Resources:Buttons,Filter %>" />
                 </div>
-                <tstsc:SortedGrid ID="grdSourceCodeRevisionList" runat="server" ArtifactPrefix="" />
+                <tstsc:SortedGrid ID="grdSourceCodeRevisionList" runat="server" ArtifactPrefix="" WebServiceClass="Branonor.ElsaLix.Web.Services.Ajax.SourceCodeRevisionService" />
             </asp:Panel>
             <asp:Panel ID="pnlAssociations" runat="server">
                 <tstsc:GridViewEx ID="grdArtifactLinks" runat="server" AutoGenerateColumns="false" DataKeyNames="ArtifactLinkId" CssClass="DataGrid">

@@ -66,7 +66,7 @@
                     <tstsc:HyperLinkEx ID="lnkRefreshFiles" runat="server" NavigateUrl="javascript:void(0)" Text="<%$ Resources:Buttons,Refresh %>" />
                     <tstsc:DropMenu ID="btnFilters" runat="server" Text="<%$ Resources:Buttons,Filter %>" />
                 </div>
-                <tstsc:SortedGrid ID="grdSourceCodeFileList" runat="server" ArtifactPrefix="" />
+                <tstsc:SortedGrid ID="grdSourceCodeFileList" runat="server" ArtifactPrefix="" WebServiceClass="Branonor.ElsaLix.Web.Services.Ajax.SourceCodeFileService" />
             </asp:Panel>
             <asp:Panel ID="pnlAssociations" runat="server">
                 <tstsc:GridViewEx ID="grdArtifactLinks" runat="server" AutoGenerateColumns="false" DataKeyNames="ArtifactLinkId" CssClass="DataGrid">
