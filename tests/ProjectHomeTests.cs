@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Web;
 using Branonor.ElsaLix.Common;
 using Npgsql;
 using NUnit.Framework;
@@ -9,7 +11,8 @@ namespace Branonor.ElsaLix.Tests
     /// <summary>
     /// The project home dashboard (ProjectHome.aspx and its widgets) and the requirements list page through the site
     /// started by start.sh (on the port of the administration pages' tests; the site's database elsalix), on a project
-    /// the test makes with a requirement, an open incident and a task late in starting
+    /// the test makes with a requirement, an open incident and a task late in starting, and a git repository of two
+    /// revisions as the site's source code (the setting it replaces is put back)
     /// </summary>
     [TestFixture]
     public class ProjectHomeTests
@@ -20,6 +23,8 @@ namespace Branonor.ElsaLix.Tests
         private AdministrationSiteClient site;
         private int projectId;
         private string suffix;
+        private string repositoryPath;
+        private object savedRepositoryPath;
 
         /// <summary>Runs a statement on the site's database; returns the first value (null if none)</summary>
         private static object Sql(string sql, params object[] values)
@@ -53,6 +58,19 @@ namespace Branonor.ElsaLix.Tests
             Sql("INSERT INTO TST_TASK (PROJECT_ID, TASK_STATUS_ID, TASK_TYPE_ID, CREATOR_ID, NAME, START_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
                 "VALUES (@p0, 1, (SELECT MIN(TASK_TYPE_ID) FROM TST_TASK_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p1, @p2, @p3, @p3, @p3)", this.projectId, "Task " + this.suffix, now.AddDays(-1), now);
 
+            //The source code: a file and a readme added, then the file changed (read by the site when it starts)
+            this.repositoryPath = Path.Combine(Path.GetTempPath(), "elsalix-home-" + this.suffix);
+            Directory.CreateDirectory(Path.Combine(this.repositoryPath, "src"));
+            File.WriteAllText(Path.Combine(this.repositoryPath, "src", "Hello.cs"), "class Hello { }\n");
+            File.WriteAllText(Path.Combine(this.repositoryPath, "README.txt"), "Hello\n");
+            ProjectPagesTests.Git(this.repositoryPath, "init", "-q", "-b", "main");
+            ProjectPagesTests.Git(this.repositoryPath, "add", ".");
+            ProjectPagesTests.Git(this.repositoryPath, "-c", "user.name=Ada Tester", "-c", "user.email=ada@example.com", "commit", "-q", "-m", "First version " + this.suffix);
+            File.WriteAllText(Path.Combine(this.repositoryPath, "src", "Hello.cs"), "class Hello { void Greet() { } }\n");
+            ProjectPagesTests.Git(this.repositoryPath, "-c", "user.name=Bob Fixer", "-c", "user.email=bob@example.com", "commit", "-q", "-a", "-m", "Greet " + this.suffix);
+            this.savedRepositoryPath = Sql("SELECT VALUE FROM TST_GLOBAL_SETTING WHERE NAME = 'SourceCode_RepositoryPath'");
+            Sql("INSERT INTO TST_GLOBAL_SETTING (NAME, VALUE) VALUES ('SourceCode_RepositoryPath', @p0) ON CONFLICT (NAME) DO UPDATE SET VALUE = EXCLUDED.VALUE", this.repositoryPath);
+
             this.root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
             AdministrationPagesSiteTests.Run(this.root, "./start.sh", "");
             this.site = new AdministrationSiteClient("http://127.0.0.1:" + PORT);
@@ -72,6 +90,18 @@ namespace Branonor.ElsaLix.Tests
             if (this.root != null)
             {
                 AdministrationPagesSiteTests.Run(this.root, "./stop.sh", "--web-only");
+            }
+            if (this.repositoryPath != null)
+            {
+                if (this.savedRepositoryPath == null)
+                {
+                    Sql("DELETE FROM TST_GLOBAL_SETTING WHERE NAME = 'SourceCode_RepositoryPath'");
+                }
+                else
+                {
+                    Sql("UPDATE TST_GLOBAL_SETTING SET VALUE = @p0 WHERE NAME = 'SourceCode_RepositoryPath'", this.savedRepositoryPath);
+                }
+                Directory.Delete(this.repositoryPath, true);
             }
         }
 
@@ -96,6 +126,30 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(200, this.site.Status, this.site.Body);
             StringAssert.Contains("QuickFilterPanel", this.site.Body);
             StringAssert.Contains("data-project-id=\"" + this.projectId + "\" data-base-url=\"/" + this.projectId + "/Requirement/{art}.aspx\" data-artifact-prefix=\"RQ\"", this.site.Body);
+        }
+
+        [Test]
+        public void SourceCodePages_ListTheRevisionsOfAFileAndTheFilesOfARevision()
+        {
+            //The file's page lists the two revisions that changed it, each linked to its page through the redirect page
+            this.site.Get("/SourceCodeFileDetails.aspx?projectId=" + this.projectId + "&sourceCodeFileKey=/src/Hello.cs");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.IsMatch("sourceCodeRevSessionId=\\d+\">\\d+</a></td><td>[0-9a-f]{8}</td><td>Bob Fixer</td><td>[^<]+</td><td>Greet " + this.suffix + "</td>", this.site.Body);
+            Match first = Regex.Match(this.site.Body, "href=\"([^\"]*sourceCodeRevSessionId=\\d+)\">\\d+</a></td><td>[0-9a-f]{8}</td><td>Ada Tester</td><td>[^<]+</td><td>First version " + this.suffix + "</td>");
+            Assert.IsTrue(first.Success, this.site.Body);
+
+            //The first revision's page lists the files it added, each linked to its file's page
+            this.site.Get(HttpUtility.HtmlDecode(first.Groups[1].Value));
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains("SourceCodeRevisionDetails.aspx", this.site.Url);
+            StringAssert.IsMatch("sourceCodeFileSessionId=\\d+\">\\d+</a></td><td>Hello.cs</td><td>/src/Hello.cs</td><td>16</td><td>Added</td>", this.site.Body);
+            StringAssert.IsMatch("sourceCodeFileSessionId=\\d+\">\\d+</a></td><td>README.txt</td><td>/README.txt</td><td>6</td><td>Added</td>", this.site.Body);
+
+            //A name typed in the filter row keeps the files whose name has it
+            this.site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { CONTENT + "grdSourceCodeFileList$Name", "read" }, { CONTENT + "grdSourceCodeFileList$Filter", "Filter" } });
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.Contains("<td>README.txt</td>", this.site.Body);
+            StringAssert.DoesNotContain("<td>Hello.cs</td>", this.site.Body);
         }
     }
 }

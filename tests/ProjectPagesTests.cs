@@ -321,7 +321,7 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(0, otherUser.Count);
         }
 
-        private static void Git(string folder, params string[] arguments)
+        internal static void Git(string folder, params string[] arguments)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo("git", "-C \"" + folder + "\" " + String.Join(" ", arguments.Select(a => "\"" + a + "\"")));
             startInfo.UseShellExecute = false;
