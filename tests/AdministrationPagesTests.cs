@@ -185,7 +185,7 @@ namespace Branonor.ElsaLix.Tests
             startInfo.RedirectStandardError = true;
             startInfo.EnvironmentVariables["ELSALIX_PORT"] = PORT;
             startInfo.EnvironmentVariables["ELSALIX_FASTCGI_PORT"] = FASTCGI_PORT;
-            startInfo.EnvironmentVariables["ELSALIX_DATABASE"] = new Npgsql.NpgsqlConnectionStringBuilder(Configuration.GetConnectionStringSetting()).Database;
+            startInfo.EnvironmentVariables["ELSALIX_DATABASE"] = new Npgsql.NpgsqlConnectionStringBuilder(Common.Configuration.GetConnectionStringSetting()).Database;
             using (Process process = Process.Start(startInfo))
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
