@@ -7,7 +7,7 @@ scripts/deps.sh
 database=${ELSALIX_TEST_DATABASE:-elsalix_test}
 scripts/db.sh "$database" --fresh
 dotnet build ElsaLix.sln -nologo -v q -clp:ErrorsOnly
-sed -i "s/Database=elsalix_test;/Database=$database;/" tests/bin/Branonor.ElsaLix.Tests.dll.config
+sed -i -E "s/Database=[^;]*;/Database=$database;/" tests/bin/Branonor.ElsaLix.Tests.dll.config
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 mkdir -p tests/bin/results /tmp/elsalix/testmail
 set +e
