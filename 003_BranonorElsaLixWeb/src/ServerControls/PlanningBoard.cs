@@ -1,19 +1,36 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Globalization;
+using System.Linq;
 using System.Web.Script.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Branonor.ElsaLix.Business;
+using Branonor.ElsaLix.Common;
+using Branonor.ElsaLix.DataModel;
+using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web.ServerControls
 {
     /// <summary>
-    /// The planning board of a release (or of the product backlog), which the page's script
-    /// loads from the web services. It renders a DIV carrying the board's settings as data-
-    /// attributes, and offers the ways the board can group its items.
+    /// The planning board of a release (or of the product backlog, or of all the releases): a column
+    /// per group of the grouping chosen, holding a card per requirement (and task and incident when
+    /// included) of that scope. A card dropped on another column is posted back as a move
+    /// ("TK:12:5": item type, id, group of the column), which sets the item's field of the grouping.
     /// </summary>
     [ToolboxData("<{0}:PlanningBoard runat=server></{0}:PlanningBoard>")]
-    public class PlanningBoard : WebControl
+    public class PlanningBoard : WebControl, IPostBackEventHandler
     {
+        private const string CLASS_NAME = "Branonor.ElsaLix.Web.ServerControls.PlanningBoard::";
+
+        private const string PREFIX_REQUIREMENT = "RQ";
+        private const string PREFIX_TASK = "TK";
+        private const string PREFIX_INCIDENT = "IN";
+
+        /// <summary>The letters of a level of the requirements' INDENT_LEVEL</summary>
+        private const int INDENT_SEGMENT_LENGTH = 3;
         /// <summary>
         /// The ways the board groups its items. The numbers are stored in the user's settings.
         /// </summary>
@@ -308,5 +325,505 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 writer.AddAttribute("data-handlers", new JavaScriptSerializer().Serialize(this.handlers));
             }
         }
+
+        #region The board
+
+        /// <summary>
+        /// A group of the grouping: the key a column and a move name it by, the value the item's field
+        /// gets (null for none), the caption of its column
+        /// </summary>
+        private class Group
+        {
+            public string Key;
+            public int? Value;
+            public string Caption;
+        }
+
+        /// <summary>
+        /// The message of a move that could not be made, shown in the board
+        /// </summary>
+        protected string message = null;
+
+        private List<RequirementView> requirements = null;
+        private List<ReleaseView> releases = null;
+        private List<Group> sharedGroups = null;
+
+        /// <summary>
+        /// The page of the board, with the user, the role and the template of the project
+        /// </summary>
+        private PageLayout PageLayout
+        {
+            get
+            {
+                return (PageLayout)Page;
+            }
+        }
+
+        /// <summary>
+        /// The requirements of the project, in hierarchy order
+        /// </summary>
+        private List<RequirementView> Requirements
+        {
+            get
+            {
+                if (this.requirements == null)
+                {
+                    this.requirements = new RequirementManager().Retrieve(PageLayout.UserId, ProjectId, 1, Int32.MaxValue, null);
+                }
+                return this.requirements;
+            }
+        }
+
+        /// <summary>
+        /// The active releases and iterations of the project
+        /// </summary>
+        private List<ReleaseView> Releases
+        {
+            get
+            {
+                if (this.releases == null)
+                {
+                    this.releases = new ReleaseManager().RetrieveByProjectId(ProjectId, true, true, false);
+                }
+                return this.releases;
+            }
+        }
+
+        /// <summary>
+        /// The release shown and, when it is not an iteration, its iterations
+        /// </summary>
+        private List<ReleaseView> ReleaseAndIterations()
+        {
+            ReleaseView release = Releases.FirstOrDefault(r => r.ReleaseId == ReleaseId);
+            return Releases.Where(r => r.ReleaseId == ReleaseId || (!IsIteration && release != null && r.IsIteration && r.IndentLevel.StartsWith(release.IndentLevel))).ToList();
+        }
+
+        /// <summary>
+        /// Is an item of this release on the board: no release for the product backlog, any release for
+        /// all the releases, else the release shown or one of its iterations
+        /// </summary>
+        private bool InScope(int? releaseId)
+        {
+            if (ReleaseId == -1)
+            {
+                return !releaseId.HasValue;
+            }
+            if (ReleaseId == -2)
+            {
+                return releaseId.HasValue;
+            }
+            return releaseId.HasValue && ReleaseAndIterations().Any(r => r.ReleaseId == releaseId.Value);
+        }
+
+        /// <summary>
+        /// The field of an item type that the grouping sets, null when the type has none
+        /// (ByPackage: the requirement's place in the hierarchy)
+        /// </summary>
+        private string GroupField(string prefix)
+        {
+            switch (GroupBy)
+            {
+                case PlanningGroupByOptions.ByPriority:
+                    return (prefix == PREFIX_REQUIREMENT) ? "ImportanceId" : (prefix == PREFIX_TASK) ? "TaskPriorityId" : "PriorityId";
+                case PlanningGroupByOptions.ByStatus:
+                    return (prefix == PREFIX_REQUIREMENT) ? "RequirementStatusId" : (prefix == PREFIX_TASK) ? "TaskStatusId" : "IncidentStatusId";
+                case PlanningGroupByOptions.ByComponent:
+                    return (prefix == PREFIX_REQUIREMENT) ? "ComponentId" : null;
+                case PlanningGroupByOptions.ByPackage:
+                    return (prefix == PREFIX_REQUIREMENT) ? "IndentLevel" : null;
+                case PlanningGroupByOptions.ByPerson:
+                    return "OwnerId";
+                default:
+                    return (prefix == PREFIX_INCIDENT) ? "ResolvedReleaseId" : "ReleaseId";
+            }
+        }
+
+        /// <summary>
+        /// The groups of an item type (null when the grouping has no field for it). Priorities and
+        /// statuses are lookups of each type, so their groups are named by the lookup's name (a column
+        /// holds the items of every type whose priority or status has that name); the other groups are
+        /// shared by the types and named by their id.
+        /// </summary>
+        private List<Group> Groups(string prefix)
+        {
+            if (GroupField(prefix) == null)
+            {
+                return null;
+            }
+            int projectTemplateId = PageLayout.ProjectTemplateId;
+            List<Group> groups;
+            switch (GroupBy)
+            {
+                case PlanningGroupByOptions.ByPriority:
+                    if (prefix == PREFIX_REQUIREMENT)
+                    {
+                        groups = new RequirementManager().RequirementImportance_Retrieve(projectTemplateId, true).Select(i => NamedGroup(i.ImportanceId, i.Name)).ToList();
+                    }
+                    else if (prefix == PREFIX_TASK)
+                    {
+                        groups = new TaskManager().TaskPriority_Retrieve(projectTemplateId, true).Select(p => NamedGroup(p.TaskPriorityId, p.Name)).ToList();
+                    }
+                    else
+                    {
+                        groups = new IncidentManager().RetrieveIncidentPriorities(projectTemplateId, true).Select(p => NamedGroup(p.PriorityId, p.Name)).ToList();
+                    }
+                    groups.Add(NoneGroup());
+                    return groups;
+                case PlanningGroupByOptions.ByStatus:
+                    if (prefix == PREFIX_REQUIREMENT)
+                    {
+                        return new RequirementManager().RetrieveStatuses().Select(s => NamedGroup(s.RequirementStatusId, s.Name)).ToList();
+                    }
+                    if (prefix == PREFIX_TASK)
+                    {
+                        return new TaskManager().RetrieveStatuses().Select(s => NamedGroup(s.TaskStatusId, s.Name)).ToList();
+                    }
+                    return new IncidentManager().IncidentStatus_Retrieve(projectTemplateId).Select(s => NamedGroup(s.IncidentStatusId, s.Name)).ToList();
+            }
+            if (this.sharedGroups == null)
+            {
+                switch (GroupBy)
+                {
+                    case PlanningGroupByOptions.ByComponent:
+                        groups = new ComponentManager().Component_Retrieve(ProjectId).Select(c => IdGroup(c.ComponentId, c.Name)).ToList();
+                        groups.Add(NoneGroup());
+                        break;
+                    case PlanningGroupByOptions.ByPackage:
+                        groups = Requirements.Where(r => r.IsSummary).Select(r => IdGroup(r.RequirementId, r.ArtifactToken + " " + r.Name)).ToList();
+                        groups.Add(NoneGroup());
+                        break;
+                    case PlanningGroupByOptions.ByPerson:
+                        groups = new UserManager().RetrieveActiveByProjectId(ProjectId).Select(u => IdGroup(u.UserId, u.FullName)).ToList();
+                        groups.Add(NoneGroup());
+                        break;
+                    case PlanningGroupByOptions.ByIteration:
+                        groups = ReleaseAndIterations().Select(r => IdGroup(r.ReleaseId, r.FullName)).ToList();
+                        break;
+                    default:
+                        groups = Releases.Select(r => IdGroup(r.ReleaseId, r.FullName)).ToList();
+                        break;
+                }
+                this.sharedGroups = groups;
+            }
+            return this.sharedGroups;
+        }
+
+        private static Group NamedGroup(int value, string name)
+        {
+            return new Group { Key = name, Value = value, Caption = name };
+        }
+
+        private static Group IdGroup(int value, string caption)
+        {
+            return new Group { Key = value.ToString(CultureInfo.InvariantCulture), Value = value, Caption = caption };
+        }
+
+        private static Group NoneGroup()
+        {
+            return new Group { Key = "", Value = null, Caption = global::Resources.ClientScript.PlanningBoard_UnassignedItems };
+        }
+
+        /// <summary>
+        /// The value of an item's field of the grouping (ByPackage: its parent requirement, null at the top)
+        /// </summary>
+        private int? GroupValue(string prefix, Artifact item)
+        {
+            object value = item.GetType().GetProperty(GroupField(prefix)).GetValue(item, null);
+            if (GroupBy == PlanningGroupByOptions.ByPackage)
+            {
+                string indentLevel = (string)value;
+                string parentLevel = indentLevel.Substring(0, Math.Max(0, indentLevel.Length - INDENT_SEGMENT_LENGTH));
+                RequirementView parent = Requirements.FirstOrDefault(r => r.IndentLevel == parentLevel);
+                return (parent == null) ? (int?)null : parent.RequirementId;
+            }
+            return (int?)value;
+        }
+
+        #endregion
+
+        #region Moves
+
+        /// <summary>
+        /// Moves an item to another group: "RQ:12:5" (item type, id, key of the group). A move that
+        /// cannot be made changes nothing and leaves a message in the board.
+        /// </summary>
+        /// <param name="eventArgument">The move</param>
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            const string METHOD_NAME = "RaisePostBackEvent";
+            Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
+
+            string[] move = (eventArgument ?? "").Split(new char[] { ':' }, 3);
+            int itemId;
+            Dictionary<string, Artifact.ArtifactTypeEnum> artifactTypes = new Dictionary<string, Artifact.ArtifactTypeEnum>
+            {
+                { PREFIX_REQUIREMENT, Artifact.ArtifactTypeEnum.Requirement },
+                { PREFIX_TASK, Artifact.ArtifactTypeEnum.Task },
+                { PREFIX_INCIDENT, Artifact.ArtifactTypeEnum.Incident }
+            };
+            if (move.Length != 3 || !artifactTypes.ContainsKey(move[0]) || !Int32.TryParse(move[1], out itemId))
+            {
+                this.message = global::Resources.Messages.Services_ArtifactNotFound;
+                return;
+            }
+            string prefix = move[0];
+
+            //The user must be allowed to modify that type of item (a system administrator member of the project acts as its administrator)
+            int projectRoleId = PageLayout.ProjectRoleId;
+            if (PageLayout.UserIsAdmin && projectRoleId > 0)
+            {
+                projectRoleId = (int)Project.ProjectRoleEnum.Administrator;
+            }
+            if (new ProjectManager().IsAuthorized(projectRoleId, artifactTypes[prefix], Project.PermissionEnum.Modify) != Project.AuthorizationState.Authorized)
+            {
+                this.message = global::Resources.Messages.Services_NotAuthorizedModifyArtifact;
+                return;
+            }
+
+            //The grouping must have a field for that type, and the column a value of it
+            List<Group> groups = Groups(prefix);
+            Group group = (groups == null) ? null : groups.FirstOrDefault(g => g.Key == move[2]);
+            if (group == null)
+            {
+                this.message = global::Resources.ClientScript.Global_ItemDraggedNotValid;
+                return;
+            }
+
+            try
+            {
+                int userId = PageLayout.UserId;
+                if (prefix == PREFIX_REQUIREMENT && GroupBy == PlanningGroupByOptions.ByPackage)
+                {
+                    //A requirement joins a package before its first child, and goes to the top level at the end of the list
+                    RequirementView requirement = new RequirementManager().RetrieveById2(ProjectId, itemId);
+                    RequirementView package = Requirements.FirstOrDefault(r => r.RequirementId == group.Value);
+                    RequirementView firstChild = (package == null) ? null : Requirements.FirstOrDefault(r => r.IndentLevel.Length == package.IndentLevel.Length + INDENT_SEGMENT_LENGTH && r.IndentLevel.StartsWith(package.IndentLevel));
+                    if (GroupValue(prefix, requirement) != group.Value)
+                    {
+                        new RequirementManager().Move(userId, ProjectId, itemId, (firstChild == null) ? (int?)null : firstChild.RequirementId);
+                    }
+                }
+                else if (prefix == PREFIX_REQUIREMENT)
+                {
+                    RequirementManager requirementManager = new RequirementManager();
+                    Requirement requirement = requirementManager.RetrieveById3(ProjectId, itemId);
+                    SetGroupValue(prefix, requirement, group.Value);
+                    requirementManager.Update(userId, ProjectId, new List<Requirement> { requirement });
+                }
+                else if (prefix == PREFIX_TASK)
+                {
+                    TaskManager taskManager = new TaskManager();
+                    Task task = taskManager.RetrieveById(itemId);
+                    CheckProject(task.ProjectId, task);
+                    task.StartTracking();
+                    SetGroupValue(prefix, task, group.Value);
+                    taskManager.Update(task, userId);
+                }
+                else
+                {
+                    IncidentManager incidentManager = new IncidentManager();
+                    Incident incident = incidentManager.RetrieveById(itemId);
+                    CheckProject(incident.ProjectId, incident);
+                    incident.StartTracking();
+                    SetGroupValue(prefix, incident, group.Value);
+                    incidentManager.Update(incident, userId);
+                }
+            }
+            catch (ArtifactNotExistsException exception)
+            {
+                Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, exception.Message);
+                this.message = global::Resources.Messages.Services_ArtifactNotFound;
+            }
+            catch (OptimisticConcurrencyException exception)
+            {
+                Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, exception.Message);
+                this.message = exception.Message;
+            }
+            catch (InvalidOperationException exception)
+            {
+                //A package moved into itself
+                Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, exception.Message);
+                this.message = global::Resources.ClientScript.Global_ItemDraggedNotValid;
+            }
+
+            //The board shows the data as the move left it
+            this.requirements = null;
+            this.sharedGroups = null;
+            Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
+        }
+
+        /// <summary>
+        /// An item of another project is not found in this one
+        /// </summary>
+        private void CheckProject(int projectId, Artifact item)
+        {
+            if (projectId != ProjectId)
+            {
+                throw new ArtifactNotExistsException(item.ArtifactToken + " is not in project " + ProjectId);
+            }
+        }
+
+        /// <summary>
+        /// Sets an item's field of the grouping
+        /// </summary>
+        private void SetGroupValue(string prefix, Artifact item, int? value)
+        {
+            item.GetType().GetProperty(GroupField(prefix)).SetValue(item, value, null);
+        }
+
+        #endregion
+
+        #region Rendering
+
+        /// <summary>
+        /// Registers the script that posts a card dropped on a column back as a move
+        /// </summary>
+        /// <param name="e">The event arguments</param>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            string postBack = Page.ClientScript.GetPostBackEventReference(this, "@@").Replace("'@@'", "item + ':' + column.getAttribute('data-value')");
+            Page.ClientScript.RegisterClientScriptBlock(typeof(PlanningBoard), ClientID,
+                "function " + ClientID + "_drop(e, column) {\n" +
+                "    e.preventDefault();\n" +
+                "    var item = e.dataTransfer.getData('text');\n" +
+                "    if (item) { " + postBack + "; }\n" +
+                "}\n", true);
+        }
+
+        /// <summary>
+        /// Renders the message of a refused move, then the columns of the groups with their cards
+        /// </summary>
+        /// <param name="writer">The output writer</param>
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (!String.IsNullOrEmpty(this.message))
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, MessageBox.GetCssClass(MessageBox.MessageType.Error));
+                writer.AddAttribute("role", "alert");
+                writer.RenderBeginTag(HtmlTextWriterTag.Div);
+                writer.WriteEncodedText(this.message);
+                writer.RenderEndTag();
+            }
+
+            //The items of the scope, with the groups of their types
+            List<Artifact> items = new List<Artifact>();
+            items.AddRange(Requirements.Where(r => !r.IsSummary && InScope(r.ReleaseId)));
+            if (IncludeTasks)
+            {
+                items.AddRange(new TaskManager().Retrieve(ProjectId, null, true, 1, Int32.MaxValue, null).Where(t => InScope(t.ReleaseId)));
+            }
+            if (IncludeIncidents)
+            {
+                items.AddRange(new IncidentManager().Retrieve(ProjectId, null, true, 1, Int32.MaxValue).Where(i => InScope(i.ResolvedReleaseId)));
+            }
+            Dictionary<string, List<Group>> groupsByType = new Dictionary<string, List<Group>>();
+            foreach (string prefix in new string[] { PREFIX_REQUIREMENT, PREFIX_TASK, PREFIX_INCIDENT })
+            {
+                if (items.Any(i => Prefix(i) == prefix) || prefix == PREFIX_REQUIREMENT)
+                {
+                    groupsByType[prefix] = Groups(prefix);
+                }
+            }
+
+            //A column per group key, in the order of the types; a card in the column of its group
+            List<Group> columns = new List<Group>();
+            foreach (List<Group> groups in groupsByType.Values.Where(g => g != null))
+            {
+                columns.AddRange(groups.Where(g => !columns.Any(c => c.Key == g.Key)));
+            }
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardColumns");
+            writer.RenderBeginTag(HtmlTextWriterTag.Table);
+            writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+            foreach (Group column in columns)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardColumn");
+                writer.AddAttribute("data-value", column.Key);
+                writer.AddAttribute("ondragover", "event.preventDefault()");
+                writer.AddAttribute("ondrop", ClientID + "_drop(event, this)");
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardHeader");
+                writer.RenderBeginTag(HtmlTextWriterTag.Div);
+                writer.WriteEncodedText(column.Caption);
+                writer.RenderEndTag();
+                foreach (Artifact item in items)
+                {
+                    List<Group> groups = groupsByType[Prefix(item)];
+                    Group group = (groups == null) ? null : groups.FirstOrDefault(g => g.Value == GroupValue(Prefix(item), item));
+                    if (group != null && group.Key == column.Key)
+                    {
+                        RenderCard(writer, item);
+                    }
+                }
+                writer.RenderEndTag();
+            }
+            writer.RenderEndTag();
+            writer.RenderEndTag();
+        }
+
+        /// <summary>
+        /// The prefix of an item's type (RQ, TK, IN)
+        /// </summary>
+        private static string Prefix(Artifact item)
+        {
+            return item.ArtifactToken.Substring(0, 2);
+        }
+
+        /// <summary>
+        /// Renders the card of an item: its token and name; with the details, its owner and estimate;
+        /// with the test cases, those that cover a requirement
+        /// </summary>
+        private void RenderCard(HtmlTextWriter writer, Artifact item)
+        {
+            string name = (string)item.GetType().GetProperty("Name").GetValue(item, null);
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardCard");
+            writer.AddAttribute("draggable", "true");
+            writer.AddAttribute("data-item", Prefix(item) + ":" + item.ArtifactId.ToString(CultureInfo.InvariantCulture));
+            writer.AddAttribute("ondragstart", "event.dataTransfer.setData('text', this.getAttribute('data-item'))");
+            writer.RenderBeginTag(HtmlTextWriterTag.Div);
+            writer.RenderBeginTag(HtmlTextWriterTag.B);
+            writer.WriteEncodedText(item.ArtifactToken);
+            writer.RenderEndTag();
+            writer.Write(" ");
+            writer.WriteEncodedText(name);
+            if (IncludeDetails)
+            {
+                string owner = (string)item.GetType().GetProperty("OwnerName").GetValue(item, null);
+                string estimate;
+                RequirementView requirement = item as RequirementView;
+                if (requirement != null)
+                {
+                    estimate = requirement.EstimatePoints.HasValue ? requirement.EstimatePoints.Value.ToString("0.#", CultureInfo.CurrentCulture) + " " + global::Resources.Main.Global_Points : "";
+                }
+                else
+                {
+                    int? effort = (int?)item.GetType().GetProperty("EstimatedEffort").GetValue(item, null);
+                    estimate = effort.HasValue ? (effort.Value / 60.0M).ToString("0.#", CultureInfo.CurrentCulture) + " " + global::Resources.Fields.Hours : "";
+                }
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardDetails");
+                writer.RenderBeginTag(HtmlTextWriterTag.Div);
+                writer.WriteEncodedText(global::Resources.Fields.Owner + ": " + (owner ?? "-") + ", " + global::Resources.Fields.Estimate + ": " + (estimate == "" ? "-" : estimate));
+                writer.RenderEndTag();
+            }
+            if (IncludeTestCases && item is RequirementView)
+            {
+                List<TestCase> testCases = new TestCaseManager().RetrieveCoveredByRequirementId(ProjectId, item.ArtifactId);
+                if (testCases.Count > 0)
+                {
+                    writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardTestCases");
+                    writer.RenderBeginTag(HtmlTextWriterTag.Ul);
+                    foreach (TestCase testCase in testCases)
+                    {
+                        writer.RenderBeginTag(HtmlTextWriterTag.Li);
+                        writer.WriteEncodedText(testCase.ArtifactToken + " " + testCase.Name);
+                        writer.RenderEndTag();
+                    }
+                    writer.RenderEndTag();
+                }
+            }
+            writer.RenderEndTag();
+        }
+
+        #endregion
     }
 }
