@@ -31,6 +31,14 @@ namespace Branonor.ElsaLix.Web.ServerControls
 
         /// <summary>The letters of a level of the requirements' INDENT_LEVEL</summary>
         private const int INDENT_SEGMENT_LENGTH = 3;
+
+        /// <summary>The types of the items a move names, by prefix</summary>
+        private static readonly Dictionary<string, Artifact.ArtifactTypeEnum> ARTIFACT_TYPES = new Dictionary<string, Artifact.ArtifactTypeEnum>
+        {
+            { PREFIX_REQUIREMENT, Artifact.ArtifactTypeEnum.Requirement },
+            { PREFIX_TASK, Artifact.ArtifactTypeEnum.Task },
+            { PREFIX_INCIDENT, Artifact.ArtifactTypeEnum.Incident }
+        };
         /// <summary>
         /// The ways the board groups its items. The numbers are stored in the user's settings.
         /// </summary>
@@ -555,13 +563,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 
             string[] move = (eventArgument ?? "").Split(new char[] { ':' }, 3);
             int itemId;
-            Dictionary<string, Artifact.ArtifactTypeEnum> artifactTypes = new Dictionary<string, Artifact.ArtifactTypeEnum>
-            {
-                { PREFIX_REQUIREMENT, Artifact.ArtifactTypeEnum.Requirement },
-                { PREFIX_TASK, Artifact.ArtifactTypeEnum.Task },
-                { PREFIX_INCIDENT, Artifact.ArtifactTypeEnum.Incident }
-            };
-            if (move.Length != 3 || !artifactTypes.ContainsKey(move[0]) || !Int32.TryParse(move[1], out itemId))
+            if (move.Length != 3 || !ARTIFACT_TYPES.ContainsKey(move[0]) || !Int32.TryParse(move[1], out itemId))
             {
                 this.message = global::Resources.Messages.Services_ArtifactNotFound;
                 return;
@@ -574,7 +576,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             {
                 projectRoleId = (int)Project.ProjectRoleEnum.Administrator;
             }
-            if (new ProjectManager().IsAuthorized(projectRoleId, artifactTypes[prefix], Project.PermissionEnum.Modify) != Project.AuthorizationState.Authorized)
+            if (new ProjectManager().IsAuthorized(projectRoleId, ARTIFACT_TYPES[prefix], Project.PermissionEnum.Modify) != Project.AuthorizationState.Authorized)
             {
                 this.message = global::Resources.Messages.Services_NotAuthorizedModifyArtifact;
                 return;
@@ -598,7 +600,12 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     RequirementView requirement = new RequirementManager().RetrieveById2(ProjectId, itemId);
                     RequirementView package = Requirements.FirstOrDefault(r => r.RequirementId == group.Value);
                     RequirementView firstChild = (package == null) ? null : Requirements.FirstOrDefault(r => r.IndentLevel.Length == package.IndentLevel.Length + INDENT_SEGMENT_LENGTH && r.IndentLevel.StartsWith(package.IndentLevel));
-                    if (GroupValue(prefix, requirement) != group.Value)
+                    if (package != null && package.IndentLevel.StartsWith(requirement.IndentLevel))
+                    {
+                        //A package cannot go into itself
+                        this.message = global::Resources.ClientScript.Global_ItemDraggedNotValid;
+                    }
+                    else if (GroupValue(prefix, requirement) != group.Value)
                     {
                         new RequirementManager().Move(userId, ProjectId, itemId, (firstChild == null) ? (int?)null : firstChild.RequirementId);
                     }
@@ -638,12 +645,6 @@ namespace Branonor.ElsaLix.Web.ServerControls
             {
                 Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, exception.Message);
                 this.message = exception.Message;
-            }
-            catch (InvalidOperationException exception)
-            {
-                //A package moved into itself
-                Logger.LogWarningEvent(CLASS_NAME + METHOD_NAME, exception.Message);
-                this.message = global::Resources.ClientScript.Global_ItemDraggedNotValid;
             }
 
             //The board shows the data as the move left it
@@ -706,24 +707,17 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 writer.RenderEndTag();
             }
 
-            //The items of the scope, with the groups of their types
-            List<Artifact> items = new List<Artifact>();
-            items.AddRange(Requirements.Where(r => !r.IsSummary && InScope(r.ReleaseId)));
-            if (IncludeTasks)
+            //The groups of the types shown, and the items of the scope whose type has a field for the grouping
+            Dictionary<string, List<Group>> groupsByType = new Dictionary<string, List<Group>>();
+            groupsByType[PREFIX_REQUIREMENT] = Groups(PREFIX_REQUIREMENT);
+            List<Artifact> items = new List<Artifact>(Requirements.Where(r => !r.IsSummary && InScope(r.ReleaseId)));
+            if (IncludeTasks && (groupsByType[PREFIX_TASK] = Groups(PREFIX_TASK)) != null)
             {
                 items.AddRange(new TaskManager().Retrieve(ProjectId, null, true, 1, Int32.MaxValue, null).Where(t => InScope(t.ReleaseId)));
             }
-            if (IncludeIncidents)
+            if (IncludeIncidents && (groupsByType[PREFIX_INCIDENT] = Groups(PREFIX_INCIDENT)) != null)
             {
                 items.AddRange(new IncidentManager().Retrieve(ProjectId, null, true, 1, Int32.MaxValue).Where(i => InScope(i.ResolvedReleaseId)));
-            }
-            Dictionary<string, List<Group>> groupsByType = new Dictionary<string, List<Group>>();
-            foreach (string prefix in new string[] { PREFIX_REQUIREMENT, PREFIX_TASK, PREFIX_INCIDENT })
-            {
-                if (items.Any(i => Prefix(i) == prefix) || prefix == PREFIX_REQUIREMENT)
-                {
-                    groupsByType[prefix] = Groups(prefix);
-                }
             }
 
             //A column per group key, in the order of the types; a card in the column of its group
@@ -731,6 +725,15 @@ namespace Branonor.ElsaLix.Web.ServerControls
             foreach (List<Group> groups in groupsByType.Values.Where(g => g != null))
             {
                 columns.AddRange(groups.Where(g => !columns.Any(c => c.Key == g.Key)));
+            }
+            List<KeyValuePair<string, Artifact>> cards = new List<KeyValuePair<string, Artifact>>();
+            foreach (Artifact item in items)
+            {
+                Group group = groupsByType[Prefix(item)].FirstOrDefault(g => g.Value == GroupValue(Prefix(item), item));
+                if (group != null)
+                {
+                    cards.Add(new KeyValuePair<string, Artifact>(group.Key, item));
+                }
             }
             writer.AddAttribute(HtmlTextWriterAttribute.Class, "PlanningBoardColumns");
             writer.RenderBeginTag(HtmlTextWriterTag.Table);
@@ -746,14 +749,9 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 writer.WriteEncodedText(column.Caption);
                 writer.RenderEndTag();
-                foreach (Artifact item in items)
+                foreach (KeyValuePair<string, Artifact> card in cards.Where(c => c.Key == column.Key))
                 {
-                    List<Group> groups = groupsByType[Prefix(item)];
-                    Group group = (groups == null) ? null : groups.FirstOrDefault(g => g.Value == GroupValue(Prefix(item), item));
-                    if (group != null && group.Key == column.Key)
-                    {
-                        RenderCard(writer, item);
-                    }
+                    RenderCard(writer, card.Value);
                 }
                 writer.RenderEndTag();
             }
