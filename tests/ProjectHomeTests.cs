@@ -227,5 +227,23 @@ namespace Branonor.ElsaLix.Tests
             StringAssert.IsMatch("alert-danger\" role=\"alert\">\\s*Services_NotAuthorizedModifyArtifact", observer.Body);
             Assert.AreEqual(priority, Sql("SELECT TASK_PRIORITY_ID FROM TST_TASK WHERE TASK_ID = @p0", this.taskId));
         }
+
+        [Test]
+        public void RichTextPopups_OpenWithTheirEditorScript()
+        {
+            foreach (string popup in new[] { "FullScreenIE", "FullScreenMz" })
+            {
+                this.site.Get("/RichText/popups/" + popup + ".aspx");
+                Assert.AreEqual(200, this.site.Status, popup);
+                StringAssert.Contains("<head><script src=\"/WebResource.axd?d=", this.site.Body, popup);
+            }
+        }
+
+        [Test]
+        public void IncidentSelector_SendsTheUserToTheProjectsIncidentList()
+        {
+            this.site.Get("/IncidentSelector.ashx?projectId=" + this.projectId);
+            StringAssert.EndsWith("/" + this.projectId + "/Incident/List.aspx", this.site.Url);
+        }
     }
 }
