@@ -456,7 +456,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
         public static void PopulateTestCase(int projectId, RemoteTestCase remoteTestCase, TestCaseFolderHierarchyView testCaseFolder)
         {
             remoteTestCase.Name = testCaseFolder.Name;
-            remoteTestCase.ProjectId = testCaseFolder.ProjectId;
             remoteTestCase.ProjectId = projectId;
             remoteTestCase.TestCaseId = testCaseFolder.TestCaseFolderId;
             remoteTestCase.Active = true;
@@ -487,7 +486,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
         public static void PopulateTestSet(int projectId, RemoteTestSet remoteTestSet, TestSetFolderHierarchyView testSetFolder)
         {
             remoteTestSet.Name = testSetFolder.Name;
-            remoteTestSet.ProjectId = testSetFolder.ProjectId;
             remoteTestSet.ProjectId = projectId;
             remoteTestSet.TestSetId = testSetFolder.TestSetFolderId;
         }
@@ -506,7 +504,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestStep.SampleData = testStep.SampleData;
             remoteTestStep.LinkedTestCaseId = testStep.LinkedTestCaseId;
             remoteTestStep.LastUpdateDate = testStep.LastUpdateDate;
-            remoteTestStep.ProjectId = testStep.ProjectId;
             remoteTestStep.ProjectId = projectId;
         }
 
@@ -531,7 +528,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestRun.StartDate = testRun.StartDate;
             remoteTestRun.EndDate = testRun.EndDate;
             remoteTestRun.BuildId = testRun.BuildId;
-            remoteTestRun.ProjectId = testRun.ProjectId;
             remoteTestRun.ProjectId = projectId;
         }
 
@@ -552,7 +548,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestRun.StartDate = testRun.StartDate;
             remoteTestRun.EndDate = testRun.EndDate;
             remoteTestRun.BuildId = testRun.BuildId;
-            remoteTestRun.ProjectId = testRun.ProjectId;
             remoteTestRun.ProjectId = projectId;
         }
 
@@ -585,7 +580,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestRun.StartDate = testRun.StartDate;
             remoteTestRun.EndDate = testRun.EndDate;
             remoteTestRun.BuildId = testRun.BuildId;
-            remoteTestRun.ProjectId = testRun.ProjectId;
             remoteTestRun.ProjectId = projectId;
             if (testRun.TestRunFormatId.HasValue)
             {
@@ -625,7 +619,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestRun.StartDate = testRun.StartDate;
             remoteTestRun.EndDate = testRun.EndDate;
             remoteTestRun.BuildId = testRun.BuildId;
-            remoteTestRun.ProjectId = testRun.ProjectId;
             remoteTestRun.ProjectId = projectId;
             if (testRun.TestRunFormatId.HasValue)
             {
@@ -650,7 +643,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0.DataObjects
             remoteTestRun.StartDate = testRun.StartDate;
             remoteTestRun.EndDate = testRun.EndDate;
             remoteTestRun.BuildId = testRun.BuildId;
-            remoteTestRun.ProjectId = testRun.ProjectId;
             remoteTestRun.ProjectId = projectId;
             remoteTestRun.TestRunSteps = PopulateTestRunSteps(testRun);
         }
