@@ -354,6 +354,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 
         private List<RequirementView> requirements = null;
         private List<ReleaseView> releases = null;
+        private List<ReleaseView> releaseAndIterations = null;
         private List<Group> sharedGroups = null;
 
         /// <summary>
@@ -402,8 +403,12 @@ namespace Branonor.ElsaLix.Web.ServerControls
         /// </summary>
         private List<ReleaseView> ReleaseAndIterations()
         {
-            ReleaseView release = Releases.FirstOrDefault(r => r.ReleaseId == ReleaseId);
-            return Releases.Where(r => r.ReleaseId == ReleaseId || (!IsIteration && release != null && r.IsIteration && r.IndentLevel.StartsWith(release.IndentLevel))).ToList();
+            if (this.releaseAndIterations == null)
+            {
+                ReleaseView release = Releases.FirstOrDefault(r => r.ReleaseId == ReleaseId);
+                this.releaseAndIterations = Releases.Where(r => r.ReleaseId == ReleaseId || (!IsIteration && release != null && r.IsIteration && r.IndentLevel.StartsWith(release.IndentLevel))).ToList();
+            }
+            return this.releaseAndIterations;
         }
 
         /// <summary>
@@ -729,7 +734,9 @@ namespace Branonor.ElsaLix.Web.ServerControls
             List<KeyValuePair<string, Artifact>> cards = new List<KeyValuePair<string, Artifact>>();
             foreach (Artifact item in items)
             {
-                Group group = groupsByType[Prefix(item)].FirstOrDefault(g => g.Value == GroupValue(Prefix(item), item));
+                string prefix = Prefix(item);
+                int? value = GroupValue(prefix, item);
+                Group group = groupsByType[prefix].FirstOrDefault(g => g.Value == value);
                 if (group != null)
                 {
                     cards.Add(new KeyValuePair<string, Artifact>(group.Key, item));
