@@ -5,7 +5,6 @@ using System.Web;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Attributes;
-using Branonor.ElsaLix.Web.Classes;
 using Npgsql;
 
 namespace Branonor.ElsaLix.Web
@@ -197,13 +196,13 @@ namespace Branonor.ElsaLix.Web
         #region Event handlers
 
         /// <summary>
-        /// Lets in only the administrators the page is for, and records the user in the session
+        /// Before the page's own Load (and its postback events): lets in only the administrators the page is for, and
+        /// records the user in the session
         /// </summary>
-        /// <param name="sender">The page</param>
         /// <param name="e">The event arguments</param>
-        protected void Page_Load(object sender, EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
-            const string METHOD_NAME = CLASS_NAME + "Page_Load";
+            const string METHOD_NAME = CLASS_NAME + "OnLoad";
             Logger.LogEnteringEvent(METHOD_NAME);
 
             if (Profile.UserId > 0)
@@ -215,10 +214,11 @@ namespace Branonor.ElsaLix.Web
             if (!IsAuthorized())
             {
                 Logger.LogExitingEvent(METHOD_NAME);
-                Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.SystemHome) + "?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + HttpUtility.UrlEncode(global::Resources.Messages.GlobalNavigation_NotHavePermissionToView), true);
+                RedirectNotPermittedToView();
             }
 
             Logger.LogExitingEvent(METHOD_NAME);
+            base.OnLoad(e);
         }
 
         /// <summary>

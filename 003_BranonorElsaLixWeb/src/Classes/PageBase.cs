@@ -1,6 +1,8 @@
 using System;
+using System.Web;
 using System.Web.Security;
 using Branonor.ElsaLix.Common;
+using Branonor.ElsaLix.Web.Classes;
 
 namespace Branonor.ElsaLix.Web
 {
@@ -79,6 +81,14 @@ namespace Branonor.ElsaLix.Web
                 }
             }
             base.OnInit(e);
+        }
+
+        /// <summary>
+        /// Sends the user back to the start page with the message that he may not view the page (ends the request)
+        /// </summary>
+        protected void RedirectNotPermittedToView()
+        {
+            Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.SystemHome) + "?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + HttpUtility.UrlEncode(global::Resources.Messages.GlobalNavigation_NotHavePermissionToView), true);
         }
 
         /// <summary>

@@ -12,8 +12,9 @@ namespace Branonor.ElsaLix.Web
     /// <summary>
     /// The base of the pages of a project: the current project (from the address, else the one of the session,
     /// else the one the user last opened), the user's role in it, and the settings the user keeps for it.
-    /// Its Page_Load records the user and project in the session ('userId', 'projectId', 'projectRoleId' and the
-    /// project's name) and remembers the project as the one the user last opened.
+    /// Before the page's own Load it turns away a user who is no member of the project, records the user and project
+    /// in the session ('userId', 'projectId', 'projectRoleId' and the project's name) and remembers the project as the
+    /// one the user last opened.
     /// </summary>
     public class PageLayout : PageBase
     {
@@ -142,14 +143,22 @@ namespace Branonor.ElsaLix.Web
         #region Event handlers
 
         /// <summary>
-        /// Records the user and project in the session and remembers the project as the one last opened
+        /// Before the page's own Load: turns away a user who is no member of the current project (a system
+        /// administrator is let in), records the user and project in the session and remembers the project as the
+        /// one last opened
         /// </summary>
-        /// <param name="sender">The page</param>
         /// <param name="e">The event arguments</param>
-        protected void Page_Load(object sender, EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
-            const string METHOD_NAME = CLASS_NAME + "Page_Load";
+            const string METHOD_NAME = CLASS_NAME + "OnLoad";
             Logger.LogEnteringEvent(METHOD_NAME);
+
+            bool projectExists = ProjectId > 0 && ProjectName != null;
+            if (projectExists && ProjectRoleId < 1 && !UserIsAdmin)
+            {
+                Logger.LogExitingEvent(METHOD_NAME);
+                RedirectNotPermittedToView();
+            }
 
             if (Context.Session != null)
             {
@@ -158,7 +167,7 @@ namespace Branonor.ElsaLix.Web
                     Context.Session[SESSION_USER_ID] = UserId;
                     Context.Session[SESSION_USER_IS_ADMIN] = UserIsAdmin;
                 }
-                if (ProjectId > 0 && ProjectName != null)
+                if (projectExists)
                 {
                     Context.Session[SESSION_PROJECT_ID] = ProjectId;
                     Context.Session[SESSION_PROJECT_ROLE_ID] = ProjectRoleId;
@@ -167,13 +176,14 @@ namespace Branonor.ElsaLix.Web
             }
 
             //Remember the project as the one the user last opened
-            if (UserId > 0 && ProjectId > 0 && ProjectName != null && Profile.LastOpenedProjectId != ProjectId)
+            if (UserId > 0 && projectExists && Profile.LastOpenedProjectId != ProjectId)
             {
                 Profile.LastOpenedProjectId = ProjectId;
                 Profile.Save();
             }
 
             Logger.LogExitingEvent(METHOD_NAME);
+            base.OnLoad(e);
         }
 
         #endregion
@@ -241,7 +251,7 @@ namespace Branonor.ElsaLix.Web
             }
             else
             {
-                Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.SystemHome) + "?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + HttpUtility.UrlEncode(global::Resources.Messages.GlobalNavigation_NotHavePermissionToView), true);
+                RedirectNotPermittedToView();
             }
         }
 
