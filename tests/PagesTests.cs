@@ -186,6 +186,7 @@ namespace Branonor.ElsaLix.Tests
             site.Get(url);
             Assert.AreEqual(200, site.Status, url + ": " + site.Body);
             StringAssert.EndsWith(TURNED_AWAY, site.Url, url);
+            Assert.AreEqual("alert-danger: " + global::Resources.Messages.GlobalNavigation_NotHavePermissionToView, site.MessageBox(), url);
         }
 
         [Test]
