@@ -247,7 +247,7 @@ namespace Branonor.ElsaLix.Tests
             Assert.IsFalse(manager.Workflow_Retrieve(TEMPLATE_ID, true).Any(w => w.TaskWorkflowId == copy.TaskWorkflowId));
 
             manager.Workflow_Delete(copy.TaskWorkflowId);
-            Assert.Throws<ArtifactNotExistsException>(() => manager.Workflow_RetrieveById(copy.TaskWorkflowId));
+            Assert.IsNull(manager.Workflow_RetrieveById(copy.TaskWorkflowId));
             Assert.AreEqual(1, manager.Workflow_RetrieveById(source.TaskWorkflowId, true).Transitions.Count);
 
             //A workflow that a task type uses is kept

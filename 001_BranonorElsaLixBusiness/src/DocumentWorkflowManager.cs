@@ -29,12 +29,24 @@ namespace Branonor.ElsaLix.Business
         private SortedList<string, string> activeFlags;
 
         /// <summary>
+        /// Retrieves the document workflows of a project template
+        /// </summary>
+        /// <param name="projectTemplateId">The project template</param>
+        /// <param name="activeOnly">Only the active workflows</param>
+        /// <returns>The workflows, by name</returns>
+        public List<DocumentWorkflow> Workflow_Retrieve(int projectTemplateId, bool activeOnly)
+        {
+            return Query<DocumentWorkflow>("SELECT * FROM TST_DOCUMENT_WORKFLOW WHERE PROJECT_TEMPLATE_ID = @ProjectTemplateId AND (NOT @ActiveOnly OR IS_ACTIVE) ORDER BY NAME, DOCUMENT_WORKFLOW_ID",
+                new { ProjectTemplateId = projectTemplateId, ActiveOnly = activeOnly });
+        }
+
+        /// <summary>
         /// Retrieves a document workflow
         /// </summary>
         /// <param name="workflowId">The workflow</param>
         /// <param name="includeTransitions">Should its transitions (with their statuses and roles) be loaded</param>
         /// <param name="activeOnly">Only an active workflow is returned</param>
-        /// <exception cref="ArtifactNotExistsException">No such workflow</exception>
+        /// <returns>The workflow, null if there is no such (active) workflow</returns>
         public DocumentWorkflow Workflow_RetrieveById(int workflowId, bool includeTransitions = false, bool activeOnly = false)
         {
             const string METHOD_NAME = "Workflow_RetrieveById";
@@ -42,11 +54,7 @@ namespace Branonor.ElsaLix.Business
 
             DocumentWorkflow workflow = QueryFirst<DocumentWorkflow>("SELECT * FROM TST_DOCUMENT_WORKFLOW WHERE DOCUMENT_WORKFLOW_ID = @Id AND (NOT @ActiveOnly OR IS_ACTIVE)",
                 new { Id = workflowId, ActiveOnly = activeOnly });
-            if (workflow == null)
-            {
-                throw new ArtifactNotExistsException("Document workflow " + workflowId + " does not exist");
-            }
-            if (includeTransitions)
+            if (workflow != null && includeTransitions)
             {
                 foreach (DocumentWorkflowTransition transition in Query<DocumentWorkflowTransition>(
                     "SELECT * FROM TST_DOCUMENT_WORKFLOW_TRANSITION WHERE DOCUMENT_WORKFLOW_ID = @Id ORDER BY INPUT_DOCUMENT_STATUS_ID, NAME, WORKFLOW_TRANSITION_ID", new { Id = workflowId }))

@@ -65,22 +65,32 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
+        /// Retrieves the workflows of a project template
+        /// </summary>
+        /// <param name="projectTemplateId">The project template</param>
+        /// <param name="activeOnly">Only the active workflows</param>
+        /// <returns>The workflows, by name</returns>
+        public List<RiskWorkflow> Workflow_Retrieve(int projectTemplateId, bool activeOnly)
+        {
+            const string METHOD_NAME = "Workflow_Retrieve";
+            Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
+            List<RiskWorkflow> workflows = store.RetrieveWorkflows(projectTemplateId, activeOnly);
+            Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
+            return workflows;
+        }
+
+        /// <summary>
         /// Retrieves a workflow
         /// </summary>
         /// <param name="workflowId">The workflow</param>
         /// <param name="includeTransitions">Include its transitions (with their roles)</param>
         /// <param name="activeOnly">Only if the workflow is active</param>
-        /// <returns>The workflow</returns>
-        /// <exception cref="ArtifactNotExistsException">No such (active) workflow</exception>
+        /// <returns>The workflow, null if there is no such (active) workflow</returns>
         public RiskWorkflow Workflow_RetrieveById(int workflowId, bool includeTransitions = false, bool activeOnly = false)
         {
             const string METHOD_NAME = "Workflow_RetrieveById";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
-            RiskWorkflow workflow = store.RetrieveWorkflowById(workflowId, includeTransitions);
-            if (activeOnly && !workflow.IsActive)
-            {
-                throw new ArtifactNotExistsException("Workflow " + workflowId + " is not active");
-            }
+            RiskWorkflow workflow = store.RetrieveWorkflowById(workflowId, includeTransitions, activeOnly);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return workflow;
         }

@@ -205,17 +205,12 @@ namespace Branonor.ElsaLix.Business
         /// <param name="workflowId">The workflow</param>
         /// <param name="includeTransitions">Include its transitions (with their roles)</param>
         /// <param name="activeOnly">Only if the workflow is active</param>
-        /// <returns>The workflow</returns>
-        /// <exception cref="ArtifactNotExistsException">No such (active) workflow</exception>
+        /// <returns>The workflow, null if there is no such (active) workflow</returns>
         public TaskWorkflow Workflow_RetrieveById(int workflowId, bool includeTransitions = false, bool activeOnly = false)
         {
             const string METHOD_NAME = "Workflow_RetrieveById";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
-            TaskWorkflow workflow = store.RetrieveWorkflowById(workflowId, includeTransitions);
-            if (activeOnly && !workflow.IsActive)
-            {
-                throw new ArtifactNotExistsException("Workflow " + workflowId + " is not active");
-            }
+            TaskWorkflow workflow = store.RetrieveWorkflowById(workflowId, includeTransitions, activeOnly);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return workflow;
         }

@@ -46,7 +46,7 @@ namespace Branonor.ElsaLix.Business
         {
             const string METHOD_NAME = "Workflow_GetDefault";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
-            Workflow workflow = store.RetrieveWorkflowById(store.GetDefault(projectTemplateId), false);
+            Workflow workflow = store.RetrieveWorkflowById(store.GetDefault(projectTemplateId), false, false);
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return workflow;
         }

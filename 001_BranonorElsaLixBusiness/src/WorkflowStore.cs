@@ -77,16 +77,12 @@ namespace Branonor.ElsaLix.Business
                 new { ProjectTemplateId = projectTemplateId, ActiveOnly = activeOnly });
         }
 
-        /// <summary>A workflow, optionally with its transitions (and their roles)</summary>
-        /// <exception cref="ArtifactNotExistsException">No such workflow</exception>
-        public TWorkflow RetrieveWorkflowById(int workflowId, bool includeTransitions)
+        /// <summary>A workflow, optionally with its transitions (and their roles); null if there is no such (active) workflow</summary>
+        public TWorkflow RetrieveWorkflowById(int workflowId, bool includeTransitions, bool activeOnly)
         {
-            TWorkflow workflow = ManagerBase.QueryFirst<TWorkflow>("SELECT * FROM " + workflowTable + " WHERE " + workflowKey + " = @WorkflowId", new { WorkflowId = workflowId });
-            if (workflow == null)
-            {
-                throw new ArtifactNotExistsException("Workflow " + workflowId + " does not exist");
-            }
-            if (includeTransitions)
+            TWorkflow workflow = ManagerBase.QueryFirst<TWorkflow>("SELECT * FROM " + workflowTable + " WHERE " + workflowKey + " = @WorkflowId AND (IS_ACTIVE OR NOT @ActiveOnly)",
+                new { WorkflowId = workflowId, ActiveOnly = activeOnly });
+            if (workflow != null && includeTransitions)
             {
                 IList transitions = (IList)typeof(TWorkflow).GetProperty("Transitions").GetValue(workflow, null);
                 foreach (TTransition transition in RetrieveTransitions("WTN." + workflowKey + " = @WorkflowId", new { WorkflowId = workflowId }))
@@ -148,7 +144,11 @@ namespace Branonor.ElsaLix.Business
         /// </summary>
         public TWorkflow CopyWorkflow(int sourceWorkflowId)
         {
-            TWorkflow source = RetrieveWorkflowById(sourceWorkflowId, false);
+            TWorkflow source = RetrieveWorkflowById(sourceWorkflowId, false, false);
+            if (source == null)
+            {
+                throw new ArtifactNotExistsException("Workflow " + sourceWorkflowId + " does not exist");
+            }
             TWorkflow copy = InsertWorkflow((int)GetValue(source, "PROJECT_TEMPLATE_ID"), General.Global_CopyOf + " " + (string)GetValue(source, "NAME"), false, false);
             int workflowId = (int)GetValue(copy, workflowKey);
 
