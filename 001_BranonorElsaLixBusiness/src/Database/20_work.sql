@@ -24,7 +24,7 @@ INSERT INTO TST_EXECUTION_STATUS (EXECUTION_STATUS_ID, NAME, IS_ACTIVE, POSITION
     (5, 'Blocked', TRUE, 5),
     (6, 'Caution', TRUE, 6);
 
--- Requirement.RequirementStatusEnum
+-- Requirement.RequirementStatusEnum (the others numbered as the Requirement_Status_N resources name them)
 CREATE TABLE TST_REQUIREMENT_STATUS
 (
     REQUIREMENT_STATUS_ID INTEGER NOT NULL PRIMARY KEY,
@@ -33,7 +33,10 @@ CREATE TABLE TST_REQUIREMENT_STATUS
     POSITION INTEGER NOT NULL
 );
 INSERT INTO TST_REQUIREMENT_STATUS (REQUIREMENT_STATUS_ID, NAME, IS_ACTIVE, POSITION) VALUES
-    (1, 'Requested', TRUE, 1);
+    (1, 'Requested', TRUE, 1),
+    (2, 'Planned', TRUE, 2),
+    (3, 'In Progress', TRUE, 3),
+    (4, 'Completed', TRUE, 4);
 
 -- Release.ReleaseStatusEnum
 CREATE TABLE TST_RELEASE_STATUS
@@ -74,7 +77,7 @@ INSERT INTO TST_BUILD_STATUS (BUILD_STATUS_ID, NAME, IS_ACTIVE) VALUES
     (7, 'Failed', TRUE),
     (8, 'Abandoned', TRUE);
 
--- Task.TaskStatusEnum
+-- Task.TaskStatusEnum, then the In Progress and Completed statuses the Task_Need...ForInProgress/ForCompleted messages name
 CREATE TABLE TST_TASK_STATUS
 (
     TASK_STATUS_ID INTEGER NOT NULL PRIMARY KEY,
@@ -83,7 +86,9 @@ CREATE TABLE TST_TASK_STATUS
     POSITION INTEGER NOT NULL
 );
 INSERT INTO TST_TASK_STATUS (TASK_STATUS_ID, NAME, IS_ACTIVE, POSITION) VALUES
-    (1, 'Not Started', TRUE, 1);
+    (1, 'Not Started', TRUE, 1),
+    (2, 'In Progress', TRUE, 2),
+    (3, 'Completed', TRUE, 3);
 
 -- TestCase.TestCaseStatusEnum
 CREATE TABLE TST_TEST_CASE_STATUS
@@ -1250,6 +1255,12 @@ ALTER TABLE TST_TEST_RUN ADD FOREIGN KEY (AUTOMATION_ATTACHMENT_ID) REFERENCES T
 -- The lookups of the default template (TST_PROJECT_TEMPLATE 1, with its default workflows), as the first
 -- commit made them for a new project
 -- ---------------------------------------------------------------------------------------------------------
+
+-- Risk statuses, for the default risk workflow to move a risk from one to the other
+INSERT INTO TST_RISK_STATUS (RISK_STATUS_ID, PROJECT_TEMPLATE_ID, NAME, IS_ACTIVE, POSITION) VALUES
+    (1, 1, 'Open', TRUE, 1),
+    (2, 1, 'Closed', TRUE, 2);
+SELECT setval(pg_get_serial_sequence('tst_risk_status', 'risk_status_id'), (SELECT MAX(RISK_STATUS_ID) FROM TST_RISK_STATUS));
 
 -- Incident statuses: name, open, default (old Project.Insert: New, Open, Assigned, Resolved, Closed, ...)
 INSERT INTO TST_INCIDENT_STATUS (INCIDENT_STATUS_ID, PROJECT_TEMPLATE_ID, NAME, IS_ACTIVE, IS_OPEN_STATUS, IS_DEFAULT, POSITION) VALUES
