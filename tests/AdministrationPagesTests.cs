@@ -338,35 +338,69 @@ namespace Branonor.ElsaLix.Tests
             Assert.IsFalse(names.Any(n => n.Value == newName));
         }
 
-        [Test]
-        public void WorkflowDetails_AddAndDeleteATransition()
+        [TestCase("Task", 1, 2, "In Progress")]
+        [TestCase("Risk", 1, 2, "Closed")]
+        public void WorkflowDetails_AddAndDeleteATransition(string artifact, int sourceStatusId, int destinationStatusId, string destinationName)
         {
             //Bad input: a transition without a name
-            Open("/pt/1/Administration/TaskWorkflowDetails.aspx?workflowId=1");
+            Open("/pt/1/Administration/" + artifact + "WorkflowDetails.aspx?workflowId=1");
+            StringAssert.Contains("Default Workflow", this.site.Body);
             List<string> before = TransitionIds();
-            PostBack(new Dictionary<string, string>
+            Dictionary<string, string> values = new Dictionary<string, string>
             {
-                { CONTENT + "hdnSourceStep", "1" }, { CONTENT + "ddlDestinationStep", "1" }, { CONTENT + "txtTransitionName", "" }, { CONTENT + "btnAdd", "Add" }
-            });
+                { CONTENT + "hdnSourceStep", sourceStatusId.ToString() }, { CONTENT + "ddlDestinationStep", destinationStatusId.ToString() },
+                { CONTENT + "txtTransitionName", "" }, { CONTENT + "btnAdd", "Add" }
+            };
+            PostBack(values);
             StringAssert.Contains(HttpUtility.HtmlEncode(global::Resources.Messages.Admin_WorkflowTransition_NameRequired), this.site.Body);
             CollectionAssert.AreEqual(before, TransitionIds());
 
-            //Add, then delete
-            PostBack(new Dictionary<string, string>
-            {
-                { CONTENT + "hdnSourceStep", "1" }, { CONTENT + "ddlDestinationStep", "1" }, { CONTENT + "txtTransitionName", "Start again" }, { CONTENT + "btnAdd", "Add" }
-            });
+            //Add (between two statuses), then delete
+            values[CONTENT + "txtTransitionName"] = "Move on";
+            PostBack(values);
             StringAssert.Contains("alert-info: " + global::Resources.Messages.Admin_WorkflowDetails_AddSuccess, this.site.MessageBox());
             string added = TransitionIds().Except(before).Single();
-            StringAssert.Contains("Start again (WT" + added + ")", this.site.Body);
+            StringAssert.IsMatch("Move on \\(WT" + added + "\\)</a>\\s*&gt; " + destinationName, this.site.Body);
             PostBack(null, this.site.PostBackTargets("btnDeleteTransition")[TransitionIds().IndexOf(added)]);
             CollectionAssert.AreEqual(before, TransitionIds());
+        }
 
-            //The release and risk workflows show their steps
-            Open("/pt/1/Administration/ReleaseWorkflowDetails.aspx?workflowId=1");
-            StringAssert.Contains("Default Workflow", this.site.Body);
-            Open("/pt/1/Administration/RiskWorkflowDetails.aspx?workflowId=1");
-            StringAssert.Contains("Default Workflow", this.site.Body);
+        [Test]
+        public void AdministrationHome_ShowsTheMessageHandedToIt_AndLeadsToEachAdministrationPage()
+        {
+            //The global navigation's Administration link opens the home
+            Open("/MyPage.aspx");
+            Match administration = Regex.Match(this.site.Body, "<a href=\"([^\"]*)\">" + global::Resources.Main.GlobalNavigation_Administration + "</a>");
+            Assert.IsTrue(administration.Success, this.site.Body);
+            Open(HttpUtility.HtmlDecode(administration.Groups[1].Value));
+            List<string> links = Regex.Matches(this.site.Body, "href=\"(/(Administration|pt|pg)/[^\"]*)\"").Cast<Match>()
+                .Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)).Distinct().ToList();
+            CollectionAssert.IsSubsetOf(new[]
+            {
+                "/Administration/TestingSettings.aspx", "/pt/1/Administration/TaskWorkflows.aspx", "/pt/1/Administration/ReleaseWorkflowDetails.aspx?workflowId=1",
+                "/pt/1/Administration/RiskWorkflowDetails.aspx?workflowId=1", "/pt/1/Administration/DocumentWorkflowTransition.aspx?workflowId=1&workflowTransitionId=1",
+                "/pg/1/Administration/MembershipAdd.aspx"
+            }, links);
+            foreach (string link in links)
+            {
+                Open(link);
+                StringAssert.DoesNotContain("Exception", this.site.Body, link);
+            }
+
+            //A page that has no template to work on sends the user to the (template's) home with its message
+            Open("/Administration/ProjectTemplate/TaskWorkflows.aspx");
+            StringAssert.Contains("alert-danger: " + global::Resources.Messages.Admin_SelectProjectTemplate, this.site.MessageBox());
+            StringAssert.Contains("/pt/1/Administration/TaskWorkflows.aspx", this.site.Body);
+        }
+
+        [TestCase("Release")]
+        [TestCase("Risk")]
+        public void WorkflowDetails_AnUnknownWorkflowSendsTheUserBackToTheWorkflowList(string artifact)
+        {
+            //(the list pages are not in the program yet: the redirect is what the details page answers)
+            this.site.Get("/pt/1/Administration/" + artifact + "WorkflowDetails.aspx?workflowId=999999");
+            StringAssert.EndsWith("/pt/1/Administration/" + artifact + "Workflows.aspx", this.site.Url);
+            StringAssert.DoesNotContain("ArtifactNotExistsException", this.site.Body);
         }
 
         [TestCase("Task", 1, 1)]
@@ -516,6 +550,26 @@ namespace Branonor.ElsaLix.Tests
             saved.MarkAsDeleted();
             groupManager.SaveUserMembership(new List<ProjectGroupUser> { saved });
             Assert.IsFalse(groupManager.RetrieveUserMembership(DEFAULT_PROJECT_GROUP_ID).Any(m => m.UserId == userId));
+        }
+
+        [Test]
+        public void TemplateInsert_GivesTheNewTemplateItsOwnRiskStatuses()
+        {
+            TemplateManager templateManager = new TemplateManager();
+            RiskManager riskManager = new RiskManager();
+            int projectTemplateId = templateManager.Insert("Risks " + Guid.NewGuid().ToString("N").Substring(0, 8), null, true);
+            try
+            {
+                List<RiskStatus> defaults = riskManager.RiskStatus_Retrieve(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID, true);
+                List<RiskStatus> own = riskManager.RiskStatus_Retrieve(projectTemplateId, true);
+                Assert.GreaterOrEqual(own.Count, 2);
+                CollectionAssert.AreEqual(defaults.Select(s => s.Name), own.Select(s => s.Name));
+                CollectionAssert.IsEmpty(own.Select(s => s.RiskStatusId).Intersect(defaults.Select(s => s.RiskStatusId)));
+            }
+            finally
+            {
+                templateManager.Delete(1, projectTemplateId);
+            }
         }
 
         [Test]

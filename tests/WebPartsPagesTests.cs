@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Branonor.ElsaLix.Common;
 using Npgsql;
 using NUnit.Framework;
@@ -11,47 +10,22 @@ namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
     /// The pages and web parts that wait on the web parts stand-in, through the site started by start.sh (on the
-    /// port of the administration pages' tests; the tests' database): MembershipAdd adds a user to a
-    /// program; LockedOutUsers and RecentBuilds, which no page places yet, on a page the test puts in the web root
-    /// for its run (a WebPartManagerEx and a WebPartZoneEx holding the two controls)
+    /// port of the administration pages' tests; the tests' database): MembershipAdd adds a user to a program; the
+    /// administration home lists the locked-out users; the program home lists the program's recent builds
     /// </summary>
     [TestFixture]
     public class WebPartsPagesTests
     {
         private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
         private const string CONTENT = "ctl00$cplMainContent$";
-        private const string TEST_PAGE = "WebPartsTestPage.aspx";
-
-        private const string TEST_PAGE_MARKUP =
-            "<%@ Page Language=\"C#\" AutoEventWireup=\"true\" %>\n" +
-            "<%@ Register TagPrefix=\"uc\" TagName=\"LockedOutUsers\" Src=\"~/UserControls/WebParts/Administration/LockedOutUsers.ascx\" %>\n" +
-            "<%@ Register TagPrefix=\"uc\" TagName=\"RecentBuilds\" Src=\"~/UserControls/WebParts/ProjectGroupHome/RecentBuilds.ascx\" %>\n" +
-            "<script runat=\"server\">\n" +
-            "    protected void Page_Load(object sender, EventArgs e)\n" +
-            "    {\n" +
-            "        prtManager.WebPartDrillDown += delegate(object s, System.Web.UI.WebControls.WebParts.WebPartEventArgs a) { lblDrillDown.Text = \"DrillDown=\" + a.WebPart.Title; };\n" +
-            "    }\n" +
-            "</script>\n" +
-            "<html><body><form id=\"frm\" runat=\"server\">\n" +
-            "<asp:ScriptManager ID=\"ajxScriptManager\" runat=\"server\" />\n" +
-            "<tstsc:WebPartManagerEx ID=\"prtManager\" runat=\"server\" />\n" +
-            "<asp:Label ID=\"lblDrillDown\" runat=\"server\" />\n" +
-            "<tstsc:WebPartZoneEx ID=\"prtZone\" runat=\"server\"><ZoneTemplate>\n" +
-            "<uc:LockedOutUsers ID=\"ucLockedOutUsers\" runat=\"server\" Title=\"Locked Out Users\" />\n" +
-            "<uc:RecentBuilds ID=\"ucRecentBuilds\" runat=\"server\" Title=\"Recent Builds\" />\n" +
-            "</ZoneTemplate></tstsc:WebPartZoneEx>\n" +
-            "</form></body></html>\n";
 
         private string root;
-        private string testPage;
         private AdministrationSiteClient site;
 
         [OneTimeSetUp]
         public void StartTheSiteAndLogIn()
         {
             this.root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
-            this.testPage = Path.Combine(this.root, "003_BranonorElsaLixWeb", "src", TEST_PAGE);
-            File.WriteAllText(this.testPage, TEST_PAGE_MARKUP);
             AdministrationPagesSiteTests.Run(this.root, "./start.sh", "");
 
             this.site = new AdministrationSiteClient("http://127.0.0.1:" + PORT);
@@ -68,10 +42,6 @@ namespace Branonor.ElsaLix.Tests
         [OneTimeTearDown]
         public void StopTheSite()
         {
-            if (this.testPage != null)
-            {
-                File.Delete(this.testPage);
-            }
             if (this.root != null)
             {
                 AdministrationPagesSiteTests.Run(this.root, "./stop.sh", "--web-only");
@@ -167,20 +137,20 @@ namespace Branonor.ElsaLix.Tests
             }
             Assert.AreEqual(true, Sql("SELECT IS_LOCKED FROM TST_USER WHERE USER_ID = @p0", userId));
 
-            //The web part lists him in its zone, under its title, with a link to his details
-            this.site.Get("/" + TEST_PAGE);
+            //The administration home lists him in its web part, under its title, with a link to his details
+            this.site.Get("/Administration/Default.aspx");
             Assert.AreEqual(200, this.site.Status, this.site.Body);
-            StringAssert.Contains(">Locked Out Users</a>", this.site.Body);
+            StringAssert.Contains(">" + global::Resources.Main.Admin_LockedOutUsers + "</a>", this.site.Body);
             StringAssert.Contains("UserDetailsEdit.aspx?userId=" + userId + "\">" + userName + "</a>", this.site.Body);
 
             //Unlocked (as the membership provider's UnlockUser does), he is no longer listed
             Sql("UPDATE TST_USER SET IS_LOCKED = FALSE, FAILED_PASSWORD_ATTEMPT_COUNT = 0 WHERE USER_ID = @p0", userId);
-            this.site.Get("/" + TEST_PAGE);
+            this.site.Get("/Administration/Default.aspx");
             StringAssert.DoesNotContain(userName, this.site.Body);
         }
 
         [Test]
-        public void RecentBuilds_ListsTheProgramsBuilds_AndItsTitleDrillsDown()
+        public void ProgramHome_ListsTheProgramsRecentBuilds()
         {
             int programId = CreateProgram();
             int projectId = (int)Sql("INSERT INTO TST_PROJECT (PROJECT_GROUP_ID, PROJECT_TEMPLATE_ID, NAME) SELECT @p0, MIN(PROJECT_TEMPLATE_ID), 'Web parts project' FROM TST_PROJECT_TEMPLATE RETURNING PROJECT_ID", programId);
@@ -189,19 +159,14 @@ namespace Branonor.ElsaLix.Tests
             int buildId = (int)Sql("INSERT INTO TST_BUILD (PROJECT_ID, RELEASE_ID, BUILD_STATUS_ID, NAME, CREATION_DATE, LAST_UPDATE_DATE) VALUES (@p0, @p1, 7, 'Web parts build', NOW(), NOW()) RETURNING BUILD_ID", projectId, releaseId);
             try
             {
-                //The program's build: its project, release, name linked to its page, failed status
-                this.site.Get("/" + TEST_PAGE + "?projectGroupId=" + programId);
+                //The program's home lists its build: its project, release, name linked to its page, failed status
+                this.site.Get("/pg/" + programId + ".aspx");
                 Assert.AreEqual(200, this.site.Status, this.site.Body);
                 StringAssert.Contains(">PR" + projectId + "</a>", this.site.Body);
                 StringAssert.Contains("<td>7.7.7</td>", this.site.Body);
                 StringAssert.Contains(projectId + "/Build/" + buildId + ".aspx\">Web parts build</a>", this.site.Body);
                 StringAssert.Contains("<td class=\"BuildStatusFailed\">", this.site.Body);
-
-                //Its title posts back and raises the manager's drill-down for the part
-                Match title = Regex.Match(this.site.Body, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;([^&]*)&#39;\\)\">Recent Builds</a>");
-                Assert.IsTrue(title.Success, this.site.Body);
-                this.site.PostBack(new Dictionary<string, string> { { "__EVENTARGUMENT", title.Groups[2].Value } }, title.Groups[1].Value);
-                StringAssert.Contains("DrillDown=Recent Builds", this.site.Body);
+                StringAssert.Contains(">" + global::Resources.Main.ProjectHome_RecentBuilds + "</a>", this.site.Body);
             }
             finally
             {
