@@ -3,7 +3,7 @@
 # elsalix_test); ends with "N passed, N failed". Arguments go to nunit3-console (e.g. --where "class =~ Pages").
 set -euo pipefail
 cd "$(dirname "$0")"
-scripts/deps.sh
+scripts/deps.sh --browser
 database=${ELSALIX_TEST_DATABASE:-elsalix_test}
 scripts/db.sh "$database" --fresh
 dotnet build ElsaLix.sln -nologo -v q -clp:ErrorsOnly

@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Installs what the build, the tests and the start need (idempotent), and brings up PostgreSQL.
+# Installs what the build, the tests and the start need (idempotent), and brings up PostgreSQL; the tests call it with
+# --browser.
 set -euo pipefail
 need=()
 command -v mono >/dev/null 2>&1 || need+=(mono-complete)
@@ -7,9 +8,11 @@ command -v fastcgi-mono-server4 >/dev/null 2>&1 || need+=(mono-fastcgi-server4)
 command -v nginx >/dev/null 2>&1 || need+=(nginx-light)
 command -v pg_ctlcluster >/dev/null 2>&1 || need+=(postgresql)
 command -v git >/dev/null 2>&1 || need+=(git)
-# Headless chromium and its driver, for the tests that run a page's script in the browser
-command -v chromium >/dev/null 2>&1 || need+=(chromium)
-command -v chromedriver >/dev/null 2>&1 || need+=(chromium-driver)
+# --browser: headless chromium and its driver, for the tests that run a page's script in the browser
+if [ "${1:-}" = "--browser" ]; then
+    command -v chromium >/dev/null 2>&1 || need+=(chromium)
+    command -v chromedriver >/dev/null 2>&1 || need+=(chromium-driver)
+fi
 if [ ${#need[@]} -gt 0 ]; then
     export DEBIAN_FRONTEND=noninteractive
     apt-get update -qq
