@@ -14,7 +14,8 @@ namespace Branonor.ElsaLix.Tests
     /// The project home dashboard (ProjectHome.aspx and its widgets) and the requirements list page through the site
     /// started by start.sh (on the port of the administration pages' tests; the tests' database), on a project
     /// the test makes with a requirement, an open incident and a task late in starting, and a git repository of two
-    /// revisions as the site's source code (the setting it replaces is put back)
+    /// revisions as its source code (a repository per project: the other projects have none; the setting it replaces
+    /// is put back)
     /// </summary>
     [TestFixture]
     public class ProjectHomeTests
@@ -22,6 +23,7 @@ namespace Branonor.ElsaLix.Tests
         private static readonly string PORT = Environment.GetEnvironmentVariable("ELSALIX_TEST_PORT") ?? "8193";
         private const string CONTENT = "ctl00$cplMainContent$";
         private const string GRID = CONTENT + "grdRequirementsList$";
+        private const string HOME = "ctl00$ctl00$cplMainContent$cplMainContent$";
         private string root;
         private AdministrationSiteClient site;
         private int projectId;
@@ -47,24 +49,49 @@ namespace Branonor.ElsaLix.Tests
             }
         }
 
+        /// <summary>Makes a project (default template and group) of which the administrator is a member</summary>
+        private int NewProject(string name)
+        {
+            int newProjectId = (int)Sql("INSERT INTO TST_PROJECT (PROJECT_GROUP_ID, PROJECT_TEMPLATE_ID, NAME) VALUES (1, 1, @p0) RETURNING PROJECT_ID", name + " " + this.suffix);
+            Sql("INSERT INTO TST_PROJECT_USER (PROJECT_ID, USER_ID, PROJECT_ROLE_ID) VALUES (@p0, 1, 1)", newProjectId);
+            return newProjectId;
+        }
+
+        /// <summary>Makes a release of a project</summary>
+        private static int NewRelease(int projectId)
+        {
+            DateTime now = DateTime.UtcNow;
+            return (int)Sql("INSERT INTO TST_RELEASE (PROJECT_ID, CREATOR_ID, INDENT_LEVEL, NAME, VERSION_NUMBER, START_DATE, END_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@p0, 1, 'AAA', 'Release', '1.0', @p1, @p2, @p1, @p1, @p1) RETURNING RELEASE_ID", projectId, now, now.AddDays(30));
+        }
+
+        /// <summary>Makes a task of a release (or none) that should have started yesterday</summary>
+        private static int NewTaskLateStarting(int projectId, int? releaseId, string name)
+        {
+            DateTime now = DateTime.UtcNow;
+            return (int)Sql("INSERT INTO TST_TASK (PROJECT_ID, RELEASE_ID, TASK_STATUS_ID, TASK_TYPE_ID, CREATOR_ID, NAME, START_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
+                "VALUES (@p0, @p1, 1, (SELECT MIN(TASK_TYPE_ID) FROM TST_TASK_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p2, @p3, @p4, @p4, @p4) RETURNING TASK_ID",
+                projectId, (object)releaseId ?? DBNull.Value, name, now.AddDays(-1), now);
+        }
+
         [OneTimeSetUp]
         public void StartTheSiteMakeAProjectAndLogIn()
         {
             //A project (default template and group) of which the administrator is a member, with a requirement,
             //an incident opened 20 days ago and a task that should have started yesterday
             this.suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
-            this.projectId = (int)Sql("INSERT INTO TST_PROJECT (PROJECT_GROUP_ID, PROJECT_TEMPLATE_ID, NAME) VALUES (1, 1, @p0) RETURNING PROJECT_ID", "Home " + this.suffix);
-            Sql("INSERT INTO TST_PROJECT_USER (PROJECT_ID, USER_ID, PROJECT_ROLE_ID) VALUES (@p0, 1, 1)", this.projectId);
+            this.projectId = NewProject("Home");
             DateTime now = DateTime.UtcNow;
             this.requirementId = (int)Sql("INSERT INTO TST_REQUIREMENT (PROJECT_ID, REQUIREMENT_STATUS_ID, REQUIREMENT_TYPE_ID, AUTHOR_ID, INDENT_LEVEL, NAME, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
                 "VALUES (@p0, 1, (SELECT MIN(REQUIREMENT_TYPE_ID) FROM TST_REQUIREMENT_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, 'AAA', @p1, @p2, @p2, @p2) RETURNING REQUIREMENT_ID", this.projectId, "Req " + this.suffix, now);
             Sql("INSERT INTO TST_INCIDENT (PROJECT_ID, INCIDENT_STATUS_ID, INCIDENT_TYPE_ID, OPENER_ID, NAME, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
                 "VALUES (@p0, 1, (SELECT MIN(INCIDENT_TYPE_ID) FROM TST_INCIDENT_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p1, @p2, @p3, @p3)", this.projectId, "Inc " + this.suffix, now.AddDays(-20), now);
-            this.taskId = (int)Sql("INSERT INTO TST_TASK (PROJECT_ID, TASK_STATUS_ID, TASK_TYPE_ID, CREATOR_ID, NAME, START_DATE, CREATION_DATE, LAST_UPDATE_DATE, CONCURRENCY_DATE) " +
-                "VALUES (@p0, 1, (SELECT MIN(TASK_TYPE_ID) FROM TST_TASK_TYPE WHERE PROJECT_TEMPLATE_ID = 1), 1, @p1, @p2, @p3, @p3, @p3) RETURNING TASK_ID", this.projectId, "Task " + this.suffix, now.AddDays(-1), now);
+            this.taskId = NewTaskLateStarting(this.projectId, null, "Task " + this.suffix);
 
-            //The source code: a file and a readme added, then the file changed (read by the site when it starts)
-            this.repositoryPath = Path.Combine(Path.GetTempPath(), "elsalix-home-" + this.suffix);
+            //The source code: a file and a readme added, then the file changed (read by the site when it starts); the
+            //other projects have no repository
+            string repositoryPathOfEachProject = Path.Combine(Path.GetTempPath(), "elsalix-home-" + this.suffix + "-{ProjectId}");
+            this.repositoryPath = repositoryPathOfEachProject.Replace("{ProjectId}", this.projectId.ToString());
             Directory.CreateDirectory(Path.Combine(this.repositoryPath, "src"));
             File.WriteAllText(Path.Combine(this.repositoryPath, "src", "Hello.cs"), "class Hello { }\n");
             File.WriteAllText(Path.Combine(this.repositoryPath, "README.txt"), "Hello\n");
@@ -74,7 +101,7 @@ namespace Branonor.ElsaLix.Tests
             File.WriteAllText(Path.Combine(this.repositoryPath, "src", "Hello.cs"), "class Hello { void Greet() { } }\n");
             ProjectPagesTests.Git(this.repositoryPath, "-c", "user.name=Bob Fixer", "-c", "user.email=bob@example.com", "commit", "-q", "-a", "-m", "Greet " + this.suffix);
             this.savedRepositoryPath = Sql("SELECT VALUE FROM TST_GLOBAL_SETTING WHERE NAME = 'SourceCode_RepositoryPath'");
-            Sql("INSERT INTO TST_GLOBAL_SETTING (NAME, VALUE) VALUES ('SourceCode_RepositoryPath', @p0) ON CONFLICT (NAME) DO UPDATE SET VALUE = EXCLUDED.VALUE", this.repositoryPath);
+            Sql("INSERT INTO TST_GLOBAL_SETTING (NAME, VALUE) VALUES ('SourceCode_RepositoryPath', @p0) ON CONFLICT (NAME) DO UPDATE SET VALUE = EXCLUDED.VALUE", repositoryPathOfEachProject);
 
             this.root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
             AdministrationPagesSiteTests.Run(this.root, "./start.sh", "");
@@ -226,6 +253,27 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(200, observer.Status, observer.Body);
             StringAssert.IsMatch("alert-danger\" role=\"alert\">\\s*Services_NotAuthorizedModifyArtifact", observer.Body);
             Assert.AreEqual(priority, Sql("SELECT TASK_PRIORITY_ID FROM TST_TASK WHERE TASK_ID = @p0", this.taskId));
+        }
+
+        [Test]
+        public void ProjectHome_ChoosingAReleaseShowsItsFiguresAndAWidgetThatCannotLoadGivesItsMessage()
+        {
+            //A project without source code repository, with a task late in starting in its release and one in no release
+            int homeProjectId = NewProject("Home releases");
+            int releaseId = NewRelease(homeProjectId);
+            NewTaskLateStarting(homeProjectId, releaseId, "In release " + this.suffix);
+            NewTaskLateStarting(homeProjectId, null, "In no release " + this.suffix);
+            this.site.Get("/" + homeProjectId + ".aspx");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.IsMatch("alert-danger: .*SourceCodeCommits", this.site.MessageBox());
+            StringAssert.Contains("In no release " + this.suffix, this.site.Body);
+
+            //The release chosen, the widgets show its tasks, and the source code widget its message again
+            this.site.PostBack(new Dictionary<string, string> { { HOME + "ddlSelectRelease", releaseId.ToString() } }, HOME + "ddlSelectRelease");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            StringAssert.IsMatch("alert-danger: .*SourceCodeCommits", this.site.MessageBox());
+            StringAssert.Contains("In release " + this.suffix, this.site.Body);
+            StringAssert.DoesNotContain("In no release " + this.suffix, this.site.Body);
         }
 
         [Test]

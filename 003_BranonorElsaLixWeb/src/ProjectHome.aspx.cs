@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text;
+using System.Collections;
 using System.Collections.Generic;
 
 using Branonor.ElsaLix.Business;
@@ -274,6 +275,15 @@ namespace Branonor.ElsaLix.Web
             prtManager.WebPartDrillDown += new WebPartEventHandler(prtManager_WebPartDrillDown);
             ddlSelectRelease.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.ReleaseList, this.ProjectId, -2);
 
+            //The widgets show their errors in the page's message box
+            foreach (WebPart webPart in prtManager.WebParts)
+            {
+                if (webPart is GenericWebPart && ((GenericWebPart)webPart).ChildControl is WebPartBase)
+                {
+                    ((WebPartBase)((GenericWebPart)webPart).ChildControl).Message = lblMessage;
+                }
+            }
+
             if (!this.IsPostBack)
             {
                 //Assign values
@@ -468,10 +478,58 @@ namespace Branonor.ElsaLix.Web
         private void prtManager_WebPartAdded(object sender, WebPartEventArgs e)
         {
             //Load data on the newly added widget
-            if (((GenericWebPart)e.WebPart).ChildControl is IWebPartReloadable)
+            this.LoadWidget((GenericWebPart)e.WebPart);
+        }
+
+        /// <summary>
+        /// Loads the data of a widget that can be reloaded. A widget that cannot load shows its message, as on its
+        /// first load.
+        /// </summary>
+        private void LoadWidget(GenericWebPart webPart)
+        {
+            if (webPart.ChildControl is IWebPartReloadable)
             {
-                ((IWebPartReloadable)((GenericWebPart)e.WebPart).ChildControl).LoadAndBindData();
+                try
+                {
+                    ((IWebPartReloadable)webPart.ChildControl).LoadAndBindData();
+                }
+                catch (Exception exception)
+                {
+                    Logger.LogErrorEvent(CLASS_NAME + "LoadWidget", exception);
+                    lblMessage.Text = Resources.Messages.Global_UnableToLoad + " '" + webPart.Title + "'";
+                    lblMessage.Type = MessageBox.MessageType.Error;
+                }
             }
+        }
+
+        /// <summary>
+        /// The release whose figures the widgets show: the one chosen in the project home's release selector (null
+        /// for all the releases)
+        /// </summary>
+        /// <param name="page">The page of the widget</param>
+        public static int? GetSelectedReleaseId(Page page)
+        {
+            PageLayout pageLayout = page as PageLayout;
+            int releaseId = (pageLayout == null) ? -1 : pageLayout.GetProjectSetting("ProjectHome.GeneralSettings", "SelectedReleaseId", -1);
+            return (releaseId < 1) ? (int?)null : releaseId;
+        }
+
+        /// <summary>
+        /// The filters that keep the items of the release chosen in the project home's release selector (null for
+        /// all the releases)
+        /// </summary>
+        /// <param name="page">The page of the widget</param>
+        /// <param name="fieldName">The field of the items that holds their release</param>
+        public static Hashtable GetReleaseFilters(Page page, string fieldName)
+        {
+            int? releaseId = GetSelectedReleaseId(page);
+            if (!releaseId.HasValue)
+            {
+                return null;
+            }
+            Hashtable filters = new Hashtable();
+            filters.Add(fieldName, releaseId.Value);
+            return filters;
         }
 
         private void prtManager_DisplayModeChanged(object sender, WebPartDisplayModeEventArgs e)
@@ -623,9 +681,9 @@ namespace Branonor.ElsaLix.Web
             {
                 // Only widgets that implement IWebPartReloadable are refreshed. Other widgets keep
                 // their data until the next full load.
-                if (webPart is GenericWebPart && ((GenericWebPart)webPart).ChildControl is IWebPartReloadable)
+                if (webPart is GenericWebPart)
                 {
-                    ((IWebPartReloadable)((GenericWebPart)webPart).ChildControl).LoadAndBindData();
+                    this.LoadWidget((GenericWebPart)webPart);
                 }
             }
 

@@ -64,9 +64,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the open incidents of the project
+            //Load the open incidents of the project (detected in the release chosen on the page)
             IncidentManager incidentManager = new IncidentManager();
-            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue).Where(i => i.IncidentStatusIsOpenStatus).ToList();
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "DetectedReleaseId")).Where(i => i.IncidentStatusIsOpenStatus).ToList();
             //Count them in bands of AGING_INTERVAL days up to AGING_RANGE days, the older ones in the last band
             DateTime now = DateTime.UtcNow;
             var rows = new List<object>();

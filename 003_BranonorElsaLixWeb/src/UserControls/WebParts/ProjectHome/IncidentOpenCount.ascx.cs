@@ -62,9 +62,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the open incidents of the project
+            //Load the open incidents of the project (detected in the release chosen on the page)
             IncidentManager incidentManager = new IncidentManager();
-            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue).Where(i => i.IncidentStatusIsOpenStatus).ToList();
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "DetectedReleaseId")).Where(i => i.IncidentStatusIsOpenStatus).ToList();
             var rows = incidents.GroupBy(i => i.PriorityName ?? "-").OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdIncidentOpenCount.DataSource = rows;
             this.grdIncidentOpenCount.DataBind();

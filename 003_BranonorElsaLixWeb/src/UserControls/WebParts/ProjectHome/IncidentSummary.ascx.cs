@@ -62,9 +62,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the incidents of the project
+            //Load the incidents of the project (detected in the release chosen on the page)
             IncidentManager incidentManager = new IncidentManager();
-            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue);
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "DetectedReleaseId"));
             var rows = incidents.GroupBy(i => i.IncidentStatusName).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdIncidentSummary.DataSource = rows;
             this.grdIncidentSummary.DataBind();

@@ -88,9 +88,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the open incidents of the project
+            //Load the open incidents of the project (detected in the release chosen on the page)
             IncidentManager incidentManager = new IncidentManager();
-            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue).Where(i => i.IncidentStatusIsOpenStatus).ToList();
+            List<IncidentView> incidents = incidentManager.Retrieve(this.ProjectId, "IncidentId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "DetectedReleaseId")).Where(i => i.IncidentStatusIsOpenStatus).ToList();
             List<IncidentView> rows;
             if (this.OrganizeBy == OpenIssueOrganizeBy.Severity)
             {

@@ -74,8 +74,8 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the risks of the project and the names of their statuses
-            List<Risk> risks = ManagerBase.Query<Risk>("SELECT * FROM TST_RISK WHERE PROJECT_ID = @ProjectId AND NOT IS_DELETED ORDER BY RISK_ID", new { ProjectId = this.ProjectId });
+            //Load the risks of the project (of the release chosen on the page) and the names of their statuses
+            List<Risk> risks = ManagerBase.Query<Risk>("SELECT * FROM TST_RISK WHERE PROJECT_ID = @ProjectId AND NOT IS_DELETED AND (@ReleaseId::INTEGER IS NULL OR RELEASE_ID = @ReleaseId) ORDER BY RISK_ID", new { ProjectId = this.ProjectId, ReleaseId = ProjectHome3.GetSelectedReleaseId(Page) });
             Dictionary<int, string> statuses = new RiskManager().RiskStatus_Retrieve(this.ProjectTemplateId, false).ToDictionary(s => s.RiskStatusId, s => s.Name);
             var rows = risks.Select(r => new { RiskId = r.RiskId, Name = r.Name, Status = statuses.ContainsKey(r.RiskStatusId) ? statuses[r.RiskStatusId] : "", CreationDate = r.CreationDate }).ToList();
             this.grdOpenRisks.DataSource = rows;

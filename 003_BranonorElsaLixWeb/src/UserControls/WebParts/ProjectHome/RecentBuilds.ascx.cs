@@ -63,9 +63,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the builds of the project (all its releases), newest first
+            //Load the builds of the release chosen on the page (of all the releases if none), newest first
             BuildManager buildManager = new BuildManager();
-            List<BuildView> rows = buildManager.RetrieveForRelease(this.ProjectId, null, 0).OrderByDescending(b => b.LastUpdateDate).Take(ROWS_TO_DISPLAY).ToList();
+            List<BuildView> rows = buildManager.RetrieveForRelease(this.ProjectId, ProjectHome3.GetSelectedReleaseId(Page), 0).OrderByDescending(b => b.LastUpdateDate).Take(ROWS_TO_DISPLAY).ToList();
             this.grdRecentBuilds.DataSource = rows;
             this.grdRecentBuilds.DataBind();
         }

@@ -62,9 +62,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the tasks of the project
+            //Load the tasks of the project (of the release chosen on the page)
             TaskManager taskManager = new TaskManager();
-            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, null);
+            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             DateTime now = DateTime.UtcNow;
             var rows = tasks.Where(t => t.ReleaseId.HasValue)
                 .GroupBy(t => t.ReleaseVersionNumber)

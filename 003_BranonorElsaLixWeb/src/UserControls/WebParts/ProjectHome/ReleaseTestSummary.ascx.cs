@@ -62,10 +62,11 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the releases of the project and count the test cases mapped to each
+            //Load the releases of the project (the one chosen on the page) and count the test cases mapped to each
             ReleaseManager releaseManager = new ReleaseManager();
             TestCaseManager testCaseManager = new TestCaseManager();
-            List<ReleaseView> releases = releaseManager.RetrieveByProjectId(this.ProjectId, false, true, false);
+            int? releaseId = ProjectHome3.GetSelectedReleaseId(Page);
+            List<ReleaseView> releases = releaseManager.RetrieveByProjectId(this.ProjectId, false, true, false).Where(r => releaseId == null || r.ReleaseId == releaseId).ToList();
             var rows = releases.Select(r => new { Name = r.FullName, Count = testCaseManager.RetrieveMappedByReleaseId(this.ProjectId, r.ReleaseId).Count }).ToList();
             this.grdReleaseTestSummary.DataSource = rows;
             this.grdReleaseTestSummary.DataBind();

@@ -74,9 +74,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the requirements of the project
+            //Load the requirements of the project (of the release chosen on the page)
             RequirementManager requirementManager = new RequirementManager();
-            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, null);
+            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             var rows = requirements.GroupBy(r => r.RequirementTypeName).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdRequirementGraphs.DataSource = rows;
             this.grdRequirementGraphs.DataBind();

@@ -74,9 +74,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the requirements of the project
+            //Load the requirements of the project (of the release chosen on the page)
             RequirementManager requirementManager = new RequirementManager();
-            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, null);
+            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             //Count the incidents linked to each requirement (links in either direction)
             List<int> linkedRequirementIds = ManagerBase.QueryValues<int>(
                 "SELECT CASE WHEN SOURCE_ARTIFACT_TYPE_ID = @RequirementType THEN SOURCE_ARTIFACT_ID ELSE DEST_ARTIFACT_ID END FROM TST_ARTIFACT_LINK " +

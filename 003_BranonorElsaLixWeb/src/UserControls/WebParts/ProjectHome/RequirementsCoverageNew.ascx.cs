@@ -74,9 +74,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the requirements of the project
+            //Load the requirements of the project (of the release chosen on the page)
             RequirementManager requirementManager = new RequirementManager();
-            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, null);
+            List<RequirementView> requirements = requirementManager.Retrieve(this.CurrentUserId, this.ProjectId, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             //Covered: at least one test case maps to the requirement
             List<int> coveredIds = ManagerBase.QueryValues<int>("SELECT DISTINCT RTC.REQUIREMENT_ID FROM TST_REQUIREMENT_TEST_CASE RTC INNER JOIN TST_REQUIREMENT REQ ON REQ.REQUIREMENT_ID = RTC.REQUIREMENT_ID WHERE REQ.PROJECT_ID = @ProjectId",
                 new { ProjectId = this.ProjectId });

@@ -74,8 +74,8 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the risks of the project and count them by status
-            List<Risk> risks = ManagerBase.Query<Risk>("SELECT * FROM TST_RISK WHERE PROJECT_ID = @ProjectId AND NOT IS_DELETED", new { ProjectId = this.ProjectId });
+            //Load the risks of the project (of the release chosen on the page) and count them by status
+            List<Risk> risks = ManagerBase.Query<Risk>("SELECT * FROM TST_RISK WHERE PROJECT_ID = @ProjectId AND NOT IS_DELETED AND (@ReleaseId::INTEGER IS NULL OR RELEASE_ID = @ReleaseId)", new { ProjectId = this.ProjectId, ReleaseId = ProjectHome3.GetSelectedReleaseId(Page) });
             Dictionary<int, string> statuses = new RiskManager().RiskStatus_Retrieve(this.ProjectTemplateId, false).ToDictionary(s => s.RiskStatusId, s => s.Name);
             var rows = risks.GroupBy(r => statuses.ContainsKey(r.RiskStatusId) ? statuses[r.RiskStatusId] : "").OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdRisksSummary.DataSource = rows;

@@ -62,9 +62,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the tasks of the project
+            //Load the tasks of the project (of the release chosen on the page)
             TaskManager taskManager = new TaskManager();
-            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, null);
+            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             var rows = tasks.GroupBy(t => t.TaskStatusName).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdTaskGraphs.DataSource = rows;
             this.grdTaskGraphs.DataBind();

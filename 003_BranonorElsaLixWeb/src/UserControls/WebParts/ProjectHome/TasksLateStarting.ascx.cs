@@ -72,9 +72,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the tasks of the project
+            //Load the tasks of the project (of the release chosen on the page)
             TaskManager taskManager = new TaskManager();
-            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, null);
+            List<TaskView> tasks = taskManager.Retrieve(this.ProjectId, "TaskId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             DateTime now = DateTime.UtcNow;
             List<TaskView> rows = tasks.Where(t => IsLateStarting(t, now)).ToList();
             this.grdTasksLateStarting.DataSource = rows;

@@ -62,10 +62,13 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the test cases of the project
+            //Load the execution status of the test cases of the project (in the release chosen on the page)
             TestCaseManager testCaseManager = new TestCaseManager();
-            List<TestCaseView> testCases = testCaseManager.Retrieve(this.ProjectId, "TestCaseId", true, 1, Int32.MaxValue);
-            var rows = testCases.GroupBy(t => t.ExecutionStatusName).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
+            int? releaseId = ProjectHome3.GetSelectedReleaseId(Page);
+            IEnumerable<string> executionStatuses = releaseId.HasValue
+                ? testCaseManager.RetrieveByReleaseId(this.ProjectId, releaseId.Value, "TestCaseId", true, 1, Int32.MaxValue).Select(t => t.ExecutionStatusName)
+                : testCaseManager.Retrieve(this.ProjectId, "TestCaseId", true, 1, Int32.MaxValue).Select(t => t.ExecutionStatusName);
+            var rows = executionStatuses.GroupBy(s => s).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdTestExecutionStatus.DataSource = rows;
             this.grdTestExecutionStatus.DataBind();
         }

@@ -62,9 +62,9 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectHome
         /// </summary>
         public void LoadAndBindData()
         {
-            //Load the test sets of the project
+            //Load the test sets of the project (of the release chosen on the page)
             TestSetManager testSetManager = new TestSetManager();
-            List<TestSetView> testSets = testSetManager.Retrieve(this.ProjectId, "TestSetId", true, 1, Int32.MaxValue);
+            List<TestSetView> testSets = testSetManager.Retrieve(this.ProjectId, "TestSetId", true, 1, Int32.MaxValue, ProjectHome3.GetReleaseFilters(Page, "ReleaseId"));
             var rows = testSets.GroupBy(t => t.TestSetStatusName).OrderBy(g => g.Key).Select(g => new { Name = g.Key, Count = g.Count() }).ToList();
             this.grdTestSetStatus.DataSource = rows;
             this.grdTestSetStatus.DataBind();
