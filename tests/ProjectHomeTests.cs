@@ -276,6 +276,78 @@ namespace Branonor.ElsaLix.Tests
             StringAssert.DoesNotContain("In no release " + this.suffix, this.site.Body);
         }
 
+        /// <summary>A setting of the planning board kept for the administrator in a project</summary>
+        private static object BoardSetting(int boardProjectId, string entryKey)
+        {
+            return Sql("SELECT PCE.ENTRY_VALUE FROM TST_PROJECT_COLLECTION_ENTRY PCE INNER JOIN TST_PROJECT_COLLECTION PCO ON PCO.PROJECT_COLLECTION_ID = PCE.PROJECT_COLLECTION_ID " +
+                "WHERE PCO.NAME = 'IterationPlan.SelectedRelease' AND PCE.PROJECT_ID = @p0 AND PCE.USER_ID = 1 AND PCE.ENTRY_KEY = @p1", boardProjectId, entryKey);
+        }
+
+        [Test]
+        public void PlanningBoard_AnOptionChangedIsSavedAndTheBoardShowsIt()
+        {
+            int boardProjectId = NewProject("Board options");
+            int releaseId = NewRelease(boardProjectId);
+            int releaseTaskId = NewTaskLateStarting(boardProjectId, releaseId, "Board task " + this.suffix);
+            this.site.Get("/" + boardProjectId + "/Requirement/Board.aspx");
+            StringAssert.Contains("data-release-id=\"-1\"", this.site.Body);
+            StringAssert.IsMatch("name=\"ctl00\\$cplMainContent\\$ddlSelectRelease\" onchange=\"[^\"]*__doPostBack", this.site.Body);
+
+            //The release, then the tasks included, then the grouping by status: each saved and shown
+            this.site.PostBack(new Dictionary<string, string> { { CONTENT + "ddlSelectRelease", releaseId.ToString() } }, CONTENT + "ddlSelectRelease");
+            Assert.AreEqual(releaseId.ToString(), BoardSetting(boardProjectId, "SelectedReleaseId"));
+            StringAssert.Contains("data-release-id=\"" + releaseId + "\"", this.site.Body);
+            StringAssert.DoesNotContain("<b>TK" + releaseTaskId + "</b>", this.site.Body);
+            this.site.PostBack(new Dictionary<string, string> { { CONTENT + "chkIncludeTasks", "on" } }, CONTENT + "chkIncludeTasks");
+            Assert.AreEqual("True", BoardSetting(boardProjectId, "IncludeTasks"));
+            StringAssert.Contains("<b>TK" + releaseTaskId + "</b>", this.site.Body);
+            this.site.PostBack(new Dictionary<string, string> { { CONTENT + "ddlGroupBy", "2" } }, CONTENT + "ddlGroupBy");
+            Assert.AreEqual("2", BoardSetting(boardProjectId, "GroupByOption"));
+            string status = (string)Sql("SELECT NAME FROM TST_TASK_STATUS WHERE TASK_STATUS_ID = 1");
+            StringAssert.IsMatch("(?s)data-value=\"" + status + "\"((?!</td>).)*<b>TK" + releaseTaskId + "</b>", this.site.Body);
+
+            //The board opens again as it was left
+            this.site.Get("/" + boardProjectId + "/Requirement/Board.aspx");
+            StringAssert.Contains("data-release-id=\"" + releaseId + "\" data-is-iteration=\"false\" data-group-by=\"2\" data-include-tasks=\"true\"", this.site.Body);
+        }
+
+        [Test]
+        public void PlanningBoard_SaveCreatesTheRequirementOfTheDialogAndAnEmptyNameGetsTheMessage()
+        {
+            //A text custom property of the requirements (out of use at the end)
+            int boardProjectId = NewProject("Board new requirement");
+            int customPropertyId = (int)Sql("INSERT INTO TST_CUSTOM_PROPERTY (PROJECT_TEMPLATE_ID, ARTIFACT_TYPE_ID, CUSTOM_PROPERTY_TYPE_ID, NAME, PROPERTY_NUMBER) " +
+                "SELECT 1, 1, 1, @p0, COALESCE(MAX(PROPERTY_NUMBER), 0) + 1 FROM TST_CUSTOM_PROPERTY WHERE PROJECT_TEMPLATE_ID = 1 AND ARTIFACT_TYPE_ID = 1 AND NOT IS_DELETED RETURNING CUSTOM_PROPERTY_ID", "Customer " + this.suffix);
+            string customField = "Custom_" + ((int)Sql("SELECT PROPERTY_NUMBER FROM TST_CUSTOM_PROPERTY WHERE CUSTOM_PROPERTY_ID = @p0", customPropertyId)).ToString("00");
+            try
+            {
+                this.site.Get("/" + boardProjectId + "/Requirement/Board.aspx");
+                this.site.PostBack(new Dictionary<string, string> { { CONTENT + "txtRequirementName", " " }, { CONTENT + "btnCreateRequirement", "Save" } });
+                Assert.AreEqual(200, this.site.Status, this.site.Body);
+                StringAssert.Contains("alert-danger: The name of the requirement is required", this.site.MessageBox());
+                Assert.AreEqual(0L, Sql("SELECT COUNT(*) FROM TST_REQUIREMENT WHERE PROJECT_ID = @p0", boardProjectId));
+
+                object critical = Sql("SELECT IMPORTANCE_ID FROM TST_REQUIREMENT_IMPORTANCE WHERE PROJECT_TEMPLATE_ID = 1 AND NAME = '1 - Critical'");
+                this.site.PostBack(new Dictionary<string, string>
+                {
+                    { CONTENT + "txtRequirementName", "Export " + this.suffix },
+                    { CONTENT + "ddlImportance", critical.ToString() },
+                    { CONTENT + "txtDescription", "<p>As a user</p>" },
+                    { CONTENT + "customFieldsDefault_" + customField, "ACME" },
+                    { CONTENT + "btnCreateRequirement", "Save" }
+                });
+                Assert.AreEqual(200, this.site.Status, this.site.Body);
+                int newRequirementId = (int)Sql("SELECT REQUIREMENT_ID FROM TST_REQUIREMENT WHERE PROJECT_ID = @p0 AND NAME = @p1 AND IMPORTANCE_ID = @p2 AND DESCRIPTION = '<p>As a user</p>' AND AUTHOR_ID = 1",
+                    boardProjectId, "Export " + this.suffix, critical);
+                Assert.AreEqual("ACME", Sql("SELECT " + customField + " FROM TST_ARTIFACT_CUSTOM_PROPERTY WHERE ARTIFACT_ID = @p0 AND ARTIFACT_TYPE_ID = 1", newRequirementId));
+                StringAssert.IsMatch("(?s)data-value=\"1 - Critical\"((?!</td>).)*<b>RQ" + newRequirementId + "</b> Export " + this.suffix, this.site.Body);
+            }
+            finally
+            {
+                Sql("UPDATE TST_CUSTOM_PROPERTY SET IS_DELETED = TRUE WHERE CUSTOM_PROPERTY_ID = @p0", customPropertyId);
+            }
+        }
+
         [Test]
         public void RichTextPopups_OpenWithTheirEditorScript()
         {

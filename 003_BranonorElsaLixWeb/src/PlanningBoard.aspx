@@ -9,14 +9,14 @@
     <div class="Toolbar">
         <tstsc:LabelEx ID="ddlSelectReleaseLabel" runat="server" AssociatedControlID="ddlSelectRelease" Text="<%$ Resources:Fields,Release %>" />:
         <tstsc:UnityDropDownHierarchy ID="ddlSelectRelease" runat="server" DataTextField="FullName" DataValueField="ReleaseId"
-            NoValueItem="true" NoValueItemText="<%$ Resources:Main,PlanningBoard_ProductBacklog %>" />
+            NoValueItem="true" NoValueItemText="<%$ Resources:Main,PlanningBoard_ProductBacklog %>" AutoPostBack="true" OnSelectedIndexChanged="BoardOption_Changed" />
         <tstsc:HyperLinkEx ID="imgRefresh" runat="server" NavigateUrl="javascript:void(0)" Text="<%$ Resources:Buttons,Refresh %>" />
         <tstsc:LabelEx ID="ddlGroupByLabel" runat="server" AssociatedControlID="ddlGroupBy" Text="<%$ Resources:Main,PlanningBoard_GroupBy %>" />:
-        <tstsc:UnityDropDownListEx ID="ddlGroupBy" runat="server" DataTextField="Name" DataValueField="Id" />
-        <tstsc:CheckBoxEx ID="chkIncludeDetails" runat="server" Text="<%$ Resources:Main,PlanningBoard_IncludeDetails %>" />
-        <tstsc:CheckBoxEx ID="chkIncludeIncidents" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeIncidents %>" />
-        <tstsc:CheckBoxEx ID="chkIncludeTasks" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeTasks %>" />
-        <tstsc:CheckBoxEx ID="chkIncludeTestCases" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeTestCases %>" />
+        <tstsc:UnityDropDownListEx ID="ddlGroupBy" runat="server" DataTextField="Name" DataValueField="Id" AutoPostBack="true" OnSelectedIndexChanged="BoardOption_Changed" />
+        <tstsc:CheckBoxEx ID="chkIncludeDetails" runat="server" Text="<%$ Resources:Main,PlanningBoard_IncludeDetails %>" AutoPostBack="true" OnCheckedChanged="BoardOption_Changed" />
+        <tstsc:CheckBoxEx ID="chkIncludeIncidents" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeIncidents %>" AutoPostBack="true" OnCheckedChanged="BoardOption_Changed" />
+        <tstsc:CheckBoxEx ID="chkIncludeTasks" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeTasks %>" AutoPostBack="true" OnCheckedChanged="BoardOption_Changed" />
+        <tstsc:CheckBoxEx ID="chkIncludeTestCases" runat="server" Text="<%$ Resources:Main,IterationPlan_IncludeTestCases %>" AutoPostBack="true" OnCheckedChanged="BoardOption_Changed" />
     </div>
     <tstsc:PlanningBoard ID="ajxPlanningBoard" runat="server" />
     <asp:Button ID="btnEnterCatch" runat="server" />
@@ -60,7 +60,7 @@
             <tstsc:LabelEx ID="lblEstimatedEffort" runat="server" />
         </div>
         <div id="customFieldsRichText" runat="server"></div>
-        <tstsc:ButtonEx ID="btnCreateRequirement" runat="server" Text="<%$ Resources:Buttons,Save %>" />
+        <tstsc:ButtonEx ID="btnCreateRequirement" runat="server" Text="<%$ Resources:Buttons,Save %>" OnClick="btnCreateRequirement_Click" />
     </div>
     <tstsc:AjaxFormManager ID="ajxFormManager" runat="server" />
 </asp:Content>

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 using Branonor.ElsaLix.Business;
 using Branonor.ElsaLix.Common;
 using static Branonor.ElsaLix.Common.UrlRoots;
@@ -66,6 +68,10 @@ namespace Branonor.ElsaLix.Web
 			clientHandlers.Add("loaded", "ajxFormManager_loaded");
 			this.ajxFormManager.SetClientEventHandlers(clientHandlers);
 
+			//Also bind any custom properties (on each request, so that Save reads their fields back)
+			this.ajxFormManager.ControlReferences.Clear();
+			UnityCustomPropertyInjector.CreateControls(this.ProjectId, this.ProjectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, this.customFieldsDefault, this.ajxFormManager, this.customFieldsUsers, this.customFieldsDates, this.customFieldsRichText, 3, false, false);
+
 			// Stored settings are read and lists are bound only on first load. On postback the
 			// controls keep their own state.
 			if (!IsPostBack)
@@ -126,9 +132,6 @@ namespace Branonor.ElsaLix.Web
 				this.ddlRelease.DataSource = releasesTypeSelector;
 				this.ddlType.DataSource = types;
 				this.ddlComponent.DataSource = components;
-
-				//Also bind any custom properties
-				UnityCustomPropertyInjector.CreateControls(this.ProjectId, this.ProjectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, this.customFieldsDefault, this.ajxFormManager, this.customFieldsUsers, this.customFieldsDates, this.customFieldsRichText, 3, false, false);
 
 				//See if the selected release is an iteration
 				bool isIteration = false;
@@ -219,6 +222,92 @@ namespace Branonor.ElsaLix.Web
 			this.lblMessage.Text = "";
 			Logger.LogExitingEvent(CLASS_NAME + "Page_Load");
 			Logger.Flush();
+		}
+
+		/// <summary>
+		/// Saves the options of the board (release, grouping, items included) when one of them is changed, then
+		/// shows the board with them
+		/// </summary>
+		/// <param name="sender">The control that sent the event</param>
+		/// <param name="e">The arguments associated with the event</param>
+		protected void BoardOption_Changed(object sender, EventArgs e)
+		{
+			ProjectSettingsCollection settings = GetProjectSettings("IterationPlan.SelectedRelease");
+			settings["SelectedReleaseId"] = ddlSelectRelease.SelectedValue.FromDatabaseSerialization_Int32() ?? -1;
+			settings["GroupByOption"] = ddlGroupBy.SelectedValue.FromDatabaseSerialization_Int32() ?? -1;
+			settings["IncludeTasks"] = chkIncludeTasks.Checked;
+			settings["IncludeIncidents"] = chkIncludeIncidents.Checked;
+			settings["IncludeTestCases"] = chkIncludeTestCases.Checked;
+			settings["IncludeDetails"] = chkIncludeDetails.Checked;
+			settings.Save();
+			Response.Redirect(Request.RawUrl, true);
+		}
+
+		/// <summary>
+		/// Creates the requirement of the new requirement dialog from its fields, then shows the board with it
+		/// </summary>
+		/// <param name="sender">The control that sent the event</param>
+		/// <param name="e">The arguments associated with the event</param>
+		protected void btnCreateRequirement_Click(object sender, EventArgs e)
+		{
+			Logger.LogEnteringEvent(CLASS_NAME + "btnCreateRequirement_Click");
+			try
+			{
+				int requirementId = new RequirementManager().Insert(UserId, ProjectId, ddlRelease.SelectedValue.FromDatabaseSerialization_Int32(), ddlComponent.SelectedValue.FromDatabaseSerialization_Int32(), null,
+					Requirement.RequirementStatusEnum.Requested, ddlType.SelectedValue.FromDatabaseSerialization_Int32(), ddlAuthor.SelectedValue.FromDatabaseSerialization_Int32() ?? UserId,
+					ddlOwner.SelectedValue.FromDatabaseSerialization_Int32(), ddlImportance.SelectedValue.FromDatabaseSerialization_Int32(), txtRequirementName.Text.Trim(), txtDescription.Text,
+					txtEstimatePoints.Text.FromDatabaseSerialization_Decimal(), UserId);
+
+				//The custom properties of the dialog
+				CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+				List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(ProjectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+				ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_CreateNew(ProjectId, DataModel.Artifact.ArtifactTypeEnum.Requirement, requirementId, customProperties);
+				foreach (CustomProperty customProperty in customProperties)
+				{
+					Control field = customFieldsDefault.NamingContainer.FindControl(customFieldsDefault.ID + "_" + customProperty.CustomPropertyFieldName);
+					if (field != null)
+					{
+						artifactCustomProperty.SetCustomProperty(customProperty.PropertyNumber, CustomPropertyValue(field));
+					}
+				}
+				customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, UserId);
+				Response.Redirect(Request.RawUrl, true);
+			}
+			catch (DataValidationException exception)
+			{
+				this.lblMessage.Text = exception.Message;
+				this.lblMessage.Type = MessageBox.MessageType.Error;
+			}
+			Logger.LogExitingEvent(CLASS_NAME + "btnCreateRequirement_Click");
+		}
+
+		/// <summary>
+		/// The value entered in a custom property field of the dialog: the items chosen in a list (comma separated),
+		/// Y or N for a yes/no box, the date of a date field, else the text (null when empty)
+		/// </summary>
+		/// <param name="field">The control of the field</param>
+		/// <returns>The value</returns>
+		private static object CustomPropertyValue(Control field)
+		{
+			object value;
+			DateTime date;
+			if (field is ListControl)
+			{
+				value = String.Join(",", ((ListControl)field).Items.Cast<ListItem>().Where(i => i.Selected && i.Value != "").Select(i => i.Value));
+			}
+			else if (field is CheckBoxYnEx)
+			{
+				value = ((CheckBoxYnEx)field).Value;
+			}
+			else if (field is DateControl && DateTime.TryParse(((DateControl)field).Text, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
+			{
+				value = date;
+			}
+			else
+			{
+				value = ((ITextControl)field).Text.Trim();
+			}
+			return "".Equals(value) ? null : value;
 		}
 	}
 }
