@@ -349,6 +349,22 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void RequirementsList_AColumnChosenIsHiddenOrShownAgainForTheUser()
+        {
+            string owner = "<th>" + Sql("SELECT CAPTION FROM TST_ARTIFACT_FIELD WHERE ARTIFACT_TYPE_ID = 1 AND NAME = 'OwnerId'") + "</th>";
+            this.site.Get("/" + this.projectId + "/Requirement/List.aspx");
+            StringAssert.Contains(owner, this.site.Body);
+            StringAssert.IsMatch("name=\"ctl00\\$cplMainContent\\$ddlShowHideColumns\" onchange=\"[^\"]*__doPostBack", this.site.Body);
+            this.site.PostBack(new Dictionary<string, string> { { CONTENT + "ddlShowHideColumns", "OwnerId" } }, CONTENT + "ddlShowHideColumns");
+            StringAssert.DoesNotContain(owner, this.site.Body);
+            StringAssert.Contains("<a href=\"/" + this.projectId + "/Requirement/" + this.requirementId + ".aspx\">RQ" + this.requirementId + "</a>", this.site.Body);
+            this.site.Get("/" + this.projectId + "/Requirement/List.aspx");
+            StringAssert.DoesNotContain(owner, this.site.Body);
+            this.site.PostBack(new Dictionary<string, string> { { CONTENT + "ddlShowHideColumns", "OwnerId" } }, CONTENT + "ddlShowHideColumns");
+            StringAssert.Contains(owner, this.site.Body);
+        }
+
+        [Test]
         public void RichTextPopups_OpenWithTheirEditorScript()
         {
             foreach (string popup in new[] { "FullScreenIE", "FullScreenMz" })

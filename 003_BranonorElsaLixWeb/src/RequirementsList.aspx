@@ -30,7 +30,7 @@
             <tstsc:DropMenu ID="btnEdit" runat="server" Text="<%$ Resources:Buttons,Edit %>" />
             <tstsc:DropMenu ID="btnTools" runat="server" Text="<%$ Resources:Buttons,Tools %>" />
             <tstsc:DropDownListEx ID="ddlShowHideColumns" runat="server" DataTextField="Value" DataValueField="Key"
-                NoValueItem="true" NoValueItemText="<%$ Resources:Dialogs,Global_ShowHideColumns %>" />
+                NoValueItem="true" NoValueItemText="<%$ Resources:Dialogs,Global_ShowHideColumns %>" AutoPostBack="true" OnSelectedIndexChanged="ddlShowHideColumns_SelectedIndexChanged" />
         </div>
         <div class="ListInfo">
             <asp:Localize ID="Localize1" runat="server" Text="<%$ Resources:Main,Global_Displaying %>" />

@@ -108,5 +108,21 @@ namespace Branonor.ElsaLix.Web
             Logger.LogExitingEvent(CLASS_NAME + "Page_Load");
             Logger.Flush();
         }
+
+        /// <summary>
+        /// Shows the column chosen in the show/hide list if the user hid it, else hides it (kept for the user in the
+        /// project)
+        /// </summary>
+        /// <param name="sender">The object sending the event</param>
+        /// <param name="e">The event arguments</param>
+        protected void ddlShowHideColumns_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            string fieldName = ddlShowHideColumns.SelectedValue;
+            if (fieldName != "")
+            {
+                SaveProjectSetting(Services.Ajax.RequirementsService.PROJECT_SETTINGS_HIDDEN_COLUMNS, fieldName, !GetProjectSetting(Services.Ajax.RequirementsService.PROJECT_SETTINGS_HIDDEN_COLUMNS, fieldName, false));
+            }
+            ddlShowHideColumns.SelectedValue = "";
+        }
     }
 }

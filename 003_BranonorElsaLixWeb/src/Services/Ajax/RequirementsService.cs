@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.ServiceModel;
 
@@ -24,6 +25,11 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
         /// The number of requirements listed at most (the counts of the first item tell how many there are)
         /// </summary>
         private const int NUMBER_OF_ROWS = 500;
+
+        /// <summary>
+        /// The project settings of a user that hold the columns hidden in the list (field name: true when hidden)
+        /// </summary>
+        public const string PROJECT_SETTINGS_HIDDEN_COLUMNS = "RequirementsList.HiddenColumns";
 
         /// <summary>
         /// The lookup fields of the list and the properties of the list row that hold their display names
@@ -68,9 +74,10 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
             {
                 int projectTemplateId = (new TemplateManager()).RetrieveForProject(projectId).ProjectTemplateId;
 
-                //The columns
+                //The columns, less those the user hid
                 SortedDataItem columnsItem = new SortedDataItem();
-                AddDynamicColumns(Artifact.ArtifactTypeEnum.Requirement, null, projectId, projectTemplateId, currentUserId, columnsItem, null);
+                List<string> hiddenColumns = GetProjectSettings(currentUserId, projectId, PROJECT_SETTINGS_HIDDEN_COLUMNS).Cast<DictionaryEntry>().Where(c => true.Equals(c.Value)).Select(c => (string)c.Key).ToList();
+                AddDynamicColumns(Artifact.ArtifactTypeEnum.Requirement, null, projectId, projectTemplateId, currentUserId, columnsItem, hiddenColumns);
 
                 //The filters, typed as the properties of the list row they match
                 Hashtable filters = new Hashtable();
