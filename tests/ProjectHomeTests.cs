@@ -365,6 +365,21 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void HelpLink_OpensTheGuideOfTheHelpViewer()
+        {
+            //The user manual from a project page, the administration guide from an administration page
+            foreach (KeyValuePair<string, string> page in new Dictionary<string, string> { { "/" + this.projectId + "/Requirement/Board.aspx", "User-Manual&amp;section=Planning_Board" }, { "/Administration/TestingSettings.aspx", "Administration-Guide&amp;section=Users" } })
+            {
+                this.site.Get(page.Key);
+                Match link = Regex.Match(this.site.Body, "<a id=\"[^\"]*lnkHelp\" href=\"([^\"]*)\"");
+                Assert.IsTrue(link.Success, this.site.Body);
+                this.site.Get(new Uri(new Uri(this.site.Url), HttpUtility.HtmlDecode(link.Groups[1].Value)).ToString());
+                Assert.AreEqual(200, this.site.Status, this.site.Body);
+                StringAssert.Contains("href=\"Help.aspx?helpUrl=" + page.Value + "\"", this.site.Body);
+            }
+        }
+
+        [Test]
         public void RichTextPopups_OpenWithTheirEditorScript()
         {
             foreach (string popup in new[] { "FullScreenIE", "FullScreenMz" })

@@ -68,7 +68,8 @@ namespace Branonor.ElsaLix.Web.MasterPages
                 }
                 if (!String.IsNullOrEmpty(headerSettings.HelpPath))
                 {
-                    this.lnkHelp.NavigateUrl = "~/Help/Help.aspx?" + PageBase.PARAMETER_HELP_URL + "=" + Server.UrlEncode(headerSettings.HelpPath);
+                    //The guide of the help viewer that describes the page: the administration guide for the administration pages
+                    this.lnkHelp.NavigateUrl = "~/Help/Help.aspx?" + PageBase.PARAMETER_HELP_URL + "=" + ((Page is AdministrationBase) ? "Administration-Guide" : "User-Manual");
                     this.lnkHelp.Visible = true;
                 }
             }
