@@ -20,7 +20,7 @@
     </div>
     <tstsc:PlanningBoard ID="ajxPlanningBoard" runat="server" />
     <asp:Button ID="btnEnterCatch" runat="server" />
-    <div id="dlgNewRequirement" class="DialogBoxPanel" style="display: none">
+    <div id="dlgNewRequirement" class="DialogBoxPanel">
         <tstsc:MessageBox ID="lblMessage2" runat="server" />
         <div>
             <tstsc:LabelEx ID="txtRequirementNameLabel" runat="server" AssociatedControlID="txtRequirementName" Text="<%$ Resources:Fields,Name %>" />:
