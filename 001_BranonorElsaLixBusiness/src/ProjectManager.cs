@@ -716,7 +716,8 @@ namespace Branonor.ElsaLix.Business
         /// </summary>
         /// <param name="projectRoleId">The project role of the user</param>
         /// <param name="artifactType">The type of artifact</param>
-        /// <param name="permission">The permission needed (None: membership is enough; ProjectAdmin: an administrator role)</param>
+        /// <param name="permission">The permission needed (None: membership is enough; ProjectAdmin or any other
+        /// complement of a permission, such as ~Create: an administrator role)</param>
         /// <returns>Authorized or Prohibited</returns>
         /// <remarks>An artifact type that the licence does not cover is never authorized</remarks>
         public Project.AuthorizationState IsAuthorized(int projectRoleId, Artifact.ArtifactTypeEnum artifactType, Project.PermissionEnum permission)
@@ -729,7 +730,7 @@ namespace Branonor.ElsaLix.Business
             {
                 authorized = true;
             }
-            else if (permission == Project.PermissionEnum.ProjectAdmin)
+            else if (permission < Project.PermissionEnum.None)
             {
                 authorized = Scalar<bool>("SELECT COALESCE((SELECT IS_ADMIN FROM TST_PROJECT_ROLE WHERE PROJECT_ROLE_ID = @ProjectRoleId AND IS_ACTIVE = TRUE), FALSE)",
                     new { ProjectRoleId = projectRoleId });
