@@ -339,7 +339,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 );
 
             //Retrieve the newly created record
-            List<AutomationEngine> engines = automationManager.RetrieveEngines(true, false);
+            List<AutomationEngine> engines = automationManager.RetrieveEngines(false, false);
             List<RemoteAutomationEngine> remoteEngines = new List<RemoteAutomationEngine>();
             // The new engine's ID is not returned by InsertEngine, so it is found again by
             // matching Token among all engines, active or not.

@@ -232,7 +232,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
 			//Unfortunately the insert method doesn't give us back the ID of what was created, so
 			//we have to retrieve the list of engines and find the one with the token passed in
-			List<AutomationEngine> automationEngines = automationManager.RetrieveEngines(true);
+			List<AutomationEngine> automationEngines = automationManager.RetrieveEngines(false);
 			List<RemoteAutomationEngine> returnProjects = new List<RemoteAutomationEngine>();
 			foreach (AutomationEngine pTemp in automationEngines.Where(ae => ae.Token == remoteEngine.Token))
 			{

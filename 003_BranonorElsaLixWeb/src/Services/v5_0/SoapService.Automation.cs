@@ -632,7 +632,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             automationManager.InsertEngine(remoteEngine.Name, remoteEngine.Token, remoteEngine.Description, remoteEngine.Active, userId);
 
             //Re-retrieve the engine we just saved and return the updated token value
-            List<AutomationEngine> engines = automationManager.RetrieveEngines(true, false);
+            List<AutomationEngine> engines = automationManager.RetrieveEngines(false, false);
             // Only engines whose token equals the requested one are kept. These are the candidates
             // for the row just created.
             List<DataObjects.RemoteAutomationEngine> remoteAutomationEngines = new List<DataObjects.RemoteAutomationEngine>();
