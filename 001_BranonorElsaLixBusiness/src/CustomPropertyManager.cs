@@ -491,7 +491,7 @@ namespace Branonor.ElsaLix.Business
         /// <param name="projectTemplateId">The template of the project</param>
         /// <param name="artifactId">The artifact</param>
         /// <param name="artifactType">The type of the artifact</param>
-        /// <param name="includeDefinitions">Fill in the definitions of the artifact type's properties</param>
+        /// <param name="includeDefinitions">Kept for the callers; the values always carry the definitions of the artifact type's properties</param>
         /// <param name="customPropertyDefinitions">The definitions to use (null: read them)</param>
         /// <returns>The values, null if the artifact has none stored</returns>
         public ArtifactCustomProperty ArtifactCustomProperty_RetrieveByArtifactId(int projectId, int projectTemplateId, int artifactId, Artifact.ArtifactTypeEnum artifactType,
@@ -503,12 +503,9 @@ namespace Branonor.ElsaLix.Business
             ArtifactCustomProperty artifactCustomProperty = ReadArtifactCustomProperty(
                 "SELECT * FROM TST_ARTIFACT_CUSTOM_PROPERTY WHERE ARTIFACT_ID = @ArtifactId AND ARTIFACT_TYPE_ID = @ArtifactTypeId AND PROJECT_ID = @ProjectId",
                 artifactId, (int)artifactType, projectId);
-            if (artifactCustomProperty != null && (includeDefinitions || customPropertyDefinitions != null))
-            {
-                artifactCustomProperty.CustomPropertyDefinitions = customPropertyDefinitions ?? CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType, true);
-            }
             if (artifactCustomProperty != null)
             {
+                artifactCustomProperty.CustomPropertyDefinitions = customPropertyDefinitions ?? CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType, true);
                 artifactCustomProperty.StartTracking();
             }
 

@@ -171,11 +171,12 @@ namespace Branonor.ElsaLix.Business
             return item;
         }
 
-        /// <summary>The property of a type that a column (PROJECT_ID) maps to (ProjectId)</summary>
+        /// <summary>The property of a type that a column (PROJECT_ID) maps to (ProjectId; CUSTOM_01: Custom_01)</summary>
         public static PropertyInfo PropertyForColumn(Type type, string column)
         {
             string name = column.Replace("_", "");
-            return type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            return type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                ?? type.GetProperty(column, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
         }
 
         /// <summary>The columns of a table that the entity has properties for</summary>

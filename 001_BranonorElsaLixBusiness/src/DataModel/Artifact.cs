@@ -201,4 +201,43 @@ namespace Branonor.ElsaLix.DataModel
             return (T)ArtifactHelper.Clone(this);
         }
     }
+
+    /// <summary>
+    /// The row of an artifact's list view with the values of the artifact's custom properties (the columns
+    /// CUSTOM_01 ... CUSTOM_30 of TST_ARTIFACT_CUSTOM_PROPERTY, serialized as text), as the services and
+    /// the list filters read them by field name
+    /// </summary>
+    public abstract class ArtifactListView : Artifact
+    {
+        public string Custom_01 { get; set; }
+        public string Custom_02 { get; set; }
+        public string Custom_03 { get; set; }
+        public string Custom_04 { get; set; }
+        public string Custom_05 { get; set; }
+        public string Custom_06 { get; set; }
+        public string Custom_07 { get; set; }
+        public string Custom_08 { get; set; }
+        public string Custom_09 { get; set; }
+        public string Custom_10 { get; set; }
+        public string Custom_11 { get; set; }
+        public string Custom_12 { get; set; }
+        public string Custom_13 { get; set; }
+        public string Custom_14 { get; set; }
+        public string Custom_15 { get; set; }
+        public string Custom_16 { get; set; }
+        public string Custom_17 { get; set; }
+        public string Custom_18 { get; set; }
+        public string Custom_19 { get; set; }
+        public string Custom_20 { get; set; }
+        public string Custom_21 { get; set; }
+        public string Custom_22 { get; set; }
+        public string Custom_23 { get; set; }
+        public string Custom_24 { get; set; }
+        public string Custom_25 { get; set; }
+        public string Custom_26 { get; set; }
+        public string Custom_27 { get; set; }
+        public string Custom_28 { get; set; }
+        public string Custom_29 { get; set; }
+        public string Custom_30 { get; set; }
+    }
 }

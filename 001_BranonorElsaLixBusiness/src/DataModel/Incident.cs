@@ -92,7 +92,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// An incident with the names of its lookups (view VW_INCIDENT_LIST)
     /// </summary>
-    public partial class IncidentView : Artifact
+    public partial class IncidentView : ArtifactListView
     {
         /// <summary>The type of the artifact the row shows</summary>
         public override ArtifactTypeEnum ArtifactType

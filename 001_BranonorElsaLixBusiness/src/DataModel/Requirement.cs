@@ -70,7 +70,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A requirement with the names of its lookups (view VW_REQUIREMENT_LIST)
     /// </summary>
-    public partial class RequirementView : Artifact
+    public partial class RequirementView : ArtifactListView
     {
         /// <summary>
         /// The requirement of a list row: the callers take a row of the list as the requirement itself (its columns are

@@ -75,7 +75,7 @@ namespace Branonor.ElsaLix.DataModel
     /// <summary>
     /// A task with the names of its lookups (view VW_TASK_LIST)
     /// </summary>
-    public partial class TaskView : Artifact
+    public partial class TaskView : ArtifactListView
     {
         /// <summary>The type of the artifact the row shows</summary>
         public override ArtifactTypeEnum ArtifactType
