@@ -248,6 +248,7 @@ namespace Branonor.ElsaLix.Business
                     incident.TestRunSteps.Add(step);
                 }
             }
+            incident.StartTracking();
 
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             return incident;
