@@ -95,9 +95,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             return false;
         }
 
+        /// <summary>The integer value of a member of an entity (null if the entity or the integer member is missing)</summary>
+        private static int? ReadInt32(object source, string name)
+        {
+            object value;
+            return (source != null && TryReadMember(source, source.GetType(), name, out value)) ? value as int? : null;
+        }
+
         /// <summary>
         /// Converts a value to the type of a member: the same type, nullable and plain forms, enums and integers,
-        /// lists of integers; other types are not copied
+        /// lists of integers (also from their serialized text, e.g. the component ids '1,2'); other types are not copied
         /// </summary>
         private static bool TryConvert(object value, Type targetType, out object converted)
         {
@@ -129,6 +136,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             if (plainTarget == typeof(List<int>) && value is IEnumerable<int>)
             {
                 converted = new List<int>((IEnumerable<int>)value);
+                return true;
+            }
+            if (plainTarget == typeof(List<int>) && value is string)
+            {
+                converted = ((string)value).FromDatabaseSerialization_List_Int32();
                 return true;
             }
             return false;
@@ -345,11 +357,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         {
             CopyMatchingMembers(remoteRequirement, requirement);
             //The status is RequirementStatusId on the entities and StatusId on the data object
-            object statusId;
-            if (requirement != null && TryReadMember(requirement, requirement.GetType(), "RequirementStatusId", out statusId) && statusId is int)
-            {
-                remoteRequirement.StatusId = (int)statusId;
-            }
+            remoteRequirement.StatusId = ReadInt32(requirement, "RequirementStatusId") ?? remoteRequirement.StatusId;
             remoteRequirement.ArtifactTypeId = (int)Artifact.ArtifactTypeEnum.Requirement;
         }
 
@@ -463,6 +471,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateTestCasePriority(RemoteTestCasePriority remoteTestCasePriority, object testCasePriority)
         {
             CopyMatchingMembers(remoteTestCasePriority, testCasePriority);
+            //The id is TestCasePriorityId on the entity and PriorityId on the data object
+            remoteTestCasePriority.PriorityId = ReadInt32(testCasePriority, "TestCasePriorityId") ?? remoteTestCasePriority.PriorityId;
         }
 
         /// <summary>Fills a task type</summary>
@@ -481,6 +491,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateTaskPriority(RemoteTaskPriority remoteTaskPriority, object taskPriority)
         {
             CopyMatchingMembers(remoteTaskPriority, taskPriority);
+            //The id is TaskPriorityId on the entity and PriorityId on the data object
+            remoteTaskPriority.PriorityId = ReadInt32(taskPriority, "TaskPriorityId") ?? remoteTaskPriority.PriorityId;
         }
 
         /// <summary>Fills a requirement type</summary>
@@ -876,6 +888,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         public static void PopulateProjectUser(RemoteProjectUser remoteProjectUser, object projectUser)
         {
             CopyMatchingMembers(remoteProjectUser, projectUser);
+            //The user's names, email and flags come from the member's user, the role's name from the role
+            ProjectUser membership = projectUser as ProjectUser;
+            if (membership != null && membership.User != null)
+            {
+                PopulateUser(remoteProjectUser, membership.User, false);
+            }
+            if (membership != null && membership.Role != null)
+            {
+                remoteProjectUser.ProjectRoleName = membership.Role.Name;
+            }
         }
 
         /// <summary>
