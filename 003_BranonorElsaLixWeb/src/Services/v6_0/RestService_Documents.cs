@@ -228,10 +228,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Send a creation notification to modified subscribers
                 attachmentManager.SendCreationNotification(projectId, remoteDocument.AttachmentId.Value, null, null);
 
-                //Return the object back
+                //Return the object back, as the document that the contract names (without the file's data)
+                RemoteDocument addedDocument = new RemoteDocument();
+                PopulationFunctions.PopulateDocument(addedDocument, remoteDocument);
                 Logger.LogExitingEvent(METHOD);
                 Logger.Flush();
-                return remoteDocument;
+                return addedDocument;
             }
             catch (Exception exception)
             {
@@ -454,10 +456,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 remoteDocumentVersion.AttachmentVersionId = attachmentManager.InsertVersion(projectId, remoteDocumentVersion.AttachmentId, remoteDocumentVersion.FilenameOrUrl, description, authorId,
                     remoteDocumentVersion.BinaryData, version, makeCurrent);
 
-                //Return the object back
+                //Return the object back, as the version that the contract names (without the file's data)
+                RemoteDocumentVersion addedVersion = new RemoteDocumentVersion();
+                PopulationFunctions.PopulateDocumentVersion(addedVersion, remoteDocumentVersion);
                 Logger.LogExitingEvent(METHOD);
                 Logger.Flush();
-                return remoteDocumentVersion;
+                return addedVersion;
             }
             catch (Exception exception)
             {
