@@ -85,12 +85,14 @@ namespace System.ServiceModel.Web
             {
                 ReadParameters(message, parameters);
             }
-            catch (Exception exception)
+            catch (Exception caught)
             {
                 //A request that cannot be read is answered with 400, as WCF does. Mono answers an exception thrown
-                //here with an empty 200, so the parameter inspector throws it instead (RequestErrorInspector)
+                //here with an empty 200, so the operation's invoker throws it instead (RequestErrorInvoker)
+                Exception exception = (caught is TargetInvocationException && caught.InnerException != null) ? caught.InnerException : caught;
                 bool badRequest = (exception is SerializationException || exception is XmlException || exception is FormatException
-                    || exception is InvalidCastException || exception is OverflowException || exception is ArgumentException);
+                    || exception is InvalidCastException || exception is OverflowException || exception is ArgumentException
+                    || exception is InvalidOperationException);
                 Exception error = badRequest
                     ? new WebFaultException<string>("The request could not be read: " + exception.Message, System.Net.HttpStatusCode.BadRequest)
                     : exception;
@@ -99,7 +101,7 @@ namespace System.ServiceModel.Web
                 {
                     throw error;
                 }
-                context.IncomingMessageProperties[RequestErrorInspector.PROPERTY_REQUEST_ERROR] = error;
+                context.IncomingMessageProperties[RequestErrorInvoker.PROPERTY_REQUEST_ERROR] = error;
             }
         }
 
@@ -362,7 +364,8 @@ namespace System.ServiceModel.Web
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(type, rootName);
             using (XmlReader reader = element.CreateReader())
             {
-                return serializer.ReadObject(reader);
+                //Mono's JSON serializer reads an array (e.g. an int[] part) only through a dictionary reader
+                return serializer.ReadObject(XmlDictionaryReader.CreateDictionaryReader(reader));
             }
         }
 
@@ -377,26 +380,50 @@ namespace System.ServiceModel.Web
     }
 
     /// <summary>
-    /// Stops the call of a REST operation whose request could not be read: it throws the error the
-    /// <see cref="WrappedRequestFormatter"/> met, so that the error handlers answer it
+    /// Stops the call of a REST operation whose request could not be read: instead of the operation it throws the
+    /// error the <see cref="WrappedRequestFormatter"/> met, as Mono hands on an operation's own exception (inside a
+    /// TargetInvocationException), so that the error handlers answer it. Mono calls no parameter inspector.
     /// </summary>
-    public class RequestErrorInspector : IParameterInspector
+    public class RequestErrorInvoker : IOperationInvoker
     {
         /// <summary>The property of the request that holds the error met while reading it</summary>
         public const string PROPERTY_REQUEST_ERROR = "ElsaLix.RequestError";
 
-        public object BeforeCall(string operationName, object[] inputs)
+        private readonly IOperationInvoker inner;
+
+        public RequestErrorInvoker(IOperationInvoker inner)
         {
-            OperationContext context = OperationContext.Current;
-            if (context != null && context.IncomingMessageProperties.ContainsKey(RequestErrorInspector.PROPERTY_REQUEST_ERROR))
-            {
-                throw (Exception)context.IncomingMessageProperties[RequestErrorInspector.PROPERTY_REQUEST_ERROR];
-            }
-            return null;
+            this.inner = inner;
         }
 
-        public void AfterCall(string operationName, object[] outputs, object returnValue, object correlationState)
+        public bool IsSynchronous
         {
+            get { return this.inner.IsSynchronous; }
+        }
+
+        public object[] AllocateInputs()
+        {
+            return this.inner.AllocateInputs();
+        }
+
+        public object Invoke(object instance, object[] inputs, out object[] outputs)
+        {
+            OperationContext context = OperationContext.Current;
+            if (context != null && context.IncomingMessageProperties.ContainsKey(PROPERTY_REQUEST_ERROR))
+            {
+                throw new TargetInvocationException((Exception)context.IncomingMessageProperties[PROPERTY_REQUEST_ERROR]);
+            }
+            return this.inner.Invoke(instance, inputs, out outputs);
+        }
+
+        public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
+        {
+            return this.inner.InvokeBegin(instance, inputs, callback, state);
+        }
+
+        public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
+        {
+            return this.inner.InvokeEnd(instance, out outputs, result);
         }
     }
 
@@ -587,7 +614,7 @@ namespace System.ServiceModel.Web
                 DispatchOperation dispatchOperation = endpointDispatcher.DispatchRuntime.Operations[operation.Name];
                 dispatchOperation.DeserializeRequest = true;
                 dispatchOperation.Formatter = new WrappedRequestFormatter(operation, endpoint, dispatchOperation.Formatter);
-                dispatchOperation.ParameterInspectors.Add(new RequestErrorInspector());
+                dispatchOperation.Invoker = new RequestErrorInvoker(dispatchOperation.Invoker);
             }
         }
 
