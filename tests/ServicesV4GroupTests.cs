@@ -180,6 +180,17 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void AutomationEngines_AnInactiveOneIsAnsweredAsCreated()
+        {
+            FreshThread.Run(() =>
+            {
+                string token = "off" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                D4.RemoteAutomationEngine engine = Connected().AutomationEngine_Create(new D4.RemoteAutomationEngine { Name = "Idle engine", Token = token, Active = false });
+                Assert.AreEqual(token, engine.Token);
+            });
+        }
+
+        [Test]
         public void AutomationHosts()
         {
             FreshThread.Run(() =>

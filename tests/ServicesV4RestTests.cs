@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization.Json;
@@ -168,6 +169,51 @@ namespace Branonor.ElsaLix.Tests
                 //The v4.0 REST contract creates no requirements: an unknown one gives the fault the code throws
                 string response;
                 Assert.AreNotEqual(HttpStatusCode.OK, Call("Requirement_RetrieveById", Body(null, null, "requirement_id", "-1"), out response));
+            });
+        }
+
+        [Test]
+        public void Releases_TestMappingReadsTheIdsOfAJsonBody()
+        {
+            FreshThread.Run(() =>
+            {
+                int releaseId = new ReleaseManager().Insert(1, this.projectId, 1, "Mapped", null, "1." + Guid.NewGuid().ToString("N").Substring(0, 4), null,
+                    DataModel.Release.ReleaseStatusEnum.Planned, DataModel.Release.ReleaseTypeEnum.MajorRelease, DateTime.UtcNow.Date, DateTime.UtcNow.Date.AddDays(10), 1, 0, null);
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int first = testCaseManager.Insert(1, this.projectId, 1, null, "Mapped one", null, null, DataModel.TestCase.TestCaseStatusEnum.Draft, null, null, null, null, null);
+                int second = testCaseManager.Insert(1, this.projectId, 1, null, "Mapped two", null, null, DataModel.TestCase.TestCaseStatusEnum.Draft, null, null, null, null, null);
+                Ok("Release_AddTestMapping", "{\"project_id\":\"" + this.projectId + "\",\"release_id\":\"" + releaseId + "\",\"testCaseIds\":[" + first + "," + second + "]}");
+                string mappings = Ok("Release_RetrieveTestMapping", Body(null, null, "release_id", releaseId.ToString()));
+                StringAssert.Contains("\"TestCaseId\":" + first + "}", mappings);
+                StringAssert.Contains("\"TestCaseId\":" + second + "}", mappings);
+
+                //Ids that cannot be read: the client is told so
+                string response;
+                Assert.AreEqual(HttpStatusCode.BadRequest, Call("Release_AddTestMapping", Body(null, null, "release_id", releaseId.ToString(), "testCaseIds", "some"), out response), response);
+            });
+        }
+
+        [Test]
+        public void CustomPropertiesAsTheProjectOwner()
+        {
+            FreshThread.Run(() =>
+            {
+                //The project owner may change the lists and definitions of the project's template
+                D4.RemoteCustomList list = FromJson<D4.RemoteCustomList>(Ok("CustomProperty_AddCustomList", Body("remoteCustomList", Json(new D4.RemoteCustomList { Name = "Sizes", Active = true }))));
+                string listId = list.CustomPropertyListId.ToString();
+                Ok("CustomProperty_AddCustomListValue", Body("remoteCustomListValue", Json(new D4.RemoteCustomListValue { CustomPropertyListId = list.CustomPropertyListId.Value, Name = "Large" }), "custom_list_id", listId));
+                list.Name = "Sizes and more";
+                list.ProjectId = this.projectId;
+                Ok("CustomProperty_UpdateCustomList", Body("remoteCustomList", Json(list), "custom_list_id", listId));
+
+                int number = 1 + new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId,
+                    DataModel.Artifact.ArtifactTypeEnum.Incident, false, true).Select(p => p.PropertyNumber).DefaultIfEmpty(0).Max();
+                D4.RemoteCustomProperty property = FromJson<D4.RemoteCustomProperty>(Ok("CustomProperty_AddDefinition", Body("remoteCustomProperty",
+                    Json(new D4.RemoteCustomProperty { ProjectId = this.projectId, ArtifactTypeId = 3, Name = "Size", CustomPropertyTypeId = 1, PropertyNumber = number }))));
+                property.Name = "Sizing";
+                string propertyId = property.CustomPropertyId.ToString();
+                Ok("CustomProperty_UpdateDefinition", Body("remoteCustomProperty", Json(property), "custom_property_id", propertyId));
+                Ok("CustomProperty_DeleteDefinition", Body(null, null, "custom_property_id", propertyId));
             });
         }
 

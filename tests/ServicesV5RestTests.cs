@@ -188,7 +188,22 @@ namespace Branonor.ElsaLix.Tests
                 incident.Name = "Slow search";
                 Ok("Incident_Update", Body("remoteIncident", Json(incident), "incident_id", id));
                 Assert.AreEqual("Slow search", FromJson<D5.RemoteIncident>(Ok("Incident_RetrieveById", Body(null, null, "incident_id", id))).Name);
+                //The update is in the incident's history
+                StringAssert.Contains("\"NewValue\":\"Slow search\",\"OldValue\":\"Slow\"", Ok("History_RetrieveForArtifact1", Body(null, null, "artifact_type_id", "3", "artifact_id", id,
+                    "start_row", "1", "number_rows", "10", "sort_property", "ChangeDate", "sort_direction", "DESC")));
                 Ok("Incident_Delete", Body(null, null, "incident_id", id));
+            });
+        }
+
+        [Test]
+        public void AutomationEngines_AnInactiveOneIsAnsweredAsCreated()
+        {
+            FreshThread.Run(() =>
+            {
+                string token = "off" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                D5.RemoteAutomationEngine engine = FromJson<D5.RemoteAutomationEngine>(Ok("AutomationEngine_Create", Json(new D5.RemoteAutomationEngine { Name = "Idle engine", Token = token, Active = false })));
+                Assert.AreEqual(token, engine.Token);
+                Assert.IsTrue(engine.AutomationEngineId.HasValue);
             });
         }
 

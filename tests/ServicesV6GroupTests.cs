@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -140,6 +141,48 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void ProjectsUsersAndRoles_TheMembershipNamesTheUsersAndTheirRoles()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                D6.RemoteProjectUser owner = Connected(out credentials).Project_RetrieveUserMembership(credentials, this.projectId).Find(u => u.UserId == 1);
+                Assert.AreEqual(ADMIN_LOGIN, owner.UserName);
+                Assert.AreEqual("System Administrator", owner.FullName);
+                Assert.IsTrue(owner.Active);
+                Assert.AreEqual("Project Owner", owner.ProjectRoleName);
+            });
+        }
+
+        /// <summary>A new text custom property of an artifact type in the template of the test's project (the next free number)</summary>
+        private int NewTextProperty(Artifact.ArtifactTypeEnum artifactType)
+        {
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
+            int number = 1 + customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType, false, true).Select(p => p.PropertyNumber).DefaultIfEmpty(0).Max();
+            customPropertyManager.CustomPropertyDefinition_AddToArtifact(projectTemplateId, artifactType, (int)CustomProperty.CustomPropertyTypeEnum.Text, number, "Notes " + number, null);
+            return number;
+        }
+
+        [Test]
+        public void Requirements_CustomPropertyValuesComeBackByIdAndInTheList()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                int number = NewTextProperty(Artifact.ArtifactTypeEnum.Requirement);
+                D6.RemoteRequirement requirement = new D6.RemoteRequirement { ProjectId = this.projectId, Name = "With notes", StatusId = 1, RequirementTypeId = 1 };
+                requirement.CustomProperties = new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Noted" } };
+                int requirementId = client.Requirement_Create2(credentials, requirement, null).RequirementId.Value;
+
+                Assert.AreEqual("Noted", client.Requirement_RetrieveById(credentials, this.projectId, requirementId).CustomProperties.Find(p => p.PropertyNumber == number).StringValue);
+                D6.RemoteRequirement listed = client.Requirement_Retrieve(credentials, this.projectId, null, 1, 1000).Find(r => r.RequirementId == requirementId);
+                Assert.AreEqual("Noted", listed.CustomProperties.Find(p => p.PropertyNumber == number).StringValue);
+            });
+        }
+
+        [Test]
         public void Requirements()
         {
             FreshThread.Run(() =>
@@ -236,6 +279,22 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void TestCasesAndTasks_ThePrioritiesCarryTheirIds()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
+                List<D6.RemoteTestCasePriority> testCasePriorities = client.TestCase_RetrievePriorities(credentials, projectTemplateId);
+                List<D6.RemoteTaskPriority> taskPriorities = client.Task_RetrievePriorities(credentials, projectTemplateId);
+                Assert.IsNotEmpty(testCasePriorities);
+                Assert.IsNotEmpty(taskPriorities);
+                Assert.IsTrue(testCasePriorities.TrueForAll(p => p.PriorityId.HasValue) && taskPriorities.TrueForAll(p => p.PriorityId.HasValue));
+            });
+        }
+
+        [Test]
         public void TestSetsAndRuns()
         {
             FreshThread.Run(() =>
@@ -303,6 +362,29 @@ namespace Branonor.ElsaLix.Tests
                 client.Incident_Update(credentials, incident);
                 Assert.AreEqual("Crash on start", client.Incident_RetrieveById(credentials, this.projectId, incident.IncidentId.Value).Name);
                 client.Incident_Delete(credentials, this.projectId, incident.IncidentId.Value);
+            });
+        }
+
+        [Test]
+        public void Incidents_TheComponentIdsComeBackAndStayOnUpdate()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                List<int> components = new List<int>();
+                foreach (string name in new string[] { "Engine", "Wheels" })
+                {
+                    components.Add(client.Component_Create(credentials, new D6.RemoteComponent { ProjectId = this.projectId, Name = name, IsActive = true }).ComponentId.Value);
+                }
+                D6.RemoteIncident incident = client.Incident_Create(credentials, new D6.RemoteIncident { ProjectId = this.projectId, Name = "Noise", ComponentIds = components });
+                incident = client.Incident_RetrieveById(credentials, this.projectId, incident.IncidentId.Value);
+                CollectionAssert.AreEqual(components, incident.ComponentIds);
+
+                //The incident as it was read is sent back: its components stay
+                incident.Name = "Noise at speed";
+                client.Incident_Update(credentials, incident);
+                CollectionAssert.AreEqual(components, client.Incident_RetrieveById(credentials, this.projectId, incident.IncidentId.Value).ComponentIds);
             });
         }
 
@@ -451,6 +533,61 @@ namespace Branonor.ElsaLix.Tests
                 StringAssert.IsMatch("\"IncidentId\":[0-9]+", response);
                 Assert.AreEqual(HttpStatusCode.NotFound, Rest("Incident_Delete", "{" + project + ",\"incident_id\":\"999999\"}", out response), response);
                 Assert.AreEqual(HttpStatusCode.Unauthorized, Rest("Task_RetrieveById", "{" + project + ",\"task_id\":\"" + taskId + "\"}", out response, "nobody", "Wrong123"));
+            });
+        }
+
+        /// <summary>Makes a call to the REST service that must succeed, returning its answer</summary>
+        private string RestOk(string operation, string body)
+        {
+            string response;
+            Assert.AreEqual(HttpStatusCode.OK, Rest(operation, body, out response), operation + ": " + response);
+            return response;
+        }
+
+        [Test]
+        public void Rest_TasksAndIncidents_TheListsCarryTheCustomPropertyValues()
+        {
+            FreshThread.Run(() =>
+            {
+                string project = "\"project_id\":\"" + this.projectId + "\"";
+                RestOk("Task_Create", "{" + project + ",\"remoteTask\":{\"Name\":\"Noted task\",\"TaskStatusId\":1,\"TaskTypeId\":1," +
+                    "\"CustomProperties\":[{\"PropertyNumber\":" + NewTextProperty(Artifact.ArtifactTypeEnum.Task) + ",\"StringValue\":\"Task note\"}]}}");
+                RestOk("Incident_Create", "{" + project + ",\"remoteIncident\":{\"Name\":\"Noted bug\"," +
+                    "\"CustomProperties\":[{\"PropertyNumber\":" + NewTextProperty(Artifact.ArtifactTypeEnum.Incident) + ",\"StringValue\":\"Bug note\"}]}}");
+
+                StringAssert.Contains("\"StringValue\":\"Task note\"", RestOk("Task_Retrieve", "{" + project + ",\"starting_row\":\"1\",\"number_of_rows\":\"1000\",\"sort_field\":\"Name\",\"sort_direction\":\"ASC\"}"));
+                StringAssert.Contains("\"StringValue\":\"Bug note\"", RestOk("Incident_Retrieve1", "\"" + this.projectId + "\""));
+            });
+        }
+
+        [Test]
+        public void Rest_Projects_TheOwnerUpdatesTheProject()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                D6.RemoteProject project = Connected(out credentials).Project_Create(credentials, new D6.RemoteProject { Name = "V6 rest " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = true }, null);
+                string id = project.ProjectId.ToString();
+                RestOk("Project_Update", "{\"project_id\":\"" + id + "\",\"remoteProject\":{\"ProjectId\":" + id + ",\"Name\":\"Renamed " + id + "\",\"Active\":true}}");
+                StringAssert.Contains("\"Name\":\"Renamed " + id + "\"", RestOk("Project_RetrieveById", "\"" + id + "\""));
+
+                //The complement of a permission asks for a project administrator's role: an observer's is not
+                Assert.AreEqual(Project.AuthorizationState.Prohibited, new ProjectManager().IsAuthorized((int)Project.ProjectRoleEnum.Observer, Artifact.ArtifactTypeEnum.None, ~Project.PermissionEnum.Create));
+            });
+        }
+
+        [Test]
+        public void Rest_Documents_AFileAndItsNewVersionAreAnswered()
+        {
+            FreshThread.Run(() =>
+            {
+                string project = "\"project_id\":\"" + this.projectId + "\"";
+                string document = RestOk("Document_AddFile", "{" + project + ",\"remoteDocument\":{\"FilenameOrUrl\":\"notes.txt\",\"Description\":\"Notes\",\"BinaryData\":[104,105]}}");
+                string documentId = System.Text.RegularExpressions.Regex.Match(document, "\"AttachmentId\":([0-9]+)").Groups[1].Value;
+                StringAssert.Contains("\"FilenameOrUrl\":\"notes.txt\"", document);
+                string version = RestOk("Document_AddFileVersion", "{" + project + ",\"document_id\":\"" + documentId + "\",\"make_current\":\"true\"," +
+                    "\"remoteDocumentVersion\":{\"AttachmentId\":" + documentId + ",\"FilenameOrUrl\":\"notes2.txt\",\"VersionNumber\":\"2.0\",\"BinaryData\":[104,105,33]}}");
+                StringAssert.IsMatch("\"AttachmentVersionId\":[0-9]+", version);
             });
         }
     }
