@@ -125,6 +125,11 @@ namespace Branonor.ElsaLix.Business
             testCase.LastUpdateDate = now;
             testCase.ConcurrencyDate = now;
             Update(testCase, "TST_TEST_CASE", "TEST_CASE_ID");
+            //The steps the caller changed on the entity are saved with it
+            foreach (TestStep testStep in testCase.TestSteps.Where(s => s.ChangeTracker.State == ObjectState.Modified))
+            {
+                UpdateStep(testStep, UserId, rollbackId);
+            }
             //The execution data and the steps flag are the runs' and the steps': put back what they give
             TestRunManager.RefreshTestCase(testCase.TestCaseId);
             RefreshHasSteps(testCase.TestCaseId);
@@ -240,6 +245,15 @@ namespace Branonor.ElsaLix.Business
         {
             TestingQuery query = ListQuery(typeof(TestCaseView), projectId, filters, utcOffset, testCaseFolderId, includeDeleted, allFoldersWhenNone);
             return query.Count("SELECT COUNT(*) FROM VW_TEST_CASE_LIST WHERE TRUE" + query.Where);
+        }
+
+        /// <summary>
+        /// Counts the test cases of a folder that the filters let through, in the form the v4.0 services call: the folder
+        /// before the offset, which they give as the whole number 0 (see Count)
+        /// </summary>
+        public int Count(int projectId, Hashtable filters, int testCaseFolderId, byte utcOffset, bool includeDeleted, bool allFoldersWhenNone)
+        {
+            return Count(projectId, filters, utcOffset, testCaseFolderId, includeDeleted, allFoldersWhenNone);
         }
 
         /// <summary>Retrieves the test cases of a release with their execution data in it, filtered, sorted and paged (see Retrieve)</summary>
@@ -443,7 +457,7 @@ namespace Branonor.ElsaLix.Business
 
         #region Steps
 
-        /// <summary>Retrieves a test step</summary>
+        /// <summary>Retrieves a test step with its test case</summary>
         /// <param name="projectId">The project its test case must belong to (null: any)</param>
         /// <param name="testStepId">The id of the step</param>
         /// <param name="includeDeleted">Also a step in the recycle bin</param>
@@ -458,6 +472,7 @@ namespace Branonor.ElsaLix.Business
             {
                 throw new ArtifactNotExistsException("Test step " + testStepId + " doesn't exist in the system.");
             }
+            testStep.TestCase = QueryFirst<TestCase>("SELECT * FROM TST_TEST_CASE WHERE TEST_CASE_ID = @Id", new { Id = testStep.TestCaseId });
             testStep.StartTracking();
             return testStep;
         }
