@@ -189,6 +189,15 @@ namespace Branonor.ElsaLix.DataModel
 
         /// <summary>The release it ran against</summary>
         public Release Release { get; set; }
+
+        /// <summary>Adds a new step to the run (inserted when the run is saved)</summary>
+        public TestRunStep AddNewStep(int position, string description, string expectedResult, string sampleData)
+        {
+            TestRunStep testRunStep = new TestRunStep { TestRun = this, Position = position, Description = description, ExpectedResult = expectedResult, SampleData = sampleData };
+            testRunStep.MarkAsAdded();
+            TestRunSteps.Add(testRunStep);
+            return testRunStep;
+        }
     }
 
     /// <summary>

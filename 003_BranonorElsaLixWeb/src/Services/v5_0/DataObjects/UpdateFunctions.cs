@@ -260,13 +260,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
         }
 
         /// <summary>
-        /// Adds a manual test run (with its steps) to the pending test run
+        /// Adds a manual test run (with its steps) to the pending test run: a run sent back by its id is the stored run of
+        /// its pending set, with its steps matched by id; others are new
         /// </summary>
         /// <param name="testRunsPending">The pending test run</param>
         /// <param name="remoteTestRun">The test run</param>
         public static void UpdateManualTestRunData(TestRunsPending testRunsPending, RemoteManualTestRun remoteTestRun)
         {
-            TestRun testRun = new TestRun();
+            TestRun testRun = new TestRunManager().RetrievePendingRun(testRunsPending, remoteTestRun.TestRunId) ?? new TestRun();
             testRun.Name = remoteTestRun.Name;
             testRun.TestCaseId = remoteTestRun.TestCaseId;
             testRun.TestRunTypeId = remoteTestRun.TestRunTypeId;
@@ -294,7 +295,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
             {
                 foreach (RemoteTestRunStep remoteTestRunStep in remoteTestRun.TestRunSteps)
                 {
-                    TestRunStep testRunStep = new TestRunStep();
+                    TestRunStep testRunStep = testRun.TestRunSteps.FirstOrDefault(s => s.TestRunStepId == remoteTestRunStep.TestRunStepId)
+                        ?? testRun.AddNewStep(remoteTestRunStep.Position, remoteTestRunStep.Description, remoteTestRunStep.ExpectedResult, remoteTestRunStep.SampleData);
                     testRunStep.TestStepId = remoteTestRunStep.TestStepId;
                     testRunStep.TestCaseId = remoteTestRunStep.TestCaseId;
                     testRunStep.ExecutionStatusId = remoteTestRunStep.ExecutionStatusId;
@@ -302,9 +304,6 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
                     testRunStep.ActualDuration = remoteTestRunStep.ActualDuration;
                     testRunStep.StartDate = remoteTestRunStep.StartDate;
                     testRunStep.EndDate = remoteTestRunStep.EndDate;
-                    testRunStep.TestRun = testRun;
-                    testRunStep.MarkAsAdded();
-                    testRun.TestRunSteps.Add(testRunStep);
                 }
             }
             testRun.MarkAsAdded();

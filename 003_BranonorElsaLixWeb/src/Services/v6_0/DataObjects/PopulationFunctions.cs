@@ -430,10 +430,20 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             PopulateTestRun(remoteTestRun, testRun, projectId);
         }
 
-        /// <summary>Fills a manual test run from its entity or list view, in the project given</summary>
+        /// <summary>Fills a manual test run from its entity (with its steps) or list view, in the project given</summary>
         public static void PopulateManualTestRun(RemoteManualTestRun remoteTestRun, object testRun, int projectId)
         {
             PopulateTestRun(remoteTestRun, testRun, projectId);
+            TestRun entity = testRun as TestRun;
+            if (entity != null)
+            {
+                remoteTestRun.TestRunSteps = entity.TestRunSteps.Select(testRunStep =>
+                {
+                    RemoteTestRunStep remoteTestRunStep = new RemoteTestRunStep();
+                    CopyMatchingMembers(remoteTestRunStep, testRunStep);
+                    return remoteTestRunStep;
+                }).ToList();
+            }
         }
 
         /// <summary>Fills an automation host from its entity or list view</summary>

@@ -343,7 +343,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
 
         /// <summary>
         /// Fills a new pending test run set from the manual test runs sent by a client: the set's project, tester and
-        /// name, and one test run (with its steps) for each run sent, in the order sent
+        /// name, and one test run (with its steps) for each run sent, in the order sent; a run sent back by its id is the
+        /// stored run of its pending set, with its steps
         /// </summary>
         /// <param name="testRunsPending">The new pending set</param>
         /// <param name="remoteTestRuns">The manual test runs</param>
@@ -364,7 +365,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
             testRunsPending.Name = remoteTestRuns[0].Name;
             foreach (RemoteManualTestRun remoteTestRun in remoteTestRuns)
             {
-                TestRun testRun = new TestRun();
+                TestRun testRun = new TestRunManager().RetrievePendingRun(testRunsPending, remoteTestRun.TestRunId) ?? new TestRun();
                 testRun.ProjectId = projectId;
                 testRun.TesterId = userId;
                 testRun.TestRunTypeId = (int)TestRun.TestRunTypeEnum.Manual;
@@ -405,7 +406,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
         private static void CopyRunData(TestRun testRun, RemoteManualTestRun remoteTestRun)
         {
             int? tester = remoteTestRun.TesterId;
+            TrackableCollection<TestRunStep> testRunSteps = testRun.TestRunSteps;
             CopyMembersToEntity(testRun, remoteTestRun);
+            testRun.TestRunSteps = testRunSteps;
             if (tester.HasValue)
             {
                 testRun.TesterId = tester.Value;
@@ -427,9 +430,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 }
                 if (testRunStep == null)
                 {
-                    testRunStep = new TestRunStep();
-                    testRunStep.MarkAsAdded();
-                    testRun.TestRunSteps.Add(testRunStep);
+                    testRunStep = testRun.AddNewStep(remoteStep.Position, remoteStep.Description, remoteStep.ExpectedResult, remoteStep.SampleData);
                 }
                 int testRunStepId = testRunStep.TestRunStepId;
                 int testRunId = testRunStep.TestRunId;
