@@ -103,9 +103,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             session.LastAccessDate = DateTime.UtcNow;
             sessions[session.SessionId] = session;
 
-            //Send the session id back to the client
+            //Send the session id back to the client; the rest of this call works in the new session
             if (OperationContext.Current != null)
             {
+                OperationContext.Current.IncomingMessageProperties[SESSION_COOKIE_NAME] = session.SessionId;
                 HttpResponseMessageProperty responseProperty;
                 object property;
                 if (OperationContext.Current.OutgoingMessageProperties.TryGetValue(HttpResponseMessageProperty.Name, out property))
@@ -136,7 +137,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
         }
 
         /// <summary>
-        /// Reads the session id from the cookie of the current request
+        /// Reads the session id of the current call: the session started in it, else the one the cookie of the request carries
         /// </summary>
         private static string GetSessionIdFromRequest()
         {
@@ -145,6 +146,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 return null;
             }
             object property;
+            if (OperationContext.Current.IncomingMessageProperties.TryGetValue(SESSION_COOKIE_NAME, out property))
+            {
+                return (string)property;
+            }
             if (!OperationContext.Current.IncomingMessageProperties.TryGetValue(HttpRequestMessageProperty.Name, out property))
             {
                 return null;
