@@ -262,7 +262,7 @@ namespace Branonor.ElsaLix.Business
         {
             return Query<TestSetView>(
                 "SELECT * FROM VW_TEST_SET_LIST WHERE AUTOMATION_HOST_ID = @HostId AND TEST_SET_STATUS_ID = @NotStarted AND (NOT IS_DELETED OR @IncludeDeleted) "
-                + "AND (@StartDate IS NULL OR PLANNED_DATE >= @StartDate) AND (@EndDate IS NULL OR PLANNED_DATE <= @EndDate) ORDER BY PLANNED_DATE NULLS LAST, TEST_SET_ID",
+                + "AND (PLANNED_DATE >= @StartDate OR @StartDate IS NULL) AND (PLANNED_DATE <= @EndDate OR @EndDate IS NULL) ORDER BY PLANNED_DATE NULLS LAST, TEST_SET_ID",
                 new { HostId = automationHostId, NotStarted = (int)TestSet.TestSetStatusEnum.NotStarted, IncludeDeleted = includeDeleted, StartDate = startDate, EndDate = endDate });
         }
 

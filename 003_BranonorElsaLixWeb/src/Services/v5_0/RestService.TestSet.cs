@@ -614,7 +614,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
         {
             // A null filter list returns test sets unfiltered. starting_row is 1-based, so "1"
             // with number_of_rows "20" returns the first 20 rows.
-            return TestSet_Retrieve2(project_id, starting_row, number_of_rows, sort_field, sort_direction, release_id, null);
+            return TestSet_Retrieve2(project_id, starting_row, number_of_rows, release_id, sort_field, sort_direction, null);
         }
         #endregion
 
