@@ -27,6 +27,9 @@ namespace Branonor.ElsaLix.Business
             + " COUNT(*) FILTER (WHERE EXECUTION_STATUS_ID = 5) AS COUNT_BLOCKED, COUNT(*) FILTER (WHERE EXECUTION_STATUS_ID = 6) AS COUNT_CAUTION"
             + " FROM VW_TEST_SET_TEST_CASE_LIST WHERE TEST_SET_ID = @Id AND NOT IS_DELETED) CNT WHERE TSE.TEST_SET_ID = @Id";
 
+        /// <summary>The condition on the release list of the test sets: the test sets of the release, with their execution data in it</summary>
+        private const string SQL_RELEASE_TEST_SETS = "RELEASE_ID = {0} AND TEST_SET_ID IN (SELECT TEST_SET_ID FROM TST_TEST_SET WHERE RELEASE_ID = {0})";
+
         /// <summary>The statement that puts the columns of TST_TEST_SET_FOLDER in step with the test sets in each folder and its sub-folders</summary>
         private const string SQL_REFRESH_FOLDERS =
             "WITH RECURSIVE TREE (ANCESTOR_ID, TEST_SET_FOLDER_ID) AS ("
@@ -209,21 +212,21 @@ namespace Branonor.ElsaLix.Business
             return query.Count("SELECT COUNT(*) FROM VW_TEST_SET_LIST WHERE TRUE" + query.Where);
         }
 
-        /// <summary>Retrieves the test sets of a project with their execution data in a release, filtered, sorted and paged (see Retrieve)</summary>
+        /// <summary>Retrieves the test sets of a release with their execution data in it, filtered, sorted and paged (see Retrieve)</summary>
         public List<TestSetReleaseView> RetrieveByReleaseId(int projectId, int releaseId, string sortProperty, bool sortAscending, int startRow, int numberOfRows, Hashtable filters = null,
             double utcOffset = 0, int? testSetFolderId = TestingQuery.FOLDER_ID_ALL, bool includeDeleted = false, bool allFoldersWhenNone = true)
         {
             TestingQuery query = ListQuery(typeof(TestSetReleaseView), projectId, filters, utcOffset, testSetFolderId, includeDeleted, allFoldersWhenNone);
-            query.Add("RELEASE_ID = {0}", releaseId);
+            query.Add(SQL_RELEASE_TEST_SETS, releaseId);
             return query.Query<TestSetReleaseView>("SELECT * FROM VW_TEST_SET_RELEASE_LIST WHERE TRUE" + query.Where
                 + query.OrderAndPage(sortProperty, sortAscending, "NAME, TEST_SET_ID", startRow, numberOfRows));
         }
 
-        /// <summary>Counts the test sets of a project in a release that the filters let through (see RetrieveByReleaseId)</summary>
+        /// <summary>Counts the test sets of a release that the filters let through (see RetrieveByReleaseId)</summary>
         public int CountByRelease(int projectId, int releaseId, Hashtable filters, double utcOffset = 0, int? testSetFolderId = TestingQuery.FOLDER_ID_ALL, bool includeDeleted = false, bool allFoldersWhenNone = true)
         {
             TestingQuery query = ListQuery(typeof(TestSetReleaseView), projectId, filters, utcOffset, testSetFolderId, includeDeleted, allFoldersWhenNone);
-            query.Add("RELEASE_ID = {0}", releaseId);
+            query.Add(SQL_RELEASE_TEST_SETS, releaseId);
             return query.Count("SELECT COUNT(*) FROM VW_TEST_SET_RELEASE_LIST WHERE TRUE" + query.Where);
         }
 
