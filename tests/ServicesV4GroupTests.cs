@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -157,6 +158,65 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void TestCases_UpdateSavesTheChangedSteps()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Prints", Active = true }, null);
+                client.TestCase_AddStep(new D4.RemoteTestStep { Description = "Print", Position = 1 }, testCase.TestCaseId.Value);
+                testCase = client.TestCase_RetrieveById(testCase.TestCaseId.Value);
+                testCase.TestSteps[0].Description = "Print twice";
+                client.TestCase_Update(testCase);
+                Assert.AreEqual("Print twice", client.TestCase_RetrieveById(testCase.TestCaseId.Value).TestSteps.Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestCases_CountedInTheirFolder()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                int folderId = -client.TestCase_CreateFolder(new D4.RemoteTestCase { Name = "Printing" }, null).TestCaseId.Value;
+                client.TestCase_Create(new D4.RemoteTestCase { Name = "Prints in colour", Active = true }, folderId);
+                client.TestCase_Create(new D4.RemoteTestCase { Name = "Prints in grey", Active = true }, folderId);
+                client.TestCase_Create(new D4.RemoteTestCase { Name = "Not in the folder", Active = true }, null);
+                Assert.AreEqual(2, client.TestCase_CountForFolder(null, folderId));
+            });
+        }
+
+        [Test]
+        public void TestRuns_OfTheTestSetsOfAnAutomationHost()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                string token = "host" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                D4.RemoteAutomationHost host = client.AutomationHost_Create(new D4.RemoteAutomationHost { Name = "Night agent", Token = token, Active = true });
+                D4.RemoteAutomationEngine engine = client.AutomationEngine_Create(new D4.RemoteAutomationEngine { Name = "Runner", Token = "run" + token, Active = true });
+                D4.RemoteTestCase testCase = client.TestCase_Create(new D4.RemoteTestCase { Name = "Runs itself", Active = true }, null);
+                client.TestCase_AddUpdateAutomationScript(testCase.TestCaseId.Value, engine.AutomationEngineId, "http://scripts/run.py", null, null, "1.0", null, null);
+                D4.RemoteTestSet testSet = client.TestSet_Create(new D4.RemoteTestSet { Name = "Nightly", TestSetStatusId = 1, AutomationHostId = host.AutomationHostId }, null);
+                client.TestSet_AddTestMapping(new D4.RemoteTestSetTestCaseMapping { TestSetId = testSet.TestSetId.Value, TestCaseId = testCase.TestCaseId.Value }, null, null);
+
+                D4.RemoteAutomatedTestRun testRun = client.TestRun_CreateForAutomationHost2(token).Single();
+                Assert.AreEqual(testCase.TestCaseId.Value, testRun.TestCaseId);
+                Assert.AreEqual("run" + token, testRun.AutomationEngineToken);
+            });
+        }
+
+        [Test]
+        public void TestRunsFromATestSet_SavedWithTheirStepResults()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                new ManualTestRunCycle(this.projectId).Run(testSetId => client.TestRun_CreateFromTestSet(testSetId), testRuns => client.TestRun_Save(testRuns, DateTime.UtcNow));
+            });
+        }
+
+        [Test]
         public void TestSetsAndRuns()
         {
             FreshThread.Run(() =>
@@ -269,6 +329,73 @@ namespace Branonor.ElsaLix.Tests
                 List<D4.RemoteAssociation> associations = client.Association_RetrieveForArtifact((int)Artifact.ArtifactTypeEnum.Requirement, requirement.RequirementId.Value, null, new D4.RemoteSort { PropertyName = "CreationDate", SortAscending = true });
                 Assert.AreEqual("Changed by a test", associations.Find(a => a.ArtifactLinkId == association.ArtifactLinkId).Comment);
             });
+        }
+    }
+
+    /// <summary>
+    /// The manual test-run cycle the service tests run through each version: a test set holding two test cases of one
+    /// step each; its runs are made and saved by the service, the first with its step failed, the second given Passed
+    /// without its steps
+    /// </summary>
+    internal class ManualTestRunCycle
+    {
+        private const string ACTUAL_RESULT = "It stops";
+
+        private readonly int projectId;
+        public readonly int TestSetId;
+        public readonly int[] TestCaseIds;
+
+        /// <summary>Makes the test set and its test cases in the project</summary>
+        public ManualTestRunCycle(int projectId)
+        {
+            this.projectId = projectId;
+            TestCaseManager testCaseManager = new TestCaseManager();
+            TestSetManager testSetManager = new TestSetManager();
+            this.TestSetId = testSetManager.Insert(1, projectId, null, null, 1, 1, TestSet.TestSetStatusEnum.NotStarted, "Manual cycle", null, null, TestRun.TestRunTypeEnum.Manual, null, null);
+            this.TestCaseIds = new[] { "Opens", "Closes" }.Select(name =>
+            {
+                int testCaseId = testCaseManager.Insert(1, projectId, 1, 1, name, null, null, TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                testCaseManager.InsertStep(1, testCaseId, null, "Click " + name, "It " + name, null);
+                testSetManager.AddTestCase(projectId, this.TestSetId, testCaseId, null, null, null);
+                return testCaseId;
+            }).ToArray();
+        }
+
+        /// <summary>
+        /// Makes the runs of the test set through a service (its manual runs, of any version), gives them their results
+        /// and saves them through the service; the saved runs kept the step results, their test cases, test steps and
+        /// test set took them, and the pending set is completed
+        /// </summary>
+        public void Run<T>(Func<int, List<T>> createFromTestSet, Action<List<T>> save)
+        {
+            List<T> testRuns = createFromTestSet(this.TestSetId);
+            object step = ((System.Collections.IList)Field(testRuns[0], "TestRunSteps")).Cast<object>().Single();
+            Field(step, "ExecutionStatusId", (int)ExecutionStatusEnum.Failed);
+            Field(step, "ActualResult", ACTUAL_RESULT);
+            Field(testRuns[1], "TestRunSteps", null);
+            Field(testRuns[1], "ExecutionStatusId", (int)ExecutionStatusEnum.Passed);
+            save(testRuns);
+
+            TestCaseManager testCaseManager = new TestCaseManager();
+            Assert.AreEqual(ACTUAL_RESULT, new TestRunManager().RetrieveByIdWithSteps((int)Field(testRuns[0], "TestRunId")).TestRunSteps.Single().ActualResult);
+            Assert.AreEqual((int)ExecutionStatusEnum.Failed, testCaseManager.RetrieveById(this.projectId, this.TestCaseIds[0]).ExecutionStatusId);
+            Assert.AreEqual((int)ExecutionStatusEnum.Passed, testCaseManager.RetrieveById(this.projectId, this.TestCaseIds[1]).ExecutionStatusId);
+            Assert.AreEqual((int)ExecutionStatusEnum.Passed, testCaseManager.RetrieveStepsForTestCase(this.TestCaseIds[1]).Single().ExecutionStatusId);
+            TestSetView testSet = new TestSetManager().RetrieveById(this.projectId, this.TestSetId);
+            Assert.AreEqual(new[] { 1, 1, 0 }, new[] { testSet.CountFailed, testSet.CountPassed, testSet.CountNotRun });
+            Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_RUNS_PENDING WHERE TEST_SET_ID = @Id", new { Id = this.TestSetId }));
+        }
+
+        /// <summary>Reads a field of a data object</summary>
+        private static object Field(object dataObject, string name)
+        {
+            return dataObject.GetType().GetField(name).GetValue(dataObject);
+        }
+
+        /// <summary>Sets a field of a data object</summary>
+        private static void Field(object dataObject, string name, object value)
+        {
+            dataObject.GetType().GetField(name).SetValue(dataObject, value);
         }
     }
 }

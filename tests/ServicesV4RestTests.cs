@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -201,5 +202,43 @@ namespace Branonor.ElsaLix.Tests
             });
         }
 
+        [Test]
+        public void TestCases_UpdateSavesTheChangedSteps()
+        {
+            FreshThread.Run(() =>
+            {
+                TestCaseManager testCaseManager = new TestCaseManager();
+                string id = testCaseManager.Insert(1, this.projectId, 1, null, "Exports", null, null, DataModel.TestCase.TestCaseStatusEnum.Active, null, null, null, null, null).ToString();
+                testCaseManager.InsertStep(1, int.Parse(id), null, "Export", null, null);
+                D4.RemoteTestCase testCase = FromJson<D4.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id)));
+                testCase.TestSteps[0].Description = "Export twice";
+                Ok("TestCase_Update", Body("remoteTestCase", Json(testCase)));
+                Assert.AreEqual("Export twice", FromJson<D4.RemoteTestCase>(Ok("TestCase_RetrieveById", Body(null, null, "test_case_id", id))).TestSteps[0].Description);
+            });
+        }
+
+        [Test]
+        public void TestCases_CountedInTheirFolder()
+        {
+            FreshThread.Run(() =>
+            {
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int folderId = testCaseManager.TestCaseFolder_Create("Exports", this.projectId, null, null).TestCaseFolderId;
+                foreach (int? folder in new int?[] { folderId, folderId, null })
+                {
+                    testCaseManager.Insert(1, this.projectId, 1, null, "Exports " + folder, null, null, DataModel.TestCase.TestCaseStatusEnum.Active, null, folder, null, null, null);
+                }
+                Assert.AreEqual("2", Ok("TestCase_CountForFolder1", Body(null, null, "test_folder_id", folderId.ToString())));
+                Assert.AreEqual("2", Ok("TestCase_CountForFolder2", Body("remoteFilters", "[]", "test_folder_id", folderId.ToString())));
+            });
+        }
+
+        [Test]
+        public void TestRunsFromATestSet_SavedWithTheirStepResults()
+        {
+            FreshThread.Run(() => new ManualTestRunCycle(this.projectId).Run(
+                testSetId => FromJson<List<D4.RemoteManualTestRun>>(Ok("TestRun_CreateFromTestSet", Body(null, null, "test_set_id", testSetId.ToString()))),
+                testRuns => Ok("TestRun_Save", Body("remoteTestRuns", Json(testRuns), "end_date", ""))));
+        }
     }
 }

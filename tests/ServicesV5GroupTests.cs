@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -173,6 +174,48 @@ namespace Branonor.ElsaLix.Tests
                 client.TestCase_Update(testCase);
                 Assert.AreEqual("Log in still works", client.TestCase_RetrieveById(testCase.TestCaseId.Value).Name);
                 client.TestCase_Delete(testCase.TestCaseId.Value);
+            });
+        }
+
+        [Test]
+        public void TestCases_UpdateSavesTheChangedSteps()
+        {
+            FreshThread.Run(() =>
+            {
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Signs out", null, null, TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                testCaseManager.InsertStep(1, testCaseId, null, "Sign out", null, null);
+                V5.ISoapService client = Connected();
+                D5.RemoteTestCase testCase = client.TestCase_RetrieveById(testCaseId);
+                testCase.TestSteps[0].Description = "Sign out twice";
+                client.TestCase_Update(testCase);
+                Assert.AreEqual("Sign out twice", testCaseManager.RetrieveStepsForTestCase(testCaseId).Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestRuns_RecordedWithTheirOwnLoginByAClientWithoutSession()
+        {
+            FreshThread.Run(() =>
+            {
+                D5.RemoteTestCase testCase = Connected().TestCase_Create(new D5.RemoteTestCase { Name = "Recorded", TestCaseStatusId = 1, TestCaseTypeId = 1 });
+                V5.ISoapService client = NewClient();
+                int testRunId = client.TestRun_RecordAutomated2(ADMIN_LOGIN, ADMIN_PASSWORD, this.projectId, null, testCase.TestCaseId.Value, null, null, null, null,
+                    DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow, (int)ExecutionStatusEnum.Failed, "NUnit", "Recorded", 1, "Failed", null, 1);
+                //The client goes on in the session the call started
+                Assert.AreEqual((int)ExecutionStatusEnum.Failed, client.TestRun_RetrieveById(testRunId).ExecutionStatusId);
+                Assert.AreEqual("SessionNotAuthenticated", FaultType(() => client.TestRun_RecordAutomated2(ADMIN_LOGIN, "Wrong" + ADMIN_PASSWORD, this.projectId, null,
+                    testCase.TestCaseId.Value, null, null, null, null, DateTime.UtcNow, DateTime.UtcNow, 2, "NUnit", "Recorded", 1, null, null, 1)));
+            });
+        }
+
+        [Test]
+        public void TestRunsFromATestSet_SavedWithTheirStepResults()
+        {
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                new ManualTestRunCycle(this.projectId).Run(testSetId => client.TestRun_CreateFromTestSet(testSetId), testRuns => client.TestRun_Save(testRuns, DateTime.UtcNow));
             });
         }
 

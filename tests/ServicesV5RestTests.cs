@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization.Json;
@@ -224,6 +226,65 @@ namespace Branonor.ElsaLix.Tests
                 Assert.AreEqual("Searches by name", FromJson<D5.RemoteTestCase>(response).Name);
                 Ok("TestCase_Delete", Body(null, null, "test_case_id", id));
             });
+        }
+
+        [Test]
+        public void TestCases_UpdateSavesTheChangedSteps()
+        {
+            FreshThread.Run(() =>
+            {
+                D5.RemoteTestCase testCase = FromJson<D5.RemoteTestCase>(Ok("TestCase_Create", Body("remoteTestCase", Json(new D5.RemoteTestCase { Name = "Sorts", TestCaseStatusId = 1, TestCaseTypeId = 1 }))));
+                new TestCaseManager().InsertStep(1, testCase.TestCaseId.Value, null, "Sort", null, null);
+                string response;
+                Call(this.projectId + "/test-cases/" + testCase.TestCaseId, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET");
+                testCase = FromJson<D5.RemoteTestCase>(response);
+                testCase.TestSteps[0].Description = "Sort twice";
+                Ok(this.projectId + "/test-cases", Json(testCase));
+                Call(this.projectId + "/test-cases/" + testCase.TestCaseId, null, out response, ADMIN_LOGIN, ADMIN_PASSWORD, "GET");
+                Assert.AreEqual("Sort twice", FromJson<D5.RemoteTestCase>(response).TestSteps[0].Description);
+            });
+        }
+
+        [Test]
+        public void TestCases_UpdateStepAsRetrieved()
+        {
+            FreshThread.Run(() =>
+            {
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Filters", null, null, DataModel.TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                int testStepId = testCaseManager.InsertStep(1, testCaseId, null, "Filter", null, null);
+                D5.RemoteTestStep testStep = FromJson<D5.RemoteTestStep>(Ok("TestCase_RetrieveStepById", Body(null, null, "test_case_id", testCaseId.ToString(), "test_step_id", testStepId.ToString())));
+                testStep.Description = "Filter by name";
+                Ok("TestCase_UpdateStep", Body("remoteTestStep", Json(testStep), "test_case_id", testCaseId.ToString()));
+                Assert.AreEqual("Filter by name", testCaseManager.RetrieveStepsForTestCase(testCaseId).Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestSets_RetrievedForARelease()
+        {
+            FreshThread.Run(() =>
+            {
+                DateTime start = DateTime.UtcNow.Date;
+                int releaseId = new ReleaseManager().Insert(1, this.projectId, 1, "Sets", null, "9." + Guid.NewGuid().ToString("N").Substring(0, 4), null,
+                    DataModel.Release.ReleaseStatusEnum.Planned, DataModel.Release.ReleaseTypeEnum.Release, start, start.AddDays(30), 1, 0, null);
+                foreach (int? release in new int?[] { releaseId, null })
+                {
+                    new TestSetManager().Insert(1, this.projectId, null, release, 1, null, DataModel.TestSet.TestSetStatusEnum.NotStarted, "In " + release, null, null,
+                        DataModel.TestRun.TestRunTypeEnum.Manual, null, null);
+                }
+                D5.RemoteTestSet[] testSets = FromJson<D5.RemoteTestSet[]>(Ok("TestSet_Retrieve1", Body(null, null, "starting_row", "1", "number_of_rows", "50",
+                    "sort_field", "Name", "sort_direction", "ASC", "release_id", releaseId.ToString())));
+                Assert.AreEqual("In " + releaseId, testSets.Single().Name);
+            });
+        }
+
+        [Test]
+        public void TestRunsFromATestSet_SavedWithTheirStepResults()
+        {
+            FreshThread.Run(() => new ManualTestRunCycle(this.projectId).Run(
+                testSetId => FromJson<List<D5.RemoteManualTestRun>>(Ok("TestRun_CreateFromTestSet", Body(null, null, "test_set_id", testSetId.ToString()))),
+                testRuns => Ok("TestRun_Save", Body("remoteTestRuns", Json(testRuns), "end_date", ""))));
         }
 
         [Test]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -266,6 +267,38 @@ namespace Branonor.ElsaLix.Tests
                 Assert.AreEqual((int)ExecutionStatusEnum.Passed, client.TestCase_RetrieveById(credentials, this.projectId, testCase.TestCaseId.Value).ExecutionStatusId);
 
                 client.TestSet_Delete(credentials, this.projectId, testSet.TestSetId.Value);
+            });
+        }
+
+        [Test]
+        public void TestCases_UpdateStepAsRetrieved()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Zooms", null, null, TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                D6.RemoteTestStep testStep = client.TestCase_RetrieveStepById(credentials, this.projectId, testCaseManager.InsertStep(1, testCaseId, null, "Zoom", null, null));
+                testStep.Description = "Zoom in";
+                client.TestCase_UpdateStep(credentials, testStep);
+                Assert.AreEqual("Zoom in", testCaseManager.RetrieveStepsForTestCase(testCaseId).Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestRunsFromATestSet_SavedWithTheirStepResults()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                ManualTestRunCycle cycle = new ManualTestRunCycle(this.projectId);
+                //The runs made from test cases, or read back, carry their steps
+                D6.RemoteManualTestRun fromTestCase = client.TestRun_CreateFromTestCases(credentials, this.projectId, new List<int> { cycle.TestCaseIds[0] }, null).Single();
+                Assert.AreEqual("Click Opens", fromTestCase.TestRunSteps.Single().Description);
+                Assert.AreEqual(1, client.TestRun_RetrieveManualById(credentials, this.projectId, fromTestCase.TestRunId.Value).TestRunSteps.Count);
+                cycle.Run(testSetId => client.TestRun_CreateFromTestSet(credentials, this.projectId, testSetId), testRuns => client.TestRun_Save(credentials, this.projectId, testRuns, DateTime.UtcNow));
             });
         }
 
