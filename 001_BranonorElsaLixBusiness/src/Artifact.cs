@@ -22,13 +22,14 @@ namespace Branonor.ElsaLix.Business
 
             if(_StaticArtifactData == null)
             {
-                // The field is set before retrieveAll fills it, so a second Artifact built during
-                // the load sees a non-null cache and does not start another load. It may then read
-                // a dataset that is only partly filled.
-                _StaticArtifactData = new Branonor.ElsaLix.DataSets.ArtifactData();
+                // The dataset is filled locally and the field is set only after retrieveAll
+                // completes, so other instances never see a partly filled cache, and a failed
+                // load leaves the field null so a later caller loads it again.
+                DataSets.ArtifactData loadedData = new Branonor.ElsaLix.DataSets.ArtifactData();
                 // Fills all three tables (Artifact, ArtifactField, ArtifactFieldType) with no
                 // filter, so the cache holds inactive and notify-disabled rows as well.
-                this.retrieveAll(ref _StaticArtifactData);
+                this.retrieveAll(ref loadedData);
+                _StaticArtifactData = loadedData;
             }
 
             Branonor.ElsaLix.Common.Logger.LogExitingEvent(CLASS_NAME + ".ctor");
