@@ -328,8 +328,15 @@ namespace Branonor.ElsaLix.Business
                 // raised.
                 if (!String.IsNullOrEmpty(TableName))
                 {
+                    PropertyItems.Add(new DataAccessProperty("CreatorID", DataAccessProperty.DataAccessPropertyType.UpdateData));
+                    PropertyItems.Add(new DataAccessProperty("Text", DataAccessProperty.DataAccessPropertyType.UpdateData));
+                    PropertyItems.Add(new DataAccessProperty("CreationDate", DataAccessProperty.DataAccessPropertyType.UpdateData));
+                    PropertyItems.Add(new DataAccessProperty("IsDeleted", DataAccessProperty.DataAccessPropertyType.UpdateData));
+                    PropertyItems.Add(new DataAccessProperty("ArtifactID", DataAccessProperty.DataAccessPropertyType.UpdateData));
+                    PropertyItems.Add(new DataAccessProperty("DiscussionID", DataAccessProperty.DataAccessPropertyType.UpdateKey));
+
                     // GetChanges returns a copy holding only the rows the caller deleted, or null
-                    // when there are none. The caller's dataset is left as it is.
+                    // when there are none. GetChanges itself does not alter the caller's dataset.
                     DiscussionData.DiscussionDataTable modifiedDataTable = (DiscussionData.DiscussionDataTable)discussionDataSet.Discussion.GetChanges(DataRowState.Deleted);
                     if (modifiedDataTable != null)
                     {
@@ -349,21 +356,20 @@ namespace Branonor.ElsaLix.Business
 
                         //Update the database with all changes to the actual data repository
                         Save(modifiedDiscussions, "Discussion");
+
+                        // The deleted rows are now stored as flagged, so they are accepted here and
+                        // not sent again with the remaining changes.
+                        for (int i = discussionDataSet.Discussion.Rows.Count - 1; i >= 0; i--)
+                        {
+                            if (discussionDataSet.Discussion.Rows[i].RowState == DataRowState.Deleted)
+                            {
+                                discussionDataSet.Discussion.Rows[i].AcceptChanges();
+                            }
+                        }
                     }
 
-                    PropertyItems.Add(new DataAccessProperty("CreatorID", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("Text", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("CreationDate", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("IsDeleted", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("ArtifactID", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("CreatorID", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("Text", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("CreationDate", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("IsDeleted", DataAccessProperty.DataAccessPropertyType.UpdateData));
-                    PropertyItems.Add(new DataAccessProperty("NotificationEventId", DataAccessProperty.DataAccessPropertyType.InsertKey));
-
                     //Update the database with all changes
-                    Save(discussionDataSet, "NotificationEvent");
+                    Save(discussionDataSet, "Discussion");
                 }
             }
             catch (Exception exception)
