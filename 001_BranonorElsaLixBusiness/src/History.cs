@@ -436,7 +436,7 @@ namespace Branonor.ElsaLix.Business
                 SelectCommand =
                     "WITH HIS AS (SELECT ROW_NUMBER() OVER(ORDER BY HIS." + sortClauseInfo + ") AS ROWNUM, * " +
                     "FROM VW_HISTORYCHANGE_LIST AS HIS WHERE HIS.PROJECT_ID = " + projectId.ToString() + " " + filterClause + ") " +
-                    "SELECT * FROM HIS WHERE ROWNUM >= " + startRow.ToString() + " AND ROWNUM < " + (startRow + paginationSize).ToString() + " " + filterClause + " ORDER BY " + sortClauseInfo;
+                    "SELECT * FROM HIS WHERE ROWNUM >= " + startRow.ToString() + ((paginationSize < 0) ? "" : " AND ROWNUM < " + (startRow + paginationSize).ToString()) + " " + filterClause + " ORDER BY " + sortClauseInfo;
 
                 Fill(dataSet, "HistoryChangeSet");
             }
@@ -1849,6 +1849,7 @@ namespace Branonor.ElsaLix.Business
             PropertyItems.Add(new DataAccessProperty("ChangeTypeId", DataAccessProperty.DataAccessPropertyType.InsertData));
             PropertyItems.Add(new DataAccessProperty("ProjectId", DataAccessProperty.DataAccessPropertyType.InsertData));
             PropertyItems.Add(new DataAccessProperty("RollbackId", DataAccessProperty.DataAccessPropertyType.InsertData));
+            PropertyItems.Add(new DataAccessProperty("ArtifactDesc", DataAccessProperty.DataAccessPropertyType.InsertData));
             // Headers are inserted before the history rows, which refer to them through
             // ChangeSetId.
             Insert(DataSet, "HistoryChangeSet");
