@@ -348,7 +348,8 @@ namespace Branonor.ElsaLix.Business
         public void Move(int userId, int projectId, int sourceTestCaseId, int destTestCaseId)
         {
             // Moves a test case, or a folder with its descendants, to the position of
-            // destTestCaseId, or after the last top-level folder when that is -1. All indent
+            // destTestCaseId, or after the last top-level folder (or first at top level if there
+            // is none) when that is -1. All indent
             // changes happen in one transaction, and the rollups run after the commit.
             Logger.LogEnteringEvent("Branonor.ElsaLix.Business.TestCase::Move");
 
@@ -386,8 +387,24 @@ namespace Branonor.ElsaLix.Business
                             "ORDER BY INDENT_LEVEL DESC",
                             1,
                             true);
-                        //Place it after the last top level folder
-                        newIndentLevel = HierarchicalList.IncrementIndentLevel(destinationTestCase.TestCase[0].IndentLevel);
+                        if (destinationTestCase.TestCase.Count > 0)
+                        {
+                            //Place it after the last top level folder
+                            newIndentLevel = HierarchicalList.IncrementIndentLevel(destinationTestCase.TestCase[0].IndentLevel);
+                            this.ReorderTestCasesBeforeInsert(userId, projectId, newIndentLevel);
+                        }
+                        else
+                        {
+                            //No top level folders, so place it before the first top level item
+                            destinationTestCase = this.Retrieve(
+                                userId,
+                                projectId,
+                                "LEN(INDENT_LEVEL) <= 3 ORDER BY INDENT_LEVEL ASC",
+                                1,
+                                true);
+                            newIndentLevel = destinationTestCase.TestCase[0].IndentLevel;
+                            this.ReorderTestCasesBeforeInsert(userId, projectId, newIndentLevel);
+                        }
                     }
                     else
                     {
