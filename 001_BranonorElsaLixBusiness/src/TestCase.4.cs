@@ -384,7 +384,7 @@ namespace Branonor.ElsaLix.Business
                 String path = indentLevel.Substring(0, index - 3);
                 // This combines the parent, the peers at this depth, and the direct children of
                 // this level (one segment deeper, under this exact prefix).
-                dataSetTestCase = Retrieve(userId, projectId, "SUBSTRING(TST.INDENT_LEVEL, 1, " + (index - 3) + ") = '" + path.Replace("'", "''") + "' AND ((LEN(TST.INDENT_LEVEL) = " + (index - 3) + ") OR (LEN(TST.INDENT_LEVEL) = " + index + ")) OR (LEN(TST.INDENT_LEVEL) = " + (index + 3) + " AND SUBSTRING(TST.INDENT_LEVEL, 1, " + index + ") = '" + indentLevel.Replace("'", "''") + "') AND TST.PROJECT_ID = " + projectId.ToString() + " ORDER BY TST.INDENT_LEVEL", includeDeleted);
+                dataSetTestCase = Retrieve(userId, projectId, "(SUBSTRING(TST.INDENT_LEVEL, 1, " + (index - 3) + ") = '" + path.Replace("'", "''") + "' AND ((LEN(TST.INDENT_LEVEL) = " + (index - 3) + ") OR (LEN(TST.INDENT_LEVEL) = " + index + ")) OR (LEN(TST.INDENT_LEVEL) = " + (index + 3) + " AND SUBSTRING(TST.INDENT_LEVEL, 1, " + index + ") = '" + indentLevel.Replace("'", "''") + "')) AND TST.PROJECT_ID = " + projectId.ToString() + " ORDER BY TST.INDENT_LEVEL", includeDeleted);
             }
             catch (Exception exception)
             {
@@ -584,9 +584,10 @@ namespace Branonor.ElsaLix.Business
 
                 //First we retrieve the current position of the last item in the sequence
                 bool foundSourceStepRow = false;
-                int oldLowestPosition = 1;
+                int oldLowestPosition = 0;
                 // This closes the gap left by the source step, assuming the rows are in position
-                // order. When the loop ends, oldLowestPosition holds the position of the last row.
+                // order. When the loop ends, oldLowestPosition holds the position of the last row
+                // other than the source step.
                 for (int counter = 0; counter < dataSetTestCase.TestStep.Count; counter++)
                 {
                     if (foundSourceStepRow)
@@ -600,7 +601,10 @@ namespace Branonor.ElsaLix.Business
                     {
                         foundSourceStepRow = true;
                     }
-                    oldLowestPosition = dataSetTestCase.TestStep[counter].Position;
+                    if (dataSetTestCase.TestStep[counter].Position != -1)
+                    {
+                        oldLowestPosition = dataSetTestCase.TestStep[counter].Position;
+                    }
                 }
 
                 //Now if we are moving to the end of the sequence, set the position accordingly
