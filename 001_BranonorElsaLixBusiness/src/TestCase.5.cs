@@ -70,10 +70,9 @@ namespace Branonor.ElsaLix.Business
             {
                 //First we need to get the parent indent level from test case id
                 DataSets.TestCaseData testCaseDataSet = this.RetrieveByIdWithSteps(userId, testCaseId, true);
-                // This index runs before the Count check below, so an empty result throws here and
-                // the guard never takes effect. The indent level is read first because the reorder
-                // and rollup later both need it after the row is gone.
-                string parentIndentLevel = testCaseDataSet.TestCase[0].IndentLevel;
+                // The indent level is read first because the reorder and rollup later both need
+                // it after the row is gone. It stays null when no test case comes back.
+                string parentIndentLevel = (testCaseDataSet.TestCase.Count > 0) ? testCaseDataSet.TestCase[0].IndentLevel : null;
 
                 // When no test case comes back, nothing is deleted and no history is logged.
                 if (testCaseDataSet.TestCase.Count > 0)
@@ -95,9 +94,9 @@ namespace Branonor.ElsaLix.Business
                         foreach (DataSets.TestCaseData.TestCaseRow row in childItemsDataSet.TestCase.Rows)
                         {
                             // Each child is purged through a recursive call, so each one runs its
-                            // own transaction, reorder, rollup and history entry. A child that is
-                            // itself a folder also fetches its own descendants, and those may
-                            // already have been purged by this loop.
+                            // own transaction, reorder, rollup and history entry. Only direct
+                            // children are purged here. A child that is itself a folder purges
+                            // its own descendants.
                             this.DeleteFromDatabase(row.TestCaseId, userId);
                         }
                     }
