@@ -493,7 +493,7 @@ namespace Branonor.ElsaLix.Business
                 filtersClause = filtersClause.Replace("TST.EXECUTION_STATUS_ID", "TRN.EXECUTION_STATUS_ID");
 
                 //We need to calculate the parent folder counts on all the test cases (regardless of filter, since the actual count of the folder is for all)
-                TestCaseData allTestCaseData = RetrieveByReleaseId(0, projectId, releaseId, filtersClause);
+                TestCaseData allTestCaseData = RetrieveByReleaseId(0, projectId, releaseId, "");
 
                 //We also have to apply the filter to that dataset (need new connection to make sure not attached to the other dataset)
                 dataSet = RetrieveByReleaseId(userId, projectId, releaseId, filtersClause, includeDeleted);
