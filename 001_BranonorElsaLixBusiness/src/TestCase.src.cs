@@ -413,7 +413,7 @@ namespace Branonor.ElsaLix.Business
                 // case's slot and pushes the existing case down. The user becomes both author and
                 // owner. Priority and duration are -1, which Insert stores as null, and a null
                 // description is passed as "", which is also stored as null.
-                int newTestCaseId = Insert(userId, projectId, existingTestCaseId, userId, -1, newTestCaseName, (requirementData.Requirement[0].IsDescriptionNull()) ? "" : requirementData.Requirement[0].Description, true, -1, -1, null, null);
+                int newTestCaseId = Insert(userId, projectId, existingTestCaseId, userId, userId, newTestCaseName, (requirementData.Requirement[0].IsDescriptionNull()) ? "" : requirementData.Requirement[0].Description, true, -1, -1, null, null);
 
                 //Add a comment to the Test Case showing where it came from
                 Discussion discussionBusinessObject = new Discussion();
