@@ -763,11 +763,11 @@ namespace Branonor.ElsaLix.Business
                 //To get the peers, the hierarchical level needs to remain the same for that indent level
                 //To get the children, the target indent level needs to remain the same, then the next sibling for that level
                 //To get the parent, we need the one above that
-                dataSet = Retrieve(userId, projectId, "SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + parentIndentLevel + "' " +
+                dataSet = Retrieve(userId, projectId, "(SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + parentIndentLevel + "' " +
                     "AND ((LEN(TSE.INDENT_LEVEL) = " + (indentLength - 3) + ") " +
                     "OR (LEN(TSE.INDENT_LEVEL) = " + indentLength + ")) " +
                     "OR (LEN(TSE.INDENT_LEVEL) = " + (indentLength + 3) + " " +
-                    "AND SUBSTRING(TSE.INDENT_LEVEL, 1, " + indentLength + ") = '" + indentLevel + "') " +
+                    "AND SUBSTRING(TSE.INDENT_LEVEL, 1, " + indentLength + ") = '" + indentLevel + "')) " +
                     "AND TSE.PROJECT_ID = " + projectId.ToString() + " " +
                     "ORDER BY TSE.INDENT_LEVEL", includeDeleted);
             }
@@ -889,10 +889,17 @@ namespace Branonor.ElsaLix.Business
                     //of the test set being dropped on, if rootlevel we add it at the end of the list
                     if (destTestSetId == -1)
                     {
-                        // Dropping on the root puts the item after the last visible root-level
-                        // folder. This expects at least one such folder to exist.
-                        testsetDataSet = Retrieve(userId, projectId, "VISIBLE_YN = 'Y' AND FOLDER_YN = 'Y' AND LEN(TSE.INDENT_LEVEL) <= 3 ORDER BY TSE.INDENT_LEVEL DESC", 1, true);
-                        destIndentLevel = IncrementIndentLevel(testsetDataSet.TestSet[0].IndentLevel);
+                        // Dropping on the root puts the item after the last root-level item,
+                        // or at "AAA" when the root is empty.
+                        testsetDataSet = Retrieve(userId, projectId, "LEN(TSE.INDENT_LEVEL) <= 3 ORDER BY TSE.INDENT_LEVEL DESC", 1, true);
+                        if (testsetDataSet.TestSet.Count > 0)
+                        {
+                            destIndentLevel = IncrementIndentLevel(testsetDataSet.TestSet[0].IndentLevel);
+                        }
+                        else
+                        {
+                            destIndentLevel = "AAA";
+                        }
                     }
                     else
                     {
@@ -1281,7 +1288,7 @@ namespace Branonor.ElsaLix.Business
                     if (dataSet.TestSet[0].FolderYn == "Y")
                     {
                         //Retrieve children
-                        DataSets.TestSetData childrenDataSet = RetrieveChildren(userId, projectId, indentLevel, false, false);
+                        DataSets.TestSetData childrenDataSet = RetrieveChildren(userId, projectId, indentLevel, false, true);
                         // Children are deleted by id, depth first. Each delete reorders its peers,
                         // so the indent levels in this dataset soon go stale while the ids stay
                         // valid.
@@ -1704,18 +1711,22 @@ namespace Branonor.ElsaLix.Business
 
                     //Loop through all the releases and refresh their test execution counts
                     Release releaseManager = new Release();
-                    DataSets.ReleaseData releaseDataSet = releaseManager.RetrieveMappedByTestCaseId(0, dataSet.TestSet[i].ProjectId, dataSet.TestSet[i].TestSetId, false);
-                    foreach (DataSets.ReleaseData.ReleaseRow releaseRow in releaseDataSet.Release)
-                    {
-                        releaseManager.RefreshTestStatus(projectId, releaseRow.ReleaseId);
-                    }
-
-                    //Loop through all the requirements and refresh their coverage statuses
                     Requirement requirementManager = new Requirement();
-                    DataSets.RequirementData requirementDataSet = requirementManager.RetrieveCoveredByTestCaseId(0, dataSet.TestSet[i].ProjectId, dataSet.TestSet[i].TestSetId, false);
-                    foreach (DataSets.RequirementData.RequirementRow requirementRow in requirementDataSet.Requirement)
+                    DataSets.TestSetData testCasesDataSet = RetrieveTestCases(dataSet.TestSet[i].TestSetId, true);
+                    foreach (DataSets.TestSetData.TestSetTestCaseRow testCaseRow in testCasesDataSet.TestSetTestCase)
                     {
-                        requirementManager.RefreshCoverageStatus(projectId, requirementRow.RequirementId);
+                        DataSets.ReleaseData releaseDataSet = releaseManager.RetrieveMappedByTestCaseId(0, dataSet.TestSet[i].ProjectId, testCaseRow.TestCaseId, false);
+                        foreach (DataSets.ReleaseData.ReleaseRow releaseRow in releaseDataSet.Release)
+                        {
+                            releaseManager.RefreshTestStatus(projectId, releaseRow.ReleaseId);
+                        }
+
+                        //Loop through all the requirements and refresh their coverage statuses
+                        DataSets.RequirementData requirementDataSet = requirementManager.RetrieveCoveredByTestCaseId(0, dataSet.TestSet[i].ProjectId, testCaseRow.TestCaseId, false);
+                        foreach (DataSets.RequirementData.RequirementRow requirementRow in requirementDataSet.Requirement)
+                        {
+                            requirementManager.RefreshCoverageStatus(projectId, requirementRow.RequirementId);
+                        }
                     }
                 }
             }
