@@ -56,6 +56,10 @@ namespace Branonor.ElsaLix.Business
             {
                 entryKey = (string)entry.Key;
                 entryValue = entry.Value;
+                if (entryValue == null)
+                {
+                    continue;
+                }
 
                 //Serialize
                 entryValueString = SerializeValue(entryValue, out entryTypeCode);
@@ -111,14 +115,13 @@ namespace Branonor.ElsaLix.Business
         protected string SerializeValue(object entryValue, out TypeCode typeCode)
         {
             // entryValue must not be null, since GetType on null throws. A Hashtable can hold null
-            // values, so a null entry makes Save fail part-way, after earlier inserts or updates
-            // have already been written.
+            // values, so Save skips null entries before calling this method.
             typeCode = Type.GetTypeCode(entryValue.GetType());   
             if (typeCode == TypeCode.DateTime)
             {
                 // Seconds are the finest unit kept. Milliseconds and DateTimeKind are dropped, so
                 // 2024-03-05 14:07:09.250 is stored as "20240305T140709".
-                return ((DateTime) entryValue).ToString("yyyyMMddTHHmmss");
+                return ((DateTime) entryValue).ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture);
             }
             else
             {
