@@ -2257,6 +2257,7 @@ namespace Branonor.ElsaLix.Web
 				else
 				{
 					lblMessage.Text = "WARNING: Failed to authenticate against LDAP server, please check configuration and try again. Settings have not been saved.";
+					return;
 				}
 			}
 
