@@ -324,6 +324,7 @@ namespace Branonor.ElsaLix.Web.Administration.Program
             //Need to update the filters on the gridview and then databind back to it to ensure
             //that the correct data gets retrieved
             grdUserManagement.PageIndex = 0;
+            SaveUserSetting("ProjectGroupMembershipAdd.Pagination", "StartRow", 0);
             grdUserManagement.Filters = filters;
             grdUserManagement.UpdateFilters();
 
