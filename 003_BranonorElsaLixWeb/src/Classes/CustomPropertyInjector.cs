@@ -176,7 +176,7 @@ namespace Branonor.ElsaLix.Web.Classes
                             if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 8).Count() == 1)
                             {
                                 TextBoxEx t = numberbox;
-                                t.MetaData = 8 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 8).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";";
+                                t.MetaData += 8 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 8).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";";
                             }
                         }
 
