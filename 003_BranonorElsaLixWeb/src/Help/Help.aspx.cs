@@ -134,11 +134,11 @@ namespace Branonor.ElsaLix.Web.Help
                                     try
                                     {
                                         //If the head or body, just output
-                                        if (line.Substring(0, 5) == "<html")
+                                        if (line.StartsWith("<html", System.StringComparison.Ordinal))
                                         {
                                             outputHtml.AppendLine(line);
                                         }
-                                        if (line.Substring(0, 7) == "</body>")
+                                        if (line.StartsWith("</body>", System.StringComparison.Ordinal))
                                         {
                                             outputHtml.AppendLine(line);
                                         }
