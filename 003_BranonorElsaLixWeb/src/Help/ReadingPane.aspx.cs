@@ -59,11 +59,14 @@ namespace Branonor.ElsaLix.Web.Help
                     xltFile.Transform(doc, null, xhtmlWriter);
 
                     //Save this in the cache
-                    helpDocumentStreams.Add(helpUrl, ms);
+                    lock (helpDocumentStreams.SyncRoot)
+                    {
+                        helpDocumentStreams[helpUrl] = ms;
+                    }
                 }
 
                 //Get the output file from the cache
-                MemoryStream memoryStream = (MemoryStream)helpDocumentStreams[helpUrl];
+                MemoryStream memoryStream = new MemoryStream(((MemoryStream)helpDocumentStreams[helpUrl]).ToArray());
 
                 //Rewind to the start
                 memoryStream.Position = 0;
@@ -80,13 +83,13 @@ namespace Branonor.ElsaLix.Web.Help
                     try
                     {
                         //See if its the start of the HTML file and if so, output the start tag
-                        if (line.Substring(0, 5) == "<html")
+                        if (line.StartsWith("<html", StringComparison.Ordinal))
                         {
                             Response.Write(line);
                         }
 
                         //See if its the end of the HTML file and if so, output the end tag
-                        if (line.Substring(0, 7) == "</body>")
+                        if (line.StartsWith("</body>", StringComparison.Ordinal))
                         {
                             Response.Write(line);
                         }
@@ -113,7 +116,7 @@ namespace Branonor.ElsaLix.Web.Help
                     }
                     catch (System.ArgumentOutOfRangeException)
                     {
-                        //Do nothing, just make sure we don't crash because the file is less than 5 or 7 characters long
+                        //Do nothing, just make sure we don't crash on an unexpected line
                     }
                 }
             }
