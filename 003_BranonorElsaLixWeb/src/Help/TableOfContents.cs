@@ -31,7 +31,13 @@ namespace Branonor.ElsaLix.Web.Help
                 //the URL of the framed page (URL of this page) to it
                 XmlDocument xpsXmlDocument = new XmlDocument();
                 xpsXmlDocument.XmlResolver = null;
-                xpsXmlDocument.Load(Server.MapPath(resourcesRelativeUrl));
+                string helpFolder = Path.GetFullPath(Server.MapPath(".")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string helpFilePath = Path.GetFullPath(Server.MapPath(resourcesRelativeUrl));
+                if (!helpFilePath.StartsWith(helpFolder, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new HttpException(404, "Not found");
+                }
+                xpsXmlDocument.Load(helpFilePath);
 
                 XmlDocument htmlXmlDocument = new XmlDocument();
                 htmlXmlDocument.XmlResolver = null;
