@@ -453,6 +453,7 @@ namespace Branonor.ElsaLix.Web
                 {
                     ddlSelectRelease.SelectedIndex--;
                     SaveProjectSetting(PROJECT_SETTINGS_ITERATION_PLAN_SELECTED_RELEASE, PROJECT_SETTINGS_KEY_SELECTED_RELEASE_ID, int.Parse(ddlSelectRelease.SelectedValue));
+                    StartingIterationIndex = 0;
                     LoadAndBindData();
                 }
             }
@@ -482,6 +483,7 @@ namespace Branonor.ElsaLix.Web
                 {
                     ddlSelectRelease.SelectedIndex++;
                     SaveProjectSetting(PROJECT_SETTINGS_ITERATION_PLAN_SELECTED_RELEASE, PROJECT_SETTINGS_KEY_SELECTED_RELEASE_ID, int.Parse(ddlSelectRelease.SelectedValue));
+                    StartingIterationIndex = 0;
                     LoadAndBindData();
                 }
             }
@@ -537,6 +539,7 @@ namespace Branonor.ElsaLix.Web
                 SaveProjectSetting(PROJECT_SETTINGS_ITERATION_PLAN_SELECTED_RELEASE, PROJECT_SETTINGS_KEY_SELECTED_RELEASE_ID, int.Parse(ddlSelectRelease.SelectedValue));
             }
 
+            StartingIterationIndex = 0;
             LoadAndBindData();
         }
 
