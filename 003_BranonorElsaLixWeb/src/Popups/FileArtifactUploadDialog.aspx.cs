@@ -254,7 +254,7 @@ window.onload = FileUploadDialog_postUpload;
 
             byte[] data = new byte[fileLength];
             myFile.InputStream.Read(data, 0, fileLength);
-            string description = txtAttachmentDescription.Text;
+            string description = GlobalFunctions.HtmlScrubInput(txtAttachmentDescription.Text);
             string filename = System.IO.Path.GetFileName(myFile.FileName);
             string tags = null;
             int? documentTypeId = null;
