@@ -734,7 +734,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             {
                 tdv = new TableCell();
                 tdv.HorizontalAlign = HorizontalAlign.Center;
-                tdv.Text = string.Format(DataTextFormatString, bci.Text);
+                tdv.Text = string.Format(DataTextFormatString, HttpUtility.HtmlEncode(bci.Text));
                 tr.Cells.Add(tdv);
             }
 
@@ -829,6 +829,12 @@ namespace Branonor.ElsaLix.Web.ServerControls
             System.Collections.IEnumerable dataSource = ResolveDataSource(DataSource, DataMember);
             if (dataSource == null) return;
 
+            // Buffer the rows so the source is enumerated only once.
+            ArrayList rows = new ArrayList();
+            foreach (object row in dataSource)
+                rows.Add(row);
+            dataSource = rows;
+
             this.barIndex = 0;
             this.__barChartData.Clear();
 
@@ -859,7 +865,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             while (enumerator.MoveNext())
             {
                 object data = enumerator.Current;
-                string item = (string)DataBinder.Eval(data, this.DataTextField);
+                string item = this.DataTextField.Length > 0 ? Convert.ToString(DataBinder.Eval(data, this.DataTextField)) : Convert.ToString(data);
 
                 float nextValue = 0;
                 try
