@@ -231,16 +231,14 @@ namespace Branonor.ElsaLix.Web.ServerControls
             {
                 cell.Visible = false;
             }
-            // Plain Item rows are hooked only when FooterField is set, while AlternatingItem and
-            // Footer rows are always hooked; with no FooterField, alternating rows add 0 to the
-            // total.
-            if ( (this.FooterField != null && this.FooterField != "" && itemType == ListItemType.Item) || 
+            // Item, AlternatingItem and Footer rows are always hooked; with no FooterField, item
+            // rows add 0 to the total.
+            if ( (itemType == ListItemType.Item) || 
                 ((itemType == ListItemType.AlternatingItem)) ||
                 ((itemType == ListItemType.Footer))
                 )
             {
-                // The command argument is only set from this handler, so a plain Item row with no
-                // FooterField keeps the default argument.
+                // The command argument is only set from this handler.
                 cell.DataBinding += new EventHandler(this.cell_DataBinding);
             }
         }
@@ -263,7 +261,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 else
                 {
                     object value = prop.GetValue(dataItem);
-                    if ( value.GetType() == typeof(int) )
+                    if ( value != null && value.GetType() == typeof(int) )
                     {
                         return (int)value;
                     }
@@ -294,6 +292,10 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 else
                 {
                     object value = prop.GetValue(dataItem);
+                    if ( value == null )
+                    {
+                        return "";
+                    }
                     if ( value.GetType() == typeof(string) )
                     {
                         return (string)value;
