@@ -73,6 +73,10 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     // Only string and int values are carried into the metadata; any other type,
                     // including DBNull, gives an empty string.
                     object value = prop.GetValue(dataItem);
+                    if ( value == null )
+                    {
+                        return "";
+                    }
                     if ( value.GetType() == typeof(string) )
                     {
                         return (string)value;
