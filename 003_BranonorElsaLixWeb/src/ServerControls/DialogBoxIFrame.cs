@@ -138,10 +138,10 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 string resolvedUrl = this.Page.ResolveClientUrl(this.IFrameUrl);
                 descriptor.AddProperty("iFrameUrl", resolvedUrl);
             }
-            // Theming is skipped when disabled or when the theme is an empty string, so no
+            // Theming is skipped when disabled or when the theme is null or empty, so no
             // "themeFolder" property reaches the client and the script must fall back to its own
             // default.
-            if (this.Page.EnableTheming == true && this.Page.Theme != "")
+            if (this.Page.EnableTheming == true && !String.IsNullOrEmpty(this.Page.Theme))
             {
                 System.Web.HttpContext context = System.Web.HttpContext.Current;
                 // At the site root ApplicationPath is "/", and appending "/App_Themes/" to it
