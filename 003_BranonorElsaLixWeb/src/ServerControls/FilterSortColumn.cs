@@ -340,6 +340,10 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 else
                 {
                     object value = prop.GetValue(dataItem);
+                    if ( value == null )
+                    {
+                        return "";
+                    }
                     if ( value.GetType() == typeof(int) )
                     {
                         return ((int)value).ToString();
@@ -354,7 +358,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                         // change with the request culture.
                         return ((System.DateTime)value).ToString("d");
                     }
-                    return "";
+                    return value.ToString();
                 }
             }
             else
