@@ -603,6 +603,20 @@ namespace Branonor.ElsaLix.Web.ServerControls
         }
 
         /// <summary>
+        /// Restores view state and keeps the working list in step with the restored one
+        /// </summary>
+        /// <param name="savedState"></param>
+        protected override void LoadViewState(object savedState)
+        {
+            base.LoadViewState(savedState);
+            if (PersistentDataSource != null)
+            {
+                __multiGraphData = PersistentDataSource;
+                barIndex = __multiGraphData.Count;
+            }
+        }
+
+        /// <summary>
         /// This method is called after the PreRender event, and before the Render event
         /// </summary>
         /// <param name="e"></param>
@@ -941,7 +955,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 dividerCell.Width = Unit.Pixel(3);
                 // Row height is the control height less 15 pixels, split across the divisions. For
                 // example, 215 pixels with 10 divisions gives 20 pixels per row.
-                dividerCell.Height = Unit.Pixel((int)(((double)Height.Value - 15d) / VerticalAxisDivisions));
+                dividerCell.Height = Unit.Pixel(Math.Max(0, (int)(((double)Height.Value - 15d) / VerticalAxisDivisions)));
                 dividerCell.CssClass = VerticalAxisCssClass;
                 newRow.Cells.Add(divisionLabelCell);
                 newRow.Cells.Add(dividerCell);
@@ -962,7 +976,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     }
                     // Cell widths share the control width, less 10 pixels, equally across items.
                     // Any fraction is truncated.
-                    newCell.Width = Unit.Pixel((int)(((double)Width.Value - 10d) / PersistentDataSource.Count));
+                    newCell.Width = Unit.Pixel(Math.Max(0, (int)(((double)Width.Value - 10d) / PersistentDataSource.Count)));
                     newCell.Text = "&nbsp;";
                     newRow.Cells.Add(newCell);
                 }
@@ -1018,7 +1032,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                         TableCell theLabelCell = new TableCell();
                         theLabelCell.HorizontalAlign = HorizontalAlign.Left;
                         theLabelCell.Style.Add("height", "10px");
-                        theLabelCell.Text = HttpUtility.HtmlEncode(string.Format(this.DataTextFormatString, item.Text));
+                        theLabelCell.Text = HttpUtility.HtmlEncode(item.Text);
                         theLabelCell.ColumnSpan = HorizontalLegendSpan;
                         xAxisRow.Cells.Add(theLabelCell);
                     }
@@ -1156,7 +1170,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     // earlier one.
                     newPanel.Style.Add("z-index", string.Format("{0:g}", (2 * (j + 1))));
 
-                    newPanel.ToolTip = string.Format(DataTextFormatString, currentItem.Text) + " = " + string.Format(DataValueFormatString, currentItem.Values[j]);
+                    newPanel.ToolTip = currentItem.Text + " = " + string.Format(DataValueFormatString, currentItem.Values[j]);
                     parent.Controls.Add(newPanel);
                 }
 
@@ -1203,21 +1217,21 @@ namespace Branonor.ElsaLix.Web.ServerControls
                         int nextY = (int)(((maximumValue - (float)nextItem.Values[j]) * microRowHeight));
 
                         // The line image spans exactly from this item's x to the next item's x.
-                        imageLine.Width = Unit.Pixel((int)(nextX - xPosition));
+                        imageLine.Width = Unit.Pixel(Math.Max(0, (int)(nextX - xPosition)));
 
                         // Because Y grows downward, a rising segment's top edge is at the next
                         // point. For that reason the image height is taken from the next Y and the
                         // panel's "rel" is moved to nextY.
                         if ((float)nextItem.Values[j] > (float)currentItem.Values[j])
                         {
-                            imageLine.Height = Unit.Pixel(yPosition[j] - nextY);
+                            imageLine.Height = Unit.Pixel(Math.Max(0, yPosition[j] - nextY));
                             newPanel.Attributes["rel"] = xPosition.ToString() + "," + nextY.ToString();
                         }
                         else
                         {
                             if ((float)nextItem.Values[j] < (float)currentItem.Values[j])
                             {
-                                imageLine.Height = Unit.Pixel((nextY - yPosition[j]));
+                                imageLine.Height = Unit.Pixel(Math.Max(0, (nextY - yPosition[j])));
                             }
                             else
                             {
@@ -1309,7 +1323,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     // over earlier ones.
                     newPanel.Style.Add("z-index", string.Format("{0:g}", ((j + 1) * 2)));
 
-                    newPanel.ToolTip = string.Format(DataTextFormatString, currentItem.Text) + " = " + string.Format(DataValueFormatString, currentItem.Values[j]);
+                    newPanel.ToolTip = currentItem.Text + " = " + string.Format(DataValueFormatString, currentItem.Values[j]);
                     parent.Controls.Add(newPanel);
 
                     //Increment cumulative height for the next data value
@@ -1353,8 +1367,8 @@ namespace Branonor.ElsaLix.Web.ServerControls
             {
                 object dataObject = enumerator.Current;
 
-                // The label text is formatted here with DataTextFormatString before it is stored
-                // on the item.
+                // The label text is formatted here with DataTextFormatString (a date column with
+                // "{0:d}" needs the value, not its text) and is shown as stored on render.
                 string dataText = string.Format(this.DataTextFormatString, DataBinder.Eval(dataObject, DataTextField));
 
                 var dataValues = new Hashtable();
@@ -1364,13 +1378,13 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     float values = 0f;
                     try
                     {
-                        // A value that raises InvalidCastException on conversion is skipped, so
-                        // that series index is missing from the item's values. Other conversion
+                        // A value that raises InvalidCastException on conversion is stored as 0,
+                        // so every series index has a value. Other conversion
                         // exceptions are not caught and propagate to the caller.
                         values = Convert.ToSingle(DataBinder.Eval(dataObject, DataSeriesItems[i].DataValueField));
-                        dataValues.Add(i, values);
                     }
                     catch (InvalidCastException) { }
+                    dataValues.Add(i, values);
                 }
                 this.Add(dataText, dataValues);
             }
