@@ -322,7 +322,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 				{
 					Object val = pd.GetValue(dataItem);
 					// Only exact Int32 values count; e.g. an Int64 or decimal of 5 adds 0.
-					if (val.GetType() == typeof(Int32))
+					if (val != null && val.GetType() == typeof(Int32))
 					{
 						return (Int32) val;
 					}
