@@ -394,6 +394,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             //Add the body row/cell
             TableRow contentView = new TableRow();
             contentView.ID = "trWidgetContent";
+            contentView.Visible = !Minimized;
             TableCell bodyCell = new TableCell();
             bodyCell.ColumnSpan = 2;
             bodyCell.CssClass = bodyCssClass;
