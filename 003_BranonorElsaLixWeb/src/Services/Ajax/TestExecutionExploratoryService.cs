@@ -203,6 +203,12 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new FaultException("Authorization failed");
                 }
 
+                //Make sure this user has rights to modify the test run (only authorized users can change items assigned to them)
+                if (testRunsPending.TesterId != currentUserId && !testRunsPending.TestRuns.Any(t => t.TesterId == currentUserId))
+                {
+                    throw new FaultException("Authorization failed");
+                }
+
                 int? releaseId = null;
 
                 //The idea is that rather than having a control for every field during exploratory execution, we're going to show custom
@@ -872,6 +878,12 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                 }
                 int indexOfTestRun = testRunsPending.TestRuns.IndexOf(testRun); //Saving for later
 
+                //Make sure this user has rights to modify the test run (only authorized users can change items assigned to them)
+                if (testRun.TesterId != currentUserId)
+                {
+                    throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
+                }
+
                 //Start tracking all runs
                 foreach (TestRunStep runStep in testRun.TestRunSteps)
                 {
@@ -1293,6 +1305,12 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                 if (testRunStep == null)
                 {
                     throw new DataValidationException(Resources.Messages.TestExecutionService_NoTestCaseFound);
+                }
+
+                //Make sure this user has rights to modify the test run (only authorized users can change items assigned to them)
+                if (testRun.TesterId != currentUserId)
+                {
+                    throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
                 //Step 3: Update step if project is exploratory
@@ -1767,6 +1785,12 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                 if (testRunStep == null)
                 {
                     throw new DataValidationException(Resources.Messages.TestExecutionService_NoTestCaseFound);
+                }
+
+                //Make sure this user has rights to modify the test run (only authorized users can change items assigned to them)
+                if (testRun.TesterId != currentUserId)
+                {
+                    throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
                 //Step 5: Update step if project is exploratory
@@ -2472,7 +2496,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
             }
             else
             {
-                actualResult = overrideActualResult;
+                actualResult = GlobalFunctions.HtmlScrubInput(overrideActualResult);
             }
             string expectedResult = "";
             if (!String.IsNullOrEmpty(testRunStep.ExpectedResult))
