@@ -96,9 +96,9 @@ namespace Branonor.ElsaLix.Web.Services.Wsdl
             if (debugBehavior == null)
             {
                 debugBehavior = new ServiceDebugBehavior();
+                debugBehavior.IncludeExceptionDetailInFaults = false;
                 this.Description.Behaviors.Add(debugBehavior);
             }
-            debugBehavior.IncludeExceptionDetailInFaults = true;
         }
 
         /// <summary>
