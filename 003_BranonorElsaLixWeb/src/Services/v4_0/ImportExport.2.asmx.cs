@@ -151,10 +151,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                         }
                     }
                     // There is one AddToRelease call per release. An
-                    // EntityConstraintViolationException from any call ends the loop silently, so
-                    // releases later in the list are not processed. An empty array makes no calls.
+                    // EntityConstraintViolationException from one call is ignored and the loop
+                    // goes on to the next release. An empty array makes no calls.
                     // A null array throws inside the try, so it is logged and rethrown.
-                    manager.AddToRelease(projectId, releaseId, testCaseIds);
+                    try
+                    {
+                        manager.AddToRelease(projectId, releaseId, testCaseIds);
+                    }
+                    catch (EntityConstraintViolationException)
+                    {
+                        //Do Nothing
+                    }
                 }
             }
             catch (EntityConstraintViolationException)
@@ -571,6 +578,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteRequirement);
             }
 
+            //Validate the custom properties before adding the requirement
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteRequirement, projectId, DataModel.Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
+
             remoteRequirement.RequirementId = requirementManager.Insert(userId, projectId, remoteRequirement.ReleaseId, null, null, statusId, null, authorId, remoteRequirement.OwnerId, remoteRequirement.ImportanceId, remoteRequirement.Name, remoteRequirement.Description, estimatePoints, userId);
 
             // Each step moves the requirement one level relative to where Insert placed it. For
@@ -596,8 +611,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //Custom properties
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
             ArtifactCustomProperty artifactCustomProperty = null;
-            // Like the release path, custom properties are applied after the insert and the indent
-            // steps. A validation fault here leaves the requirement already created and moved.
             Dictionary<string, string> fieldErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
             if (fieldErrors != null && fieldErrors.Count > 0) //Display and throw exception
             {
