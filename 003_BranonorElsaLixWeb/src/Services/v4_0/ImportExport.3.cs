@@ -355,10 +355,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                     //Convert the remote test case to the local version
                     UpdateFunctions.UpdateTestCaseData(templateId, testCase, remoteTestCase);
-                    // The custom property row is updated with the ProjectId sent by the client,
-                    // not with projectId. A null ProjectId on the remote object throws at .Value,
-                    // and that error is not one of the handled exception types.
-                    UpdateFunctions.UpdateCustomPropertyData(ref concurrencyDate, remoteTestCase, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, templateId);
+                    // The custom property row is updated with the authorized projectId,
+                    // not with the ProjectId sent by the client.
+                    UpdateFunctions.UpdateCustomPropertyData(ref concurrencyDate, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, templateId);
                     customPropertyManager.ArtifactCustomProperty_Save(concurrencyDate, UserId: userId, returnOriginal: true);
 
                     //Need to iterate through the steps and update the ones that already exist
@@ -376,7 +375,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                                     //Update this element
                                     UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
-                                    UpdateFunctions.UpdateCustomPropertyData(ref stepConcurrencyDate, remoteTestStep, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
+                                    UpdateFunctions.UpdateCustomPropertyData(ref stepConcurrencyDate, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
                                     customPropertyManager.ArtifactCustomProperty_Save(stepConcurrencyDate, UserId: userId, returnOriginal: true);
                                 }
                             }
