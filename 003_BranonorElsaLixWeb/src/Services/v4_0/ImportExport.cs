@@ -170,7 +170,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<IncidentView> dataView = incidentManager.RetrieveOpenByOwnerId(userId);
 
                 //Retrieve the list of custom properties
-                List<d.CustomProperty> customProperties = new w.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Incident);
+                Dictionary<int, List<d.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<d.CustomProperty>>();
 
                 //Create the remote objects
                 List<Services.v4_0.DataObjects.RemoteIncident> remotes = new List<Services.v4_0.DataObjects.RemoteIncident>();
@@ -178,6 +178,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 {
                     Services.v4_0.DataObjects.RemoteIncident remote = new Services.v4_0.DataObjects.RemoteIncident();
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateIncident(remote, incidentView);
+                    int projectTemplateId = new w.TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
+                    List<d.CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new w.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateCustomProperties(remote, incidentView, customProperties);
                     remotes.Add(remote);
                 }
@@ -476,7 +483,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Apply the changes and check the custom properties for validation errors
                 DataObjects.UpdateFunctions.UpdateIncidentData(incident, remoteIncident);
-                Dictionary<string, string> brokenRules = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteIncident, remoteIncident.ProjectId.Value, Artifact.ArtifactTypeEnum.Incident, remoteIncident.IncidentId.Value, projectTemplateId);
+                Dictionary<string, string> brokenRules = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, remoteIncident.IncidentId.Value, projectTemplateId);
                 if (brokenRules != null && brokenRules.Count > 0)
                 {
                     throw CreateValidationException(brokenRules);
