@@ -92,11 +92,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 {
                     //Retrieve the specified list, but include custom property references which we will check to roll-up
                     //how many references there are.
-                    if (customPropertyManager.CustomPropertyList_RetrieveById(customListId.Value, false, true, false) == null)
+                    var customList = customPropertyManager.CustomPropertyList_RetrieveById(customListId.Value, false, true, false);
+                    if (customList == null)
                     {
                         throw new Exception(Resources.Messages.Services_CustomListDoesNotExist);
                     }
-                    if (projectId != remoteCustomProperty.ProjectId)
+                    if (customList.ProjectTemplateId != projectTemplateId)
                     {
                         throw new Exception(Resources.Messages.Services_CustomListNotBelongToProject);
                     }
