@@ -106,10 +106,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     List<TestCaseView> testCaseList = testCaseListByFolderId.ToList();
                     if (testCaseList != null && testCaseList.Count > 0)
                     {
-                        // Test cases sit one level below their folder, so the first child indent
-                        // is the folder's indent with one more three-letter segment appended, e.g.
-                        // folder "AAB" gives children "AABAAA", "AABAAB" and so on.
-                        currentIndent = testCaseFolder.IndentLevel + "AAA";
+                        // Test cases sit one level below their folder, after any subfolders, so the
+                        // first child indent follows the last subfolder's indent, or is the folder's
+                        // indent with one more three-letter segment appended when it has none, e.g.
+                        // folder "AAB" with no subfolders gives children "AABAAA", "AABAAB" and so on.
+                        TestCaseFolderHierarchyView maxChildFolder = testCaseFolders.Where(f => f.IndentLevel.Length == testCaseFolder.IndentLevel.Length + 3 && f.IndentLevel.StartsWith(testCaseFolder.IndentLevel)).OrderByDescending(f => f.IndentLevel).FirstOrDefault();
+                        currentIndent = (maxChildFolder == null) ? testCaseFolder.IndentLevel + "AAA" : HierarchicalList.IncrementIndentLevel(maxChildFolder.IndentLevel);
                         foreach (TestCaseView current in testCaseList)
                         {
                             remoteTestCase = new RemoteTestCase();
@@ -279,9 +281,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // test case the user owns.
                 List<TestCaseView> testCases = testCaseManager.RetrieveByOwnerId(userId);
 
-                //Retrieve the custom property definitions
-                //Unfortunatelybecuase this method can return results from multiple products, we need to use the global definitions
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(DataModel.Artifact.ArtifactTypeEnum.TestCase);
+                //Retrieve the custom property definitions (this method can return results from multiple products, so once per project template)
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Now loop through and fill the SOAP versions
                 List<RemoteTestCase> returnList = new List<RemoteTestCase>();
@@ -291,6 +292,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // An empty indent is passed because this list is flat and carries no hierarchy
                     // positions.
                     DataObjects.PopulationFunctions.PopulateTestCase(remoteTestCase, current, "");
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(current.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestCase, current, customProperties);
                     returnList.Add(remoteTestCase);
                 }
