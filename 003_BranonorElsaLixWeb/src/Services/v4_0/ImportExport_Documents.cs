@@ -245,7 +245,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 {
                     //We need to copy the FileStream into a byte array of the correct length
                     byte[] attachmentBuffer = new byte[attachmentStream.Length];
-                    attachmentStream.Read(attachmentBuffer, 0, (int)attachmentStream.Length);
+                    int offset = 0;
+                    int bytesRead;
+                    while (offset < attachmentBuffer.Length && (bytesRead = attachmentStream.Read(attachmentBuffer, offset, attachmentBuffer.Length - offset)) > 0)
+                    {
+                        offset += bytesRead;
+                    }
 
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();
@@ -305,7 +310,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 				int projectTemplateId = activeProject.ProjectTemplateId;
 
                 //Now get the system types
-                List<DocumentType> documentTypes = new AttachmentManager().RetrieveDocumentTypes(projectTemplateId, true);
+                List<DocumentType> documentTypes = new AttachmentManager().RetrieveDocumentTypes(projectTemplateId, activeOnly);
 
                 //Now finally return the types to the client
                 List<RemoteDocumentType> remoteDocumentTypes = new List<RemoteDocumentType>();
@@ -481,6 +486,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Use the properties to update the folder
                 ProjectAttachmentFolder folderToChange = attachmentManager.RetrieveFolderById((int)remoteDocumentFolder.ProjectAttachmentFolderId);
+                if (folderToChange.ProjectId != projectId)
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
 
                 folderToChange.StartTracking();
                 folderToChange.Name = remoteDocumentFolder.Name;
