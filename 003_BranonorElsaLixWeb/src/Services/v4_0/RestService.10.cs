@@ -190,7 +190,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<TestCaseView> testCaseViews = lrManager.RetrieveByOwnerId(userId);
 
                 //Get the custom property list for the artifact
-                List<CustomProperty> customProperties = (new CustomPropertyManager()).CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestCase);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the web-service object from the business object
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
@@ -199,6 +199,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     RemoteTestCase remoteTestCase = new RemoteTestCase();
                     PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
 
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = (new CustomPropertyManager()).CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     //Populate the custom properties
                     PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, customProperties);
                     remoteTestCases.Add(remoteTestCase);
@@ -422,7 +429,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //Update the test case business entity
                     UpdateFunctions.UpdateTestCaseData(projectTemplateId, testCase, remoteTestCase);
                     //Update the custom properties entity
-                    UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
+                    UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
 
                     //Save the changes
                     customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId, null, true);
@@ -455,7 +462,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                                     // and are saved together with the test case by Update.
                                     UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
                                     //Update the custom properties entity
-                                    UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty2, remoteTestStep, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
+                                    UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty2, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
 
                                     //Save the changes
                                     customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty2, userId, null, true);
