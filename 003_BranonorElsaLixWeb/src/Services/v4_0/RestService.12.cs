@@ -460,7 +460,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     UpdateFunctions.UpdateTestSetData(testSet, remoteTestSet);
 
                     //Now we need to update any custom properties
-                    Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestSet, remoteTestSet.ProjectId.Value, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
+                    Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
                     if (validationMessages != null && validationMessages.Count > 0)
                     {
                         throw CreateValidationException(validationMessages);
