@@ -137,7 +137,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     }
 
                     //Also add any custom properties
-                    DataObjects.UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns);
+                    DataObjects.UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns.Where(r => r.TestSetId == testSetId).ToList());
                 }
 
                 //Log and finish
