@@ -402,6 +402,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             try
             {
                 TestRun testRun = testRunManager.RetrieveByIdWithSteps(testRunId);
+                //Make sure the test run belongs to the specified project
+                if (testRun == null || testRun.ProjectId != projectId)
+                {
+                    Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::" + METHOD);
+                    Logger.Flush();
+                    throw new WebFaultException<string>(Messages.TestRunDetails_ArtifactNotExists, HttpStatusCode.NotFound);
+                }
                 ArtifactCustomProperty artifactCustomPropertyRow = customPropManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, testRunId, Artifact.ArtifactTypeEnum.TestRun, true, null);
 
                 //Copy the test run data to the output data object
@@ -482,6 +489,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             try
             {
                 TestRun testRun = testRunManager.RetrieveByIdWithSteps(testRunId);
+                //Make sure the test run belongs to the specified project
+                if (testRun == null || testRun.ProjectId != projectId)
+                {
+                    Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::" + METHOD);
+                    Logger.Flush();
+                    throw new WebFaultException<string>(Messages.TestRunDetails_ArtifactNotExists, HttpStatusCode.NotFound);
+                }
                 ArtifactCustomProperty artifactCustomPropertyRow = customPropManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, testRunId, Artifact.ArtifactTypeEnum.TestRun, true, null);
 
                 //Copy the test run data to the output data object
