@@ -133,8 +133,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // the loop.
                     if (testSetsList != null && testSetsList.Count > 0)
                     {
-                        //Create the seed filter
-                        indentLevel = testSetFolder.IndentLevel + "AAA";
+                        //Create the seed filter (after any subfolders, so no test set shares a subfolder's indent)
+                        TestSetFolderHierarchyView maxChildFolder = folders.Where(f => f.IndentLevel.Length == testSetFolder.IndentLevel.Length + 3 && f.IndentLevel.StartsWith(testSetFolder.IndentLevel)).OrderByDescending(f => f.IndentLevel).FirstOrDefault();
+                        indentLevel = (maxChildFolder == null) ? testSetFolder.IndentLevel + "AAA" : HierarchicalList.IncrementIndentLevel(maxChildFolder.IndentLevel);
                         foreach (TestSetView testSet in testSetsList)
                         {
                             remoteTestSet = new RemoteTestSet();
@@ -373,7 +374,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<TestSetView> testSets = customArtifactManager.RetrieveByOwnerId(userId);
 
                 //Retrieve the custom property list so we can populate
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestSet);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the data-contracts
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
@@ -382,6 +383,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     // Owned test sets are returned flat, so each gets an empty indent.
                     DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, customArtifact, "");
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(customArtifact.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, customArtifact, customProperties);
                     remoteTestSets.Add(remoteTestSet);
                 }
@@ -459,9 +467,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             // The template mapping id is optional, so an empty value becomes null instead of
             // failing.
             int? existingTestSetTestCaseId = RestUtils.ConvertToInt32Nullable(existing_test_set_test_case_id, "existing_test_set_test_case_id");
-            // The owner id is parsed as a required integer and then widened to a nullable to match
+            // The owner id is optional, so an empty value becomes null to match
             // AddTestCase.
-            int? ownerId = RestUtils.ConvertToInt32(owner_id, "owner_id");
+            int? ownerId = RestUtils.ConvertToInt32Nullable(owner_id, "owner_id");
 
             //First make sure that the user is associated with the project
             ProjectManager projectManager = new ProjectManager();
