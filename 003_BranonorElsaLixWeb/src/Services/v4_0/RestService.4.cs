@@ -99,6 +99,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     creationDate = remoteIncident.CreationDate.Value;
                 }
 
+                //Validate the custom properties before adding the incident
+                ArtifactCustomProperty validationCustomProperty = null;
+                Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, 0, projectTemplateId);
+                if (preValidationErrors != null && preValidationErrors.Count > 0)
+                {
+                    throw CreateValidationException(preValidationErrors);
+                }
+
                 //Add the incident
                 IncidentManager incidentManager = new IncidentManager();
                 remoteIncident.IncidentId = incidentManager.Insert(
