@@ -101,7 +101,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 UpdateFunctions.UpdateTaskData(projectTemplateId, task, remoteTask);
 
                 //Populate and update the custom properties data
-                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref dataRow, remoteTask, remoteTask.ProjectId.Value, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
+                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref dataRow, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
 
                 //If we have any validation errors from the custom properties, we need to throw an exception. 
                 if (validationErrors != null && validationErrors.Count > 0)
