@@ -315,7 +315,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     UpdateFunctions.UpdateRequirementData(templateId, requirement, remoteRequirement);
 
                     //Populate any custom property information we were sent
-                    Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, (int)remoteRequirement.ProjectId,
+                    Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, projectId,
                         Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, templateId);
                     // Any validation message aborts the update before the estimate is recalculated
                     // and before anything is written. A null or empty dictionary means the custom
@@ -418,9 +418,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Populate all the custom properties in one shot
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // The definitions are fetched once, without a template id, and shared by every
-                // row. Each view then supplies its own values to PopulateCustomProperties.
-                List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Requirement);
+                // The definitions are fetched once per project template and shared by every row
+                // of that template. Each view then supplies its own values to PopulateCustomProperties.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Convert to data contracts
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -428,6 +428,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 {
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirementView);
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customProperties);
                     remoteRequirements.Add(remoteRequirement);
                 }
