@@ -74,7 +74,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0.DataObjects
             {
                 // Clearing first makes the setter replace the values instead of appending to them.
                 this.internalMultiValueFilter.Values.Clear();
-                this.internalMultiValueFilter.Values.AddRange(value);
+                if (value != null)
+                    this.internalMultiValueFilter.Values.AddRange(value);
             }
         }
 
