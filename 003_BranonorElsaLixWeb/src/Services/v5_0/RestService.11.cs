@@ -101,10 +101,9 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
 				//Now update the data from the remote requirement into the DB entity
 				UpdateFunctions.UpdateRequirementData(projectTemplateId, requirement, remoteRequirement);
-				// Custom property values are validated against the project id and requirement id
-				// carried in the request body, not the project id from the URL, so both must be
-				// set on the incoming object or the casts fail.
-				Dictionary<string, string> customValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref customProperty, remoteRequirement, (int)remoteRequirement.ProjectId, Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, projectTemplateId);
+				// Custom property values are validated against the checked project id from the URL
+				// and the requirement id carried in the request body.
+				Dictionary<string, string> customValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref customProperty, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, projectTemplateId);
 				if (customValidationErrors != null && customValidationErrors.Count > 0)
 				{
 					throw CreateValidationException(customValidationErrors);
@@ -188,14 +187,22 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				// by the user across all of their projects, so no project membership or permission
 				// check is made here.
 				List<RequirementView> artifacts = requirementManager.RetrieveByOwnerId(userId, null, null, false);
-				// Definitions are fetched once for the whole requirement artifact type and shared
-				// by every row, rather than looked up per project.
-				List<CustomProperty> customPropertyList = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Requirement);
+				// Definitions are fetched once per project template and shared by every row whose
+				// project uses that template.
+				Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
 				//Now populate the remote objects
 				List<RemoteRequirement> remoteArtifacts = new List<RemoteRequirement>();
 				foreach (RequirementView artifact in artifacts)
 				{
+					int projectTemplateId = new TemplateManager().RetrieveForProject(artifact.ProjectId).ProjectTemplateId;
+					List<CustomProperty> customPropertyList;
+					if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customPropertyList))
+					{
+						customPropertyList = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+						customPropertiesByTemplate.Add(projectTemplateId, customPropertyList);
+					}
+
 					RemoteRequirement remoteArtifact = new RemoteRequirement();
 					PopulationFunctions.PopulateRequirement(remoteArtifact, artifact);
 					PopulationFunctions.PopulateCustomProperties(remoteArtifact, artifact, customPropertyList);
