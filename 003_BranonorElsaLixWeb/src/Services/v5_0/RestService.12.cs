@@ -139,6 +139,10 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			//Get the various IDs from the REST URL
 			int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
 			int requirementId = RestUtils.ConvertToInt32(requirement_id, "requirement_id");
+			if (remoteComment != null && remoteComment.ArtifactId < 1 && requirementId > 0)
+			{
+				remoteComment.ArtifactId = requirementId;
+			}
 
 			//Create the remote comment
 			RemoteComment newRemoteComment = this.createComment(projectId, remoteComment, Artifact.ArtifactTypeEnum.Requirement);
