@@ -230,14 +230,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //First need to make sure that the entire requirement tree belongs to the project
                 RequirementManager requirementManager = new RequirementManager();
-                RequirementView requirement = requirementManager.RetrieveById2(projectId, remoteRequirementStep.RequirementId);
+                RequirementView requirement = requirementManager.RetrieveById2(projectId, requirementId);
                 if (requirement.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
                 }
 
                 //Add the new step
-                remoteRequirementStep.RequirementStepId = requirementManager.InsertStep(projectId, remoteRequirementStep.RequirementId, existingRequirementStepId, remoteRequirementStep.Description, ((overriddenUserId.HasValue) ? overriddenUserId.Value : userId), remoteRequirementStep.CreationDate, true);
+                remoteRequirementStep.RequirementStepId = requirementManager.InsertStep(projectId, requirementId, existingRequirementStepId, remoteRequirementStep.Description, ((overriddenUserId.HasValue) ? overriddenUserId.Value : userId), remoteRequirementStep.CreationDate, true);
 
                 return remoteRequirementStep;
             }
@@ -309,7 +309,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //First need to make sure that the entire requirement tree and step belong to the project
                 RequirementManager requirementManager = new RequirementManager();
-                RequirementView requirement = requirementManager.RetrieveById2(projectId, remoteRequirementStep.RequirementId);
+                RequirementView requirement = requirementManager.RetrieveById2(projectId, requirementId);
                 if (requirement.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
