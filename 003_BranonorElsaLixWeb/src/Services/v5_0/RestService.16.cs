@@ -521,12 +521,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException<String>(String.Format(Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
-            //Make sure user has permissions to view Tasks
-            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Task, Project.PermissionEnum.View))
+            //Make sure user has permissions to view Test Cases
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::" + METHOD_NAME);
                 Logger.Flush();
-                throw new WebFaultException<String>(Messages.Services_NotAuthorizedViewTasks, HttpStatusCode.Unauthorized);
+                throw new WebFaultException<String>(Messages.Services_NotAuthorizedViewTestCases, HttpStatusCode.Unauthorized);
             }
 
             //Extract the filters
