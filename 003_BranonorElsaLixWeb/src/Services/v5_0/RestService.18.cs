@@ -516,12 +516,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
                 //Now populate the custom properties, using new insert API
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // This runs after the step insert, so a validation failure below throws with the
-                // step already added but its custom properties never saved.
+                // This runs after the step insert, so a validation failure below marks the new
+                // step as deleted before throwing.
                 ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestStep.TestStepId.Value, Artifact.ArtifactTypeEnum.TestStep, true);
                 Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
                 if (validationMessages != null && validationMessages.Count > 0)
                 {
+                    testCaseManager.MarkStepAsDeleted(userId, testCaseId, remoteTestStep.TestStepId.Value);
                     throw CreateValidationException(validationMessages);
                 }
                 // Only reached when validation returned null or an empty dictionary.
