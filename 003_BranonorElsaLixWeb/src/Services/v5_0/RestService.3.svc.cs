@@ -165,6 +165,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
         public RemoteComment Release_CreateComment(string project_id, string release_id, RemoteComment remoteComment)
         {
             int projectId = Rest.RestUtils.ConvertToInt32(project_id, "project_id");
+            int releaseId = Rest.RestUtils.ConvertToInt32(release_id, "release_id");
+
+            //Use the release from the URL if the comment has no artifact set
+            if (remoteComment != null && remoteComment.ArtifactId < 1 && releaseId > 0)
+            {
+                remoteComment.ArtifactId = releaseId;
+            }
             return createComment(projectId, remoteComment, DataModel.Artifact.ArtifactTypeEnum.Release);
         }
         #endregion
@@ -354,9 +361,26 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 creationDate = remoteBuild.CreationDate.Value;
             }
 
+            //Make sure the release belongs to the project
+            try
+            {
+                ReleaseManager releaseManager = new ReleaseManager();
+                DataModel.Release release = releaseManager.RetrieveById2(projectId, releaseId, false);
+                if (release.ProjectId != projectId)
+                {
+                    Logger.LogExitingEvent(METHOD_NAME); Logger.Flush(); throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_ItemNotBelongToProject, System.Net.HttpStatusCode.BadRequest);
+                }
+            }
+            catch (ArtifactNotExistsException)
+            {
+                Logger.LogWarningEvent(METHOD_NAME, Resources.Messages.Services_ReleaseNotFound);
+                Logger.Flush();
+                throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_ReleaseNotFound, System.Net.HttpStatusCode.NotFound);
+            }
+
             //Persist to the database
             BuildManager buildManager = new BuildManager();
-            DataModel.Build buildRow = buildManager.Insert(projectId, remoteBuild.ReleaseId, remoteBuild.Name, remoteBuild.Description,
+            DataModel.Build buildRow = buildManager.Insert(projectId, releaseId, remoteBuild.Name, remoteBuild.Description,
                 creationDate, (DataModel.Build.BuildStatusEnum)remoteBuild.BuildStatusId, userId.Value);
 
             //Return the new id
