@@ -602,11 +602,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
             // make sure we are allowed to view the item
             if (!IsAuthorized(projectId,
-                Artifact.ArtifactTypeEnum.Task, Project.PermissionEnum.View))
+                Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
-                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTasks, HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTestCases, HttpStatusCode.Unauthorized);
             }
             // The remote filter list is converted to the Hashtable form that both TestCaseManager
             // counting methods take.
