@@ -392,15 +392,22 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //For each one, also retrieve the associated custom properties.
                 //Retrieve the custom property definitions for the artifact-type just once upfront (performance)
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // The definitions are read once for all test cases instead of once per row. This
-                // call takes no template id, because the owned test cases can come from several
-                // projects.
-                List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestCase);
+                // The definitions are read once per project template, because the owned test
+                // cases can come from several projects.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the remote data object
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
                 foreach (TestCaseView testCase in testCases)
                 {
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
+
                     //Convert each one
                     RemoteTestCase remoteTestCase = new RemoteTestCase();
                     DataObjects.PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
@@ -506,7 +513,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 DataObjects.UpdateFunctions.UpdateTestCaseData(projectTemplateId, testCase, remoteTestCase);
 
                 //Call the functions to update the custom propert values passed
-                DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
+                DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
                 //Save the custom properties
                 customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
 
@@ -532,7 +539,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                                 // The step entity is changed in memory here. It is written later,
                                 // together with the test case, by testCaseManager.Update.
                                 DataObjects.UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
-                                DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactStepCustomProperty, remoteTestStep, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
+                                DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactStepCustomProperty, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
                                 customPropertyManager.ArtifactCustomProperty_Save(artifactStepCustomProperty, userId);
                             }
                         }
@@ -576,9 +583,9 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //Log, but not a severe error as could be caused by trying to update a non-existent artifact
                 Logger.LogWarningEvent(METHOD_NAME, Resources.Messages.TestCaseDetails_ArtifactNotExists);
-                // The missing-artifact case is logged and the method then returns normally,
-                // without a fault.
+                // The missing-artifact case is logged and then becomes 404 with a fixed message.
                 Logger.Flush();
+                throw new WebFaultException<String>(Resources.Messages.TestCaseDetails_ArtifactNotExists, System.Net.HttpStatusCode.NotFound);
             }
         }
 
