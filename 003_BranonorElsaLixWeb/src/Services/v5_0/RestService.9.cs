@@ -69,11 +69,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             try
             {
                 DataMappingManager dataMappingManager = new DataMappingManager();
-                //Logic Change - If the data sync system already exists (same plugin name), ignore this error and update existing
+                //Logic Change - If the data sync system already exists (same plugin name), ignore this error and return the existing one unchanged
                 DataSyncSystem existingDataSyncSystem = dataMappingManager.RetrieveDataSyncSystemByName(remoteDataSyncSystem.Name);
                 if (existingDataSyncSystem != null)
                 {
-                    // Update Fields
+                    // Return the stored fields
                     PopulationFunctions.PopulateDataSyncSystem(remoteDataSyncSystem, existingDataSyncSystem);
                 }
                 else
@@ -134,7 +134,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Validate parameters
-            RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
+            int dataSyncSystemId = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
 
             try
             {
@@ -157,7 +157,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 DataMappingManager dataMappingManager = new DataMappingManager();
 
                 //Get the existing record
-                DataSyncSystem dataSyncSystem = dataMappingManager.RetrieveDataSyncSystemById(remoteDataSyncSystem.DataSyncSystemId);
+                remoteDataSyncSystem.DataSyncSystemId = dataSyncSystemId;
+                DataSyncSystem dataSyncSystem = dataMappingManager.RetrieveDataSyncSystemById(dataSyncSystemId);
 
                 //Update the record
                 UpdateFunctions.UpdateDataSyncSystem(dataSyncSystem, remoteDataSyncSystem);
