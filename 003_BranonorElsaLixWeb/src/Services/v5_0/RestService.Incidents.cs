@@ -88,6 +88,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 {
                     creationDate = remoteIncident.CreationDate.Value;
                 }
+                //Check the custom property values before the incident is inserted
+                ArtifactCustomProperty checkedCustomProperty = null;
+                Dictionary<string, string> preInsertResults = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, 0, templateId);
+                if (preInsertResults != null && preInsertResults.Count > 0)
+                {
+                    throw CreateValidationException(preInsertResults);
+                }
                 IncidentManager incidentManager = new IncidentManager();
                 remoteIncident.IncidentId = incidentManager.Insert(projectId, remoteIncident.PriorityId, remoteIncident.SeverityId, openerId, remoteIncident.OwnerId, remoteIncident.TestRunStepIds,
                     remoteIncident.Name, remoteIncident.Description, remoteIncident.DetectedReleaseId, remoteIncident.ResolvedReleaseId, remoteIncident.VerifiedReleaseId, remoteIncident.IncidentTypeId,
@@ -190,6 +197,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //Next retrieve the incident and all the custom property data we need
                 IncidentManager incidentManager = new IncidentManager();
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+                remoteIncident.IncidentId = incidentId;
+                remoteIncident.ProjectId = projectId;
                 Incident artifact = incidentManager.RetrieveById(remoteIncident.IncidentId.Value, false, false, true);
                 ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteIncident.IncidentId.Value, Artifact.ArtifactTypeEnum.Incident);
 
