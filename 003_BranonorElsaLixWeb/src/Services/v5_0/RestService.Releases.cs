@@ -323,7 +323,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //Transfer the new values from the passed in data item to the existing one
                 //Any properties that are not specified will be left alone
                 UpdateFunctions.UpdateReleaseData(dataItem, remoteRelease);
-                Dictionary<string, string> customPropertyFailures = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, remoteRelease.ProjectId.Value, Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
+                Dictionary<string, string> customPropertyFailures = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, projectId, Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
                 
                 //Handle any failures
                 if (customPropertyFailures != null && customPropertyFailures.Count > 0)
