@@ -76,6 +76,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //Insert the test case parameter
                 TestCaseManager testCaseManager = new TestCaseManager();
+                TestCaseView testCase = testCaseManager.RetrieveById(null, remoteTestCaseParameter.TestCaseId);
+                if (testCase == null || testCase.ProjectId != projectId)
+                {
+                    throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyTestCases, HttpStatusCode.Unauthorized);
+                }
                 remoteTestCaseParameter.TestCaseParameterId = testCaseManager.InsertParameter(remoteTestCaseParameter.TestCaseId, remoteTestCaseParameter.Name, remoteTestCaseParameter.DefaultValue);
 
                 Logger.LogExitingEvent(METHOD_NAME);
@@ -168,6 +173,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			{
 				UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteTestCase);
 			}
+
+            //Check the custom property values before the test case is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
 
             TestCase.TestCaseStatusEnum testCaseStatus = (TestCase.TestCaseStatusEnum)remoteTestCase.TestCaseStatusId;
 			remoteTestCase.TestCaseId = testCaseManager.Insert(
