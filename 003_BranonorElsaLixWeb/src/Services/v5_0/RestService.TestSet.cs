@@ -474,13 +474,21 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // The null argument applies no narrowing beyond the owner, so test sets from every
                 // project the user owns in are returned.
                 List<TestSetView> testSets = manager.RetrieveByOwnerId(currentUserId, null, false);
-                // The custom property definitions are loaded once for the test set artifact type
-                // and shared by every item in the loop.
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestSet);
+                // The custom property definitions are loaded once per project template and shared
+                // by every item in the loop whose project uses that template.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
                 // If the user owns no test sets, an empty list is returned, not null.
                 foreach (TestSetView testSet in testSets)
                 {
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
+
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);
                     // This must follow PopulateTestSet, because it fills the custom properties of
@@ -566,12 +574,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException<string>(message, HttpStatusCode.Unauthorized);
             }
 
-            //Make sure that the specified user has access to view tasks in this project
-            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Task, Project.PermissionEnum.View))
+            //Make sure that the specified user has access to view test sets in this project
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestSet, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
                 Logger.Flush();
-                throw new WebFaultException<string>(Messages.Services_NotAuthorizedViewTasks, HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(Messages.Services_NotAuthorizedViewTestSets, HttpStatusCode.Unauthorized);
             }
 
             //Populate the filters
