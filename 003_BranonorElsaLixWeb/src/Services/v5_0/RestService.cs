@@ -396,6 +396,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Set the project from the URL
             remoteAutomationHost.ProjectId = projectId;
 
+            //Check the custom property values before the host is inserted
+            ArtifactCustomProperty checkedCustomProperties = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //Make the internal calls to the business objects
             AutomationManager automationManager = new AutomationManager();
             // The new id is written back onto the request object. The custom property save needs
@@ -512,7 +520,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.UpdateAutomationHostData(automationHost, remoteAutomationHost);
 
                 //Deal with any artifact custom properties
-                Dictionary<string, string> messages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteAutomationHost, remoteAutomationHost.ProjectId.Value, Artifact.ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, projectTemplateId);
+                Dictionary<string, string> messages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, projectTemplateId);
                 if (messages != null && messages.Count > 0)
                 {
                     throw CreateValidationException(messages);
