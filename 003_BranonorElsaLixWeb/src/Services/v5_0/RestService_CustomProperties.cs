@@ -162,6 +162,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // place.
                 CustomPropertyList customPropertyList = customPropManager.CustomPropertyList_RetrieveById(customPropertyListId, true, false, false);
 
+                if (customPropertyList == null)
+                {
+                    throw new Exception(Messages.Services_CustomListDoesNotExist);
+                }
+
                 //Verify that this list is within the template on this project
                 if (customPropertyList.ProjectTemplateId != projectTemplateId)
                 {
