@@ -304,13 +304,21 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 TaskManager taskManager = new TaskManager();
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(userId);
 
-                //Get the list of all custom properties
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Task);
+                //Get the custom properties of each project template once
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Convert the List<TaskView> into List<RemoteTask>
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
                 {
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
+
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);
                     PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
@@ -501,7 +509,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.UpdateTaskData(templateId, task, remoteTask);
 
                 //Method returns a list of custom field validation errors
-                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTask, remoteTask.ProjectId.Value, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, templateId);
+                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, templateId);
                 // Both null and an empty dictionary mean the custom fields are valid. Any entry
                 // stops the update here, before anything has been persisted.
                 if (validationErrors != null && validationErrors.Count > 0)
