@@ -98,7 +98,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // artifact_type_id is cast straight to the enum with no range check, so a number
                 // outside the enum still reaches the manager as an unnamed value. The filter hash
                 // is always null, so every linked file is returned.
-                var filteredFiles = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, filterHash);
+                var filteredFiles = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, filterHash, branch_id);
 
                 if (filteredFiles == null)
                 {
@@ -215,18 +215,28 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 }
                 else
                 {
-                    var dataStream = fileStream.DataStream;
+                    using (var dataStream = fileStream.DataStream)
+                    {
                     // The whole file is buffered in memory at once. The cast to int limits a file
                     // to int.MaxValue bytes (about 2 GB); the stream must also report a Length,
                     // which non-seekable streams cannot.
                     byte[] bytes = new byte[dataStream.Length];
-                    // A single Read call is made and its return count is ignored, so the buffer is
-                    // only full if the stream delivers every byte in one call. Any bytes left
-                    // unread stay zero.
-                    dataStream.Read(bytes, 0, (int)dataStream.Length);
+                    // Read is called repeatedly until the buffer is full or the stream ends. Any
+                    // bytes the stream does not deliver stay zero.
+                    int offset = 0;
+                    while (offset < bytes.Length)
+                    {
+                        int read = dataStream.Read(bytes, offset, bytes.Length - offset);
+                        if (read <= 0)
+                        {
+                            break;
+                        }
+                        offset += read;
+                    }
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();
                     return bytes;
+                    }
                 }
             }
             catch (Exception exception)
