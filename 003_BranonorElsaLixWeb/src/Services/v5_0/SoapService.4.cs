@@ -305,7 +305,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				using (System.IO.FileStream fs = attachmentManager.OpenById(attachmentId))
 				{
 					byte[] bytes = new byte[fs.Length];
-					fs.Read(bytes, 0, (int)fs.Length);
+					int offset = 0;
+					int bytesRead;
+					while (offset < bytes.Length && (bytesRead = fs.Read(bytes, offset, bytes.Length - offset)) > 0)
+					{
+						offset += bytesRead;
+					}
 					Logger.LogExitingEvent(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name);
 					Logger.Flush();
 					return bytes;
@@ -505,6 +510,10 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				}
 
 				ProjectAttachmentFolder projectDocumentFolder = attachmentManager.RetrieveFolderById(remoteDocumentFolder.ProjectAttachmentFolderId.Value);
+				if (projectDocumentFolder.ProjectId != projectId)
+				{
+					throw CreateFault("ItemNotBelongToProject", Messages.Services_ItemNotBelongToProject);
+				}
 				projectDocumentFolder.StartTracking();
 				projectDocumentFolder.Name = remoteDocumentFolder.Name;
 				projectDocumentFolder.ParentProjectAttachmentFolderId = remoteDocumentFolder.ParentProjectAttachmentFolderId;
