@@ -496,7 +496,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 DataObjects.UpdateFunctions.UpdateReleaseData(releaseFull, remoteRelease);
 
                 //Handle any updates to the custom properties
-                Dictionary<string, string> customPropertyFieldsInvalid = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, remoteRelease.ProjectId.Value, Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
+                Dictionary<string, string> customPropertyFieldsInvalid = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, projectId, Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
                 // A null result and an empty dictionary are both taken to mean that every custom
                 // property passed validation.
                 if (customPropertyFieldsInvalid != null && customPropertyFieldsInvalid.Count > 0)
