@@ -335,7 +335,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.UpdateRequirementData(projectTemplateId, requirement, remoteRequirement);
 
                 //Now copy the custom properties
-                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, remoteRequirement.ProjectId.Value, Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
+                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
 
                 //Make sure we don't have any validation errors
                 if (validationMessages != null && validationMessages.Count > 0)
