@@ -337,6 +337,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             // overwritten. The custom property step below reads it from here.
             remoteAutomationHost.ProjectId = projectId;
 
+            //Check the custom property values before the host is inserted
+            ArtifactCustomProperty checkedCustomProps = null;
+            Dictionary<String, String> preInsertMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProps, remoteAutomationHost, projectId, ArtifactTypeEnum.AutomationHost, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //Add the new automation host
             remoteAutomationHost.AutomationHostId = automationManager.InsertHost(projectId, remoteAutomationHost.Name, remoteAutomationHost.Token, remoteAutomationHost.Description, remoteAutomationHost.Active, userId);
 
@@ -433,7 +441,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 DataObjects.UpdateFunctions.UpdateAutomationHostData(host, remoteAutomationHost);
 
                 //Render the artifact
-                Dictionary<String, String> validationMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref customProps, remoteAutomationHost, remoteAutomationHost.ProjectId.Value, ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, projectTemplateId);
+                Dictionary<String, String> validationMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref customProps, remoteAutomationHost, projectId, ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, projectTemplateId);
                 // All validation happens before anything is persisted. When it fails, neither the
                 // host fields nor the custom properties are saved.
                 if (validationMessages != null && validationMessages.Count > 0)
