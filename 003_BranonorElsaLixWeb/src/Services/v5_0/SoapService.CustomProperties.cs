@@ -54,6 +54,18 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
 
+                //Make sure the custom list exists and belongs to the correct project
+                int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+                CustomPropertyList customList = customPropertyManager.CustomPropertyList_RetrieveById(remoteCustomListValue.CustomPropertyListId, false, true, false);
+                if (customList == null)
+                {
+                    throw new Exception(Resources.Messages.Services_CustomListDoesNotExist);
+                }
+                if (customList.ProjectTemplateId != projectTemplateId)
+                {
+                    throw new Exception(Resources.Messages.Services_CustomListNotBelongToProject);
+                }
+
                 //Add the custom property value
                 var customPropertyValue = customPropertyManager.CustomPropertyList_AddValue(remoteCustomListValue.CustomPropertyListId, remoteCustomListValue.Name, remoteCustomListValue.Active, false);
                            
