@@ -134,6 +134,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Call the project manager to retrieve
             ProjectManager projectManager = new ProjectManager();
 
+            //Make sure the user is a member of the project, unless a system administrator
+            if (!this.IsSystemAdmin && !projectManager.RetrieveForUser(userId).Any(p => p.ProjectId == projectId))
+            {
+                Logger.LogExitingEvent(METHOD_NAME);
+                Logger.Flush();
+                throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
+            }
+
             //We need to first check to see if the project exists, and if not, return a null WSDL
             try
             {
