@@ -223,16 +223,17 @@ namespace Branonor.ElsaLix.Business
         }
 
         /// <summary>
-        /// Retrieves the files associated with an artifact (as they are in the default branch)
+        /// Retrieves the files associated with an artifact (as they are in the branch, or the default branch)
         /// </summary>
         /// <param name="artifactType">The type of the artifact</param>
         /// <param name="artifactId">The artifact</param>
         /// <param name="filters">The filters (property name -> value)</param>
-        public List<SourceCodeFile> RetrieveFilesForArtifact(Artifact.ArtifactTypeEnum artifactType, int artifactId, Hashtable filters)
+        /// <param name="branchKey">The branch (null for the default branch)</param>
+        public List<SourceCodeFile> RetrieveFilesForArtifact(Artifact.ArtifactTypeEnum artifactType, int artifactId, Hashtable filters, string branchKey = null)
         {
             return Call(() =>
             {
-                string branch = Branch(null);
+                string branch = Branch(branchKey);
                 List<string> keys = QueryValues<string>(
                     "SELECT DISTINCT FILE_KEY FROM TST_ARTIFACT_SOURCE_CODE_FILE WHERE PROJECT_ID = @ProjectId AND ARTIFACT_TYPE_ID = @Type AND ARTIFACT_ID = @ArtifactId ORDER BY FILE_KEY",
                     new { ProjectId = ProjectId, Type = (int)artifactType, ArtifactId = artifactId });

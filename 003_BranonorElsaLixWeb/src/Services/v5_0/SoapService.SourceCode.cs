@@ -243,7 +243,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			{
 				SourceCodeManager sourceCodeManager = new SourceCodeManager(projectId);
 				//Retrieve all files for a given artifact
-				List<SourceCodeFile> sourceCodeFiles = sourceCodeManager.RetrieveFilesForArtifact((Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null);
+				List<SourceCodeFile> sourceCodeFiles = sourceCodeManager.RetrieveFilesForArtifact((Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null, branchId);
 
 				if (sourceCodeFiles == null)
 				{
@@ -328,15 +328,23 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				else
 				{
 					//We need to convert a stream into a byte array
-					Stream fileStream = sourceCodeFileStream.DataStream;
-					// The buffer is sized from the stream's reported Length, so the data stream
-					// must support Length, and the int cast limits the content to Int32.MaxValue
-					// bytes.
-					byte[] buffer = new byte[fileStream.Length];
-					// The whole content is requested in one Read call starting at offset zero, so
-					// the stream is expected to be positioned at its start when OpenFile hands it
-					// back.
-					fileStream.Read(buffer, 0, (int)fileStream.Length);
+					byte[] buffer;
+					using (Stream fileStream = sourceCodeFileStream.DataStream)
+					{
+						// The buffer is sized from the stream's reported Length, so the data stream
+						// must support Length, and the int cast limits the content to Int32.MaxValue
+						// bytes.
+						buffer = new byte[fileStream.Length];
+						// The content is read in a loop starting at offset zero, so
+						// the stream is expected to be positioned at its start when OpenFile hands it
+						// back.
+						int offset = 0;
+						int bytesRead;
+						while (offset < buffer.Length && (bytesRead = fileStream.Read(buffer, offset, buffer.Length - offset)) > 0)
+						{
+							offset += bytesRead;
+						}
+					}
 
 					Logger.LogExitingEvent(METHOD_NAME);
 					Logger.Flush();
