@@ -67,7 +67,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 DataObjects.UpdateFunctions.UpdateTaskData(projectTemplateId, task, remoteTask);
 
                 //Set the custom properties
-                Dictionary<string, string> validationMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref ac, remoteTask, remoteTask.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
+                Dictionary<string, string> validationMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref ac, remoteTask, projectId, DataModel.Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
                 if (validationMessages != null && validationMessages.Count > 0)
                 {
                     //Create a validation exception object to be thrown.
@@ -103,10 +103,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::" + METHOD_NAME, exception.Message);
                 throw ConvertExceptions(exception);
             }
-            catch (ArtifactNotExistsException)
+            catch (ArtifactNotExistsException exception)
             {
                 Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::" + METHOD_NAME, "Unable to locate requested task");
                 Logger.Flush();
+                throw ConvertExceptions(exception);
             }
         }
 
@@ -219,6 +220,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 || (remoteTask.TaskTypeId >= 1 && remoteTask.TaskTypeId <= 5))
             {
                 DataObjects.UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteTask);
+            }
+
+            //Check the custom property values before the task is inserted
+            DataModel.ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTask, projectId, DataModel.Artifact.ArtifactTypeEnum.Task, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
             }
 
             //Update using the manager object
