@@ -188,7 +188,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // Declare the Artifact Custom Property DO
                 ArtifactCustomProperty artifactCustomProperty = dataConcurrencyArtifactCustomPropertyBackup;
                 // Update the data
-                Dictionary<string, string> validationFailureMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteIncident, remoteIncident.ProjectId.Value, Artifact.ArtifactTypeEnum.Incident, remoteIncident.IncidentId.Value, projectTemplateId);
+                Dictionary<string, string> validationFailureMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, remoteIncident.IncidentId.Value, projectTemplateId);
                 // Check for custom property validation failure in case of present we generate the exception
                 if (validationFailureMessages != null && validationFailureMessages.Count > 0)
                 {
@@ -387,6 +387,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 if (remoteIncident.CreationDate.HasValue)
                 {
                     creationDate = remoteIncident.CreationDate.Value;
+                }
+
+                //Check the custom property values before the incident is inserted
+                ArtifactCustomProperty checkedCustomProperty = null;
+                Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, 0, projectTemplateId);
+                if (preInsertMessages != null && preInsertMessages.Count > 0)
+                {
+                    throw CreateValidationException(preInsertMessages);
                 }
 
                 //Insert
