@@ -30,7 +30,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             try
             {
                 //We need to get the URI for the *.svc version of this service
-                string svcUrl = Request.Url.GetLeftPart(UriPartial.Path);
+                UriBuilder svcUri = new UriBuilder(Request.Url.Scheme, Request.ServerVariables["LOCAL_ADDR"], int.Parse(Request.ServerVariables["SERVER_PORT"]), Request.Path);
+                string svcUrl = svcUri.Uri.GetLeftPart(UriPartial.Path);
                 // GetLeftPart already dropped the query string. ".aspx" is matched in any case
                 // (so ".ASPX" matches too) while the rest of the path keeps its case, as the web
                 // server's file names are case-sensitive, e.g. "/Services/v5_0/SoapService.aspx"
