@@ -420,7 +420,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.UpdateTestSetData(testSet, remoteTestSet);
 
                 //Handle the custom properties
-                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestSet, remoteTestSet.ProjectId.Value, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
+                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
                 if (validationMessages != null && validationMessages.Count > 0)
                 {
                     throw CreateValidationException(validationMessages);
