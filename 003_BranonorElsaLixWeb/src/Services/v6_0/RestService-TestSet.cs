@@ -73,11 +73,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 throw new WebFaultException<string>(String.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), System.Net.HttpStatusCode.Unauthorized);
             }
 
-            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Task, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestSet, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
-                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTasks, System.Net.HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTestSets, System.Net.HttpStatusCode.Unauthorized);
             }
 
             //First we need to deserialize the filter parameters into the hashtable
