@@ -411,11 +411,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Now make sure authorized in this project
-            if (!this.IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Task, Project.PermissionEnum.Open))
+            if (!this.IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.Open))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Branonor.ElsaLix.Web.Services.v6_0.RestService::TestCase_Count");
                 Logger.Flush();
-                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTasks, HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTestCases, HttpStatusCode.Unauthorized);
             }
 
             //Convert the incoming filters
