@@ -88,6 +88,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             TestCaseManager testCaseManager = new TestCaseManager();
             TestCase.TestCaseStatusEnum testCaseStatus = (TestCase.TestCaseStatusEnum)remoteTestCase.TestCaseStatusId;
 
+            //Validate the custom property values before the test case is created
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> customPropertyErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, 0, projectTemplateId);
+            if (customPropertyErrors != null && customPropertyErrors.Count > 0)
+            {
+                throw CreateValidationException(customPropertyErrors);
+            }
+
             //Now we need to populate the test case with all the incoming data
             remoteTestCase.TestCaseId = testCaseManager.Insert(userId,
                 projectId,
