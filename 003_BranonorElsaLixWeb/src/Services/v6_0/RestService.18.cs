@@ -309,9 +309,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Tell the business object to retrieve the files representing the artifact
                 SourceCodeManager sourceCodeManager = new SourceCodeManager(projectId);
-                // The last argument is passed as null, so branch selection is left to the manager
-                // and the branch_id parameter of this method is not used in the lookup.
-                var files = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null);
+                // A null branch_id references the default branch.
+                var files = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null, branch_id);
                 if (files == null)
                 {
                     return null;
@@ -416,8 +415,17 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 System.IO.Stream memoryStream = fileStream.DataStream;
                 // The buffer is sized from the stream's full Length, so the whole file content is
                 // returned as one array. For example, a 2048-byte file gives a 2048-byte array.
-                byte[] datafile = new byte[memoryStream.Length];
-                memoryStream.Read(datafile, 0, (int)memoryStream.Length);
+                byte[] datafile;
+                using (memoryStream)
+                {
+                    datafile = new byte[memoryStream.Length];
+                    int offset = 0;
+                    int read;
+                    while (offset < datafile.Length && (read = memoryStream.Read(datafile, offset, datafile.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
+                }
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::SourceCode_RetrieveFileById");
                 Logger.Flush();
                 return datafile;
