@@ -434,13 +434,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 throw new WebFaultException<string>(String.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
-            //Make sure have the necessary permissions to view the tasks in this project
-            bool authorized = IsAuthorized(projectId, DataModel.Artifact.ArtifactTypeEnum.Task, DataModel.Project.PermissionEnum.View);
+            //Make sure have the necessary permissions to view the test cases in this project
+            bool authorized = IsAuthorized(projectId, DataModel.Artifact.ArtifactTypeEnum.TestCase, DataModel.Project.PermissionEnum.View);
             if (!authorized)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::TestCase_CountForFolder");
                 Logger.Flush();
-                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTasks, HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewTestCases, HttpStatusCode.Unauthorized);
             }
 
             //Populate the filter hashtable
