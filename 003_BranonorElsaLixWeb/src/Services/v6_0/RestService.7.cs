@@ -327,7 +327,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             BuildManager buildManager = new BuildManager();
             Build build = buildManager.Insert(
                 projectId, //Project Id
-                remoteBuild.ReleaseId, //Release Id
+                releaseId, //Release Id
                 remoteBuild.Name, //Name
                 remoteBuild.Description, //Text description
                 creationDate, //Creation Date
