@@ -243,7 +243,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Convert the string parameters to the correct data types
-            RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
+            int id = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
 
             //if the user is not an admin, throw an error
             try
@@ -264,7 +264,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Load the existing data sync system and update it with the set values
                 DataMappingManager dataMappingManager = new DataMappingManager();
-                DataSyncSystem dataSyncSystem = dataMappingManager.RetrieveDataSyncSystemById(remoteDataSyncSystem.DataSyncSystemId);
+                remoteDataSyncSystem.DataSyncSystemId = id;
+                DataSyncSystem dataSyncSystem = dataMappingManager.RetrieveDataSyncSystemById(id);
                 UpdateFunctions.UpdateDataSyncSystem(dataSyncSystem, remoteDataSyncSystem);
                 dataMappingManager.UpdateDataSyncSystem(dataSyncSystem);
 
