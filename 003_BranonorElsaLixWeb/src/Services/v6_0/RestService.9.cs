@@ -280,6 +280,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                         }
                         remoteRequirement.ProjectId = projectId;
 
+                        //Check the custom property values before the requirement is created
+                        acp = null;
+                        customPropertyErrors = UpdateFunctions.UpdateCustomPropertyData(ref acp, remoteRequirement, remoteRequirement.ProjectId, Artifact.ArtifactTypeEnum.Requirement, 0, templateId);
+                        if (customPropertyErrors != null && customPropertyErrors.Count > 0)
+                        {
+                            throw CreateValidationException(customPropertyErrors);
+                        }
+
                         //Now we need to call the shared business-object to do the insert.
                         requirementManager = new RequirementManager();
                         remoteRequirement.RequirementId = requirementManager.Insert(
@@ -439,6 +447,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                             requirementStatus = (Requirement.RequirementStatusEnum)remoteRequirement.StatusId.Value;
                         }
                         remoteRequirement.ProjectId = projectId;
+
+                        //Check the custom property values before the requirement is created
+                        acp = null;
+                        customPropertyErrors = UpdateFunctions.UpdateCustomPropertyData(ref acp, remoteRequirement, remoteRequirement.ProjectId, Artifact.ArtifactTypeEnum.Requirement, 0, templateId);
+                        if (customPropertyErrors != null && customPropertyErrors.Count > 0)
+                        {
+                            throw CreateValidationException(customPropertyErrors);
+                        }
 
                         //Now we need to call the shared business-object to do the insert.
                         requirementManager = new RequirementManager();
