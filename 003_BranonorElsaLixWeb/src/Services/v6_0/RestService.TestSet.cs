@@ -247,9 +247,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Get the list of custom properties for this artifact type. This will be populated in each test set
                 CustomPropertyManager customManager = new CustomPropertyManager();
-                // The custom property definitions are loaded once, before the loop, and shared by
-                // every test set instead of being looked up per row.
-                List<CustomProperty> customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestSet);
+                // The custom property definitions are loaded once per project template and shared
+                // by every test set that uses that template.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Actually populate the test set objects (inc. the custom properties)
                 List<DataObjects.RemoteTestSet> remoteTestSetsOut = new List<Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteTestSet>();
@@ -258,8 +258,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     DataObjects.RemoteTestSet remoteTestSet = new Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteTestSet();
                     DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);
                     // Custom properties are filled after the standard fields, using the shared
-                    // definitions loaded above.
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
+                    // definitions for the template of the test set's project.
+                    int templateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = customManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                    }
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customPropertiesByTemplate[templateId]);
                     remoteTestSetsOut.Add(remoteTestSet);
                 }
 
@@ -551,10 +556,10 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             string sortField = (String.IsNullOrEmpty(sort_field)) ? "CreationDate" : sort_field.Trim();
             bool sortAscending = sort_direction != null && sort_direction.ToLowerInvariant() != "desc";
             int? releaseId = RestUtils.ConvertToInt32Nullable(release_id, "release_id");
-            // When no folder id is given at all it is replaced with -999 before being passed down.
+            // When no folder id is given at all it stays null, meaning the root folder.
             // Any other value goes through the nullable parser, so a supplied id that is not a
             // number fails here.
-            int? folderId = (test_set_folder_id == null) ? -999 : RestUtils.ConvertToInt32Nullable(test_set_folder_id, "test_set_folder_id");
+            int? folderId = RestUtils.ConvertToInt32Nullable(test_set_folder_id, "test_set_folder_id");
 
             //Make sure we are authorized to view artifacts in this project
             ProjectManager projectManager = new ProjectManager();
@@ -593,7 +598,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             if (releaseId.HasValue)
             {
                 //Perform the actual retrieval
-                foreach (TestSetReleaseView dataTestSet in testSetManager.RetrieveByReleaseId(projectId, releaseId.Value, sortField, sortAscending, startingRow, numberRows, dataFilters, 0, folderId, false, true))
+                foreach (TestSetReleaseView dataTestSet in testSetManager.RetrieveByReleaseId(projectId, releaseId.Value, sortField, sortAscending, startingRow, numberRows, dataFilters, 0, folderId, false, false))
                 {
                     //Convert it to the web service entity, including the custom properties
                     DataObjects.RemoteTestSet remoteTestSet = new DataObjects.RemoteTestSet();
@@ -605,7 +610,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             else
             {
                 //Perform the actual retrieval
-                foreach (TestSetView dataTestSet in testSetManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberRows, dataFilters, 0, folderId, false, true))
+                foreach (TestSetView dataTestSet in testSetManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberRows, dataFilters, 0, folderId, false, false))
                 {
                     //Convert it to the web service entity, including the custom properties
                     DataObjects.RemoteTestSet remoteTestSet = new DataObjects.RemoteTestSet();
