@@ -355,7 +355,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             new AutomationManager().InsertEngine(remoteEngine.Name, remoteEngine.Token, remoteEngine.Description, remoteEngine.Active, userId.Value);
 
             //We need to get the new inserted item (we don't know its ID) which we can get by the token since it is unique
-            List<AutomationEngine> automationEngines = new AutomationManager().RetrieveEngines(true, false);
+            List<AutomationEngine> automationEngines = new AutomationManager().RetrieveEngines(false, false);
             List<RemoteAutomationEngine> remoteEngines = new List<RemoteAutomationEngine>();
             foreach (AutomationEngine automationEngine in automationEngines.Where(ae => ae.Token == remoteEngine.Token))
             {
@@ -366,7 +366,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
             //Only return it if exactly one engine has the token
             RemoteAutomationEngine remoteEngineCreated = null;
-            // If no active engine or more than one active engine has this token, null is returned
+            // If no engine or more than one engine has this token, null is returned
             // instead of throwing from Single.
             if (remoteEngines.Where(ae => ae.Token == remoteEngine.Token).Count() == 1)
             {
