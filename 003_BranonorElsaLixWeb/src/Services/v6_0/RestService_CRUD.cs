@@ -185,6 +185,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     creationDate = remoteIncident.CreationDate.Value;
                 }
 
+                //Validate the custom properties before adding the incident
+                ArtifactCustomProperty validationCustomProperty = null;
+                Dictionary<string, string> preValidationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, 0, projectTemplateId);
+                if (preValidationErrors != null && preValidationErrors.Count > 0)
+                {
+                    throw CreateValidationException(preValidationErrors);
+                }
+
                 //Now save to database (insert)
                 IncidentManager incidentManager = new IncidentManager();
                 remoteIncident.IncidentId = incidentManager.Insert(
@@ -312,6 +320,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Save to database (update)
                 IncidentManager incidentManager = new IncidentManager();
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+
+                //Force the incident-id that's passed in via the URL parameter
+                remoteIncident.IncidentId = incidentId;
                 Incident incident = incidentManager.RetrieveById(remoteIncident.IncidentId.Value, false, false, true);
                 ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteIncident.IncidentId.Value, Artifact.ArtifactTypeEnum.Incident, true);
 
