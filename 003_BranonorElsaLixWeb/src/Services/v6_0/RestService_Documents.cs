@@ -86,7 +86,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 using (FileStream attachmentContents = attachmentManager.OpenById(documentId))
                 {
                     attachmentData = new byte[attachmentContents.Length];
-                    attachmentContents.Read(attachmentData, 0, (int)attachmentContents.Length);
+                    int offset = 0;
+                    int read;
+                    while (offset < attachmentData.Length && (read = attachmentContents.Read(attachmentData, offset, attachmentData.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                 }
 
                 //Return the bytes for the response
@@ -406,7 +411,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Convert the incoming project ID to an integer
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
             //Convert the document ID to an integer
-            RestUtils.ConvertToInt32(document_id, "document_id");
+            int documentId = RestUtils.ConvertToInt32(document_id, "document_id");
             //Get the make current
             bool makeCurrent = RestUtils.ConvertToBoolean(make_current, "make_current");
 
@@ -432,6 +437,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             try
             {
                 AttachmentManager attachmentManager = new AttachmentManager();
+                remoteDocumentVersion.AttachmentId = documentId;
 
                 int authorId = userId.Value;
                 if (remoteDocumentVersion.AuthorId.HasValue)
@@ -506,7 +512,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Convert the incoming project ID to an integer
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
             //Convert the document ID to an integer
-            RestUtils.ConvertToInt32(document_id, "document_id");
+            int documentId = RestUtils.ConvertToInt32(document_id, "document_id");
             //Get the make current
             bool makeCurrent = RestUtils.ConvertToBoolean(make_current, "make_current");
 
@@ -532,6 +538,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             try
             {
                 AttachmentManager attachmentManager = new AttachmentManager();
+                remoteDocumentVersion.AttachmentId = documentId;
 
                 //Make sure the document exists
                 attachmentManager.RetrieveById(remoteDocumentVersion.AttachmentId, true);
