@@ -337,7 +337,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 					// A null destination means the step moves to the beginning, so any step counts
 					// as a match. With null, this check passes whenever the test case has at least
 					// one step.
-					if (destinationTestStepId == null || testStepDataItem.TestStepId == destinationTestStepId.Value)
+					if (destinationTestStepId == null || destinationTestStepId.Value == -1 || testStepDataItem.TestStepId == destinationTestStepId.Value)
 					{
 						foundDestinationStep = true;
 					}
@@ -354,7 +354,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 				}
 
 				//Now move the test step within the test case
-				testCaseManager.MoveStep(testCaseId, sourceTestStepId, destinationTestStepId);
+				testCaseManager.MoveStep(testCaseId, sourceTestStepId, (destinationTestStepId == -1) ? null : destinationTestStepId);
 			}
 			catch (ArtifactNotExistsException)
 			{
