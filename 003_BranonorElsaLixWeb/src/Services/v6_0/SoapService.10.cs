@@ -204,6 +204,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
             //Call the actual database saving function
             DataModel.TestCase.TestCaseStatusEnum testCaseStatus = ((DataModel.TestCase.TestCaseStatusEnum)remoteTestCase.TestCaseStatusId);
+            //Validate the custom property values before the row is inserted, so invalid values do not leave a test case behind
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, 0, projectTemplateId);
+            if (validationErrors != null && validationErrors.Count > 0)
+            {
+                throw CreateValidationException(validationErrors);
+            }
             // The insert has to come before the custom property update, because that update is
             // keyed on remoteTestCase.TestCaseId.Value, which is null until this assignment. The
             // same id is returned to the caller in the response object.
@@ -218,7 +225,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             ArtifactCustomProperty artifactCustomProperty = null;
             // Validation runs against the template found above. Errors come back keyed by field,
             // and success is shown by a null or empty dictionary.
-            Dictionary<string, string> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, remoteTestCase.ProjectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
+            validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, remoteTestCase.ProjectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
 
             // Both null and an empty dictionary count as success. Any entry turns the whole call
             // into a validation exception, and the custom property save and the notification are
@@ -363,11 +370,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 TestCaseManager testCaseManager = new TestCaseManager();
                 List<TestCaseView> testCaseList = testCaseManager.RetrieveByOwnerId(userId, null, false);
 
-                //Retrieve the list of premium custom properties so that we can return even if they are not in the current template
+                //Retrieve the list of custom properties, once per project template
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // This uses the overload without a template id because the test cases may come
-                // from projects with different templates.
-                List<DataModel.CustomProperty> globalCustomProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestCase);
+                // The definitions are fetched for the template of each test case's project, because
+                // the test cases may come from projects with different templates.
+                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
 
                 List<RemoteTestCase> results = new List<RemoteTestCase>();
                 // An owner with no test cases gets an empty list, not a fault.
@@ -375,7 +382,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 {
 					RemoteTestCase remoteTestCase = new RemoteTestCase();
 					PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
-                    PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, globalCustomProperties);
+                    int templateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                    }
+                    PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, customPropertiesByTemplate[templateId]);
                     results.Add(remoteTestCase);
                 }
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::TestCase_RetrieveForOwner");
