@@ -348,11 +348,17 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 creatorId = remoteTask.CreatorId.Value;
             }
 
+            //Check the custom property values before the task is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //Insert the new artifact
             TaskManager taskManager = new TaskManager();
-			// The task row is inserted before its custom properties are validated, because
-			// UpdateCustomPropertyData needs the new TaskId. A validation fault raised below
-			// therefore reaches the caller after the insert has already happened. TaskStatusId is
+			// The custom property values were checked above, before the insert. TaskStatusId is
 			// cast straight to Task.TaskStatusEnum, so the client must send an id that matches one
 			// of the enum's values.
 			remoteTask.TaskId = (int?)taskManager.Insert(projectId, creatorId, (Task.TaskStatusEnum)remoteTask.TaskStatusId, remoteTask.TaskTypeId, remoteTask.TaskFolderId, remoteTask.RequirementId, remoteTask.ReleaseId, remoteTask.OwnerId, remoteTask.TaskPriorityId, remoteTask.Name, remoteTask.Description, remoteTask.StartDate, remoteTask.EndDate, remoteTask.EstimatedEffort, remoteTask.ActualEffort, remoteTask.RemainingEffort, userId, true, remoteTask.RiskId);
