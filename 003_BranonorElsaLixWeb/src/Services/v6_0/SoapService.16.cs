@@ -435,6 +435,15 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			//Make sure that the project Id is from the project chosen
 			remoteAutomationHost.ProjectId = projectId;
 
+			//Check the custom property values before the host row is inserted
+			ArtifactCustomProperty checkedCustomProperties = null;
+			Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, 0, templateId);
+			if (preInsertMessages != null && preInsertMessages.Count > 0)
+			{
+				remoteAutomationHost.AutomationHostId = null;
+				throw CreateValidationException(preInsertMessages);
+			}
+
 			//Create the new automation host
 			AutomationManager automationManager = new AutomationManager();
 			// The host row is inserted first because the custom property record below needs the
@@ -450,8 +459,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			// property record for the new host.
 			ArtifactCustomProperty artifactCustomProperties = null;
 			Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteAutomationHost, remoteAutomationHost.ProjectId, Artifact.ArtifactTypeEnum.AutomationHost, (int)remoteAutomationHost.AutomationHostId, templateId);
-			// The host row already exists at this point, so a validation failure here leaves the
-			// host saved without its custom properties.
+			// The values were already checked before the insert, so a failure here is not expected.
 			if (validationMessages != null && validationMessages.Count > 0)
 			{
 				throw CreateValidationException(validationMessages);
