@@ -321,11 +321,18 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Get the file from the attachment manager
                 AttachmentManager attachmentManager = new AttachmentManager();
-                FileStream fileContents = attachmentManager.OpenById(attachmentId);
-
-                //Read in the file and return the byte array
-                byte[] fileBytes = new byte[fileContents.Length];
-                fileContents.Read(fileBytes, 0, (int)fileContents.Length);
+                byte[] fileBytes;
+                using (FileStream fileContents = attachmentManager.OpenById(attachmentId))
+                {
+                    //Read in the file and return the byte array
+                    fileBytes = new byte[fileContents.Length];
+                    int offset = 0;
+                    int read;
+                    while (offset < fileBytes.Length && (read = fileContents.Read(fileBytes, offset, fileBytes.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
+                }
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::Document_OpenFile");
                 Logger.Flush();
@@ -375,7 +382,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Get the list
                 AttachmentManager attachmentManager = new AttachmentManager();
-                List<DocumentType> documentTypes = attachmentManager.RetrieveDocumentTypes(projectTemplateId, true);
+                List<DocumentType> documentTypes = attachmentManager.RetrieveDocumentTypes(projectTemplateId, activeOnly);
 
                 //Now populate the output list
                 List<RemoteDocumentType> remoteObjects = new List<RemoteDocumentType>();
