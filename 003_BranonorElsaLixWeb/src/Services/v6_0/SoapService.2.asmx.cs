@@ -478,7 +478,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 SourceCodeManager sourceCodeManager = new SourceCodeManager(projectId);
 
                 //Get the list of associated files (if any)
-                List<SourceCodeFile> files = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null);
+                List<SourceCodeFile> files = sourceCodeManager.RetrieveFilesForArtifact((DataModel.Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, null, branchId);
                 // A null result means no files were found and is returned as null, matching the
                 // documented "null if not found".
                 if (files == null)
@@ -575,10 +575,18 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Convert to a byte array
                 System.IO.Stream fileStream = file.DataStream;
                 // The buffer is sized to the full stream length, so the whole content is held in
-                // memory at once. The Read count is cast to int, so the content must fit within
-                // int range.
-                byte[] fileBytes = new byte[fileStream.Length];
-                fileStream.Read(fileBytes, 0, (int)fileStream.Length);
+                // memory at once. The content must fit within a single byte array.
+                byte[] fileBytes;
+                using (fileStream)
+                {
+                    fileBytes = new byte[fileStream.Length];
+                    int offset = 0;
+                    int read;
+                    while (offset < fileBytes.Length && (read = fileStream.Read(fileBytes, offset, fileBytes.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
+                }
 
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
