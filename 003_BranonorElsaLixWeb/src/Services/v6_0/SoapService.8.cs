@@ -101,7 +101,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                         }
                     }
                     //Configuration with the list of tests mapped to this release.
-                    testCaseManager.AddToRelease(projectId, releaseId, testCaseIds);
+                    try
+                    {
+                        testCaseManager.AddToRelease(projectId, releaseId, testCaseIds);
+                    }
+                    catch (EntityConstraintViolationException)
+                    {
+                        //Ignore this. Test Cases are just added if not already added.
+                    }
                 }
             }
             catch (EntityConstraintViolationException)
@@ -599,6 +606,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Save the project id to local variable
             remoteRequirement.ProjectId = projectId;
 
+            //Check the custom property values before the requirement is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertErrors = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+            if (preInsertErrors != null && preInsertErrors.Count > 0)
+            {
+                throw CreateValidationException(preInsertErrors);
+            }
+
             //Insert the new requirement
             RequirementManager requirementManager = new RequirementManager();
             // The indent argument is null, so the business layer chooses the position. Indent or
@@ -633,8 +648,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             // because they are keyed by the new requirement id.
             ArtifactCustomProperty artifactCustomProperty = null;
             Dictionary<string, string> errorsList = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRequirement, remoteRequirement.ProjectId, Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
-            // Validation errors are thrown after the requirement was inserted and moved. Those
-            // changes stay in place.
+            // The values were checked before the insert, so no requirement is left behind by a
+            // validation error.
             if (errorsList != null && errorsList.Count > 0)
             {
                 throw CreateValidationException(errorsList);
@@ -724,6 +739,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Get the project template id
             int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
+            //Check the custom property values before the requirement is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertErrors = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+            if (preInsertErrors != null && preInsertErrors.Count > 0)
+            {
+                throw CreateValidationException(preInsertErrors);
+            }
+
             //Insert the new requirement
             RequirementManager requirementManager = new RequirementManager();
             // With a parent, InsertChild places the requirement one level under it and passes the
@@ -734,9 +757,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
             else
             {
-                // Without a parent, the requirement type argument is passed as null here, unlike
+                // Without a parent, the requirement type from the request is passed here, as in
                 // the child branch.
-                remoteRequirement.RequirementId = requirementManager.Insert(userId, projectId, remoteRequirement.ReleaseId, remoteRequirement.ComponentId, null, status, null, requirementOwnerId, remoteRequirement.OwnerId, remoteRequirement.ImportanceId, remoteRequirement.Name, remoteRequirement.Description, remoteRequirement.EstimatePoints, userId, false);
+                remoteRequirement.RequirementId = requirementManager.Insert(userId, projectId, remoteRequirement.ReleaseId, remoteRequirement.ComponentId, null, status, remoteRequirement.RequirementTypeId, requirementOwnerId, remoteRequirement.OwnerId, remoteRequirement.ImportanceId, remoteRequirement.Name, remoteRequirement.Description, remoteRequirement.EstimatePoints, userId, false);
             }
 
             //Add any custom properties
