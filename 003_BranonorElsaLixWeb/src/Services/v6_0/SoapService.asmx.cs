@@ -63,10 +63,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             automationManager.InsertEngine(remoteEngine.Name, remoteEngine.Token, remoteEngine.Description, remoteEngine.Active, userId);
 
             //Fetch the new object back, by its token
-            List<AutomationEngine> newList = new AutomationManager().RetrieveEngines(activeOnly:true, fetchAutomationHosts:false);
+            List<AutomationEngine> newList = new AutomationManager().RetrieveEngines(activeOnly:false, fetchAutomationHosts:false);
             List<RemoteAutomationEngine> remoteList = new List<RemoteAutomationEngine>();
-            // The new engine is found again by matching its token among active engines only, so an
-            // engine inserted with Active false is never matched here.
+            // The new engine is found again by matching its token among all engines, active or not.
             foreach (AutomationEngine ae in newList.Where(ae => ae.Token == remoteEngine.Token))
             {
                 RemoteAutomationEngine remoteAutomationEngine = new RemoteAutomationEngine();
@@ -75,7 +74,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 remoteList.Add(remoteAutomationEngine);
             }
             RemoteAutomationEngine newRemoteEngine = null;
-            // A result is returned only when exactly one active engine carries the token; zero
+            // A result is returned only when exactly one engine carries the token; zero
             // matches or a duplicate token both yield null rather than a fault.
             if (remoteList.Where(ae => ae.Token == remoteEngine.Token).Count() == 1)
             {
