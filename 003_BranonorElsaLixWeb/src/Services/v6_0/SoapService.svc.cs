@@ -307,7 +307,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     0,
                     testSetFolderId,
                     false,
-                    true);
+                    false);
                 foreach (TestSetReleaseView testSet in testSets)
                 {
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
@@ -328,7 +328,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     0,
                     testSetFolderId,
                     false,
-                    true);
+                    false);
                 foreach (TestSetView testSet in testSets)
                 {
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
@@ -367,17 +367,20 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // check, so the result can include the caller's test sets from every project they
                 // own sets in.
                 var testSets = new TestSetManager().RetrieveByOwnerId(userId, null, false);
-                // The definitions are fetched by artifact type alone, without a project template
-                // id as the other retrieve methods use, because the owned sets are not limited to
-                // one project.
-                var customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(
-                    Artifact.ArtifactTypeEnum.TestSet);
+                // The definitions are fetched once per project template, for the template of each
+                // set's project, because the owned sets are not limited to one project.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTestSet> returnValue = new List<RemoteTestSet>();
                 foreach (TestSetView testSet in testSets)
                 {
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);
-                    PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
+                    int templateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                    }
+                    PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customPropertiesByTemplate[templateId]);
                     returnValue.Add(remoteTestSet);
                 }
 
@@ -470,13 +473,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Finally we need to move the test set
                 testSetManager.TestSet_UpdateFolder(testSetId, destinationTestSetFolderId, false);
             }
-            catch (ArtifactNotExistsException)
+            catch (ArtifactNotExistsException exception)
             {
                 // A missing test set or a missing destination folder both end here: the method
-                // logs a warning and returns normally, so the caller receives no fault and nothing
+                // logs a warning and the caller receives a fault, and nothing
                 // is moved.
                 Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::TestSet_Move", "Unable to locate requested test set", "Application");
                 Logger.Flush();
+                throw ConvertExceptions(exception);
             }
         }
 
