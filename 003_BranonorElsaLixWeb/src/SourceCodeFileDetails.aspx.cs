@@ -402,7 +402,7 @@ namespace Branonor.ElsaLix.Web
                     lnkFileName.NavigateUrl = "SourceCodeFileViewer.aspx?projectId=" + ProjectId + "&sourceCodeFileKey=" + Server.UrlEncode(this.fileKey);
                     if (!String.IsNullOrWhiteSpace(Request.QueryString["sourceCodeBranch"]))
                     {
-                        lnkFileName.NavigateUrl += "&sourceCodeBranch=" + Request.QueryString["sourceCodeBranch"].Trim();
+                        lnkFileName.NavigateUrl += "&sourceCodeBranch=" + Server.UrlEncode(Request.QueryString["sourceCodeBranch"].Trim());
                     }
 
                     this.lblFolderName.Text = folder.Name;
@@ -438,11 +438,11 @@ namespace Branonor.ElsaLix.Web
                     lstFiles.SelectedValue = file.FileId;
                     lstFiles.DataBind();
 
-                    lnkFileName.Text = GlobalFunctions.HtmlRenderAsPlainText(file.Name) + " (Revision " + this.revisionKey + ")";
+                    lnkFileName.Text = GlobalFunctions.HtmlRenderAsPlainText(file.Name) + " (Revision " + GlobalFunctions.HtmlRenderAsPlainText(this.revisionKey) + ")";
                     lnkFileName.NavigateUrl = "SourceCodeFileViewer.aspx?projectId=" + ProjectId + "&sourceCodeFileKey=" + Server.UrlEncode(this.fileKey) + "&sourceCodeRevisionKey=" + Server.UrlEncode(this.revisionKey);
                     if (!String.IsNullOrWhiteSpace(Request.QueryString["sourceCodeBranch"]))
                     {
-                        lnkFileName.NavigateUrl += "&sourceCodeBranch=" + Request.QueryString["sourceCodeBranch"].Trim();
+                        lnkFileName.NavigateUrl += "&sourceCodeBranch=" + Server.UrlEncode(Request.QueryString["sourceCodeBranch"].Trim());
                     }
                     this.lblFolderName.Text = commit.Name;
                     this.imgFolderOrRevision.ImageUrl = "Images/artifact-Revision.svg";
@@ -736,14 +736,14 @@ namespace Branonor.ElsaLix.Web
                 string selectedBranchKey = e.SelectedName;
 
                 //Reload the page with the new branch information
-                string url = "projectId=" + ProjectId + "&sourceCodeFileKey=" + Request.QueryString["sourceCodeFileKey"];
+                string url = "projectId=" + ProjectId + "&sourceCodeFileKey=" + Server.UrlEncode(Request.QueryString["sourceCodeFileKey"]);
                 if (!String.IsNullOrEmpty(Request.QueryString["sourceCodeRevisionKey"]))
                 {
-                    url += "&sourceCodeRevisionKey=" + Request.QueryString["sourceCodeRevisionKey"];
+                    url += "&sourceCodeRevisionKey=" + Server.UrlEncode(Request.QueryString["sourceCodeRevisionKey"]);
                 }
                 if (!String.IsNullOrEmpty(selectedBranchKey))
                 {
-                    url += "&sourceCodeBranch=" + selectedBranchKey;
+                    url += "&sourceCodeBranch=" + Server.UrlEncode(selectedBranchKey);
                 }
                 url += this.UrlSuffix;
                 this.Response.Redirect("~/SourceCodeFileDetails.aspx?" + url);
