@@ -175,11 +175,17 @@ namespace Branonor.ElsaLix.TestSuite
 		[Test]
 		public void _XX_CleanUp()
 		{
-			// Entries are deleted before collections because each entry row is added under a
-			// collection row; reversing the order could fail on that link.
-			ExecuteNonQuery("DELETE FROM TST_DATA_MAPPING_ENTRY");
-			ExecuteNonQuery("DELETE FROM TST_DATA_MAPPING_COLLECTION");
-			ExecuteNonQuery("DELETE FROM TST_DATA_SYNC_SYSTEM");
+			// Only the entries added to the test collection and the test sync systems are removed;
+			// the collection itself already existed before the tests ran.
+			DataSets.DataMappingData dataMappingData = dataMapping.RetrieveEntries("ElsaLix.TestSuite");
+			foreach (DataRow row in dataMappingData.DataMappingEntry.Rows)
+			{
+				row.Delete();
+			}
+			dataMapping.SaveEntries("ElsaLix.TestSuite", dataMappingData);
+			dataMapping.ResetLastRunInfo("TestDataSync1");
+			dataMapping.ResetLastRunInfo("TestDataSync2");
+			dataMapping.ResetLastRunInfo("TestDataSync3");
 		}
 	}
 }
