@@ -67,7 +67,7 @@ namespace Branonor.ElsaLix.Web
             }
             //Attach the events
             grdSourceCodeFileList.ProjectId = this.ProjectId;
-            grdSourceCodeFileList.BaseUrl = "~/SourceCodeRedirect.aspx?projectId=" + this.ProjectId + "&sourceCodeRevisionKey=" + this.revisionKey + "&sourceCodeFileSessionId={art}";
+            grdSourceCodeFileList.BaseUrl = "~/SourceCodeRedirect.aspx?projectId=" + this.ProjectId + "&sourceCodeRevisionKey=" + Server.UrlEncode(this.revisionKey) + "&sourceCodeFileSessionId={art}";
             this.grdArtifactLinks.RowDataBound += new System.Web.UI.WebControls.GridViewRowEventHandler(grdArtifactLinks_RowDataBound);
             this.grdArtifactLinks.RowCommand += new System.Web.UI.WebControls.GridViewCommandEventHandler(grdArtifactLinks_RowCommand);
             this.lstRevisions.ItemDataBound += new System.Web.UI.WebControls.DataListItemEventHandler(lstRevisions_ItemDataBound);
@@ -251,7 +251,7 @@ namespace Branonor.ElsaLix.Web
                 if (!string.IsNullOrEmpty(Request.QueryString["sourceCodeFileKey"]))
                 {
                     string keyValue = Request.QueryString["sourceCodeFileKey"].Trim();
-                    urlSuffix += "&sourceCodeFileKey=" + keyValue;
+                    urlSuffix += "&sourceCodeFileKey=" + Server.UrlEncode(keyValue);
                 }
                 return urlSuffix;
             }
@@ -271,10 +271,10 @@ namespace Branonor.ElsaLix.Web
                 else
                 {
                     string keyValue = Request.QueryString["sourceCodeFileKey"].Trim();
-                    string url = "~/SourceCodeFileDetails.aspx?projectId=" + this.ProjectId + "&sourceCodeFileKey=" + keyValue;
+                    string url = "~/SourceCodeFileDetails.aspx?projectId=" + this.ProjectId + "&sourceCodeFileKey=" + Server.UrlEncode(keyValue);
                     if (!string.IsNullOrWhiteSpace(Request.QueryString["sourceCodeBranch"]))
                     {
-                        url += "&sourceCodeBranch=" + Request.QueryString["sourceCodeBranch"].Trim();
+                        url += "&sourceCodeBranch=" + Server.UrlEncode(Request.QueryString["sourceCodeBranch"].Trim());
                     }
                     return url;
                 }
@@ -479,14 +479,14 @@ namespace Branonor.ElsaLix.Web
                 string selectedBranch = e.SelectedName;
 
                 //All we have to do is reload the page with the new branch
-                string urlParameters = "projectId=" + ProjectId + "&sourceCodeRevisionKey=" + Request.QueryString["sourceCodeRevisionKey"];
+                string urlParameters = "projectId=" + ProjectId + "&sourceCodeRevisionKey=" + Server.UrlEncode(Request.QueryString["sourceCodeRevisionKey"]);
                 if (!string.IsNullOrEmpty(Request.QueryString["sourceCodeFileKey"]))
                 {
-                    urlParameters += "&sourceCodeFileKey=" + Request.QueryString["sourceCodeFileKey"];
+                    urlParameters += "&sourceCodeFileKey=" + Server.UrlEncode(Request.QueryString["sourceCodeFileKey"]);
                 }
                 if (!string.IsNullOrEmpty(selectedBranch))
                 {
-                    urlParameters += "&sourceCodeBranch=" + selectedBranch;
+                    urlParameters += "&sourceCodeBranch=" + Server.UrlEncode(selectedBranch);
                 }
                 urlParameters += this.UrlSuffix;
                 Response.Redirect("~/SourceCodeRevisionDetails.aspx?" + urlParameters);

@@ -260,7 +260,7 @@ window.onload = FileUploadDialog_postUpload;
 
             byte[] data = new byte[fileLength];
             myFile.InputStream.Read(data, 0, fileLength);
-            string description = txtAttachmentDescription.Text;
+            string description = GlobalFunctions.HtmlScrubInput(txtAttachmentDescription.Text);
             string filename = System.IO.Path.GetFileName(myFile.FileName);
             string versionNumber = null;
             string tags = null;

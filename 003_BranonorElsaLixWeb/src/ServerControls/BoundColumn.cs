@@ -291,7 +291,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 				{
 					Object val = pd.GetValue(dataItem);
 					// Only exact Int32 values count; other numeric types add 0.
-					if (val.GetType() == typeof(Int32))
+					if (val != null && val.GetType() == typeof(Int32))
 					{
 						return (Int32) val;
 					}
