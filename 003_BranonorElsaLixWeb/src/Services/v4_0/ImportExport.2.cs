@@ -72,6 +72,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     openedDate = remoteIncident.CreationDate.Value;
                 }
 
+                //Validate the custom properties before adding the incident
+                DataModel.ArtifactCustomProperty validationCustomProperty = null;
+                Dictionary<string, string> preValidationMessages = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteIncident, currentProject, DataModel.Artifact.ArtifactTypeEnum.Incident, 0, projectTemplateId);
+                if (preValidationMessages != null && preValidationMessages.Count > 0)
+                {
+                    throw CreateValidationException(preValidationMessages);
+                }
+
                 //Create the new incident and send notification
                 Business.IncidentManager incidentManager = new Business.IncidentManager();
                 remoteIncident.IncidentId = incidentManager.Insert(

@@ -298,7 +298,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     }
 
                     //Add the custom properties from the test set to each of the test runs, this deals with upgrade cases too
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns.Where(r => r.TestSetId == testSetId).ToList());
                 }
 
                 //Return the runs
@@ -430,7 +430,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     }
 
                     //Add the custom properties from the test set to each of the test runs, this deals with upgrade cases too
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns.Where(r => r.TestSetId == testSetId).ToList());
                 }
 
                 //Return the runs

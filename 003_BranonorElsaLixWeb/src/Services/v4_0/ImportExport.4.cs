@@ -97,8 +97,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     List<TestSetView> tests = testSetFound.ToList();
                     if (tests != null && tests.Count > 0)
                     {
-                        //Need to populate the indent level that will correspond to the child
-                        string testSetIndentLevel = testSetFolder.IndentLevel + "AAA";
+                        //Need to populate the indent level that will correspond to the child (after any subfolders)
+                        TestSetFolderHierarchyView maxChildFolder = testSetFolders.Where(f => f.IndentLevel.Length == testSetFolder.IndentLevel.Length + 3 && f.IndentLevel.StartsWith(testSetFolder.IndentLevel)).OrderByDescending(f => f.IndentLevel).FirstOrDefault();
+                        string testSetIndentLevel = (maxChildFolder == null) ? testSetFolder.IndentLevel + "AAA" : HierarchicalList.IncrementIndentLevel(maxChildFolder.IndentLevel);
                         foreach (TestSetView tstView in tests)
                         {
                             //Populate with custom properties and indent level
@@ -179,8 +180,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //Get the list of test sets
                 List<TestSetView> testSetsView = new TestSetManager().RetrieveByOwnerId(userId, null, false);
 
-                //Get the custom properties for test sets (used for all artifacts)
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestSet);
+                //Get the custom properties for test sets (once per project template)
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Transform them into remote test sets since the PublicService object has methods exposed
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
@@ -191,6 +192,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // An empty indent level is passed since this list is flat and has no tree
                     // position.
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSetView, "");
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(testSetView.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSetView, customProperties);
                     remoteTestSets.Add(remoteTestSet);
                 }
@@ -373,7 +381,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     Branonor.ElsaLix.Web.Services.v4_0.DataObjects.UpdateFunctions.UpdateTestSetData(testSet, remoteTestSet);
                     // Returns validation errors keyed by field instead of throwing, and may
                     // replace customPropArtifact through the ref argument.
-                    Dictionary<string, string> errorList = Branonor.ElsaLix.Web.Services.v4_0.DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref customPropArtifact, remoteTestSet, remoteTestSet.ProjectId.Value, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
+                    Dictionary<string, string> errorList = Branonor.ElsaLix.Web.Services.v4_0.DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref customPropArtifact, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
 
                     //Make sure there are not any custom property validation errors, if so then throw an exception
                     if (errorList != null && errorList.Count > 0)

@@ -96,6 +96,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 UpdateFunctions.ConvertLegacyStaticIds(templateId, remoteRequirement);
             }
 
+            //Validate the custom properties before adding the requirement
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteRequirement, authProjectId, DataModel.Artifact.ArtifactTypeEnum.Requirement, 0, templateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
+
             //See if we're creating a child, if so we need to use the special method.
             ArtifactCustomProperty artifactCustomProperty;
             if (parentRequirementId.HasValue)
@@ -500,7 +508,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Need to also get the list of custom properties since we're dealing with multiple artifacts
                 CustomPropertyManager customManager = new CustomPropertyManager();
-                List<CustomProperty> customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(DataModel.Artifact.ArtifactTypeEnum.Requirement);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the API data objects
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -508,6 +516,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 {
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirement);
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(requirement.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirement, customProperties);
                     remoteRequirements.Add(remoteRequirement);
                 }

@@ -359,7 +359,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(userId, null, null, false, false);
 
                 //Get the custom property list and their options
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Task);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
@@ -367,6 +367,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //Convert to remote object
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
                     remoteTasks.Add(remoteTask);
                 }
@@ -510,9 +517,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 }
 
                 UpdateFunctions.UpdateTaskData(projectTemplateId, task, remoteTask);
-                // remoteTask.ProjectId must be set, because .Value throws if it is null.
                 // Validation messages are collected here, not thrown from inside.
-                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTask, remoteTask.ProjectId.Value, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
+                Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
 
                 //See if we have any validation messages
                 if (validationMessages != null && validationMessages.Count > 0)
@@ -550,11 +556,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Task_Update", exception.Message);
                 throw ConvertExceptions(exception);
             }
-            catch (ArtifactNotExistsException)
+            catch (ArtifactNotExistsException exception)
             {
-                //Log this exception, but we don't need to alert the caller
                 Logger.LogWarningEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Task_Update", "Unable to locate requested task");
 				Logger.Flush();
+                throw ConvertExceptions(exception);
             }
         }
     }

@@ -250,7 +250,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // written.
                 UpdateFunctions.UpdateRequirementData(projectTemplateId, requirement, remoteRequirement);
                 Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomCustomProperty,
-                    remoteRequirement, (int)remoteRequirement.ProjectId, Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, projectTemplateId);
+                    remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, projectTemplateId);
 
                 if (invalidFields != null && invalidFields.Count > 0)
                 {
@@ -584,6 +584,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Services.v4_0.DataObjects.UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteTestCase);
             }
 
+            //Validate the custom properties before adding the test case
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationFields = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, 0, projectTemplateId);
+            if (preValidationFields != null && preValidationFields.Count > 0)
+            {
+                throw CreateValidationException(preValidationFields);
+            }
+
             //First save the core test case info and get the new ID
             remoteTestCase.TestCaseId = testCaseManager.Insert(
                 loggedInUserId,
@@ -605,8 +613,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             ArtifactCustomProperty artifactCustomCustomProperty = null;
             Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomCustomProperty, remoteTestCase,
                 (int)remoteTestCase.ProjectId, Artifact.ArtifactTypeEnum.TestCase, (int)remoteTestCase.TestCaseId, projectTemplateId);
-            // The test case row is already inserted by this point. A validation fault here is
-            // raised after that insert.
             if (invalidFields != null && invalidFields.Count > 0)
             {
                 //issue with custom property data, throw the fault

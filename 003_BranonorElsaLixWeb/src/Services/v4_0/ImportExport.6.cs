@@ -66,6 +66,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //Force the host to the current project
             remoteAutomationHost.ProjectId = projectId;
 
+            //Validate the custom properties before adding the automation host
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationMessages = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, 0, templateId);
+            if (preValidationMessages != null && preValidationMessages.Count > 0)
+            {
+                throw CreateValidationException(preValidationMessages);
+            }
+
             //Now we need to insert the new host using the internal method
             AutomationManager automationManager = new AutomationManager();
             // The ID from the insert is written back into the contract so the custom property step
@@ -88,8 +96,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteAutomationHost, remoteAutomationHost.ProjectId.Value, Artifact.ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, templateId);
             if (validationMessages != null && validationMessages.Count > 0)
             {
-                // By this point the host row has already been inserted. A validation failure here
-                // leaves the host in place without its custom properties.
                 throw CreateValidationException(validationMessages);
             }
             // This save runs after the host insert and is not in a try block, so errors from

@@ -311,10 +311,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // InsertStep.
                 ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteTestStep.TestStepId.Value, Artifact.ArtifactTypeEnum.TestStep);
                 Dictionary<string, string> customPropertyUpdateErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
-                // Custom property validation fails after the step is already inserted. Any
-                // rollback of that step depends on the manager, since none happens here.
+                // Custom property validation fails after the step is already inserted, so the new
+                // step is marked as deleted before throwing.
                 if (customPropertyUpdateErrors != null && customPropertyUpdateErrors.Count > 0)
                 {
+                    testCaseManager.MarkStepAsDeleted(userId, testCaseId, remoteTestStep.TestStepId.Value);
                     throw CreateValidationException(customPropertyUpdateErrors);
                 }
                 customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);

@@ -238,6 +238,16 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             //Lets try to get the project by id
             ProjectManager projectManager = new ProjectManager();
+
+            //Make sure the user is a member of the project, unless a system administrator
+            if (!IsSystemAdmin && !projectManager.RetrieveForUser(userId).Any(p => p.ProjectId == projectId))
+            {
+                Logger.LogExitingEvent(METHOD_NAME);
+                //Flush the logger
+                Logger.Flush();
+                throw CreateFault("NotConnectedToProject", Messages.Services_NotConnectedToProject);
+            }
+
             try
             {
                 Project project = projectManager.RetrieveById(projectId);

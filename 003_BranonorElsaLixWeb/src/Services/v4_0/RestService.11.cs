@@ -225,14 +225,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // Position below 1, including 0 or a negative value, was passed to InsertStep
                     // as null, so the manager chooses the placement.
                     ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestStep.TestStepId.Value, Artifact.ArtifactTypeEnum.TestStep, true, null);
-                    // The step has already been inserted by the call above. A validation failure
-                    // thrown here comes after that insert, so the new step can exist without its
-                    // custom property values being saved. The ref argument lets the update replace
-                    // the artifactCustomProperty instance, and the saved value is whatever it
-                    // holds afterwards.
+                    // The step has already been inserted by the call above, so a validation
+                    // failure marks the new step as deleted before throwing. The ref argument lets
+                    // the update replace the artifactCustomProperty instance, and the saved value
+                    // is whatever it holds afterwards.
                     Dictionary<string, string> validationErrorsCusProps = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
                     if (validationErrorsCusProps != null && validationErrorsCusProps.Count > 0)
                     {
+                        testCaseManager.MarkStepAsDeleted(userId, testCaseId, remoteTestStep.TestStepId.Value);
                         throw CreateValidationException(validationErrorsCusProps);
                     }
                     customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId, null, true);

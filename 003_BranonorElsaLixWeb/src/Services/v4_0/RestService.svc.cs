@@ -465,6 +465,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             remoteAutomationHost.ProjectId = projectId;
             AutomationManager calManager = new AutomationManager();
 
+            //Validate the custom properties before adding the automation host
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
+
             //Save the basic available (non custom properties) properties
 
             remoteAutomationHost.AutomationHostId = calManager.InsertHost(projectId, remoteAutomationHost.Name, remoteAutomationHost.Token, remoteAutomationHost.Description, remoteAutomationHost.Active, userId.Value);
@@ -474,9 +482,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
             //First create a dummy custom value with the necessary data
             ArtifactCustomProperty artifactCustomProperty = null;
-            // Custom property values are validated only after InsertHost has run, so the new
-            // AutomationHostId is available here. The ref argument starts as null and is filled in
-            // by UpdateCustomPropertyData with a record for that id.
+            // The custom property values were checked before InsertHost. The ref argument starts
+            // as null and is filled in by UpdateCustomPropertyData with a record for the new id.
             Dictionary<string, string> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteAutomationHost, remoteAutomationHost.ProjectId.Value, Artifact.ArtifactTypeEnum.AutomationHost, remoteAutomationHost.AutomationHostId.Value, projectTemplateId);
             // Both null and an empty dictionary mean there were no validation errors. Any entry
             // turns the whole request into a validation fault.

@@ -103,6 +103,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteTask);
             }
 
+            //Validate the custom properties before adding the task
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+                throw CreateValidationException(preValidationErrors);
+
             //Now we need to actually insert the new task object
             TaskManager taskManager = new TaskManager();
 
@@ -442,13 +448,20 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 TaskManager taskManager = new TaskManager();
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(intendedUserId, null, null, false, false);
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Task);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
                 {
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);
 
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customProperties;
+                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
+                    {
+                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
+                    }
                     //Retrieve the artifact custom property returned using the above override and then populate the remote task
                     PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
                     remoteTasks.Add(remoteTask);
