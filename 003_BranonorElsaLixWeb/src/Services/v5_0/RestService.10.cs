@@ -109,6 +109,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				DataObjects.UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteRequirement);
 			}
 
+			//Check the custom property values before the requirement is inserted
+			DataModel.ArtifactCustomProperty checkedCustomProperties = null;
+			var preInsertErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteRequirement, projectId, DataModel.Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+			if (preInsertErrors != null && preInsertErrors.Count > 0)
+			{
+				throw CreateValidationException(preInsertErrors);
+			}
+
 			//Call the business object to add the new requirement
 			remoteRequirement.RequirementId = requirementManager.Insert(
 					userId,
@@ -153,8 +161,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			var customPropertyManager = new Business.CustomPropertyManager();
 			DataModel.ArtifactCustomProperty artifactCustomProperties = null;
 
-			// Custom properties are handled after the insert because they need the new
-			// RequirementId. If validation fails here, the requirement has already been inserted.
+			// Custom properties are saved after the insert because they need the new
+			// RequirementId. The values were already checked before the insert.
 			var validationErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
 			if (validationErrors != null && validationErrors.Count > 0)
 			{
@@ -257,6 +265,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			if (remoteRequirement.ImportanceId >= 1 && remoteRequirement.ImportanceId <= 4 || (remoteRequirement.RequirementTypeId >= 1 && remoteRequirement.RequirementTypeId <= 6))
 			{
 				DataObjects.UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteRequirement);
+			}
+
+			//Check the custom property values before the requirement is inserted
+			DataModel.ArtifactCustomProperty checkedCustomProperties = null;
+			var preInsertErrors = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteRequirement, projectId, DataModel.Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+			if (preInsertErrors != null && preInsertErrors.Count > 0)
+			{
+				throw CreateValidationException(preInsertErrors);
 			}
 
 			//Call the business object to add the new requirement

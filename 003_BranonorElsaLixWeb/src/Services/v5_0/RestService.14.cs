@@ -600,6 +600,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				Branonor.ElsaLix.Web.Services.v5_0.DataObjects.UpdateFunctions.ConvertLegacyStaticIds(templateId, remoteTask);
 			}
 
+			//Check the custom property values before the task is inserted
+			ArtifactCustomProperty checkedCustomProperty = null;
+			Dictionary<string, string> preInsertErrors = Branonor.ElsaLix.Web.Services.v5_0.DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTask, projectId, DataModel.Artifact.ArtifactTypeEnum.Task, 0, templateId);
+			if (preInsertErrors != null && preInsertErrors.Count > 0)
+			{
+				throw CreateValidationException(preInsertErrors);
+			}
+
 			TaskManager taskManager = new TaskManager();
 			remoteTask.TaskId = taskManager.Insert(
 				projectId,

@@ -472,7 +472,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 using (FileStream fs = attachmentManager.OpenById(documentId))
                 {
                     byte[] bytes = new byte[fs.Length];
-                    fs.Read(bytes, 0, (int)fs.Length);
+                    int offset = 0;
+                    int bytesRead;
+                    while (offset < bytes.Length && (bytesRead = fs.Read(bytes, offset, bytes.Length - offset)) > 0)
+                    {
+                        offset += bytesRead;
+                    }
 
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();

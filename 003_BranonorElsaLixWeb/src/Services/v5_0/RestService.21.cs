@@ -174,7 +174,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                         }
 
                         // Add the custom properties...
-                        DataObjects.UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns);
+                        DataObjects.UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, testRuns.Where(r => r.TestSetId == testSetId).ToList());
                     }
 
                     Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_CreateForAutomationHost");

@@ -412,13 +412,21 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // assigned to themselves.
                 List<DMTCV> dmTestCases = testCaseManager.RetrieveByOwnerId(userId, null, false);
 
-                //Retrieve custom property definition objects for later use
-                List<DMCP> dmCustomProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.TestCase);
+                //Retrieve custom property definition objects of each project template once
+                Dictionary<int, List<DMCP>> dmCustomPropertiesByTemplate = new Dictionary<int, List<DMCP>>();
 
                 //Now populate the remote test cases
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
                 foreach (DMTCV dmTestCase in dmTestCases)
                 {
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(dmTestCase.ProjectId).ProjectTemplateId;
+                    List<DMCP> dmCustomProperties;
+                    if (!dmCustomPropertiesByTemplate.TryGetValue(projectTemplateId, out dmCustomProperties))
+                    {
+                        dmCustomProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                        dmCustomPropertiesByTemplate.Add(projectTemplateId, dmCustomProperties);
+                    }
+
                     RemoteTestCase remoteTestCase = new RemoteTestCase();
                     PopulationFunctions.PopulateTestCase(remoteTestCase, dmTestCase);
                     PopulationFunctions.PopulateCustomProperties(remoteTestCase, dmTestCase, dmCustomProperties);
@@ -515,6 +523,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //We need to convert any references to the legacy static project template ids. If we are using a custom project template
                 //that maps to one of these ids, we need to move all references up
                 UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteTestCase);
+            }
+
+            //Check the custom property values before the test case is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
             }
 
             // TestCaseStatusId is cast straight to the enum, and no range check is made here. Any

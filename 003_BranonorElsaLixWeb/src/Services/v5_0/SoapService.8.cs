@@ -165,7 +165,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     }
 
                     //Now add the custom properties
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns.FindAll(r => r.TestSetId == testSetId));
                 }
 
                 //Log the event
@@ -324,7 +324,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     }
 
                     //Now add the custom properties
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns.FindAll(r => r.TestSetId == testSetId));
                 }
 
                 //Log the event

@@ -97,7 +97,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // Custom properties are written here, before the test case itself is saved, so a
                 // later failure in the test case update leaves the new custom values already
                 // stored.
-                UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
+                UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
                 customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, (int)userId);
 
                 //Update any steps if present
@@ -124,7 +124,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                                 // later by the testcaseManager.Update call below. Only the step's
                                 // custom properties are saved right away.
                                 UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
-                                UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty2, remoteTestStep, remoteTestCase.ProjectId.Value, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
+                                UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty2, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
                                 customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty2, (int)userId);
                             }
                         }

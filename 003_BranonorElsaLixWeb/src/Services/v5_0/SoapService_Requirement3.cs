@@ -114,6 +114,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteRequirement);
             }
 
+            //Check the custom property values before the requirement is inserted
+            ArtifactCustomProperty checkedCustomProperties = null;
+            Dictionary<string, string> preInsertErrors = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+            if (preInsertErrors != null && preInsertErrors.Count > 0)
+            {
+                throw CreateValidationException(preInsertErrors);
+            }
+
             // The returned id is stored on the request object. The indent steps, the custom
             // property save and the notification below all read it through RequirementId.Value.
             remoteRequirement.RequirementId = reqManager.Insert(userId, projectId, remoteRequirement.ReleaseId, remoteRequirement.ComponentId, null, newStatus, remoteRequirement.RequirementTypeId, authorId, remoteRequirement.OwnerId, remoteRequirement.ImportanceId, remoteRequirement.Name, remoteRequirement.Description, remoteRequirement.EstimatePoints, userId, false, true);
@@ -149,10 +157,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             Dictionary<string, string> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
             if (validationErrors != null && validationErrors.Count > 0)
             {
-                // Validation errors throw here, but the requirement was already inserted and
-                // indented above. A failure at this point leaves a requirement with no custom
-                // property values saved, and no notification is sent. Unlike the faults above, no
-                // exit event is logged.
+                // The values were already checked before the insert, so a failure here is not
+                // expected. Unlike the faults above, no exit event is logged.
                 throw CreateValidationException(validationErrors);
             }
             // The properties are saved before the notification so that the notification can carry
@@ -261,6 +267,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 UpdateFunctions.ConvertLegacyStaticIds(projectTemplateId, remoteRequirement);
             }
 
+            //Check the custom property values before the requirement is inserted
+            ArtifactCustomProperty checkedCustomProperties = null;
+            Dictionary<string, string> preInsertErrors = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperties, remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, 0, projectTemplateId);
+            if (preInsertErrors != null && preInsertErrors.Count > 0)
+            {
+                throw CreateValidationException(preInsertErrors);
+            }
+
             // A null parent means the requirement is created the same way as in
             // Requirement_Create1 with no indent.
             if (parentRequirementId != null)
@@ -288,8 +302,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             CustomPropertyManager customManager = new CustomPropertyManager();
             ArtifactCustomProperty artifactCustomProperties = null;
 
-            // As in Requirement_Create1, a validation failure here throws after the requirement
-            // has already been inserted.
+            // As in Requirement_Create1, the values were already checked before the insert.
             Dictionary<string, string> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperties, remoteRequirement, remoteRequirement.ProjectId.Value, Artifact.ArtifactTypeEnum.Requirement, remoteRequirement.RequirementId.Value, projectTemplateId);
             if (validationErrors != null && validationErrors.Count > 0)
             {
@@ -835,15 +848,23 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // list has comes from RetrieveByOwnerId.
                 List<RequirementView> requirements = manager.RetrieveByOwnerId(userId, null, null, false, false);
 
-                // The custom property definitions are fetched once for the requirement type, not
-                // per project, and reused for every row below.
-                List<CustomProperty> customPropertyDefinitions = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Requirement);
+                // The custom property definitions are fetched once per project template and reused
+                // for every row below whose project uses that template.
+                Dictionary<int, List<CustomProperty>> customPropertyDefinitionsByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Now populate the transport objects
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
                 // No owned requirements gives an empty list.
                 foreach (RequirementView requirement in requirements)
                 {
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(requirement.ProjectId).ProjectTemplateId;
+                    List<CustomProperty> customPropertyDefinitions;
+                    if (!customPropertyDefinitionsByTemplate.TryGetValue(projectTemplateId, out customPropertyDefinitions))
+                    {
+                        customPropertyDefinitions = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                        customPropertyDefinitionsByTemplate.Add(projectTemplateId, customPropertyDefinitions);
+                    }
+
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirement);
                     PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirement, customPropertyDefinitions);
