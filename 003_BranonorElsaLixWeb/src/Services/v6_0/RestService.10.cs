@@ -308,9 +308,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //We also need to get the list of custom properties, so we don't repeatedly call it in a loop
                 Business.CustomPropertyManager customPropManager = new Business.CustomPropertyManager();
-                // The definitions are loaded once and reused for each requirement in the loop
-                // below, avoiding one lookup per item.
-                List<DataModel.CustomProperty> customProperties = customPropManager.CustomPropertyDefinition_RetrieveForArtifactType(DataModel.Artifact.ArtifactTypeEnum.Requirement);
+                // The definitions are loaded once per project template and reused for each
+                // requirement of a project that uses that template.
+                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
 
                 //Now convert to remote format
                 List<Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteRequirement> remoteRequirements = new List<DataObjects.RemoteRequirement>();
@@ -321,7 +321,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     DataObjects.PopulationFunctions.PopulateRequirement(remoteRequirement, requirementView);
                     // This overload takes the definitions list, unlike the single-item endpoint,
                     // which loads a stored custom property record.
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customProperties);
+                    int templateId = new Business.TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = customPropManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                    }
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customPropertiesByTemplate[templateId]);
                     remoteRequirements.Add(remoteRequirement);
                 }
 

@@ -340,7 +340,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Get the template of the results to get the custom propert field names, for those incidents that have a custom property
                 //set, and retrieve the custom properties.
-                List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Incident);
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Now serialize the data.
                 List<Services.v6_0.DataObjects.RemoteIncident> remoteArtifacts = new List<Services.v6_0.DataObjects.RemoteIncident>();
@@ -350,7 +350,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     PopulationFunctions.PopulateIncident(remoteIncident, incident);
                     // Custom properties are filled after the standard fields, on the same remote
                     // object.
-                    PopulationFunctions.PopulateCustomProperties(remoteIncident, incident, customProperties);
+                    int templateId = new TemplateManager().RetrieveForProject(incident.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
+                    }
+                    PopulationFunctions.PopulateCustomProperties(remoteIncident, incident, customPropertiesByTemplate[templateId]);
                     remoteArtifacts.Add(remoteIncident);
                 }
                 Logger.LogExitingEvent(METHOD_NAME);

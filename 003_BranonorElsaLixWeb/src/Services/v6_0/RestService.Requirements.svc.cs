@@ -186,7 +186,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
             //Convert the incoming project id.
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
-            RestUtils.ConvertToInt32(requirement_id, "requirement_id");
+            int requirementId = RestUtils.ConvertToInt32(requirement_id, "requirement_id");
             int? existingRequirementStepId = RestUtils.ConvertToInt32Nullable(existing_requirement_step_id, "existing_requirement_step_id");
             int? creatorId = RestUtils.ConvertToInt32Nullable(creator_id, "creator_id");
 
@@ -212,14 +212,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 RequirementManager requirementManager = new RequirementManager();
 
                 //Make sure the requirement belongs to that project
-                RequirementView requirementView = requirementManager.RetrieveById2(projectId, remoteRequirementStep.RequirementId, false);
+                RequirementView requirementView = requirementManager.RetrieveById2(projectId, requirementId, false);
                 if (requirementView.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
                 }
 
                 //Insert the new requirement step, using the creator if one was passed in, otherwise the authenticated user
-                remoteRequirementStep.RequirementStepId = requirementManager.InsertStep(projectId, remoteRequirementStep.RequirementId, existingRequirementStepId, remoteRequirementStep.Description, creatorId.HasValue ? creatorId.Value : userId, remoteRequirementStep.CreationDate, true);
+                remoteRequirementStep.RequirementStepId = requirementManager.InsertStep(projectId, requirementId, existingRequirementStepId, remoteRequirementStep.Description, creatorId.HasValue ? creatorId.Value : userId, remoteRequirementStep.CreationDate, true);
                 return remoteRequirementStep;
             }
             catch (Exception exception)
@@ -260,7 +260,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
             //Convert the incoming project id.
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
-            RestUtils.ConvertToInt32(requirement_id, "requirement_id");
+            int requirementId = RestUtils.ConvertToInt32(requirement_id, "requirement_id");
 
             //Verify that we're authorized to access this project
             ProjectManager projectManager = new ProjectManager();
@@ -284,7 +284,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 RequirementManager requirementManager = new RequirementManager();
 
                 //Make sure the requirement belongs to that project
-                RequirementView requirementView = requirementManager.RetrieveById2(projectId, remoteRequirementStep.RequirementId, false);
+                RequirementView requirementView = requirementManager.RetrieveById2(projectId, requirementId, false);
                 if (requirementView.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);

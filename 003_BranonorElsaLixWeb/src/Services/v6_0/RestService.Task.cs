@@ -581,6 +581,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 loggedInUserId = remoteTask.CreatorId.Value;
             }
 
+            //Check the custom property values before the task is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, 0, templateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //First insert the dataitem itself - also create a revision entry
             TaskBL taskBL = new TaskBL();
             remoteTask.TaskId = taskBL.Insert(projectId, loggedInUserId, (TaskDO.TaskStatusEnum)remoteTask.TaskStatusId, remoteTask.TaskTypeId,

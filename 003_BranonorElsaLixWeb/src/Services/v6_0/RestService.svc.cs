@@ -554,6 +554,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             // the custom property update and the returned host both use the checked project.
             remoteAutomationHost.ProjectId = projectId;
 
+            //Check the custom property values before the host is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteAutomationHost, projectId, Artifact.ArtifactTypeEnum.AutomationHost, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //Now we need to insert the item
             AutomationManager automationManager = new AutomationManager();
             // The new id has to be stored on the object before the custom property update below,

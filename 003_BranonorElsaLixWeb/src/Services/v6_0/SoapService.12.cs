@@ -293,7 +293,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     }
 
                     //Now we need to create the custom properties from the test set's values
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns.FindAll(r => r.TestSetId == testSetId));
                 }
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::TestRun_CreateForAutomationHost");
@@ -438,7 +438,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     }
 
                     //Now we need to create the custom properties from the test set's values
-                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns);
+                    UpdateFunctions.AddCustomPropertyValuesToAutomatedTestRun(projectId, projectTemplateId, testSetId, remoteTestRuns.FindAll(r => r.TestSetId == testSetId));
                 }
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::TestRun_CreateForAutomationHost2");

@@ -86,6 +86,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 				if (remoteIncident.CreationDate.HasValue)
 					creationDate = remoteIncident.CreationDate.Value;
 
+				//Validate the custom properties before adding the incident
+				ArtifactCustomProperty validationCustomProperty = null;
+				Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteIncident, projectId, Artifact.ArtifactTypeEnum.Incident, 0, projectTemplateId);
+				if (preValidationErrors != null && preValidationErrors.Count > 0)
+				{
+					throw CreateValidationException(preValidationErrors);
+				}
+
 				//Mark as triggering a notification
 				Business.IncidentManager incidentManager = new IncidentManager();
 				remoteIncident.IncidentId = incidentManager.Insert(

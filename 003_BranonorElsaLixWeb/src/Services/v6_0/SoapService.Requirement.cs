@@ -545,9 +545,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Retrieve the list of custom properties for the relevant project artifact type
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // Definitions are fetched without a project template id, since the returned
-                // requirements may come from several projects.
-                List<CustomProperty> customPropertyDefinitions = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Requirement);
+                // Definitions are fetched once per project template, for the template of each
+                // requirement's project, since the returned requirements may come from several projects.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the output object
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -555,10 +555,15 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 {
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirementView);
-                    // The same definition list is applied to every requirement in the loop. Each
+                    // The definitions of the requirement's project template are used. Each
                     // view is cast to Artifact so its custom property values can be read against
                     // those definitions.
-                    PopulationFunctions.PopulateCustomProperties((RemoteArtifact)remoteRequirement, (Artifact)requirementView, customPropertyDefinitions);
+                    int templateId = new TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                    }
+                    PopulationFunctions.PopulateCustomProperties((RemoteArtifact)remoteRequirement, (Artifact)requirementView, customPropertiesByTemplate[templateId]);
 
                     remoteRequirements.Add(remoteRequirement);
                 }

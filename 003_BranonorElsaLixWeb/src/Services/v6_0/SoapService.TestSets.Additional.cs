@@ -620,10 +620,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //We also need to retrieve the custom properties and their definitions if any exist
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // This overload takes no template id, because the tasks here can come from several
-                // projects and templates. The definitions are fetched for the task artifact type
-                // across all of them.
-                List<CustomProperty> customPropertyDefinitions = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(Artifact.ArtifactTypeEnum.Task);
+                // The tasks here can come from several projects and templates, so the definitions
+                // are fetched once per project template, for the template of each task's project.
+                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the serializable objects
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
@@ -634,7 +633,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     PopulationFunctions.PopulateTask(remoteTask, task);
 
                     //Now deal with any custom properties
-                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customPropertyDefinitions);
+                    int templateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
+                    if (!customPropertiesByTemplate.ContainsKey(templateId))
+                    {
+                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                    }
+                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customPropertiesByTemplate[templateId]);
 
                     //Add to the collection
                     remoteTasks.Add(remoteTask);

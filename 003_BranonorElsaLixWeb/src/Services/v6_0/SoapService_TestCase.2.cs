@@ -183,7 +183,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //See if any custom property validations rules failed
                 if (customPropertyValidationMessages != null && customPropertyValidationMessages.Count > 0)
                 {
-                    //Throw the exception if any field-level update rules failed
+                    //Throw the exception if any field-level update rules failed, after marking the new step as deleted
+                    testCaseManager.MarkStepAsDeleted(userId, testCaseId, remoteTestStep.TestStepId.Value);
                     throw CreateValidationException(customPropertyValidationMessages);
                 }
 

@@ -802,7 +802,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0.DataObjects
                 this.internalMultiValueFilter.Values.Clear();
                 // The new values keep the order they came in. Nothing is de-duplicated here, so
                 // {2, 2} is stored as two entries.
-                this.internalMultiValueFilter.Values.AddRange(value);
+                if (value != null)
+                    this.internalMultiValueFilter.Values.AddRange(value);
             }
         }
 
