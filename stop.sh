@@ -4,7 +4,10 @@ cd "$(dirname "$0")"
 run=$(pwd)/.run
 [ -f "$run/nginx.pid" ] && nginx -c "$run/nginx.conf" -p "$run" -s stop 2>/dev/null
 if [ -f "$run/fastcgi.pid" ]; then
-    kill "$(cat "$run/fastcgi.pid")" 2>/dev/null
+    pid=$(cat "$run/fastcgi.pid")
+    kill "$pid" 2>/dev/null
+    # The next start binds the same port: wait until this server has let it go
+    for i in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
     rm -f "$run/fastcgi.pid"
 fi
 [ "${1:-}" = "--web-only" ] && exit 0
