@@ -209,6 +209,23 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void SourceCodeFileDetails_ABranchChosenWithAnAmpersandKeepsItsWholeName()
+        {
+            this.site.Get("/SourceCodeFileDetails.aspx?projectId=" + this.projectId + "&sourceCodeFileKey=/src/Hello.cs");
+            Assert.AreEqual(200, this.site.Status, this.site.Body);
+            try
+            {
+                this.site.PostBack(new System.Collections.Generic.Dictionary<string, string> { { "__EVENTARGUMENT", "release&fixes" } }, CONTENT + "mnuBranches");
+                Assert.AreEqual(200, this.site.Status, this.site.Body);
+                StringAssert.Contains("sourceCodeBranch=release%26fixes", this.site.Body);
+            }
+            finally
+            {
+                this.site.Get("/SourceCodeFileDetails.aspx?projectId=" + this.projectId + "&sourceCodeFileKey=/src/Hello.cs&sourceCodeBranch=main");
+            }
+        }
+
+        [Test]
         public void PlanningBoard_MovesATaskToThePriorityItIsDroppedOn()
         {
             //The product backlog grouped by priority (the default grouping), with the tasks: the requirement and the

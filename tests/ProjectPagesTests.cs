@@ -316,6 +316,14 @@ namespace Branonor.ElsaLix.Tests
             restored.Restore();
             Assert.AreEqual("fr-FR", restored["CurrentCulture"]);
             Assert.AreEqual(3, restored["Count"]);
+
+            //A null entry is left out, and the rest is saved
+            restored["CurrentCulture"] = null;
+            restored["Count"] = 4;
+            restored.Save();
+            restored = new UserSettingsCollection(ADMINISTRATOR_ID, collection);
+            restored.Restore();
+            Assert.AreEqual(4, restored["Count"]);
             UserSettingsCollection otherUser = new UserSettingsCollection(ADMINISTRATOR_ID + 1000, collection);
             otherUser.Restore();
             Assert.AreEqual(0, otherUser.Count);

@@ -137,6 +137,13 @@ namespace Branonor.ElsaLix.Tests
                 requirement.Name = "Log in safely";
                 client.Requirement_Update(requirement);
                 Assert.AreEqual("Log in safely", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
+
+                //An update that leaves out the project id is saved in the connected project
+                requirement = client.Requirement_RetrieveById(requirement.RequirementId.Value);
+                requirement.ProjectId = null;
+                requirement.Name = "Log in by mail";
+                client.Requirement_Update(requirement);
+                Assert.AreEqual("Log in by mail", client.Requirement_RetrieveById(requirement.RequirementId.Value).Name);
                 client.Requirement_Delete(requirement.RequirementId.Value);
 
                 //An unknown requirement is returned as null, as the code returns it
@@ -296,6 +303,9 @@ namespace Branonor.ElsaLix.Tests
                 client.Task_Update(task);
                 Assert.AreEqual("Write the log-in page", client.Task_RetrieveById(task.TaskId.Value).Name);
                 client.Task_Delete(task.TaskId.Value);
+
+                //A task that does not exist is not updated silently
+                Assert.AreEqual("ArtifactNotFoundException", FaultType(() => client.Task_Update(new D5.RemoteTask { TaskId = -1, Name = "Nobody's", TaskStatusId = 1, TaskTypeId = 1 })));
             });
         }
 

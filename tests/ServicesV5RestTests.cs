@@ -172,6 +172,11 @@ namespace Branonor.ElsaLix.Tests
                 requirement.Name = "Search by name";
                 Ok("Requirement_Update", Body("remoteRequirement", Json(requirement)));
                 Assert.AreEqual("Search by name", FromJson<D5.RemoteRequirement>(Ok("Requirement_RetrieveById", Body(null, null, "requirement_id", id))).Name);
+
+                //A step is added to the requirement of the address
+                Ok("Requirement_AddStep", Body("remoteRequirementStep", Json(new D5.RemoteRequirementStep { Description = "Type a name" }),
+                    "requirement_id", id, "existing_requirement_step_id", "", "creator_id", ""));
+                Assert.AreEqual("Type a name", new RequirementManager().RetrieveSteps(requirement.RequirementId.Value).Single().Description);
                 Ok("Requirement_Delete", Body(null, null, "requirement_id", id));
 
                 string response;

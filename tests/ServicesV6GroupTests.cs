@@ -279,6 +279,43 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void TestCases_AValueThatFailsItsCustomPropertyLeavesNoTestCase()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                int number = NewTextProperty(Artifact.ArtifactTypeEnum.TestCase);
+                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
+                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+                CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase).Single(p => p.PropertyNumber == number);
+                customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+
+                string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                D6.RemoteTestCase testCase = new D6.RemoteTestCase { ProjectId = this.projectId, Name = name, TestCaseStatusId = 1, TestCaseTypeId = 1 };
+                testCase.CustomProperties = new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Much too long" } };
+                Assert.Throws<FaultException<ValidationFaultMessage>>(() => client.TestCase_Create(credentials, testCase));
+                Assert.IsFalse(new TestCaseManager().Retrieve(this.projectId, "Name", true, 1, 100000).Any(t => t.Name == name));
+            });
+        }
+
+        [Test]
+        public void TestCases_AStepMovedToMinusOneGoesToTheEnd()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Steps in order", null, null, TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                int first = testCaseManager.InsertStep(1, testCaseId, null, "First", null, null);
+                testCaseManager.InsertStep(1, testCaseId, null, "Second", null, null);
+                client.TestCase_MoveStep(credentials, this.projectId, testCaseId, first, -1);
+                CollectionAssert.AreEqual(new[] { "Second", "First" }, testCaseManager.RetrieveStepsForTestCase(testCaseId).Select(s => s.Description).ToArray());
+            });
+        }
+
+        [Test]
         public void TestCasesAndTasks_ThePrioritiesCarryTheirIds()
         {
             FreshThread.Run(() =>

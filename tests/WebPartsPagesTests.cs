@@ -118,6 +118,38 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void MembershipAdd_AFilterShowsTheFirstPageOfTheFilteredUsers()
+        {
+            string tag = "pg" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string userName;
+            for (int i = 0; i < 16; i++)
+            {
+                CreateUser(tag, out userName);
+            }
+            int programId = CreateProgram();
+            string filter = CONTENT + "grdUserManagement$SubHeaderRow$txtUserNameFilter";
+            try
+            {
+                this.site.Get("/Administration/Program/MembershipAdd.aspx?projectGroupId=" + programId);
+                this.site.PostBack(new Dictionary<string, string> { { filter, tag }, { CONTENT + "btnFilter", "" } });
+                int firstPage = AdministrationSiteClient.Fields(this.site.Body).Keys.Count(k => k.EndsWith("$ddlProjectGroupRole"));
+
+                //The second page of the 16 users
+                this.site.PostBack(new Dictionary<string, string> { { "__EVENTARGUMENT", "Page$2" } }, CONTENT + "grdUserManagement");
+                Assert.Less(AdministrationSiteClient.Fields(this.site.Body).Keys.Count(k => k.EndsWith("$ddlProjectGroupRole")), firstPage);
+
+                //Filtering again shows the first page
+                this.site.PostBack(new Dictionary<string, string> { { filter, tag }, { CONTENT + "btnFilter", "" } });
+                Assert.AreEqual(firstPage, AdministrationSiteClient.Fields(this.site.Body).Keys.Count(k => k.EndsWith("$ddlProjectGroupRole")));
+            }
+            finally
+            {
+                this.site.PostBack(new Dictionary<string, string> { { CONTENT + "btnClearFilters", "" } });
+                Sql("DELETE FROM TST_PROJECT_GROUP WHERE PROJECT_GROUP_ID = @p0", programId);
+            }
+        }
+
+        [Test]
         public void LockedOutUsers_ListsALockedOutUserUntilHeIsUnlocked()
         {
             string userName;
