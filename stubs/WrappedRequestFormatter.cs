@@ -201,11 +201,11 @@ namespace System.ServiceModel.Web
             Type returnType = (this.operation.Messages.Count > 1 && this.operation.Messages[1].Body.ReturnValue != null) ? this.operation.Messages[1].Body.ReturnValue.Type : null;
             if (returnType == null || returnType == typeof(void))
             {
-                reply = Message.CreateMessage(messageVersion, (string)null, new EmptyBodyWriter());
+                reply = Message.CreateMessage(messageVersion, null, new EmptyBodyWriter());
             }
             else
             {
-                reply = Message.CreateMessage(messageVersion, (string)null, result, new DataContractJsonSerializer(returnType));
+                reply = Message.CreateMessage(messageVersion, null, result, new DataContractJsonSerializer(returnType));
             }
             reply.Properties.Add(WebBodyFormatMessageProperty.Name, new WebBodyFormatMessageProperty(WebContentFormat.Json));
             HttpResponseMessageProperty response = new HttpResponseMessageProperty();
@@ -550,7 +550,7 @@ namespace System.ServiceModel.Web
         {
             if (buffer.Count == 0 || IsBlank(buffer.Array, buffer.Offset, buffer.Count))
             {
-                return Message.CreateMessage(this.inner.MessageVersion, (string)null);
+                return Message.CreateMessage(this.inner.MessageVersion, null);
             }
             return this.inner.ReadMessage(buffer, bufferManager, contentType);
         }
@@ -562,7 +562,7 @@ namespace System.ServiceModel.Web
             byte[] bytes = copy.ToArray();
             if (bytes.Length == 0 || IsBlank(bytes, 0, bytes.Length))
             {
-                return Message.CreateMessage(this.inner.MessageVersion, (string)null);
+                return Message.CreateMessage(this.inner.MessageVersion, null);
             }
             return this.inner.ReadMessage(new MemoryStream(bytes), maxSizeOfHeaders, contentType);
         }

@@ -1533,8 +1533,8 @@ namespace Branonor.ElsaLix.Business
                     //Needs to be in descending order
                     bool undeleteRow = false;
                     bool saveRow = false;
-                    ((DataTable)historyDataSet.HistoryChangeSet).DefaultView.Sort = "ChangeDate DESC";
-                    foreach (DataRowView dataRowView in (((DataTable)historyDataSet.HistoryChangeSet).DefaultView))
+                    historyDataSet.HistoryChangeSet.DefaultView.Sort = "ChangeDate DESC";
+                    foreach (DataRowView dataRowView in (historyDataSet.HistoryChangeSet.DefaultView))
                     {
                         HistoryData.HistoryChangeSetRow changeSetRow = (HistoryData.HistoryChangeSetRow)dataRowView.Row;
 
@@ -1548,11 +1548,11 @@ namespace Branonor.ElsaLix.Business
                                 try
                                 {
                                     //Get the child change set(s)
-                                    ((DataTable)historyDataSet.ArtifactHistory).DefaultView.RowFilter = "ChangeSetId = " + changeSetRow.ChangeSetId.ToString();
+                                    historyDataSet.ArtifactHistory.DefaultView.RowFilter = "ChangeSetId = " + changeSetRow.ChangeSetId.ToString();
 
-                                    int numItems = ((DataTable)historyDataSet.ArtifactHistory).DefaultView.Count;
+                                    int numItems = historyDataSet.ArtifactHistory.DefaultView.Count;
                                     int numErrors = 0;
-                                    foreach (DataRowView dataRowView2 in ((DataTable)historyDataSet.ArtifactHistory).DefaultView)
+                                    foreach (DataRowView dataRowView2 in historyDataSet.ArtifactHistory.DefaultView)
                                     {
                                         string columnName = (string)dataRowView2["FieldName"];
                                         bool isCustomized = false;

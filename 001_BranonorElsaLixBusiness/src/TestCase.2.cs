@@ -32,7 +32,7 @@ namespace Branonor.ElsaLix.Business
             exportedTestCases.PrimaryKey = new DataColumn[] { sourceIdColumn };
 
             //Export the test case and its children
-            int topFirstClaimedBuildId = Export(userId, sourceProjectId, sourceTestCaseId, destProjectId, exportedTestCases);
+            int newTestCaseId = Export(userId, sourceProjectId, sourceTestCaseId, destProjectId, exportedTestCases);
 
             //Now copy across the test steps we exported
             for (int i = 0; i < exportedTestCases.Rows.Count; i++)
@@ -44,7 +44,7 @@ namespace Branonor.ElsaLix.Business
                 this.ExportTestSteps(userId, sourceProjectId, sourceTestCaseId2, destProjectId, destTestCaseId2, exportedTestCases);
 			}
 
-            return topFirstClaimedBuildId;
+            return newTestCaseId;
         }
 
         /// <summary>
@@ -158,17 +158,17 @@ namespace Branonor.ElsaLix.Business
                         string destIndentLevel2 = HierarchicalList.ReplaceIndentLevelBase(sourceIndentLevel2, sourceIndentLevel, destIndentLevel);
 
                         //Insert into the destination project
-                        int exportedTestCasedId2;
+                        int exportedTestCaseId2;
                         // The child is inserted at an explicit indent level rather than under a
                         // parent ID. This relies on the rebased level being free in the
                         // destination tree.
                         if (testCaseRow.FolderYn == "Y")
                         {
-                            exportedTestCasedId2 = InsertFolder(userId, destProjectId, destIndentLevel2, testCaseRow.AuthorId, ownerId2, testCaseRow.Name, description2, priorityId2);
+                            exportedTestCaseId2 = InsertFolder(userId, destProjectId, destIndentLevel2, testCaseRow.AuthorId, ownerId2, testCaseRow.Name, description2, priorityId2);
                         }
                         else
                         {
-                            exportedTestCasedId2 = this.Insert(userId, destProjectId, destIndentLevel2, testCaseRow.AuthorId, ownerId2, testCaseRow.Name, description2, (testCaseRow.ActiveYn == "Y"), priorityId2, estimatedDuration2);
+                            exportedTestCaseId2 = this.Insert(userId, destProjectId, destIndentLevel2, testCaseRow.AuthorId, ownerId2, testCaseRow.Name, description2, (testCaseRow.ActiveYn == "Y"), priorityId2, estimatedDuration2);
                         }
 
                         //Add into the exported artifacts datatable
@@ -176,11 +176,11 @@ namespace Branonor.ElsaLix.Business
                         // Descendants are recorded too, so their steps and links are remapped once
                         // the whole tree exists.
                         exportedTestCase2["SourceId"] = testCaseRow.TestCaseId;
-                        exportedTestCase2["DestId"] = exportedTestCasedId2;
+                        exportedTestCase2["DestId"] = exportedTestCaseId2;
                         exportedTestCases.Rows.Add(exportedTestCase2);
 
                         //Now we need to copy the attachments associated with the test case
-                        attachmentManager.Copy(sourceProjectId, ArtifactType.TestCase, testCaseRow.TestCaseId, destProjectId, exportedTestCasedId2);
+                        attachmentManager.Copy(sourceProjectId, ArtifactType.TestCase, testCaseRow.TestCaseId, destProjectId, exportedTestCaseId2);
                     }
                 }
 
@@ -301,27 +301,27 @@ namespace Branonor.ElsaLix.Business
                         // copy's level, keeping its position relative to the folder.
                         string newRelIndentLevel = HierarchicalList.ReplaceIndentLevelBase(currentIndentLevel, indentLevel, newIndentLevel);
 
-                        int newChildReleaseId;
+                        int newChildTestCaseId;
                         if (testCaseRow.FolderYn == "Y")
                         {
-                            newChildReleaseId = InsertFolder(userId, projectId, newRelIndentLevel, testCaseRow.AuthorId, ownerId, testCaseRow.Name, description, priorityId);
+                            newChildTestCaseId = InsertFolder(userId, projectId, newRelIndentLevel, testCaseRow.AuthorId, ownerId, testCaseRow.Name, description, priorityId);
                         }
                         else
                         {
-                            newChildReleaseId = this.Insert(userId, projectId, newRelIndentLevel, testCaseRow.AuthorId, ownerId, testCaseRow.Name, description, (testCaseRow.ActiveYn == "Y"), priorityId, estimatedDuration);
+                            newChildTestCaseId = this.Insert(userId, projectId, newRelIndentLevel, testCaseRow.AuthorId, ownerId, testCaseRow.Name, description, (testCaseRow.ActiveYn == "Y"), priorityId, estimatedDuration);
                         }
 
                         //Copy across the coverage
-                        CopyCoverage(userId, projectId, testCaseRow.TestCaseId, newChildReleaseId);
+                        CopyCoverage(userId, projectId, testCaseRow.TestCaseId, newChildTestCaseId);
                         
                         // Copy across the test steps.
-                        this.CopyTestSteps(userId, projectId, testCaseRow.TestCaseId, newChildReleaseId);
+                        this.CopyTestSteps(userId, projectId, testCaseRow.TestCaseId, newChildTestCaseId);
 
                         //Copy across the properties
-                        customPropertyManager.Copy(projectId, testCaseRow.TestCaseId, newChildReleaseId, ArtifactType.TestCase, userId);
+                        customPropertyManager.Copy(projectId, testCaseRow.TestCaseId, newChildTestCaseId, ArtifactType.TestCase, userId);
 
                         //Copy across the attachments
-                        attachmentManager.Copy(projectId, ArtifactType.TestCase, testCaseRow.TestCaseId, newChildReleaseId);
+                        attachmentManager.Copy(projectId, ArtifactType.TestCase, testCaseRow.TestCaseId, newChildTestCaseId);
                     }
                 }
                 
@@ -358,7 +358,7 @@ namespace Branonor.ElsaLix.Business
                 // This is the ID of an item left at the old location, used after the commit to
                 // recalculate the rollup at the old position. It stays -1 if no such item is
                 // found.
-                int oldDestReleaseId = -1;
+                int oldSiblingTestCaseId = -1;
                 string newIndentLevel = "";
                 string oldIndentLevel = "";
 
@@ -447,7 +447,7 @@ namespace Branonor.ElsaLix.Business
                         TestCaseData testCaseLink = this.Retrieve(userId, projectId, "TST.TEST_CASE_ID <> " + sourceTestCaseId.ToString() + " AND SUBSTRING(TST.INDENT_LEVEL, 1, " + newRootIndentLevel.ToString() + ") = '" + oldIndentLevel.Substring(0, newRootIndentLevel).Replace("'", "''") + "' AND LEN(TST.INDENT_LEVEL) = " + (newRootIndentLevel + 3).ToString(), true);
                         if (testCaseLink.TestCase.Count > 0)
                         {
-                            oldDestReleaseId = testCaseLink.TestCase[0].TestCaseId;
+                            oldSiblingTestCaseId = testCaseLink.TestCase[0].TestCaseId;
                         }
                     }
                     else
@@ -460,7 +460,7 @@ namespace Branonor.ElsaLix.Business
                         TestCaseData testCaseLink = this.Retrieve(userId, projectId, "TST.FOLDER_YN = 'N' AND TST.TEST_CASE_ID <> " + sourceTestCaseId.ToString() + " AND SUBSTRING(TST.INDENT_LEVEL, 1, " + newRootIndentLevel.ToString() + ") = '" + oldIndentLevel.Substring(0, newRootIndentLevel).Replace("'", "''") + "' AND LEN(TST.INDENT_LEVEL) = " + (newRootIndentLevel + 3).ToString(), true);
                         if (testCaseLink.TestCase.Count > 0)
                         {
-                            oldDestReleaseId = testCaseLink.TestCase[0].TestCaseId;
+                            oldSiblingTestCaseId = testCaseLink.TestCase[0].TestCaseId;
                         }
                     }
 
@@ -497,11 +497,11 @@ namespace Branonor.ElsaLix.Business
                 }
 
                 //Find the old item, need to make sure it gets recalcuated too
-                if (oldDestReleaseId != -1)
+                if (oldSiblingTestCaseId != -1)
                 {
                     // The sibling's level is read again after the commit, because the gap closing
                     // may have shifted it.
-                    testCase = this.RetrieveById(userId, projectId, oldDestReleaseId, true);
+                    testCase = this.RetrieveById(userId, projectId, oldSiblingTestCaseId, true);
                     if (testCase.TestCase.Count > 0)
                     {
                         oldIndentLevel = testCase.TestCase[0].IndentLevel;

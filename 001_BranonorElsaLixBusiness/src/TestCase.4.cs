@@ -105,7 +105,7 @@ namespace Branonor.ElsaLix.Business
                 if (dataSetTestCase.TestCase[0].ActiveYn == "Y")
                 {
                     //Update the execution status
-                    UpdateTestCaseExecutionStatus(testCaseId, 5); //Blocked
+                    UpdateTestCaseExecutionStatus(testCaseId, ExecutionStatusBlocked);
                 }
 
                 //Log the result with a parameter value
@@ -142,18 +142,18 @@ namespace Branonor.ElsaLix.Business
                 TestCaseData dataSetTestCase = RetrieveById(userId, projectId, testCaseId, false);
 
                 //...if the case is blocked, then we need to update the execution status
-                if (dataSetTestCase.TestCase[0].ExecutionStatusId == 5) //Blocked
+                if (dataSetTestCase.TestCase[0].ExecutionStatusId == ExecutionStatusBlocked)
                 {
                     //UnBlocking means that the test case goes Caution (or Not Run if n/a)
                     if (dataSetTestCase.TestCase[0].ActiveYn == "Y")
                     {
                         //Update the execution status
-                        UpdateTestCaseExecutionStatus(testCaseId, 3); //Caution
+                        UpdateTestCaseExecutionStatus(testCaseId, ExecutionStatusNotRun);
                     }
                     else
                     {
                         // Inactive test cases return to Not Run instead of Caution.
-                        UpdateTestCaseExecutionStatus(testCaseId, 4); //Not Run
+                        UpdateTestCaseExecutionStatus(testCaseId, ExecutionStatusNotApplicable);
                     }
                 }
 

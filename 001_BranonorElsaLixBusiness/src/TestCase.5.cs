@@ -606,7 +606,7 @@ namespace Branonor.ElsaLix.Business
             {
                 // Builds the clause by appending each filter's fragment. A null or empty hashtable
                 // gives an empty string, so no filtering happens.
-                string AND1BY1 = "";
+                string filtersClause = "";
                 if (filters != null)
                 {
                     //Get the dataset timple describing the datatable we're filtering
@@ -629,11 +629,11 @@ namespace Branonor.ElsaLix.Business
                         }
 
                         //Create the filter clause
-                        AND1BY1 += CreateFiltersClauseGeneric(datasetColumnName, datasetFilterValue, sqlColumnName, dataSet.TestCase, "TST");
+                        filtersClause += CreateFiltersClauseGeneric(datasetColumnName, datasetFilterValue, sqlColumnName, dataSet.TestCase, "TST");
                     }
                 }
                 Logger.LogExitingEvent("Branonor.ElsaLix.Business.TestCase::CreateFiltersClause");
-                return AND1BY1;
+                return filtersClause;
             }
             catch (Exception exception)
             {

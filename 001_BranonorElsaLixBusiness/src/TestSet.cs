@@ -794,28 +794,28 @@ namespace Branonor.ElsaLix.Business
 
             //First get the indentation level of the item being added
             int indentLength = indentLevel.Length;
-            string chapter = indentLevel.Substring(0, indentLength - 3);
-            string article = indentLevel.Substring(indentLength - 3, 3);
+            string parentIndentLevel = indentLevel.Substring(0, indentLength - 3);
+            string currentIndentLevel = indentLevel.Substring(indentLength - 3, 3);
 
-            // The filter matches every row in the same chapter whose segment at this depth is at
+            // The filter matches every row under the same parent whose segment at this depth is at
             // or after the new one, and that includes their descendants. Each row is pushed back
             // by one. Example: inserting at "AAB" moves "AAB" to "AAC", "AAC" to "AAD", and
             // "AABAAA" to "AACAAA". The descending order moves the last item first, so no level is
             // ever taken twice.
-            DataSets.TestSetData dataSet = Retrieve(userId, projectId, "SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + chapter + "' AND SUBSTRING(TSE.INDENT_LEVEL, " + (indentLength - 3 + 1) + ", 3) >= '" + article + "'  ORDER BY TSE.INDENT_LEVEL DESC", true);
+            DataSets.TestSetData dataSet = Retrieve(userId, projectId, "SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + parentIndentLevel + "' AND SUBSTRING(TSE.INDENT_LEVEL, " + (indentLength - 3 + 1) + ", 3) >= '" + currentIndentLevel + "'  ORDER BY TSE.INDENT_LEVEL DESC", true);
             foreach (DataSets.TestSetData.TestSetRow row in dataSet.TestSet)
             {
-                chapter = row.IndentLevel.Substring(0, indentLength - 3);
-                article = row.IndentLevel.Substring(indentLength - 3, 3);
+                parentIndentLevel = row.IndentLevel.Substring(0, indentLength - 3);
+                currentIndentLevel = row.IndentLevel.Substring(indentLength - 3, 3);
                 // Everything after the shifted segment (a row's descendant path) is kept
                 // unchanged, so whole subtrees move together.
-                string rest = row.IndentLevel.Substring(indentLength, row.IndentLevel.Length - indentLength);
+                string childIndentLevel = row.IndentLevel.Substring(indentLength, row.IndentLevel.Length - indentLength);
 
                 //Now increment the seventh and eighth characters
-                article = IncrementIndentLevel(article);
+                currentIndentLevel = IncrementIndentLevel(currentIndentLevel);
 
                 //Now replace back in the old indentation level
-                row.IndentLevel = chapter + article + rest;
+                row.IndentLevel = parentIndentLevel + currentIndentLevel + childIndentLevel;
             }
             UpdatePositionalData(userId, dataSet);
 
@@ -834,24 +834,24 @@ namespace Branonor.ElsaLix.Business
 
             //First get the indentation level of the item being deleted
             int indentLength = indentLevel.Length;
-            string chapter = indentLevel.Substring(0, indentLength - 3);
-            string article = indentLevel.Substring(indentLength - 3, 3);
+            string parentIndentLevel = indentLevel.Substring(0, indentLength - 3);
+            string currentIndentLevel = indentLevel.Substring(indentLength - 3, 3);
 
             // This mirrors the insert reorder but only takes rows strictly after the removed slot.
             // The ascending order moves each one into the slot just vacated. Example: removing
             // "AAB" turns "AAC" into "AAB" and "AACAAA" into "AABAAA".
-            DataSets.TestSetData dataSet = Retrieve(userId, projectId, "SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + chapter + "' AND SUBSTRING(TSE.INDENT_LEVEL, " + (indentLength - 3 + 1) + ", 3) > '" + article + "' ORDER BY TSE.INDENT_LEVEL ASC", true);
+            DataSets.TestSetData dataSet = Retrieve(userId, projectId, "SUBSTRING(TSE.INDENT_LEVEL, 1, " + (indentLength - 3) + ") = '" + parentIndentLevel + "' AND SUBSTRING(TSE.INDENT_LEVEL, " + (indentLength - 3 + 1) + ", 3) > '" + currentIndentLevel + "' ORDER BY TSE.INDENT_LEVEL ASC", true);
             foreach (DataSets.TestSetData.TestSetRow row in dataSet.TestSet)
             {
-                chapter = row.IndentLevel.Substring(0, indentLength - 3);
-                article = row.IndentLevel.Substring(indentLength - 3, 3);
-                string rest = row.IndentLevel.Substring(indentLength, row.IndentLevel.Length - indentLength);
+                parentIndentLevel = row.IndentLevel.Substring(0, indentLength - 3);
+                currentIndentLevel = row.IndentLevel.Substring(indentLength - 3, 3);
+                string childIndentLevel = row.IndentLevel.Substring(indentLength, row.IndentLevel.Length - indentLength);
 
                 //Now decrement the seventh and eighth characters
-                article = DecrementIndentLevel(article);
+                currentIndentLevel = DecrementIndentLevel(currentIndentLevel);
 
                 //Now replace back in the old indentation level
-                row.IndentLevel = chapter + article + rest;
+                row.IndentLevel = parentIndentLevel + currentIndentLevel + childIndentLevel;
             }
             UpdatePositionalData(userId, dataSet);
             Logger.LogExitingEvent(CLASS_NAME + "ReorderTestSetsAfterDelete");
@@ -870,8 +870,8 @@ namespace Branonor.ElsaLix.Business
 
             try
             {
-                //Will hold any new ID's
-                int newTestSetId = -1;
+                //Will hold the ID of a test set left at the old location
+                int oldSiblingTestSetId = -1;
                 string destIndentLevel = "";
                 string sourceIndentLevel = "";
 
@@ -938,7 +938,7 @@ namespace Branonor.ElsaLix.Business
                         DataSets.TestSetData tstListOfOtherFolders = Retrieve(userId, projectId, "TSE.TEST_SET_ID <> " + sourceTestSetId + " AND SUBSTRING(TSE.INDENT_LEVEL, 1, " + sourceLength + ") = '" + sourceIndentLevel.Substring(0, sourceLength) + "' AND LEN(TSE.INDENT_LEVEL) = " + (sourceLength + 3), true);
                         if (tstListOfOtherFolders.TestSet.Count > 0)
                         {
-                            newTestSetId = tstListOfOtherFolders.TestSet[0].TestSetId;
+                            oldSiblingTestSetId = tstListOfOtherFolders.TestSet[0].TestSetId;
                         }
                     }
                     else
@@ -949,7 +949,7 @@ namespace Branonor.ElsaLix.Business
                         DataSets.TestSetData tstListOfOtherFolders = Retrieve(userId, projectId, "TSE.FOLDER_YN = 'N' AND TSE.TEST_SET_ID <> " + sourceTestSetId + " AND SUBSTRING(TSE.INDENT_LEVEL, 1, " + sourceLength + ") = '" + sourceIndentLevel.Substring(0, sourceLength) + "' AND LEN(TSE.INDENT_LEVEL) = " + (sourceLength + 3), true);
                         if (tstListOfOtherFolders.TestSet.Count > 0)
                         {
-                            newTestSetId = tstListOfOtherFolders.TestSet[0].TestSetId;
+                            oldSiblingTestSetId = tstListOfOtherFolders.TestSet[0].TestSetId;
                         }
                     }
 
@@ -988,9 +988,9 @@ namespace Branonor.ElsaLix.Business
 
                 // Levels are read again after the commit, because the reorder has shifted them.
                 // The old and new branches are then rolled up from their current positions.
-                if (newTestSetId != -1)
+                if (oldSiblingTestSetId != -1)
                 {
-                    dataSet = RetrieveById(userId, projectId, newTestSetId, true);
+                    dataSet = RetrieveById(userId, projectId, oldSiblingTestSetId, true);
                     if (dataSet.TestSet.Count > 0)
                     {
                         sourceIndentLevel = dataSet.TestSet[0].IndentLevel;
@@ -1569,13 +1569,12 @@ namespace Branonor.ElsaLix.Business
                     }
                     else
                     {
-                        // The status ids match TestSetStatus: 3 is Completed and 1 is NotStarted.
                         // A completed set whose planned date changes is reopened. Dates are
                         // compared by their string forms.
-                        if (testSetRow.TestSetStatusId == 3 && !testSetRow.IsPlannedDateNull() && testSetRow["PlannedDate", DataRowVersion.Original].ToString() != testSetRow["PlannedDate", DataRowVersion.Current].ToString())
+                        if (testSetRow.TestSetStatusId == (int)TestSetStatus.Completed && !testSetRow.IsPlannedDateNull() && testSetRow["PlannedDate", DataRowVersion.Original].ToString() != testSetRow["PlannedDate", DataRowVersion.Current].ToString())
                         {
                             //If the cycle had been completed, but the planned date change, set it back to not started
-                            testSetRow.TestSetStatusId = 1;
+                            testSetRow.TestSetStatusId = (int)TestSetStatus.NotStarted;
                         }
                     }
                 }

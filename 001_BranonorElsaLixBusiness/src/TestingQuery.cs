@@ -43,7 +43,7 @@ namespace Branonor.ElsaLix.Business
         public void Add(string condition, object value)
         {
             string name = "q" + Parameters.Count;
-            Parameters[name] = value ?? (object)DBNull.Value;
+            Parameters[name] = value ?? DBNull.Value;
             where.Append(" AND ").Append(string.Format(condition, "@" + name));
         }
 
