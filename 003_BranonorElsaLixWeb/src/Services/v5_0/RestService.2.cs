@@ -233,17 +233,17 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			//Unfortunately the insert method doesn't give us back the ID of what was created, so
 			//we have to retrieve the list of engines and find the one with the token passed in
 			List<AutomationEngine> automationEngines = automationManager.RetrieveEngines(false);
-			List<RemoteAutomationEngine> returnProjects = new List<RemoteAutomationEngine>();
-			foreach (AutomationEngine pTemp in automationEngines.Where(ae => ae.Token == remoteEngine.Token))
+			List<RemoteAutomationEngine> remoteAutomationEngines = new List<RemoteAutomationEngine>();
+			foreach (AutomationEngine engine in automationEngines.Where(ae => ae.Token == remoteEngine.Token))
 			{
-				RemoteAutomationEngine p2 = new RemoteAutomationEngine();
-				PopulationFunctions.PopulateAutomationEngine(p2, pTemp);
-				returnProjects.Add(p2);
+				RemoteAutomationEngine remoteAutomationEngine = new RemoteAutomationEngine();
+				PopulationFunctions.PopulateAutomationEngine(remoteAutomationEngine, engine);
+				remoteAutomationEngines.Add(remoteAutomationEngine);
 			}
 			RemoteAutomationEngine returnValue = null;
-			if (returnProjects.Where(ae => ae.Token == remoteEngine.Token).Count() == 1)
+			if (remoteAutomationEngines.Where(ae => ae.Token == remoteEngine.Token).Count() == 1)
 			{
-				returnValue = returnProjects.Where(ae => ae.Token == remoteEngine.Token).Single();
+				returnValue = remoteAutomationEngines.Where(ae => ae.Token == remoteEngine.Token).Single();
 			}
 			Logger.LogExitingEvent(METHOD_NAME);
 			return returnValue;
@@ -471,13 +471,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 AttachmentManager attachmentManager = new AttachmentManager();
                 using (FileStream fs = attachmentManager.OpenById(documentId))
                 {
-                    byte[] bytes = new byte[fs.Length];
-                    int offset = 0;
-                    int bytesRead;
-                    while (offset < bytes.Length && (bytesRead = fs.Read(bytes, offset, bytes.Length - offset)) > 0)
-                    {
-                        offset += bytesRead;
-                    }
+                    byte[] bytes = new BinaryReader(fs).ReadBytes((int)fs.Length);
 
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();

@@ -473,7 +473,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             try
             {
                 //Instantiate the relevant business objects
-                TestRunManager tstRunManagerManager = new TestRunManager();
+                TestRunManager testRunManager = new TestRunManager();
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
 
                 // Figure out which fields are active
@@ -556,7 +556,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 }
 
                 //Create the artifact
-                int testRunId = tstRunManagerManager.Record(
+                int testRunId = testRunManager.Record(
                     projectId,
                     testerId,
                     remoteTestRun.TestCaseId,

@@ -63,11 +63,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				Bus.UserManager userManager = new Bus.UserManager();
 				Bus.ProjectManager projectManager = new Bus.ProjectManager();
 				List<Inf.ProjectForUserView> projectMemberships = projectManager.RetrieveForUser(currentUserId);
-				List<Inf.ProjectForUserView> projectMemebershipsContact = projectManager.RetrieveForUser(userId);
+				List<Inf.ProjectForUserView> contactProjectMemberships = projectManager.RetrieveForUser(userId);
 
 				// A contact can only be added when the two users share at least one project. If
 				// either user has no projects, this is false and the add is refused.
-				if (projectMemberships.Any(p => projectMemebershipsContact.Any(q => q.ProjectId == p.ProjectId)))
+				if (projectMemberships.Any(p => contactProjectMemberships.Any(q => q.ProjectId == p.ProjectId)))
 				{
 					userManager.UserContact_Add(currentUserId, userId);
 				}

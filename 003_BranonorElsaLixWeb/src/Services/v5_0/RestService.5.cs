@@ -603,10 +603,10 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 					int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
 					//Populate the custom properties
-					CustomPropertyManager customPropertyMananger = new CustomPropertyManager();
+					CustomPropertyManager customPropertyManager = new CustomPropertyManager();
 					// This per-artifact custom property record is the source for the custom fields
 					// on a single incident.
-					ArtifactCustomProperty acp = customPropertyMananger.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, incidentId, Artifact.ArtifactTypeEnum.Incident, true, null);
+					ArtifactCustomProperty acp = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, incidentId, Artifact.ArtifactTypeEnum.Incident, true, null);
 
                     //Retrieve the test run step mappings
                     List<int> testRunStepsMap = null;

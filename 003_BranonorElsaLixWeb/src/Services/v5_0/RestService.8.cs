@@ -44,7 +44,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Get the input parameters
             int projectId = RestUtils.ConvertToInt32(project_id, PARAMETER_PROJECT_ID);
             int dataSyncSystemId = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
-            int artifactTypeId = (int)RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
+            int artifactTypeId = RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
 
             //Verify that we're allowed to access this project (user-level)
             ProjectManager projectManager = new ProjectManager();
@@ -192,7 +192,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Get the input parameters
             int projectId = RestUtils.ConvertToInt32(project_id, PARAMETER_PROJECT_ID);
             int dataSyncSystemId = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
-            int artifactTypeId = (int)RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
+            int artifactTypeId = RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
             int customPropertyId = RestUtils.ConvertToInt32(custom_property_id, "custom_property_id");
 
             //Verify that we're allowed to access this project (user-level)
@@ -249,7 +249,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Get the input parameters
             int projectId = RestUtils.ConvertToInt32(project_id, PARAMETER_PROJECT_ID);
             int dataSyncSystemId = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
-            int artifactTypeId = (int)RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
+            int artifactTypeId = RestUtils.ConvertToInt32(artifact_type_id, "artifact_type_id");
             int customPropertyId = RestUtils.ConvertToInt32(custom_property_id, "custom_property_id");
 
             //Verify that we're allowed to access this project (user-level)

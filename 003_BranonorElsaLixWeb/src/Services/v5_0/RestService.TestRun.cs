@@ -43,23 +43,23 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException(HttpStatusCode.Unauthorized);
             }
 
-            int projectId2 = RestUtils.ConvertToInt32(project_id, "project_id");
-            int testRunId2 = RestUtils.ConvertToInt32(test_run_id, "test_run_id");
+            int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
+            int testRunId = RestUtils.ConvertToInt32(test_run_id, "test_run_id");
 
             //Make sure the user is authorized for the specified project
             ProjectManager projectManager = new ProjectManager();
             // Membership is checked before the artifact permission so that a caller outside the
             // project gets the project-specific message.
             List<ProjectForUserView> projects = projectManager.RetrieveForUser((int)userId);
-            if (!projects.Any(p => p.ProjectId == projectId2))
+            if (!projects.Any(p => p.ProjectId == projectId))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManualById");
                 Logger.Flush();
-                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId2), HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
             //Make sure user is authorized to view test runs in this project
-            if (!IsAuthorized(projectId2, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManualById");
                 Logger.Flush();
@@ -74,13 +74,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 // The template id is needed because custom property definitions belong to the
                 // project's template rather than to the project itself.
-                int templateId = new TemplateManager().RetrieveForProject(projectId2).ProjectTemplateId;
+                int templateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
-                DataModel.TestRun testRun = testRunManager.RetrieveByIdWithSteps(testRunId2);
+                DataModel.TestRun testRun = testRunManager.RetrieveByIdWithSteps(testRunId);
                 // A null run is let through here; the project check only rejects a run that exists
                 // in a different project, so the project id in the URL cannot be used to read runs
                 // from projects the caller is not a member of.
-                if (testRun != null && testRun.ProjectId != projectId2)
+                if (testRun != null && testRun.ProjectId != projectId)
                 {
                     Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManualById");
                     Logger.Flush();
@@ -88,11 +88,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 }
                 // Custom properties are read for the requested run id within this project and
                 // template, after the ownership check above.
-                ArtifactCustomProperty artifactCustomProperties = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId2, templateId, testRunId2, Artifact.ArtifactTypeEnum.TestRun, true);
+                ArtifactCustomProperty artifactCustomProperties = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, testRunId, Artifact.ArtifactTypeEnum.TestRun, true);
 
                 //Convert into a RemoteManualTestRun object for serialization and return it...
                 RemoteManualTestRun remoteTestRun = new RemoteManualTestRun();
-                PopulationFunctions.PopulateManualTestRun(remoteTestRun, testRun, projectId2);
+                PopulationFunctions.PopulateManualTestRun(remoteTestRun, testRun, projectId);
                 PopulationFunctions.PopulateCustomProperties(remoteTestRun, artifactCustomProperties);
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManualById");
                 Logger.Flush();
@@ -139,12 +139,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException(HttpStatusCode.Unauthorized);
             }
 
-            int projectId2 = RestUtils.ConvertToInt32(project_id, "project_id");
-            int startingRow2 = RestUtils.ConvertToInt32(starting_row, "starting_row");
-            int numberOfRows2 = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
+            int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
+            int startingRow = RestUtils.ConvertToInt32(starting_row, "starting_row");
+            int numberOfRows = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
             // An empty or missing sort field falls back to EndDate; any other value is passed
             // through trimmed.
-            string sortField2 = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
+            string sortField = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
             // The sort is ascending only when a direction is given and is not "desc" in any
             // casing; a missing direction gives descending order, and any unrecognised value gives
             // ascending.
@@ -153,15 +153,15 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Make sure the user is authorized for the specified project
             ProjectManager projectManager = new ProjectManager();
             List<ProjectForUserView> projects = projectManager.RetrieveForUser((int)userId);
-            if (!projects.Any(p => p.ProjectId == projectId2))
+            if (!projects.Any(p => p.ProjectId == projectId))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_Retrieve");
                 Logger.Flush();
-                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId2), HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
             //Make sure user is authorized to view test runs in this project
-            if (!IsAuthorized(projectId2, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_Retrieve");
                 Logger.Flush();
@@ -172,13 +172,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             Hashtable filters = PopulationFunctions.PopulateFilters(remoteFilters);
 
             //Get the template for this project
-            int templateId = new TemplateManager().RetrieveForProject(projectId2).ProjectTemplateId;
+            int templateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Now call the business object method to retrieve test runs
             TestRunManager testRunManager = new TestRunManager();
             // Paging, sorting and filtering are all done in the business layer; this method only
             // maps the returned rows.
-            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId2, sortField2, sortAscending, startingRow2, numberOfRows2, filters);
+            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberOfRows, filters);
 
             //Also get the custom property definitions
             List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestRun);
@@ -188,7 +188,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             foreach (TestRunView testRunView in testRunViews)
             {
                 RemoteTestRun remoteTestRun = new RemoteTestRun();
-                PopulationFunctions.PopulateTestRun(remoteTestRun, testRunView, projectId2);
+                PopulationFunctions.PopulateTestRun(remoteTestRun, testRunView, projectId);
                 PopulationFunctions.PopulateCustomProperties(remoteTestRun, testRunView, customProperties);
                 remoteTestRuns.Add(remoteTestRun);
             }
@@ -230,26 +230,26 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException(HttpStatusCode.Unauthorized);
             }
 
-            int projectId2 = RestUtils.ConvertToInt32(project_id, "project_id");
-            int startingRow2 = RestUtils.ConvertToInt32(starting_row, "starting_row");
-            int numberOfRows2 = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
+            int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
+            int startingRow = RestUtils.ConvertToInt32(starting_row, "starting_row");
+            int numberOfRows = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
             // Same defaults as the general retrieve: EndDate when no field is given, and
             // descending only when the direction is missing or "desc".
-            string sortField2 = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
+            string sortField = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
             bool sortAscending = (sort_direction != null && sort_direction.ToLowerInvariant() != "desc");
 
             //Make sure the user is authorized for the specified project
             ProjectManager projectManager = new ProjectManager();
             List<ProjectForUserView> projects = projectManager.RetrieveForUser((int)userId);
-            if (!projects.Any(p => p.ProjectId == projectId2))
+            if (!projects.Any(p => p.ProjectId == projectId))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManual");
                 Logger.Flush();
-                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId2), HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
             //Make sure user is authorized to view test runs in this project
-            if (!IsAuthorized(projectId2, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveManual");
                 Logger.Flush();
@@ -270,11 +270,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             Hashtable filters = PopulationFunctions.PopulateFilters(remoteFilters);
 
             //Get the template for this project
-            int templateId = new TemplateManager().RetrieveForProject(projectId2).ProjectTemplateId;
+            int templateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Now call the business object method to retrieve test runs
             TestRunManager testRunManager = new TestRunManager();
-            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId2, sortField2, sortAscending, startingRow2, numberOfRows2, filters);
+            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberOfRows, filters);
 
             //Also get the custom property definitions
             List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestRun);
@@ -288,7 +288,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 if (testRun != null)
                 {
                     RemoteManualTestRun remoteTestRun = new RemoteManualTestRun();
-                    PopulationFunctions.PopulateManualTestRun(remoteTestRun, testRun, projectId2);
+                    PopulationFunctions.PopulateManualTestRun(remoteTestRun, testRun, projectId);
                     // Custom properties come from the loaded run rather than the view row, since
                     // the manual result is built from the full run entity.
                     PopulationFunctions.PopulateCustomProperties(remoteTestRun, testRun, customProperties);
@@ -331,26 +331,26 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException(HttpStatusCode.Unauthorized);
             }
 
-            int projectId2 = RestUtils.ConvertToInt32(project_id, "project_id");
-            int startingRow2 = RestUtils.ConvertToInt32(starting_row, "starting_row");
-            int numberOfRows2 = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
+            int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
+            int startingRow = RestUtils.ConvertToInt32(starting_row, "starting_row");
+            int numberOfRows = RestUtils.ConvertToInt32(number_of_rows, "number_of_rows");
             // Same defaults as the general retrieve: EndDate when no field is given, and
             // descending only when the direction is missing or "desc".
-            string sortField2 = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
+            string sortField = (string.IsNullOrEmpty(sort_field)) ? "EndDate" : sort_field.Trim();
             bool sortAscending = (sort_direction != null && sort_direction.ToLowerInvariant() != "desc");
 
             //Make sure the user is authorized for the specified project
             ProjectManager projectManager = new ProjectManager();
             List<ProjectForUserView> projects = projectManager.RetrieveForUser((int)userId);
-            if (!projects.Any(p => p.ProjectId == projectId2))
+            if (!projects.Any(p => p.ProjectId == projectId))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveAutomated");
                 Logger.Flush();
-                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId2), HttpStatusCode.Unauthorized);
+                throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
             //Make sure user is authorized to view test runs in this project
-            if (!IsAuthorized(projectId2, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestRun, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.RestService::Branonor.ElsaLix.Web.Services.v5_0.RestService::TestRun_RetrieveAutomated");
                 Logger.Flush();
@@ -370,11 +370,11 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             Hashtable filters = PopulationFunctions.PopulateFilters(remoteFilters);
 
             //Get the template for this project
-            int templateId = new TemplateManager().RetrieveForProject(projectId2).ProjectTemplateId;
+            int templateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Now call the business object method to retrieve test runs
             TestRunManager testRunManager = new TestRunManager();
-            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId2, sortField2, sortAscending, startingRow2, numberOfRows2, filters);
+            List<TestRunView> testRunViews = testRunManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberOfRows, filters);
 
             //Also get the custom property definitions
             List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestRun);
@@ -384,7 +384,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             foreach (TestRunView testRunView in testRunViews)
             {
                 RemoteAutomatedTestRun remoteTestRun = new RemoteAutomatedTestRun();
-                PopulationFunctions.PopulateAutomatedTestRun(remoteTestRun, testRunView, projectId2);
+                PopulationFunctions.PopulateAutomatedTestRun(remoteTestRun, testRunView, projectId);
                 PopulationFunctions.PopulateCustomProperties(remoteTestRun, testRunView, customProperties);
                 remoteTestRuns.Add(remoteTestRun);
             }

@@ -484,7 +484,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     throw new WebFaultException<string>(string.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
                 }
                 // The role id is passed to the workflow lookup as the initiating role.
-                int intiatorProjectRoleId = projectUser.ProjectRoleId;
+                int initiatorProjectRoleId = projectUser.ProjectRoleId;
 
                 //Now we need to get the workflow id of the incident type
                 int workflowId = -1;
@@ -504,7 +504,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 WorkflowManager workflowManager = new WorkflowManager();
                 // Transitions are looked up by workflow and input status. Role, detector and owner
                 // then narrow the set the user may perform.
-                List<DataModel.WorkflowTransition> dataWorkflowTransitions = workflowManager.WorkflowTransition_RetrieveByInputStatus(workflowId, incidentStatusId, intiatorProjectRoleId, isDetector, isOwner);
+                List<DataModel.WorkflowTransition> dataWorkflowTransitions = workflowManager.WorkflowTransition_RetrieveByInputStatus(workflowId, incidentStatusId, initiatorProjectRoleId, isDetector, isOwner);
                 foreach (DataModel.WorkflowTransition dataWorkflowTransition in dataWorkflowTransitions)
                 {
                     DataObjects.RemoteWorkflowTransition remoteWorkflowTransition = new DataObjects.RemoteWorkflowTransition();

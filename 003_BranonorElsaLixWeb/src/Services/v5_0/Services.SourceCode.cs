@@ -220,19 +220,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     // The whole file is buffered in memory at once. The cast to int limits a file
                     // to int.MaxValue bytes (about 2 GB); the stream must also report a Length,
                     // which non-seekable streams cannot.
-                    byte[] bytes = new byte[dataStream.Length];
-                    // Read is called repeatedly until the buffer is full or the stream ends. Any
-                    // bytes the stream does not deliver stay zero.
-                    int offset = 0;
-                    while (offset < bytes.Length)
-                    {
-                        int read = dataStream.Read(bytes, offset, bytes.Length - offset);
-                        if (read <= 0)
-                        {
-                            break;
-                        }
-                        offset += read;
-                    }
+                    byte[] bytes = new System.IO.BinaryReader(dataStream).ReadBytes((int)dataStream.Length);
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();
                     return bytes;

@@ -25,14 +25,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             try
             {
@@ -86,14 +86,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             try
             {
@@ -149,14 +149,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we are authorized as a project-owner/administrator
             if (!this.IsProjectOwner)
@@ -210,14 +210,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we are authorized as a project-owner/administrator
             if (!this.IsProjectOwner)
@@ -288,14 +288,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we are authorized as a project-owner/administrator
             if (!this.IsProjectOwner)
@@ -357,14 +357,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized for this project
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)this.AuthorizedProject;
+            int projectId = this.AuthorizedProject;
 
             //Make sure we are authorized as a project-owner/administrator
             if (!this.IsProjectOwner)

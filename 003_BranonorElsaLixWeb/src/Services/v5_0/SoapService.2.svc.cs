@@ -672,26 +672,26 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
             try
             {
-                RequirementManager Rm = new RequirementManager();
-                List<RemoteRequirementTestStepMapping> plist = new List<RemoteRequirementTestStepMapping>();
+                RequirementManager requirementManager = new RequirementManager();
+                List<RemoteRequirementTestStepMapping> remoteMappings = new List<RemoteRequirementTestStepMapping>();
                 // The first argument is passed as 0 and the last as false. The project id comes
                 // from the session.
-                List<Branonor.ElsaLix.DataModel.RequirementView> rv = Rm.RequirementTestStep_RetrieveByTestStepId(0, projectId, testStepId, false);
+                List<Branonor.ElsaLix.DataModel.RequirementView> requirementViews = requirementManager.RequirementTestStep_RetrieveByTestStepId(0, projectId, testStepId, false);
                 // Each row becomes one mapping, so a step with no linked requirements gives an
                 // empty list.
-                foreach (DMRV r in rv)
+                foreach (DMRV requirementView in requirementViews)
                 {
-                    RemoteRequirementTestStepMapping rm = new RemoteRequirementTestStepMapping();
-                    rm.RequirementId = r.RequirementId;
+                    RemoteRequirementTestStepMapping remoteMapping = new RemoteRequirementTestStepMapping();
+                    remoteMapping.RequirementId = requirementView.RequirementId;
                     // The test step id is copied from the request into each mapping, so every
                     // returned mapping points at the step that was asked for.
-                    rm.TestStepId = testStepId;
-                    plist.Add(rm);
+                    remoteMapping.TestStepId = testStepId;
+                    remoteMappings.Add(remoteMapping);
                 }
             
             Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
             Logger.Flush();
-            return plist;
+            return remoteMappings;
             }
             catch (Exception exception)
             {

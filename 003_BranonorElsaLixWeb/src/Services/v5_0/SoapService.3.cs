@@ -33,7 +33,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized to create projects - system administrators only
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsSystemAdmin)
             {
                 Logger.LogExitingEvent(METHOD_NAME);

@@ -304,13 +304,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				AttachmentManager attachmentManager = new AttachmentManager();
 				using (System.IO.FileStream fs = attachmentManager.OpenById(attachmentId))
 				{
-					byte[] bytes = new byte[fs.Length];
-					int offset = 0;
-					int bytesRead;
-					while (offset < bytes.Length && (bytesRead = fs.Read(bytes, offset, bytes.Length - offset)) > 0)
-					{
-						offset += bytesRead;
-					}
+					byte[] bytes = new System.IO.BinaryReader(fs).ReadBytes((int)fs.Length);
 					Logger.LogExitingEvent(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName + "::" + System.Reflection.MethodBase.GetCurrentMethod().Name);
 					Logger.Flush();
 					return bytes;

@@ -334,16 +334,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 						// The buffer is sized from the stream's reported Length, so the data stream
 						// must support Length, and the int cast limits the content to Int32.MaxValue
 						// bytes.
-						buffer = new byte[fileStream.Length];
-						// The content is read in a loop starting at offset zero, so
-						// the stream is expected to be positioned at its start when OpenFile hands it
-						// back.
-						int offset = 0;
-						int bytesRead;
-						while (offset < buffer.Length && (bytesRead = fileStream.Read(buffer, offset, buffer.Length - offset)) > 0)
-						{
-							offset += bytesRead;
-						}
+						buffer = new BinaryReader(fileStream).ReadBytes((int)fileStream.Length);
 					}
 
 					Logger.LogExitingEvent(METHOD_NAME);

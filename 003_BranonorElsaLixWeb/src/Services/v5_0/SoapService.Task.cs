@@ -55,7 +55,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //Retrieve the task we are updating
                 TaskManager taskManager = new TaskManager();
                 CustomPropertyManager customPropManager = new CustomPropertyManager();
-                DataModel.Task task = (DataModel.Task)taskManager.RetrieveById(remoteTask.TaskId.Value);
+                DataModel.Task task = taskManager.RetrieveById(remoteTask.TaskId.Value);
                 DataModel.ArtifactCustomProperty ac = customPropManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteTask.TaskId.Value, DataModel.Artifact.ArtifactTypeEnum.Task, true);
 
                 //Make sure task belongs to take project. If it does not, throw an exception.
@@ -144,7 +144,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             {
                 //Get the task
                 TaskManager taskManager = new TaskManager();
-                DataModel.Task task = (DataModel.Task)taskManager.RetrieveById(taskId);
+                DataModel.Task task = taskManager.RetrieveById(taskId);
 
                 //Make sure task belongs to take project. If it does not, throw an exception.
                 if (task.ProjectId != projectId)
@@ -293,7 +293,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 if (task != null)
                 {
                     NotificationManager notificationManager = new NotificationManager();
-                    notificationManager.SendNotificationForArtifact(task as DataModel.Artifact, null, remoteComment.Text);
+                    notificationManager.SendNotificationForArtifact(task, null, remoteComment.Text);
                 }
             }
             catch (Exception exception)

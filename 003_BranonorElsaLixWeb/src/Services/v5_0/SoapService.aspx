@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SoapService1.aspx.cs" Inherits="Branonor.ElsaLix.Web.Services.v5_0.SoapService1" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SoapService.aspx.cs" Inherits="Branonor.ElsaLix.Web.Services.v5_0.SoapService1" %>

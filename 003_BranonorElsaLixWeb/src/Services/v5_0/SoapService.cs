@@ -69,7 +69,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized as a system administrator
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsSystemAdmin)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
@@ -140,7 +140,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             }
 
             //Make sure we are authorized as a system administrator
-            int userId = (int)this.AuthenticatedUserId;
+            int userId = this.AuthenticatedUserId;
             if (!this.IsSystemAdmin)
             {
                 Logger.LogExitingEvent(METHOD_NAME);

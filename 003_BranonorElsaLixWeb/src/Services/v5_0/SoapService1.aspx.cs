@@ -84,7 +84,6 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     XsltArgumentList args = new XsltArgumentList();
                     args.AddParam("datacontractName", "", dataContractName);
                     args.AddParam("productName", "", ConfigurationSettings.Default.License_ProductType);
-                    string str = Request.QueryString["datacontract"].Trim();
 
                     //Transform using the data contract details style-sheet
                     XslCompiledTransform xslt = new XslCompiledTransform();

@@ -98,7 +98,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // later failure in the test case update leaves the new custom values already
                 // stored.
                 UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, projectTemplateId);
-                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, (int)userId);
+                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
 
                 //Update any steps if present
                 if (remoteTestCase.TestSteps != null)
@@ -125,7 +125,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                                 // custom properties are saved right away.
                                 UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
                                 UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty2, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, projectTemplateId);
-                                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty2, (int)userId);
+                                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty2, userId);
                             }
                         }
                     }
@@ -142,7 +142,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // Update is called only after ExtractChanges has captured the pending changes.
                 // Moving the extraction after this call would lose the old values that the
                 // notification needs.
-                testcaseManager.Update(testcase, (int)userId);
+                testcaseManager.Update(testcase, userId);
                 try
                 {
                     //Now add the old back in and trigger the notification

@@ -427,7 +427,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 }
 
                 //Clone the test set and custom property (for notification emails)
-                Artifact oldArtifact = (Artifact)ArtifactHelper.Clone(testSet);
+                Artifact oldArtifact = ArtifactHelper.Clone(testSet);
                 ArtifactCustomProperty oldArtifactCustomProperty = CustomPropertyHelper.Clone(artifactCustomProperty);
 
                 //Call the update method.
