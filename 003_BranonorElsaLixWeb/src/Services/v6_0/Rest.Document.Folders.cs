@@ -328,21 +328,21 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 }
 
                 //Set the remote values to the changeset object and save
-                var folder1 = attachmentManager.RetrieveFolderById(remoteDocumentFolder.ProjectAttachmentFolderId.Value);
+                var documentFolder = attachmentManager.RetrieveFolderById(remoteDocumentFolder.ProjectAttachmentFolderId.Value);
                 // The folder being edited must belong to the URL project, which keeps an
                 // authorized user of one project from editing another project's folder.
-                if (folder1.ProjectId != projectId)
+                if (documentFolder.ProjectId != projectId)
                 {
                     throw new WebFaultException<string>(Messages.Services_ItemNotBelongToProject, HttpStatusCode.BadRequest);
                 }
                 // Tracking starts before the property changes so the manager can see them as
                 // modifications when it saves.
-                folder1.StartTracking();
+                documentFolder.StartTracking();
                 //Update the folder details
-                folder1.Name = remoteDocumentFolder.Name;
+                documentFolder.Name = remoteDocumentFolder.Name;
                 // A null parent in the body is written through as null.
-                folder1.ParentProjectAttachmentFolderId = remoteDocumentFolder.ParentProjectAttachmentFolderId;
-                attachmentManager.UpdateFolder(folder1);
+                documentFolder.ParentProjectAttachmentFolderId = remoteDocumentFolder.ParentProjectAttachmentFolderId;
+                attachmentManager.UpdateFolder(documentFolder);
             }
             catch (Exception exception)
             {

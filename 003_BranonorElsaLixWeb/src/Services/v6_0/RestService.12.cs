@@ -86,7 +86,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             TaskManager taskManager = new TaskManager();
             // The filters are the same Hashtable form used by Retrieve, so a count with given
             // filters matches the total of the paged results.
-            long count = taskManager.Count(projectId, (Hashtable)hashtable);
+            long count = taskManager.Count(projectId, hashtable);
             Logger.LogExitingEvent(METHOD_NAME);
             return count;
         }
@@ -166,7 +166,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             TaskManager taskManager = new TaskManager();
             // Paging values are passed through exactly as converted. For example, startingRow 1
             // with numberOfRows 15 asks the manager for the first fifteen rows.
-            tasksDataSet = taskManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberOfRows, (Hashtable)hashtable);
+            tasksDataSet = taskManager.Retrieve(projectId, sortField, sortAscending, startingRow, numberOfRows, hashtable);
 
             //Now we need to retrieve all the necessary custom property definitions for this project.
             List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task);

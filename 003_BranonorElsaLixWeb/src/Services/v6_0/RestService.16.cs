@@ -239,7 +239,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     // applied to every step, rather than being looked up once per step. The step
                     // view is passed as its base Artifact type so its custom fields can be read
                     // against those definitions.
-                    PopulationFunctions.PopulateCustomProperties(remoteTestStep, testStepView as DataModel.Artifact, customProperties);
+                    PopulationFunctions.PopulateCustomProperties(remoteTestStep, testStepView, customProperties);
                     remoteTestSteps.Add(remoteTestStep);
                 }
 

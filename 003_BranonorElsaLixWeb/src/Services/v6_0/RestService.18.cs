@@ -418,13 +418,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 byte[] datafile;
                 using (memoryStream)
                 {
-                    datafile = new byte[memoryStream.Length];
-                    int offset = 0;
-                    int read;
-                    while (offset < datafile.Length && (read = memoryStream.Read(datafile, offset, datafile.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
+                    datafile = new System.IO.BinaryReader(memoryStream).ReadBytes((int)memoryStream.Length);
                 }
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::SourceCode_RetrieveFileById");
                 Logger.Flush();

@@ -71,7 +71,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 User currentUser = userManager.GetUserById(userId.Value, false);
                 // Only an active, approved, unlocked system administrator may refresh the caches.
                 // All four flags must hold, and any one failing is rejected as Unauthorized.
-                if (currentUser == null || !(bool)currentUser.Profile.IsAdmin || !(bool) currentUser.IsActive || !(bool) currentUser.IsApproved || (bool) currentUser.IsLocked)
+                if (currentUser == null || !currentUser.Profile.IsAdmin || !currentUser.IsActive || !currentUser.IsApproved || currentUser.IsLocked)
                 {
                     throw new WebFaultException<string>(Messages.Services_NotAuthorizedModifyProject, HttpStatusCode.Unauthorized);
                 }

@@ -85,13 +85,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 byte[] attachmentData;
                 using (FileStream attachmentContents = attachmentManager.OpenById(documentId))
                 {
-                    attachmentData = new byte[attachmentContents.Length];
-                    int offset = 0;
-                    int read;
-                    while (offset < attachmentData.Length && (read = attachmentContents.Read(attachmentData, offset, attachmentData.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
+                    attachmentData = new BinaryReader(attachmentContents).ReadBytes((int)attachmentContents.Length);
                 }
 
                 //Return the bytes for the response

@@ -53,7 +53,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			int projectId = remoteTestCase.ProjectId;
@@ -232,7 +232,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 				TestCaseManager testCaseManager = new TestCaseManager();
 				// The nullable id has already been checked for a value above, so .Value cannot
 				// throw here.
-				TestCaseFolder testCaseFolderDataItem = testCaseManager.TestCaseFolder_GetById((int)remoteTestCaseFolder.TestCaseFolderId.Value);
+				TestCaseFolder testCaseFolderDataItem = testCaseManager.TestCaseFolder_GetById(remoteTestCaseFolder.TestCaseFolderId.Value);
 
 				//See if it was found
 				if (testCaseFolderDataItem != null)
@@ -293,7 +293,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			if (!IsAuthorized(credentials, projectId))
@@ -385,7 +385,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			if (!IsAuthorized(credentials, projectId))
@@ -466,7 +466,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			if (!IsAuthorized(credentials, projectId))
@@ -606,7 +606,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			if (!IsAuthorized(credentials, projectId))
@@ -695,7 +695,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			}
 
 			//Now get the userid
-			int userId = (int)credentials.UserId;
+			int userId = credentials.UserId;
 
 			//Make sure we're authorized to access the project
 			if (!IsAuthorized(credentials, projectId))

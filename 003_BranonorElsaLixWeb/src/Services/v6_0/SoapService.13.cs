@@ -371,13 +371,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Populate the data-contract
                 List<RemoteTestSetParameter> remoteParameters = new List<RemoteTestSetParameter>();
-                foreach (TestSetParameter ac in parameters)
+                foreach (TestSetParameter parameter in parameters)
                 {
                     RemoteTestSetParameter remoteTestSetParameter = new RemoteTestSetParameter();
-                    remoteTestSetParameter.TestCaseParameterId = ac.TestCaseParameterId;
-                    remoteTestSetParameter.TestSetId = ac.TestSetId;
-                    remoteTestSetParameter.Name = ac.Name;
-                    remoteTestSetParameter.Value = ac.Value;
+                    remoteTestSetParameter.TestCaseParameterId = parameter.TestCaseParameterId;
+                    remoteTestSetParameter.TestSetId = parameter.TestSetId;
+                    remoteTestSetParameter.Name = parameter.Name;
+                    remoteTestSetParameter.Value = parameter.Value;
                     remoteParameters.Add(remoteTestSetParameter);
                 }
 
@@ -457,13 +457,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Populate the data-contract
                 List<RemoteTestSetTestCaseParameter> remoteParameters = new List<RemoteTestSetTestCaseParameter>();
-                foreach (TestSetTestCaseParameter ac in parameters)
+                foreach (TestSetTestCaseParameter parameter in parameters)
                 {
                     RemoteTestSetTestCaseParameter remoteTestSetTestCaseParameter = new RemoteTestSetTestCaseParameter();
-                    remoteTestSetTestCaseParameter.TestCaseParameterId = ac.TestCaseParameterId;
-                    remoteTestSetTestCaseParameter.TestSetTestCaseId = ac.TestSetTestCaseId;
-                    remoteTestSetTestCaseParameter.Name = ac.Name;
-                    remoteTestSetTestCaseParameter.Value = ac.Value;
+                    remoteTestSetTestCaseParameter.TestCaseParameterId = parameter.TestCaseParameterId;
+                    remoteTestSetTestCaseParameter.TestSetTestCaseId = parameter.TestSetTestCaseId;
+                    remoteTestSetTestCaseParameter.Name = parameter.Name;
+                    remoteTestSetTestCaseParameter.Value = parameter.Value;
                     remoteParameters.Add(remoteTestSetTestCaseParameter);
                 }
 

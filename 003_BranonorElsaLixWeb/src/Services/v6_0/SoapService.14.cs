@@ -361,7 +361,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 			// The custom property values were checked above, before the insert. TaskStatusId is
 			// cast straight to Task.TaskStatusEnum, so the client must send an id that matches one
 			// of the enum's values.
-			remoteTask.TaskId = (int?)taskManager.Insert(projectId, creatorId, (Task.TaskStatusEnum)remoteTask.TaskStatusId, remoteTask.TaskTypeId, remoteTask.TaskFolderId, remoteTask.RequirementId, remoteTask.ReleaseId, remoteTask.OwnerId, remoteTask.TaskPriorityId, remoteTask.Name, remoteTask.Description, remoteTask.StartDate, remoteTask.EndDate, remoteTask.EstimatedEffort, remoteTask.ActualEffort, remoteTask.RemainingEffort, userId, true, remoteTask.RiskId);
+			remoteTask.TaskId = taskManager.Insert(projectId, creatorId, (Task.TaskStatusEnum)remoteTask.TaskStatusId, remoteTask.TaskTypeId, remoteTask.TaskFolderId, remoteTask.RequirementId, remoteTask.ReleaseId, remoteTask.OwnerId, remoteTask.TaskPriorityId, remoteTask.Name, remoteTask.Description, remoteTask.StartDate, remoteTask.EndDate, remoteTask.EstimatedEffort, remoteTask.ActualEffort, remoteTask.RemainingEffort, userId, true, remoteTask.RiskId);
 
             //Insert the custom properties if needed
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();

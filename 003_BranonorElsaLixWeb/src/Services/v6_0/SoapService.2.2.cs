@@ -217,8 +217,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 Artifact.ArtifactTypeEnum artifactType = (Artifact.ArtifactTypeEnum)artifactTypeId;
 
                 //Delete the artifact
-                AttachmentManager attachmentMnager = new AttachmentManager();
-                attachmentMnager.Delete(projectId, attachmentId, artifactId, artifactType);
+                AttachmentManager attachmentManager = new AttachmentManager();
+                attachmentManager.Delete(projectId, attachmentId, artifactId, artifactType);
             }
             catch (Exception exception)
             {
@@ -325,13 +325,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 using (FileStream fileContents = attachmentManager.OpenById(attachmentId))
                 {
                     //Read in the file and return the byte array
-                    fileBytes = new byte[fileContents.Length];
-                    int offset = 0;
-                    int read;
-                    while (offset < fileBytes.Length && (read = fileContents.Read(fileBytes, offset, fileBytes.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
+                    fileBytes = new BinaryReader(fileContents).ReadBytes((int)fileContents.Length);
                 }
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::Document_OpenFile");

@@ -579,13 +579,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 byte[] fileBytes;
                 using (fileStream)
                 {
-                    fileBytes = new byte[fileStream.Length];
-                    int offset = 0;
-                    int read;
-                    while (offset < fileBytes.Length && (read = fileStream.Read(fileBytes, offset, fileBytes.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
+                    fileBytes = new System.IO.BinaryReader(fileStream).ReadBytes((int)fileStream.Length);
                 }
 
                 Logger.LogExitingEvent(METHOD_NAME);

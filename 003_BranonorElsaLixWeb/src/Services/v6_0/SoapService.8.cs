@@ -40,7 +40,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             if (!IsAuthorized(credentials, projectId))
@@ -150,7 +150,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             if (!IsAuthorized(credentials, projectId))
@@ -232,7 +232,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             int projectId = remoteRelease.ProjectId;
@@ -281,10 +281,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 if (parentReleaseId.HasValue)
                 {
                     //They want to indent at a specified level
-                    int parentReleaseId1 = parentReleaseId.Value;
-
                     //Get the parent release row
-                    ReleaseView parentRelease = releaseManager.RetrieveById2(projectId, parentReleaseId1, false);
+                    ReleaseView parentRelease = releaseManager.RetrieveById2(projectId, parentReleaseId.Value, false);
                     // A parent id that does not resolve in this project raises a not-found fault,
                     // and nothing is inserted.
                     if (parentRelease == null)
@@ -401,7 +399,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             if (!IsAuthorized(credentials, projectId))
@@ -497,7 +495,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this project and artifact type
             if (!IsAuthorized(credentials, projectId))
@@ -562,7 +560,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             int projectId = remoteRequirement.ProjectId;
@@ -697,7 +695,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
 
             //Get the user id
-            int userId = (int)credentials.UserId;
+            int userId = credentials.UserId;
 
             //Make sure we are authorized to view this service and project
             int projectId = remoteRequirement.ProjectId;

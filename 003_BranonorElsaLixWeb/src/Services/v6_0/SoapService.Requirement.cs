@@ -563,7 +563,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     {
                         customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
                     }
-                    PopulationFunctions.PopulateCustomProperties((RemoteArtifact)remoteRequirement, (Artifact)requirementView, customPropertiesByTemplate[templateId]);
+                    PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customPropertiesByTemplate[templateId]);
 
                     remoteRequirements.Add(remoteRequirement);
                 }
@@ -661,7 +661,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // fields stay at their defaults.
                 if (artifactCustomPropertyRow != null)
                 {
-                    PopulationFunctions.PopulateCustomProperties((RemoteArtifact)returnRequirement, artifactCustomPropertyRow);
+                    PopulationFunctions.PopulateCustomProperties(returnRequirement, artifactCustomPropertyRow);
                 }
 
 
@@ -771,7 +771,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     // Custom property values are read from the view cast to Artifact against the
                     // template's definitions. This differs from the single-item retrieval, which
                     // reads a separate custom property row.
-                    PopulationFunctions.PopulateCustomProperties((RemoteArtifact)remoteRequirement, (Artifact)requirementView, customPropertyDefinitions);
+                    PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customPropertyDefinitions);
 
                     remoteRequirements.Add(remoteRequirement);
                 }

@@ -429,8 +429,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 {
                     foreach (Prj.RemoteCustomPropertyOption remoteOption in remoteCustomProperty.Options)
                     {
-                        CustomPropertyOptionValue exisitingOption = existingCustomProperty.Options.FirstOrDefault(o => o.CustomPropertyOptionId == remoteOption.CustomPropertyOptionId);
-                        if (exisitingOption == null)
+                        CustomPropertyOptionValue existingOption = existingCustomProperty.Options.FirstOrDefault(o => o.CustomPropertyOptionId == remoteOption.CustomPropertyOptionId);
+                        if (existingOption == null)
                         {
                             //Create a new one
                             CustomPropertyOptionValue optionValue = new CustomPropertyOptionValue();
@@ -441,8 +441,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                         else
                         {
                             //Update
-                            exisitingOption.StartTracking();
-                            exisitingOption.Value = remoteOption.Value;
+                            existingOption.StartTracking();
+                            existingOption.Value = remoteOption.Value;
                         }
                     }
 
