@@ -650,7 +650,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 1: Update step if project is exploratory
+                //Update step if project is exploratory
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_ExploratoryNotAuthorized);
@@ -865,7 +865,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     }});
                 }
 
-                //Step 1: Update step if project is exploratory
+                //Update step if project is exploratory
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_ExploratoryNotAuthorized);
@@ -1072,7 +1072,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new FaultException("Authorization failed");
                 }
 
-                //Step 2: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -1313,7 +1313,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 3: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -1546,7 +1546,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 4: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -1793,7 +1793,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 5: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -2014,7 +2014,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 6: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -2126,7 +2126,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     }});
                 }
 
-                //Step 7: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -2231,7 +2231,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 8: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -2322,7 +2322,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ArtifactAuthorizationException(Resources.Messages.TestExecutionService_NotAuthorizedToUpdateTestRun);
                 }
 
-                //Step 9: Update step if project is exploratory
+                //Update step if project is exploratory
                 //Retrieve and update underlying test run
                 if (!ExploratoryIsAuthorized(projectId, currentUserId, testRunId))
                 {
@@ -3216,13 +3216,6 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     throw new ApplicationException(Resources.Messages.TestExecutionService_NeedToProvideTaskName);
                 }
 
-                //Get the owner if passed in
-                int? ownerIdt = null;
-                if (ownerId.HasValue)
-                {
-                    ownerIdt = ownerId.Value;
-                }
-
                 //Save the task
                 TaskManager taskManager = new TaskManager();
                 int taskId = taskManager.Insert(
@@ -3233,7 +3226,7 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                     null,
                     null,
                     testRun.ReleaseId,
-                    ownerIdt,
+                    ownerId,
                     null,
                     name,
                     description,

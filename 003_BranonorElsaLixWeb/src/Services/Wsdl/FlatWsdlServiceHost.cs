@@ -72,7 +72,7 @@ namespace Branonor.ElsaLix.Web.Services.Wsdl
             ContractDescription contract = ContractDescription.GetContract(this.Description.ServiceType);
             foreach (OperationDescription op in contract.Operations)
             {
-                DataContractSerializerOperationBehavior dataContractBehavior = op.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+                DataContractSerializerOperationBehavior dataContractBehavior = op.Behaviors.Find<DataContractSerializerOperationBehavior>();
                 if (dataContractBehavior == null)
                 {
                     dataContractBehavior = new DataContractSerializerOperationBehavior(op);

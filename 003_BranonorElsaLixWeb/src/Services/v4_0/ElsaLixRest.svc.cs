@@ -80,8 +80,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Need to find the workflow id
                 int workflowId = -1;
-                IncidentManager incidentMananger = new IncidentManager();
-                List<IncidentType> incidentTypes = incidentMananger.RetrieveIncidentTypes(projectTemplateId, false);
+                IncidentManager incidentManager = new IncidentManager();
+                List<IncidentType> incidentTypes = incidentManager.RetrieveIncidentTypes(projectTemplateId, false);
                 for (int i = 0; i < incidentTypes.Count && workflowId < 0; i++)
                 {
                     if (incidentTypes[i].IncidentTypeId == incidentTypeId)
@@ -230,25 +230,25 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 TemplateManager templateManager = new TemplateManager();
                 int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
-                List<IncidentView> requirements = incidentManager.Retrieve(projectId, "CreationDate", false, 1, DEFAULT_PAGINATION_SIZE);
+                List<IncidentView> incidents = incidentManager.Retrieve(projectId, "CreationDate", false, 1, DEFAULT_PAGINATION_SIZE);
 
                 //Get the custom property definitions
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
                 List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident);
 
                 //Return these as the REST data objects
-                List<RemoteIncident> remoteRequirements = new List<RemoteIncident>();
-                foreach (IncidentView requirement in requirements)
+                List<RemoteIncident> remoteIncidents = new List<RemoteIncident>();
+                foreach (IncidentView incident in incidents)
                 {
-                    RemoteIncident remoteRequirement = new RemoteIncident();
-                    DataObjects.PopulationFunctions.PopulateIncident(remoteRequirement, requirement);
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirement, customProperties);
-                    remoteRequirements.Add(remoteRequirement);
+                    RemoteIncident remoteIncident = new RemoteIncident();
+                    DataObjects.PopulationFunctions.PopulateIncident(remoteIncident, incident);
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteIncident, incident, customProperties);
+                    remoteIncidents.Add(remoteIncident);
                 }
 
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
-                return remoteRequirements;
+                return remoteIncidents;
             }
             catch (Exception exception)
             {

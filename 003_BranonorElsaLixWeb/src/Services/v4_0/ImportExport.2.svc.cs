@@ -63,12 +63,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 PopulationFunctions.PopulateDocument(remoteDocument, document);
 
                 //Now we need to retreive all the versions of the document
-                List<AttachmentVersionView> remoteDocumentVersions = attachmentManager.RetrieveVersions(attachmentId);
+                List<AttachmentVersionView> attachmentVersions = attachmentManager.RetrieveVersions(attachmentId);
                 remoteDocument.Versions = new List<RemoteDocumentVersion>();
-                foreach (AttachmentVersionView remoteDocumentVersionView in remoteDocumentVersions)
+                foreach (AttachmentVersionView attachmentVersion in attachmentVersions)
                 {
                     RemoteDocumentVersion remoteDocumentVersion = new RemoteDocumentVersion();
-                    PopulationFunctions.PopulateDocumentVersion(remoteDocumentVersion, remoteDocumentVersionView);
+                    PopulationFunctions.PopulateDocumentVersion(remoteDocumentVersion, attachmentVersion);
                     remoteDocument.Versions.Add(remoteDocumentVersion);
                 }
 
@@ -206,7 +206,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = this.AuthorizedProject;
 
             //Next lets make sure we have permission to edit the artifact and create documents in the current project
-            if (this.ProjectRolePermissions == null || (userId != 1 && this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, artifactTypeId, (int)Project.PermissionEnum.Modify) == null && this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, artifactTypeId, (int)Project.PermissionEnum.Create) == null))
+            if (this.ProjectRolePermissions == null || (userId != ProjectManager.SYSTEM_ADMINISTRATOR_USER_ID && this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, artifactTypeId, (int)Project.PermissionEnum.Modify) == null && this.ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(this.ProjectRoleId, artifactTypeId, (int)Project.PermissionEnum.Create) == null))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Document_AddToArtifactId");
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedModifyArtifact);

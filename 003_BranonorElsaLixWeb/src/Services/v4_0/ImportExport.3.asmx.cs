@@ -58,7 +58,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = AuthorizedProject;
 
             //Make sure we have permissions to create test runs
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId((int)ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::" + METHOD_NAME);
                 Logger.Flush();
@@ -211,7 +211,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = AuthorizedProject;
 
             //Make sure we have permissions to create test runs
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId((int)ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::" + METHOD_NAME);
                 Logger.Flush();
@@ -349,7 +349,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = AuthorizedProject;
 
             //Make sure we have permissions to create test runs
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId((int)ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.Create) == null)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::" + METHOD_NAME);
                 Logger.Flush();
@@ -495,7 +495,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = AuthorizedProject;
 
             //Make sure we have permissions to view test runs
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId((int)ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.View) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.View) == null)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::" + METHOD_NAME);
                 Logger.Flush();
@@ -579,7 +579,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectId = AuthorizedProject;
 
             //Make sure we have permissions to view test runs
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId((int)ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.View) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.TestRun, (int)Permission.Permissions.View) == null)
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::" + METHOD_NAME);
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedViewTestRuns);

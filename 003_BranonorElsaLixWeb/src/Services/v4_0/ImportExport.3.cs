@@ -152,10 +152,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 }
 
                 //Now get the test case parameters that corresponds to the id passed in
-                List<TestCaseParameter> testCaseParameterField = testCaseManager.RetrieveParameters(testCaseId);
+                List<TestCaseParameter> testCaseParameters = testCaseManager.RetrieveParameters(testCaseId);
 
                 List<RemoteTestCaseParameter> remoteTestCaseParameters = new List<RemoteTestCaseParameter>();
-                foreach (TestCaseParameter testCaseParameter in testCaseParameterField)
+                foreach (TestCaseParameter testCaseParameter in testCaseParameters)
                 {
                     RemoteTestCaseParameter remoteTestCaseParameter = new RemoteTestCaseParameter();
                     remoteTestCaseParameter.TestCaseParameterId = testCaseParameter.TestCaseParameterId;
@@ -238,10 +238,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 }
 
                 //Now get the test cases' parameter values that corresponds to the id passed in
-                List<TestStepParameter> testStepParameterField = testCaseManager.RetrieveParameterValues(testStepId);
+                List<TestStepParameter> testStepParameters = testCaseManager.RetrieveParameterValues(testStepId);
 
                 List<RemoteTestStepParameter> remoteTestStepParameters = new List<RemoteTestStepParameter>();
-                foreach (TestStepParameter testStepParameter in testStepParameterField)
+                foreach (TestStepParameter testStepParameter in testStepParameters)
                 {
                     RemoteTestStepParameter remoteTestStepParameter = new RemoteTestStepParameter();
                     remoteTestStepParameter.Name = testStepParameter.Name;
@@ -346,7 +346,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     TestCase testCase = testCaseManager.RetrieveByIdWithSteps(projectId, remoteTestCase.TestCaseId.Value);
 
                     //Also get the test case's custom propertes
-                    ArtifactCustomProperty concurrencyDate = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestCase.TestCaseId.Value, Artifact.ArtifactTypeEnum.TestCase, true);
+                    ArtifactCustomProperty testCaseCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestCase.TestCaseId.Value, Artifact.ArtifactTypeEnum.TestCase, true);
 
                     if (testCase.ProjectId != projectId)
                     {
@@ -357,8 +357,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     UpdateFunctions.UpdateTestCaseData(templateId, testCase, remoteTestCase);
                     // The custom property row is updated with the authorized projectId,
                     // not with the ProjectId sent by the client.
-                    UpdateFunctions.UpdateCustomPropertyData(ref concurrencyDate, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, templateId);
-                    customPropertyManager.ArtifactCustomProperty_Save(concurrencyDate, UserId: userId, returnOriginal: true);
+                    UpdateFunctions.UpdateCustomPropertyData(ref testCaseCustomProperty, remoteTestCase, projectId, Artifact.ArtifactTypeEnum.TestCase, remoteTestCase.TestCaseId.Value, templateId);
+                    customPropertyManager.ArtifactCustomProperty_Save(testCaseCustomProperty, UserId: userId, returnOriginal: true);
 
                     //Need to iterate through the steps and update the ones that already exist
                     if (remoteTestCase.TestSteps != null)
@@ -371,12 +371,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                                 if (testStep != null)
                                 {
                                     //Also get the test step's custom propertes
-                                    ArtifactCustomProperty stepConcurrencyDate = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestStep.TestStepId.Value, Artifact.ArtifactTypeEnum.TestStep, true);
+                                    ArtifactCustomProperty testStepCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, templateId, remoteTestStep.TestStepId.Value, Artifact.ArtifactTypeEnum.TestStep, true);
 
                                     //Update this element
                                     UpdateFunctions.UpdateTestStepData(testStep, remoteTestStep);
-                                    UpdateFunctions.UpdateCustomPropertyData(ref stepConcurrencyDate, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
-                                    customPropertyManager.ArtifactCustomProperty_Save(stepConcurrencyDate, UserId: userId, returnOriginal: true);
+                                    UpdateFunctions.UpdateCustomPropertyData(ref testStepCustomProperty, remoteTestStep, projectId, Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
+                                    customPropertyManager.ArtifactCustomProperty_Save(testStepCustomProperty, UserId: userId, returnOriginal: true);
                                 }
                             }
                         }
@@ -384,7 +384,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                     //Gets the original artifact for later difference comparison in the notification system
                     Dictionary<string, object> testCaseOriginal = ArtifactHelper.ExtractChanges(testCase);
-                    ArtifactCustomProperty concurrencyCloneAfter = CustomPropertyHelper.Clone(concurrencyDate);
+                    ArtifactCustomProperty testCaseCustomPropertyClone = CustomPropertyHelper.Clone(testCaseCustomProperty);
 
                     testCaseManager.Update(testCase, UserId: userId, returnOriginalCustomProperty: true);
 
@@ -394,7 +394,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                         ArtifactHelper.ApplyChanges(testCase, testCaseOriginal);
 
                         NotificationManager notificationManager = new NotificationManager();
-                        notificationManager.SendNotificationForArtifact(testCase, concurrencyCloneAfter);
+                        notificationManager.SendNotificationForArtifact(testCase, testCaseCustomPropertyClone);
                     }
                     catch (Exception exception)
                     {

@@ -94,7 +94,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //The test run format
                     if (remoteTestRun.TestRunFormatId < 1)
                     {
-                        remoteTestRun.TestRunFormatId = 1; //Multi-column text is the default
+                        remoteTestRun.TestRunFormatId = (int)DataModel.TestRun.TestRunFormatEnum.PlainText; //Multi-column text is the default
                     }
 
                     //The execution date

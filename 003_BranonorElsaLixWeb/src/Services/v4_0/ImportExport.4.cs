@@ -131,10 +131,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             }
 
             //Now add the root test sets (have no folder)
-            IGrouping<int?, TestSetView> testSets2 = testSetsGrouped.FirstOrDefault(f => f.Key == null);
-            if (testSets2 != null)
+            IGrouping<int?, TestSetView> noFolderTestSets = testSetsGrouped.FirstOrDefault(f => f.Key == null);
+            if (noFolderTestSets != null)
             {
-                List<TestSetView> tests = testSets2.ToList();
+                List<TestSetView> tests = noFolderTestSets.ToList();
                 if (tests != null && tests.Count > 0)
                 {
                     //Need to populate the indent level that will correspond to the child
@@ -390,7 +390,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     }
 
                     //Clone the artifacts before updating for notifications
-                    Artifact oldAttachment = ArtifactHelper.Clone(testSet);
+                    Artifact oldTestSet = ArtifactHelper.Clone(testSet);
                     ArtifactCustomProperty oldCustomProps = CustomPropertyHelper.Clone(customPropArtifact);
 
                     // The test set is saved before its custom properties; if the second save fails
@@ -401,12 +401,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //Send any notifications
                     try
                     {
-                        new NotificationManager().SendNotificationForArtifact(oldAttachment, oldCustomProps);
+                        new NotificationManager().SendNotificationForArtifact(oldTestSet, oldCustomProps);
                     }
                     catch (Exception notifyException)
                     {
                         //Log the error but do not re-throw so that the main body of the program can finish
-                        Logger.LogErrorEvent("TestSet_Update", notifyException, "Sending message for " + oldAttachment.ArtifactToken);
+                        Logger.LogErrorEvent("TestSet_Update", notifyException, "Sending message for " + oldTestSet.ArtifactToken);
                     }
                 }
             }

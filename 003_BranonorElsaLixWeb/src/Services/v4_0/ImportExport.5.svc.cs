@@ -237,7 +237,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Requirement requirement = requirementManager.RetrieveById3(projectId, remoteRequirement.RequirementId.Value, false);
                 // Custom properties are loaded alongside the requirement, before the project
                 // check, so that both can be updated and saved together below.
-                ArtifactCustomProperty artifactCustomCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteRequirement.RequirementId.Value, Artifact.ArtifactTypeEnum.Requirement, true, null);
+                ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteRequirement.RequirementId.Value, Artifact.ArtifactTypeEnum.Requirement, true, null);
 
                 //Validate that the requirement requested actually belongs to the correct project (parameter tampering)
                 if (requirement.ProjectId != projectId)
@@ -249,7 +249,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // validation failure then throws before anything is saved, so neither part is
                 // written.
                 UpdateFunctions.UpdateRequirementData(projectTemplateId, requirement, remoteRequirement);
-                Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomCustomProperty,
+                Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty,
                     remoteRequirement, projectId, Artifact.ArtifactTypeEnum.Requirement, (int)remoteRequirement.RequirementId, projectTemplateId);
 
                 if (invalidFields != null && invalidFields.Count > 0)
@@ -265,7 +265,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // run. The notification below therefore describes the new values even if saving
                 // alters the originals.
                 Artifact artifact = ArtifactHelper.Clone<Requirement>(requirement);
-                ArtifactCustomProperty artifactCustomCustomProperty_copy = CustomPropertyHelper.Clone(artifactCustomCustomProperty);
+                ArtifactCustomProperty artifactCustomPropertyCopy = CustomPropertyHelper.Clone(artifactCustomProperty);
 
                 //Now validate and update
                 List<Requirement> requirements = new List<Requirement>();
@@ -276,14 +276,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 requirementManager.Update(currentUserId, projectId, requirements);
                 // The custom properties are saved only after the standard fields update succeeds.
                 // An OptimisticConcurrencyException from Update stops before this line.
-                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomCustomProperty, currentUserId);
+                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, currentUserId);
 
                 //Send a notification
                 try
                 {
                     NotificationManager notificationManager = new NotificationManager();
 
-                    notificationManager.SendNotificationForArtifact(artifact, artifactCustomCustomProperty_copy);
+                    notificationManager.SendNotificationForArtifact(artifact, artifactCustomPropertyCopy);
                 }
                 catch (Exception exception)
                 {
@@ -610,18 +610,18 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
 
             //Now add the custom properties
-            ArtifactCustomProperty artifactCustomCustomProperty = null;
-            Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomCustomProperty, remoteTestCase,
+            ArtifactCustomProperty artifactCustomProperty = null;
+            Dictionary<string, string> invalidFields = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestCase,
                 (int)remoteTestCase.ProjectId, Artifact.ArtifactTypeEnum.TestCase, (int)remoteTestCase.TestCaseId, projectTemplateId);
             if (invalidFields != null && invalidFields.Count > 0)
             {
                 //issue with custom property data, throw the fault
                 throw CreateValidationException(invalidFields);
             }
-            customPropertyManager.ArtifactCustomProperty_Save(artifactCustomCustomProperty, loggedInUserId);
+            customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, loggedInUserId);
 
             //Send the creation notification
-            testCaseManager.SendCreationNotification((int)remoteTestCase.TestCaseId, artifactCustomCustomProperty);
+            testCaseManager.SendCreationNotification((int)remoteTestCase.TestCaseId, artifactCustomProperty);
 
             Logger.LogExitingEvent(METHOD_NAME);
             Logger.Flush();

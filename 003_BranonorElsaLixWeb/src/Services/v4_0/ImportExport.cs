@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.ServiceModel;
-using w = Branonor.ElsaLix.Business;
-using d = Branonor.ElsaLix.DataModel;
-using t = Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
+using Business = Branonor.ElsaLix.Business;
+using DataModel = Branonor.ElsaLix.DataModel;
+using DataObjects = Branonor.ElsaLix.Web.Services.v4_0.DataObjects;
 using Branonor.ElsaLix.Common;
 using Branonor.ElsaLix.Web.Services.Utils;
 using Branonor.ElsaLix.DataModel;
@@ -51,18 +51,18 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedViewIncidents);
             }
 
-            int projectTemplateId = new w.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+            int projectTemplateId = new Business.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Retrieve the entity
-            w.IncidentManager incidentManager = new w.IncidentManager();
-            List<d.IncidentView> dataView = incidentManager.RetrieveByTestCaseId(testCaseId, openOnly);
+            Business.IncidentManager incidentManager = new Business.IncidentManager();
+            List<DataModel.IncidentView> dataView = incidentManager.RetrieveByTestCaseId(testCaseId, openOnly);
 
             //Retrieve the list of custom properties
-            List<d.CustomProperty> customProperties = new w.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false);
+            List<DataModel.CustomProperty> customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false);
 
             //Create the remote objects
             List<Services.v4_0.DataObjects.RemoteIncident> remotes = new List<Services.v4_0.DataObjects.RemoteIncident>();
-            foreach (d.IncidentView incident in dataView)
+            foreach (DataModel.IncidentView incident in dataView)
             {
                 //See if we need to skip because this is across projects
 
@@ -118,21 +118,21 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             }
 
             //Retrieve the entity - we use the date column for the sort filter and we put the retrieved date range into a hashtable being sent to the entity business method
-            w.IncidentManager incidentManager = new w.IncidentManager();
+            Business.IncidentManager incidentManager = new Business.IncidentManager();
             Hashtable commandParams = new Hashtable();
             DateRange range = new DateRange();
             range.StartDate = creationDate;
             range.ConsiderTimes = true;
             commandParams.Add("CreationDate", range);
-            List<d.IncidentView> dataView = incidentManager.Retrieve(projectId, "CreationDate", true, startRow, numberOfRows, commandParams);
-            int projectTemplateId = new w.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+            List<DataModel.IncidentView> dataView = incidentManager.Retrieve(projectId, "CreationDate", true, startRow, numberOfRows, commandParams);
+            int projectTemplateId = new Business.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Retrieve the list of custom properties
-            List<d.CustomProperty> customProperties = new w.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false);
+            List<DataModel.CustomProperty> customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false);
 
             //Create the remote objects
             List<Services.v4_0.DataObjects.RemoteIncident> remotes = new List<Services.v4_0.DataObjects.RemoteIncident>();
-            foreach (d.IncidentView incident in dataView)
+            foreach (DataModel.IncidentView incident in dataView)
             {
                 Services.v4_0.DataObjects.RemoteIncident remote = new Services.v4_0.DataObjects.RemoteIncident();
                 Services.v4_0.DataObjects.PopulationFunctions.PopulateIncident(remote, incident);
@@ -166,23 +166,23 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             try
             {
                 //Retrieve the entity
-                w.IncidentManager incidentManager = new w.IncidentManager();
+                Business.IncidentManager incidentManager = new Business.IncidentManager();
                 List<IncidentView> dataView = incidentManager.RetrieveOpenByOwnerId(userId);
 
                 //Retrieve the list of custom properties
-                Dictionary<int, List<d.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<d.CustomProperty>>();
+                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
 
                 //Create the remote objects
                 List<Services.v4_0.DataObjects.RemoteIncident> remotes = new List<Services.v4_0.DataObjects.RemoteIncident>();
-                foreach (d.IncidentView incidentView in dataView)
+                foreach (DataModel.IncidentView incidentView in dataView)
                 {
                     Services.v4_0.DataObjects.RemoteIncident remote = new Services.v4_0.DataObjects.RemoteIncident();
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateIncident(remote, incidentView);
-                    int projectTemplateId = new w.TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
-                    List<d.CustomProperty> customProperties;
+                    int projectTemplateId = new Business.TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
+                    List<DataModel.CustomProperty> customProperties;
                     if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
                     {
-                        customProperties = new w.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
+                        customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
                         customPropertiesByTemplate.Add(projectTemplateId, customProperties);
                     }
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateCustomProperties(remote, incidentView, customProperties);
@@ -235,13 +235,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedViewIncidents);
             }
 
-            w.IncidentManager incidentManager = new w.IncidentManager();
+            Business.IncidentManager incidentManager = new Business.IncidentManager();
 
             try
             {
                 List<v4_0.DataObjects.RemoteComment> remotes = new List<v4_0.DataObjects.RemoteComment>();
                 //Retrieve the comments and ensure chronological order
-                d.Incident incident = incidentManager.RetrieveById(incidentId, true, false, false);
+                DataModel.Incident incident = incidentManager.RetrieveById(incidentId, true, false, false);
                 if (incident.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
@@ -265,7 +265,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 return remotes;
             }
-            catch (w.ArtifactNotExistsException)
+            catch (Business.ArtifactNotExistsException)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -311,7 +311,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedModifyIncidents);
             }
 
-            w.IncidentManager incidentManager = new w.IncidentManager();
+            Business.IncidentManager incidentManager = new Business.IncidentManager();
             foreach (Services.v4_0.DataObjects.RemoteComment remoteComment in remoteComments)
             {
                 //Default to the current user and time
@@ -327,7 +327,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 }
 
                 //Make sure the incident belongs to the current project
-                d.Incident incident = incidentManager.RetrieveById(remoteComment.ArtifactId, false, false, false);
+                DataModel.Incident incident = incidentManager.RetrieveById(remoteComment.ArtifactId, false, false, false);
                 if (incident.ProjectId != projectId)
                 {
                     Logger.LogExitingEvent(METHOD_NAME);
@@ -378,18 +378,18 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedViewIncidents);
             }
 
-            w.IncidentManager incidentManager = new w.IncidentManager();
+            Business.IncidentManager incidentManager = new Business.IncidentManager();
             try
             {
                 //Retrieve the entity
-                d.IncidentView incident = incidentManager.RetrieveById2(incidentId);
+                DataModel.IncidentView incident = incidentManager.RetrieveById2(incidentId);
                 if (incident.ProjectId != projectId)
                 {
                     throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
                 }
-                int projectTemplateId = new w.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
-                w.CustomPropertyManager customPropertyManager = new w.CustomPropertyManager();
-                d.ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, incidentId, Artifact.ArtifactTypeEnum.Incident, true);
+                int projectTemplateId = new Business.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+                Business.CustomPropertyManager customPropertyManager = new Business.CustomPropertyManager();
+                DataModel.ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, incidentId, Artifact.ArtifactTypeEnum.Incident, true);
 
                 //Handle the linked test run steps
                 int? testRunStepId = null;
@@ -408,7 +408,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 return remoteIncident;
             }
-            catch (w.ArtifactNotExistsException)
+            catch (Business.ArtifactNotExistsException)
             {
                 Logger.LogWarningEvent(METHOD_NAME, Resources.Messages.Services_IncidentNotFound);
                 Logger.Flush();
@@ -468,13 +468,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                int projectTemplateId = new w.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
-                w.IncidentManager incidentManager = new w.IncidentManager();
-                w.CustomPropertyManager customPropertyManager = new w.CustomPropertyManager();
+                int projectTemplateId = new Business.TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
+                Business.IncidentManager incidentManager = new Business.IncidentManager();
+                Business.CustomPropertyManager customPropertyManager = new Business.CustomPropertyManager();
 
                 //Incident update is potentially a complex operation, we need to retrieve the incident, custom properties
-                d.Incident incident = incidentManager.RetrieveById(remoteIncident.IncidentId.Value, false, false, true);
-                d.ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId,
+                DataModel.Incident incident = incidentManager.RetrieveById(remoteIncident.IncidentId.Value, false, false, true);
+                DataModel.ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId,
                     remoteIncident.IncidentId.Value, Artifact.ArtifactTypeEnum.Incident, true);
                 if (incident.ProjectId != projectId)
                 {
@@ -511,7 +511,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //Send the notification
                 try
                 {
-                    w.NotificationManager notificationManager = new w.NotificationManager();
+                    Business.NotificationManager notificationManager = new Business.NotificationManager();
                     notificationManager.SendNotificationForArtifact(originalArtifact, originalArtifactCustomProperty, null, null);
                 }
                 catch (Exception exception)
@@ -524,7 +524,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.LogWarningEvent(METHOD_NAME, concurrency.Message);
                 throw this.ConvertExceptions(concurrency);
             }
-            catch (w.ArtifactNotExistsException)
+            catch (Business.ArtifactNotExistsException)
             {
                 Logger.LogWarningEvent(METHOD_NAME, "Unable to locate requested incident");
                 Logger.Flush();
@@ -573,8 +573,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             try
             {
                 //We need to mark the incident as deleted
-                w.IncidentManager incidentManager = new w.IncidentManager();
-                d.Incident dataRow = incidentManager.RetrieveById(incidentId, false, false, false);
+                Business.IncidentManager incidentManager = new Business.IncidentManager();
+                DataModel.Incident dataRow = incidentManager.RetrieveById(incidentId, false, false, false);
 
                 if (dataRow.ProjectId != projectId)
                 {
@@ -589,7 +589,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.LogWarningEvent(METHOD_NAME, concurrency.Message);
                 throw this.ConvertExceptions(concurrency);
             }
-            catch (w.ArtifactNotExistsException)
+            catch (Business.ArtifactNotExistsException)
             {
                 Logger.LogWarningEvent(METHOD_NAME, "Unable to locate requested incident");
                 Logger.Flush();

@@ -45,17 +45,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_View) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_View) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -112,17 +112,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_Delete) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_Delete) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -165,17 +165,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_Delete) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_Delete) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -218,17 +218,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_View) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_View) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -244,13 +244,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 using (FileStream attachmentStream = attachmentManager.OpenById(attachmentId))
                 {
                     //We need to copy the FileStream into a byte array of the correct length
-                    byte[] attachmentBuffer = new byte[attachmentStream.Length];
-                    int offset = 0;
-                    int bytesRead;
-                    while (offset < attachmentBuffer.Length && (bytesRead = attachmentStream.Read(attachmentBuffer, offset, attachmentBuffer.Length - offset)) > 0)
-                    {
-                        offset += bytesRead;
-                    }
+                    byte[] attachmentBuffer = new BinaryReader(attachmentStream).ReadBytes((int)attachmentStream.Length);
 
                     Logger.LogExitingEvent(METHOD_NAME);
                     Logger.Flush();
@@ -293,21 +287,21 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             try
             {
                 //Get the project template id first
                 TemplateManager templateManager = new TemplateManager();
-				ProjectTemplate activeProject = templateManager.RetrieveForProject(projectId);
-				int projectTemplateId = activeProject.ProjectTemplateId;
+				ProjectTemplate projectTemplate = templateManager.RetrieveForProject(projectId);
+				int projectTemplateId = projectTemplate.ProjectTemplateId;
 
                 //Now get the system types
                 List<DocumentType> documentTypes = new AttachmentManager().RetrieveDocumentTypes(projectTemplateId, activeOnly);
@@ -351,17 +345,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_Create) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_Create) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -440,17 +434,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_Modify) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_Modify) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -528,17 +522,17 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             //Make sure that the current user has the requisite permission
-            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, (int)DataModel.Permission.Permission_Delete) == null)
+            if (ProjectRolePermissions == null || ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, (int)DataModel.Artifact.ArtifactTypeEnum.Document, DataModel.Permission.Permission_Delete) == null)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
@@ -589,14 +583,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 Logger.Flush();
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             try
             {
@@ -644,13 +638,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.LogExitingEvent(METHOD_NAME);
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
-            int userId = (int)AuthenticatedUserId;
+            int userId = AuthenticatedUserId;
             if (!IsAuthorized)
             {
                 Logger.LogExitingEvent(METHOD_NAME);
                 throw CreateFault("NotConnectedToProject", Resources.Messages.Services_NotConnectedToProject);
             }
-            int projectId = (int)AuthorizedProject;
+            int projectId = AuthorizedProject;
 
             try
             {

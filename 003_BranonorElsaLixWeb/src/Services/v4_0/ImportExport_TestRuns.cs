@@ -184,37 +184,37 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestRun, false, false, false);
                     // A blank test run property record with id -1 and default values acts as the
                     // template for the values copied from the test set.
-                    ArtifactCustomProperty ac = customPropertyManager.ArtifactCustomProperty_CreateNew(projectId, Artifact.ArtifactTypeEnum.TestRun, -1, customProperties);
-                    ac = customPropertyManager.CustomProperty_PopulateDefaults(projectTemplateId, ac);
+                    ArtifactCustomProperty testRunCustomProperty = customPropertyManager.ArtifactCustomProperty_CreateNew(projectId, Artifact.ArtifactTypeEnum.TestRun, -1, customProperties);
+                    testRunCustomProperty = customPropertyManager.CustomProperty_PopulateDefaults(projectTemplateId, testRunCustomProperty);
 
-                    foreach (CustomProperty cp in artifactCustomProperty.CustomPropertyDefinitions)
+                    foreach (CustomProperty testSetCustomPropertyDefinition in artifactCustomProperty.CustomPropertyDefinitions)
                     {
                         // Only list-type properties are carried over. A test set property matches
                         // a test run property when both use the same custom list. If several run
                         // properties share that list, each of them receives the value. Text and
                         // other non-list properties are never copied.
-                        if (cp.CustomPropertyListId.HasValue)
+                        if (testSetCustomPropertyDefinition.CustomPropertyListId.HasValue)
                         {
-                            foreach (CustomProperty c2 in customProperties)
+                            foreach (CustomProperty testRunCustomPropertyDefinition in customProperties)
                             {
-                                if (c2.CustomPropertyListId.HasValue)
+                                if (testRunCustomPropertyDefinition.CustomPropertyListId.HasValue)
                                 {
-                                    if (c2.CustomPropertyListId.Value == cp.CustomPropertyListId.Value)
+                                    if (testRunCustomPropertyDefinition.CustomPropertyListId.Value == testSetCustomPropertyDefinition.CustomPropertyListId.Value)
                                     {
-                                        object value = artifactCustomProperty.CustomProperty(cp.PropertyNumber);
-                                        ac.SetCustomProperty(c2.PropertyNumber, value);
+                                        object value = artifactCustomProperty.CustomProperty(testSetCustomPropertyDefinition.PropertyNumber);
+                                        testRunCustomProperty.SetCustomProperty(testRunCustomPropertyDefinition.PropertyNumber, value);
                                     }
                                 }
                             }
                         }
                     }
-                    if (ac != null)
+                    if (testRunCustomProperty != null)
                     {
                         // Every run gets the same carried-over values. The values go onto the
                         // returned objects only, and nothing is saved here.
-                        foreach (RemoteManualTestRun tr in newTestRunsRemote)
+                        foreach (RemoteManualTestRun remoteTestRun in newTestRunsRemote)
                         {
-                            PopulationFunctions.PopulateCustomProperties(tr, ac);
+                            PopulationFunctions.PopulateCustomProperties(remoteTestRun, testRunCustomProperty);
                         }
                     }
                 }

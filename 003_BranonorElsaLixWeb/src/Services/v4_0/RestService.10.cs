@@ -72,7 +72,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             }
 
             //Make sure the user is authorized to view test cases
-            if (!IsAuthorized((int)projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::" + METHOD_NAME);
                 Logger.Flush();
@@ -185,9 +185,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                TestCaseManager lrManager = new TestCaseManager();
+                TestCaseManager testCaseManager = new TestCaseManager();
                 // Owned test cases are not filtered by project membership or permission here.
-                List<TestCaseView> testCaseViews = lrManager.RetrieveByOwnerId(userId);
+                List<TestCaseView> testCaseViews = testCaseManager.RetrieveByOwnerId(userId);
 
                 //Get the custom property list for the artifact
                 Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
@@ -264,7 +264,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             }
 
             //Make sure the user is authorized to view test cases
-            if (!IsAuthorized((int)projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.View))
             {
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::" + METHOD_NAME);
                 Logger.Flush();
@@ -445,13 +445,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                             {
                                 // Steps are matched only against this test case's own steps. An id
                                 // that belongs to another test case finds no match and is ignored.
-                                var rs = from TestStep ts in testCase.TestSteps
+                                var matchingTestSteps = from TestStep ts in testCase.TestSteps
                                          where ts.TestStepId == remoteTestStep.TestStepId.Value
                                          select ts;
-                                if (rs.Count() > 0)
+                                if (matchingTestSteps.Count() > 0)
                                 {
                                     // Step ids are unique, so at most one step matches.
-                                    TestStep testStep = rs.First();
+                                    TestStep testStep = matchingTestSteps.First();
                                     //Need to retrieve the old custom-properties
                                     ArtifactCustomProperty artifactCustomProperty2 = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(
                                        projectId,

@@ -447,8 +447,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 else
                 {
                     //Retrieve the existing test set
-                    TestSet testSet = testSetManager.RetrieveById2((int)projectId, (int)remoteTestSet.TestSetId);
-                    ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId((int)projectId, projectTemplateId, (int)remoteTestSet.TestSetId, Artifact.ArtifactTypeEnum.TestSet);
+                    TestSet testSet = testSetManager.RetrieveById2(projectId, (int)remoteTestSet.TestSetId);
+                    ArtifactCustomProperty artifactCustomProperty = customPropertyManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, (int)remoteTestSet.TestSetId, Artifact.ArtifactTypeEnum.TestSet);
 
                     //Validate that the test set belongs to the project
                     if (testSet.ProjectId != projectId)

@@ -47,7 +47,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             //Convert the project id to an integer
             int projectId = Rest.RestUtils.ConvertToInt32(project_id, "project_id");
-            string token = automation_host_token;
 
             //Make sure we are authorized to access this project
             ProjectManager projectManager = new ProjectManager();
@@ -76,7 +75,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 AutomationManager automationManager = new AutomationManager();
 
                 //Retrieve the automation host record for this token
-                int automationHostId = automationManager.RetrieveHostByToken(projectId, token, false).AutomationHostId;
+                int automationHostId = automationManager.RetrieveHostByToken(projectId, automation_host_token, false).AutomationHostId;
 
                 //Retrieve the set of test sets assigned to this host and in the specified date range
                 TestSetManager testSetManager = new TestSetManager();
@@ -185,7 +184,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //Convert the project id and test set id to an integer
             int projectId = Rest.RestUtils.ConvertToInt32(project_id, "project_id");
             int testSetId = Rest.RestUtils.ConvertToInt32(test_set_id, "test_set_id");
-            string token = automation_host_token;
 
             //Make sure we are authorized to access this project
             ProjectManager projectManager = new ProjectManager();
@@ -214,7 +212,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 AutomationManager automationManager = new AutomationManager();
 
                 //Retrieve the automation host record for this token
-                int automationHostId = automationManager.RetrieveHostByToken(projectId, token, false).AutomationHostId;
+                int automationHostId = automationManager.RetrieveHostByToken(projectId, automation_host_token, false).AutomationHostId;
 
                 //Retrieve the test set record
                 TestSetManager testSetManager = new TestSetManager();

@@ -96,7 +96,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //If the test run format is not specified, default to text
                     if (remoteTestRun.TestRunFormatId < 1)
                     {
-                        remoteTestRun.TestRunFormatId = 1;
+                        remoteTestRun.TestRunFormatId = (int)TestRun.TestRunFormatEnum.PlainText;
                     }
 
                     //If the end date is not specified, set it to be the current UTC date/time                                                                    
@@ -132,10 +132,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     }
 
                     //Next build up the list of steps to record
-                    List<TestRunStepInfo> remoteTestRunSteps = null;
+                    List<TestRunStepInfo> testRunSteps = null;
                     if (remoteTestRun.TestRunSteps != null && remoteTestRun.TestRunSteps.Count > 0)
                     {
-                        remoteTestRunSteps = new List<TestRunStepInfo>();
+                        testRunSteps = new List<TestRunStepInfo>();
                         for (int i = 0; i < remoteTestRun.TestRunSteps.Count; i++)
                         {
                             RemoteTestRunStep remoteTestRunStep = remoteTestRun.TestRunSteps[i];
@@ -154,14 +154,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                             }
                             stepInfo.Position = remoteTestRunStep.Position;
 
-                            remoteTestRunSteps.Add(stepInfo);
+                            testRunSteps.Add(stepInfo);
                         }
                     }
 
                     //Record the actual result                                  
                     int currentTestRunId = testRunManager.Record(projectId, testerId, remoteTestRun.TestCaseId, remoteTestRun.ReleaseId, remoteTestRun.TestSetId,
                         remoteTestRun.TestSetTestCaseId, remoteTestRun.StartDate, endDate, remoteTestRun.ExecutionStatusId, remoteTestRun.RunnerName, testName,
-                        assertCount, message, stackTrace, remoteTestRun.AutomationHostId, remoteTestRun.AutomationEngineId, remoteTestRun.BuildId, (TestRun.TestRunFormatEnum)remoteTestRun.TestRunFormatId, remoteTestRunSteps, false);
+                        assertCount, message, stackTrace, remoteTestRun.AutomationHostId, remoteTestRun.AutomationEngineId, remoteTestRun.BuildId, (TestRun.TestRunFormatEnum)remoteTestRun.TestRunFormatId, testRunSteps, false);
 
                     //Retrieve the blank custom property row from the database - this ensures our update/insert fields are populated
                     ArtifactCustomProperty artifactCustomPropertyRow = customPropManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, currentTestRunId, Artifact.ArtifactTypeEnum.TestRun, true, null);
@@ -188,7 +188,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //Feed back the test run step id to the remote test steps
                     if (remoteTestRun.TestRunSteps != null && remoteTestRun.TestRunSteps.Count > 0)
                     {
-                        foreach (TestRunStepInfo savedStep in remoteTestRunSteps)
+                        foreach (TestRunStepInfo savedStep in testRunSteps)
                         {
                             RemoteTestRunStep remoteTestRunStep = remoteTestRun.TestRunSteps.FirstOrDefault(r => r.Position == savedStep.Position);
                             if (remoteTestRunStep != null)

@@ -345,8 +345,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //Convert parameters to native types
             int? projectId = RestUtils.ConvertToInt32Nullable(project_id, "project_id");
             int? projectRoleId = RestUtils.ConvertToInt32Nullable(project_role_id, "project_role_id");
-            string passwordQuestion = password_question;
-            string passwordAnswer = password_answer;
 
             //Make sure that the user is an active administrator.
             try
@@ -408,7 +406,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     MembershipCreateStatus status;
                     // The configured membership provider must be SpiraMembershipProvider. Any
                     // other provider fails this cast before any user is created.
-                    membershipUser = ((SpiraMembershipProvider)Membership.Provider).CreateUser(remoteUser.UserName, password, remoteUser.EmailAddress, passwordQuestion, passwordAnswer, remoteUser.Approved, remoteUser.LdapDn, remoteUser.RssToken, out status);
+                    membershipUser = ((SpiraMembershipProvider)Membership.Provider).CreateUser(remoteUser.UserName, password, remoteUser.EmailAddress, password_question, password_answer, remoteUser.Approved, remoteUser.LdapDn, remoteUser.RssToken, out status);
                     if (status == MembershipCreateStatus.Success)
                     {
                         // Success with no user object is treated as a failure and reported with
@@ -671,14 +669,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //This means that the specified user in the session does not exist. The session is not legit.				
             }
 
-            string retrieveUserName = user_name;
-
             //Find the user specified.
             try
             {
                 // The lookup is by login name as passed, with no conversion. An unknown login
                 // becomes a 404.
-                User user = userManager.GetUserByLogin(retrieveUserName);
+                User user = userManager.GetUserByLogin(user_name);
                 RemoteUser remoteUser = new RemoteUser();
                 PopulationFunctions.PopulateUser(remoteUser, user, isAdmin);
                 Logger.LogExitingEvent(METHOD_NAME);

@@ -25,7 +25,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
     /// </remarks>
     public partial class RestService: RestServiceBase, IRestService
     {
-        #region Incident Status Methods #11605
+        #region Incident Status Methods
 
         /// <summary>
         /// Retrieves all the available incident statuses
@@ -85,10 +85,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             // never reach this catch.
             try
             {
-                TemplateManager template = new TemplateManager();
+                TemplateManager templateManager = new TemplateManager();
 
                 //Get the template for the project
-                int projectTemplateId = template.RetrieveForProject(projectId).ProjectTemplateId;
+                int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
                 //Get the incident statuses
                 IncidentManager incidentManager = new IncidentManager();
@@ -190,10 +190,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                TemplateManager template = new TemplateManager();
+                TemplateManager templateManager = new TemplateManager();
 
                 //Get the template for the project
-                int projectTemplateId = template.RetrieveForProject(projectId).ProjectTemplateId;
+                int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
                 IncidentManager incidentManager = new IncidentManager();
 
@@ -227,7 +227,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
         }
         #endregion
 
-        #region Incident Type Methods #11605
+        #region Incident Type Methods
 
         /// <summary>
         /// Adds a new incident type
@@ -286,10 +286,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                TemplateManager template = new TemplateManager();
+                TemplateManager templateManager = new TemplateManager();
 
                 //Get the template for the project
-                int projectTemplateId = template.RetrieveForProject(projectId).ProjectTemplateId;
+                int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
                 IncidentManager incidentManager = new IncidentManager();
 
@@ -319,7 +319,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
         }
         #endregion
 
-        #region Generic Incidents #11605
+        #region Generic Incidents
 
         /// <summary>
         /// Retrieves a filtered, paginated and sorted list of incidents from a project
@@ -397,10 +397,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                TemplateManager template = new TemplateManager();
+                TemplateManager templateManager = new TemplateManager();
 
                 //Get the template for the project
-                int projectTemplateId = template.RetrieveForProject(projectId).ProjectTemplateId;
+                int projectTemplateId = templateManager.RetrieveForProject(projectId).ProjectTemplateId;
 
                 //Retrieve the incidents
                 List<IncidentView> incidents = incidentManager.Retrieve(projectId, sortBy, sortAscending, startRow, numberRows, filters);

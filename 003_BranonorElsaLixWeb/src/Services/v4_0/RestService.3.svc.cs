@@ -105,7 +105,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             List<TestSetFolderHierarchyView> folders = testSetManager.TestSetFolder_GetList(projectId);
             // Grouped by folder id so each folder's test sets can be placed right after that
             // folder; test sets with no folder fall into the group whose key is null.
-            List<IGrouping<int?, TestSetView>> incidentGroups = testSets.GroupBy(t => t.TestSetFolderId).ToList();
+            List<IGrouping<int?, TestSetView>> testSetsGrouped = testSets.GroupBy(t => t.TestSetFolderId).ToList();
 
             //Retrieve the custom property list so we can populate
             List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
@@ -124,11 +124,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 remoteTestSets.Add(remoteTestSet);
 
                 //Add the child test sets (if there are any)
-                IGrouping<int?, TestSetView> incidentGroup = incidentGroups.FirstOrDefault(f => f.Key == testSetFolder.TestSetFolderId);
-                if (incidentGroup != null)
+                IGrouping<int?, TestSetView> testSetGroup = testSetsGrouped.FirstOrDefault(f => f.Key == testSetFolder.TestSetFolderId);
+                if (testSetGroup != null)
                 {
                     //Note the folders are the top indent items
-                    List<TestSetView> testSetsList = incidentGroup.ToList();
+                    List<TestSetView> testSetsList = testSetGroup.ToList();
                     // A group from GroupBy always has at least one item, so this check only guards
                     // the loop.
                     if (testSetsList != null && testSetsList.Count > 0)
@@ -171,7 +171,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 indentLevel = HierarchicalList.IncrementIndentLevel(lastFolder.IndentLevel);
             }
             // The group with a null key holds the test sets that are not in any folder.
-            IGrouping<int?, TestSetView> unsortedGroup = incidentGroups.FirstOrDefault(f => (f.Key.HasValue == false));
+            IGrouping<int?, TestSetView> unsortedGroup = testSetsGrouped.FirstOrDefault(f => (f.Key.HasValue == false));
             if (unsortedGroup != null)
             {
                 List<TestSetView> testSetsList = unsortedGroup.ToList();
@@ -370,27 +370,27 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             try
             {
-                TestSetManager customArtifactManager = new TestSetManager();
-                List<TestSetView> testSets = customArtifactManager.RetrieveByOwnerId(userId);
+                TestSetManager testSetManager = new TestSetManager();
+                List<TestSetView> testSets = testSetManager.RetrieveByOwnerId(userId);
 
                 //Retrieve the custom property list so we can populate
                 Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the data-contracts
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
-                foreach (TestSetView customArtifact in testSets)
+                foreach (TestSetView testSet in testSets)
                 {
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     // Owned test sets are returned flat, so each gets an empty indent.
-                    DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, customArtifact, "");
-                    int projectTemplateId = new TemplateManager().RetrieveForProject(customArtifact.ProjectId).ProjectTemplateId;
+                    DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, testSet, "");
+                    int projectTemplateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
                     List<CustomProperty> customProperties;
                     if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
                     {
                         customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
                         customPropertiesByTemplate.Add(projectTemplateId, customProperties);
                     }
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, customArtifact, customProperties);
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
                     remoteTestSets.Add(remoteTestSet);
                 }
 

@@ -214,11 +214,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     List<RemoteReleaseTestCaseMapping> relMappings = new List<RemoteReleaseTestCaseMapping>();
 
                     List<TestCase> artifacts = testCaseManager.RetrieveMappedByReleaseId(projectId, releaseId);
-                    foreach (TestCase ra in artifacts)
+                    foreach (TestCase testCase in artifacts)
                     {
                         RemoteReleaseTestCaseMapping testCaseMapping = new RemoteReleaseTestCaseMapping();
                         testCaseMapping.ReleaseId = releaseId;
-                        testCaseMapping.TestCaseId = ra.TestCaseId;
+                        testCaseMapping.TestCaseId = testCase.TestCaseId;
                         relMappings.Add(testCaseMapping);
                     }
                     Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Release_RetrieveTestMapping");
@@ -419,13 +419,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             foreach (BuildView build in builds)
             {
                 //Need to retrieve the underlying build entity
-                Build af = buildManager.RetrieveById(build.BuildId, false);
+                Build buildEntity = buildManager.RetrieveById(build.BuildId, false);
                 RemoteBuild buildData = new RemoteBuild();
-                PopulationFunctions.PopulateBuild(buildData, af);
+                PopulationFunctions.PopulateBuild(buildData, buildEntity);
                 buildDatas.Add(buildData);
 
                 //Also get any revisions
-                List<BuildSourceCode> revisions = buildManager.RetrieveRevisionsForBuild(projectId, af.BuildId);
+                List<BuildSourceCode> revisions = buildManager.RetrieveRevisionsForBuild(projectId, buildEntity.BuildId);
                 if (revisions.Count > 0)
                 {
                     buildData.Revisions = new List<RemoteBuildSourceCode>();

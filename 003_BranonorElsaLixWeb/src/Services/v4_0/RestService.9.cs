@@ -89,7 +89,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Populate a Task object by retrieving it
                 DataModel.Task task = taskManager.RetrieveById(remoteTask.TaskId.Value, false);
-                ArtifactCustomProperty dataRow = customManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteTask.TaskId.Value, Artifact.ArtifactTypeEnum.Task, true, null);
+                ArtifactCustomProperty artifactCustomProperty = customManager.ArtifactCustomProperty_RetrieveByArtifactId(projectId, projectTemplateId, remoteTask.TaskId.Value, Artifact.ArtifactTypeEnum.Task, true, null);
 
                 //Make sure Task belongs to the specified project
                 if (task.ProjectId != projectId)
@@ -101,7 +101,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 UpdateFunctions.UpdateTaskData(projectTemplateId, task, remoteTask);
 
                 //Populate and update the custom properties data
-                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref dataRow, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
+                Dictionary<String, String> validationErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTask, projectId, Artifact.ArtifactTypeEnum.Task, remoteTask.TaskId.Value, projectTemplateId);
 
                 //If we have any validation errors from the custom properties, we need to throw an exception. 
                 if (validationErrors != null && validationErrors.Count > 0)
@@ -111,11 +111,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Remember to clone the artifacts prior to modifying in order to send correct notifications
                 Artifact taskClone = task.Clone<DataModel.Task>();
-                ArtifactCustomProperty customPropertyClone = dataRow.Clone();
+                ArtifactCustomProperty customPropertyClone = artifactCustomProperty.Clone();
 
                 //Save back to the database
                 taskManager.Update(task, userId, null, true);
-                customManager.ArtifactCustomProperty_Save(dataRow, userId, null, true);
+                customManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId, null, true);
 
                 //Send a notification if necessary
                 try

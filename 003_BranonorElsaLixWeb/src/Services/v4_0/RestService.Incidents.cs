@@ -101,7 +101,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<CustomProperty> customPropertyDefinitions = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Incident, false, false, false);
 
                 //We need to convert each artifact into the correct remote artifact data object and return it
-                List<RemoteIncident> artifacts2 = new List<RemoteIncident>();
+                List<RemoteIncident> remoteIncidents = new List<RemoteIncident>();
                 foreach (IncidentView artifactView in artifacts)
                 {
                     // Only incidents whose ProjectId matches the requested project are returned.
@@ -113,13 +113,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                         RemoteIncident remoteArtifact = new RemoteIncident();
                         PopulationFunctions.PopulateIncident(remoteArtifact, artifactView);
                         PopulationFunctions.PopulateCustomProperties(remoteArtifact, artifactView, customPropertyDefinitions);
-                        artifacts2.Add(remoteArtifact);
+                        remoteIncidents.Add(remoteArtifact);
                     }
                 }
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Incident_RetrieveByIdList");
                 Logger.Flush();
-                return artifacts2;
+                return remoteIncidents;
             }
             catch (Exception exception)
             {
@@ -180,14 +180,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<IncidentPriority> priorities = incidentManager.RetrieveIncidentPriorities(projectTemplateId, true);
 
                 //Now convert to the remote format
-                List<RemoteIncidentPriority> priorities2 = new List<RemoteIncidentPriority>();
+                List<RemoteIncidentPriority> remotePriorities = new List<RemoteIncidentPriority>();
                 foreach (IncidentPriority priority in priorities)
                 {
                     RemoteIncidentPriority remotePriority = new RemoteIncidentPriority();
                     // The object is added to the list before its fields are set. This works
                     // because the list holds a reference, so the assignments below still show up
                     // in the returned item.
-                    priorities2.Add(remotePriority);
+                    remotePriorities.Add(remotePriority);
                     remotePriority.PriorityId = priority.PriorityId;
                     remotePriority.Name = priority.Name;
                     remotePriority.Color = priority.Color;
@@ -198,7 +198,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Incident_RetrievePriorities");
                 Logger.Flush();
-                return priorities2;
+                return remotePriorities;
             }
             catch (Exception exception)
             {
@@ -259,11 +259,11 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 List<IncidentType> types = incidentManager.RetrieveIncidentTypes(projectTemplateId, true);
 
                 //Now convert to the remote format
-                List<RemoteIncidentType> types2 = new List<RemoteIncidentType>();
+                List<RemoteIncidentType> remoteTypes = new List<RemoteIncidentType>();
                 foreach (IncidentType type in types)
                 {
                     RemoteIncidentType remoteType = new RemoteIncidentType();
-                    types2.Add(remoteType);
+                    remoteTypes.Add(remoteType);
                     remoteType.IncidentTypeId = type.IncidentTypeId;
                     remoteType.Name = type.Name;
                     remoteType.Risk = type.IsRisk;
@@ -274,7 +274,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Incident_RetrieveTypes");
                 Logger.Flush();
-                return types2;
+                return remoteTypes;
             }
             catch (Exception exception)
             {
@@ -478,7 +478,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw new WebFaultException<string>(String.Format(Resources.Messages.WebPartBase_NotAuthorizedForProject, projectId), HttpStatusCode.Unauthorized);
             }
 
-            List<RemoteWorkflowIncidentTransition> transactions = new List<RemoteWorkflowIncidentTransition>();
+            List<RemoteWorkflowIncidentTransition> remoteTransitions = new List<RemoteWorkflowIncidentTransition>();
 
             //Get the user's project role
             DataModel.ProjectUserView projectUserView = projectManager.RetrieveUserMembershipById(projectId, userId);
@@ -537,10 +537,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 transition.WorkflowId = workflowTransition.WorkflowId;
                 // Each transition keeps its own WorkflowId and status IDs, so a client can match
                 // it back to the type's workflow and to the status list.
-                transactions.Add(transition);
+                remoteTransitions.Add(transition);
             }
 
-            return transactions;
+            return remoteTransitions;
         }
 
         /// <summary>

@@ -120,13 +120,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             //Convert the DataModel automation hosts to RemoteAutomationHosts
             List<RemoteAutomationHost> remoteAutomationHosts = new List<RemoteAutomationHost>();
-            foreach (AutomationHostView a in automationHosts)
+            foreach (AutomationHostView automationHost in automationHosts)
             {
                 RemoteAutomationHost remoteAutomationHost = new RemoteAutomationHost();
-                PopulationFunctions.PopulateAutomationHost(remoteAutomationHost, a);
+                PopulationFunctions.PopulateAutomationHost(remoteAutomationHost, automationHost);
                 // Values come from the host view itself, matched against the definitions loaded
                 // above.
-                PopulationFunctions.PopulateCustomProperties(remoteAutomationHost, a, customProps);
+                PopulationFunctions.PopulateCustomProperties(remoteAutomationHost, automationHost, customProps);
                 remoteAutomationHosts.Add(remoteAutomationHost);
             }
 
@@ -177,7 +177,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             string sortField = (string.IsNullOrEmpty(sort_field)) ? "Name" : sort_field.Trim();
             // A null sort direction gives false. Any non-null value other than "desc", in any
             // letter case, gives true, so "DESC" gives false and "asc" gives true.
-            bool sortDescending = (sort_direction != null && sort_direction.ToLowerInvariant() != "desc");
+            bool sortAscending = (sort_direction != null && sort_direction.ToLowerInvariant() != "desc");
 
             //See if we are authorized to the project / professional editions only
             ProjectManager projectManager = new ProjectManager();
@@ -207,18 +207,18 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
             //Execute the query method itself
-            List<AutomationHostView> automationHosts = new AutomationManager().RetrieveHosts(projectId, sortField, sortDescending, startRow, numberRows, filterHashtable);
+            List<AutomationHostView> automationHosts = new AutomationManager().RetrieveHosts(projectId, sortField, sortAscending, startRow, numberRows, filterHashtable);
 
             //Now lets get the list of all valid custom properties to avoid unnecessary database activity
             List<CustomProperty> customProps = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.AutomationHost, false, false, false);
 
             //Convert the DataModel automation hosts to RemoteAutomationHosts
             List<RemoteAutomationHost> remoteAutomationHosts = new List<RemoteAutomationHost>();
-            foreach (AutomationHostView a in automationHosts)
+            foreach (AutomationHostView automationHost in automationHosts)
             {
                 RemoteAutomationHost remoteAutomationHost = new RemoteAutomationHost();
-                PopulationFunctions.PopulateAutomationHost(remoteAutomationHost, a);
-                PopulationFunctions.PopulateCustomProperties(remoteAutomationHost, a, customProps);
+                PopulationFunctions.PopulateAutomationHost(remoteAutomationHost, automationHost);
+                PopulationFunctions.PopulateCustomProperties(remoteAutomationHost, automationHost, customProps);
                 remoteAutomationHosts.Add(remoteAutomationHost);
             }
 
@@ -281,13 +281,13 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewAutomationHosts, HttpStatusCode.Unauthorized);
             }
 
-            AutomationManager calManager = new AutomationManager();
+            AutomationManager automationManager = new AutomationManager();
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
 
             try
             {
                 //Execute the retrieve method itself
-                AutomationHostView automationHost = calManager.RetrieveHostById(automationHostId);
+                AutomationHostView automationHost = automationManager.RetrieveHostById(automationHostId);
 
                 //Validate that the item is part of the same project
                 if (automationHost.ProjectId != projectId)
@@ -368,7 +368,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.Flush();
                 throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewAutomationHosts, HttpStatusCode.Unauthorized);
             }
-            AutomationManager calManager = new AutomationManager();
+            AutomationManager automationManager = new AutomationManager();
 
             try
             {
@@ -376,7 +376,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 int projectTemplateId = new TemplateManager().RetrieveForProject(projectId).ProjectTemplateId;
 
                 //Execute the retrieve method itself
-                AutomationHostView automationHost = calManager.RetrieveHostByToken(projectId, token);
+                AutomationHostView automationHost = automationManager.RetrieveHostByToken(projectId, token);
 
                 //Now lets get the list of all valid custom properties to avoid unnecessary database activity
                 List<CustomProperty> customProps = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.AutomationHost, false, false, false);
@@ -463,7 +463,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             //First we need to populate and create a basic automation host
             remoteAutomationHost.ProjectId = projectId;
-            AutomationManager calManager = new AutomationManager();
+            AutomationManager automationManager = new AutomationManager();
 
             //Validate the custom properties before adding the automation host
             ArtifactCustomProperty validationCustomProperty = null;
@@ -475,7 +475,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
             //Save the basic available (non custom properties) properties
 
-            remoteAutomationHost.AutomationHostId = calManager.InsertHost(projectId, remoteAutomationHost.Name, remoteAutomationHost.Token, remoteAutomationHost.Description, remoteAutomationHost.Active, userId.Value);
+            remoteAutomationHost.AutomationHostId = automationManager.InsertHost(projectId, remoteAutomationHost.Name, remoteAutomationHost.Token, remoteAutomationHost.Description, remoteAutomationHost.Active, userId.Value);
 
             //Now populate and update the custom properties
 

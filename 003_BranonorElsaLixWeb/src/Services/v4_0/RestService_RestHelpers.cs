@@ -220,15 +220,15 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             {
                 //Now we populate all the return values, fetching additional detail as required
                 AttachmentManager attachmentManager = new AttachmentManager();
-                List<ProjectAttachmentFolderHierarchy> remoteFolders = attachmentManager.RetrieveFoldersByProjectId(projectId);
+                List<ProjectAttachmentFolderHierarchy> projectAttachmentFolders = attachmentManager.RetrieveFoldersByProjectId(projectId);
 
                 List<RemoteDocumentFolder> folders = new List<RemoteDocumentFolder>();
                 // The order of the result follows the order of the folder hierarchy list from the
                 // manager.
-                foreach (ProjectAttachmentFolderHierarchy remoteFolder in remoteFolders)
+                foreach (ProjectAttachmentFolderHierarchy projectAttachmentFolder in projectAttachmentFolders)
                 {
                     RemoteDocumentFolder folder = new RemoteDocumentFolder();
-                    DataObjects.PopulationFunctions.PopulateDocumentFolder(folder, remoteFolder);
+                    DataObjects.PopulationFunctions.PopulateDocumentFolder(folder, projectAttachmentFolder);
 
                     folders.Add(folder);
                 }

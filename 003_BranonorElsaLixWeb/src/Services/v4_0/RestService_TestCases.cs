@@ -248,7 +248,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 			int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
 			int testCaseId = RestUtils.ConvertToInt32(test_case_id, "test_case_id");
 			int? automation_engine_id_converted = RestUtils.ConvertToInt32Nullable(automation_engine_id, "automation_engine_id");
-			String url_or_filename_converted = url_or_filename;
 			int? project_attachment_type_id_converted = RestUtils.ConvertToInt32Nullable(project_attachment_type_id, "project_attachment_type_id");
 			int? project_attachment_folder_id_converted = RestUtils.ConvertToInt32Nullable(project_attachment_folder_id, "project_attachment_folder_id");
 
@@ -278,7 +277,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 				projectId,
 				testCaseId,
 				automation_engine_id_converted,
-				url_or_filename_converted,
+				url_or_filename,
 				description,
 				binaryData,
 				version,

@@ -405,7 +405,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                                     {
                                         //have a matching list
                                         object newValue = parentArtifactCustomProperty.CustomProperty(customPropertyDefinition.PropertyNumber);
-                                        newArtifactCustomProperty.SetCustomProperty(testRunCustomPropertyDefinition.PropertyNumber, (object)newValue);
+                                        newArtifactCustomProperty.SetCustomProperty(testRunCustomPropertyDefinition.PropertyNumber, newValue);
                                     }
                                 }
                             }
