@@ -55,11 +55,11 @@ namespace Branonor.ElsaLix.Web
 					// the license is not Sources. A missing or different value falls back to -4.
 					if (projectSettings["ProjectHomePage"] != null && (string)projectSettings["ProjectHomePage"] == "Board" && License.LicenseProductName != LicenseProductNameEnum.Sources)
 					{
-						context.Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.INCIDENTS, ProjectId, -5) + queryParams, true);
+						context.Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.INCIDENTS, ProjectId, ARTIFACT_ID_BOARD) + queryParams, true);
 					}
 					else
 					{
-						context.Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.INCIDENTS, ProjectId, -4) + queryParams, true);
+						context.Response.Redirect(UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.INCIDENTS, ProjectId, ARTIFACT_ID_LIST) + queryParams, true);
 					}
 				}
 				else

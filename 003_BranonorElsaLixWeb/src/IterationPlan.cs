@@ -779,8 +779,8 @@ namespace Branonor.ElsaLix.Web
                     Hashtable filters = new Hashtable();
                     filters.Add("TaskStatusId", 1);        //Backlog tasks
                     filters.Add("ReleaseId", -1);           //Non-assigned
-                    TaskData countTasks = taskAdapter.Retrieve(projectId, "TaskPriorityName", true, 1, 999999, filters);
-                    grdTaskList.DataSource = countTasks;
+                    TaskData backlogTasks = taskAdapter.Retrieve(projectId, "TaskPriorityName", true, 1, 999999, filters);
+                    grdTaskList.DataSource = backlogTasks;
                     childIterationsDataSet = selfAndChildIterations;
                     grdTaskList.DataBind();
 

@@ -108,7 +108,7 @@ namespace Branonor.ElsaLix.Web
 				}
 
 				//Set the links on the release drop-down list and associated DDLs
-				ddlRelease.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.RELEASES, ProjectId, -2);
+				ddlRelease.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(NavigationLinkEnum.RELEASES, ProjectId, ARTIFACT_ID_TOKEN);
 
 				//Get other dropdown values
 				ComponentManager componentManager = new ComponentManager();

@@ -168,7 +168,7 @@ namespace Branonor.ElsaLix.Web
                 // A global administrator is switched to role 1 only when they already hold a
                 // project role (ProjectRoleId above zero). An administrator with no project role
                 // keeps their own value.
-                projectRoleId = 1;
+                projectRoleId = (int)ProjectRole.RoleEnum.Administrator;
             }
 
             //Incidents
@@ -273,7 +273,7 @@ namespace Branonor.ElsaLix.Web
             prtManager.WebPartAdding += new WebPartAddingEventHandler(prtManager_WebPartAdding);
             prtManager.WebPartAdded += new WebPartEventHandler(prtManager_WebPartAdded);
             prtManager.WebPartDrillDown += new WebPartEventHandler(prtManager_WebPartDrillDown);
-            ddlSelectRelease.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.ReleaseList, this.ProjectId, -2);
+            ddlSelectRelease.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.ReleaseList, this.ProjectId, UrlRoots.ARTIFACT_ID_TOKEN);
 
             //The widgets show their errors in the page's message box
             foreach (WebPart webPart in prtManager.WebParts)

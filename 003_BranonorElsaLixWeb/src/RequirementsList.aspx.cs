@@ -46,7 +46,7 @@ namespace Branonor.ElsaLix.Web
             // unchanged.
             if (this.UserIsAdmin && this.ProjectRoleId > 0)
             {
-                effectiveProjectRoleId = 1;
+                effectiveProjectRoleId = (int)ProjectRole.RoleEnum.Administrator;
             }
             ProjectManager projectManager = new ProjectManager();
             Project.AuthorizationState permission = projectManager.IsAuthorized(effectiveProjectRoleId, Artifact.ArtifactTypeEnum.Requirement, Project.PermissionEnum.Open);
@@ -71,7 +71,7 @@ namespace Branonor.ElsaLix.Web
 
             //Initialize the grid
             grdRequirementsList.ProjectId = this.ProjectId;
-            grdRequirementsList.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.RequirementsList, this.ProjectId, -2);
+            grdRequirementsList.BaseUrl = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.RequirementsList, this.ProjectId, UrlRoots.ARTIFACT_ID_TOKEN);
             grdRequirementsList.ArtifactPrefix = "RQ";
             Dictionary<string,string> clientEvents = new Dictionary<string,string>();
             clientEvents.Add("loaded", "grdRequirementsList_loaded");

@@ -135,8 +135,8 @@ namespace Branonor.ElsaLix.Web
                 //This is thrown when we have tried to fetch a list of source code file in a method that does not support fetching from the SCM repository
                 //We should redirect to a page that explains the issue
                 //We redirect to the source code screen in this case as the parent directory will always exist
-                string ERROR_MESSAGE = Resources.Messages.SourceCodeList_CacheNotReadyError;
-                Response.Redirect("~/SourceCodeList.aspx?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + ERROR_MESSAGE, true);
+                string errorMessage = Resources.Messages.SourceCodeList_CacheNotReadyError;
+                Response.Redirect("~/SourceCodeList.aspx?" + GlobalFunctions.PARAMETER_ERROR_MESSAGE + "=" + errorMessage, true);
             }
         }
     }

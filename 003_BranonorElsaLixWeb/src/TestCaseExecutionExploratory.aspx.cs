@@ -54,7 +54,7 @@ namespace Branonor.ElsaLix.Web
             {
                 // The -2 argument is passed unchanged to the URL builder to form the incident base
                 // URL.
-                return UrlRewriterModule.ResolveUrl(UrlRewriterModule.RetrieveRewriterURL(Common.UrlRoots.NavigationLinkEnum.Incidents, this.ProjectId, -2));
+                return UrlRewriterModule.ResolveUrl(UrlRewriterModule.RetrieveRewriterURL(Common.UrlRoots.NavigationLinkEnum.Incidents, this.ProjectId, Common.UrlRoots.ARTIFACT_ID_TOKEN));
             }
         }
 
@@ -66,7 +66,7 @@ namespace Branonor.ElsaLix.Web
             get
             {
                 // The {artifactType} token is left in the URL for the client to fill in.
-                return UrlRewriterModule.ResolveUrl(UrlRewriterModule.RetrieveRewriterURL(Common.UrlRoots.NavigationLinkEnum.Screenshots, this.ProjectId, -2, "{artifactType}"));
+                return UrlRewriterModule.ResolveUrl(UrlRewriterModule.RetrieveRewriterURL(Common.UrlRoots.NavigationLinkEnum.Screenshots, this.ProjectId, Common.UrlRoots.ARTIFACT_ID_TOKEN, "{artifactType}"));
             }
         }
 
@@ -177,12 +177,12 @@ namespace Branonor.ElsaLix.Web
                     }
                 }
 
-                ProjectManager pm = new ProjectManager();
-                ProjectUserView puv = pm.RetrieveUserMembershipById(ProjectId, UserId);
+                ProjectManager projectManager = new ProjectManager();
+                ProjectUserView membership = projectManager.RetrieveUserMembershipById(ProjectId, UserId);
                 bool editPermission = false;
                 // Only an explicit Prohibited state denies edit access; any other authorization
                 // state counts as allowed.
-                if (pm.IsAuthorized(puv.ProjectRoleId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.Edit) == Project.AuthorizationState.Prohibited)
+                if (projectManager.IsAuthorized(membership.ProjectRoleId, Artifact.ArtifactTypeEnum.TestCase, Project.PermissionEnum.Edit) == Project.AuthorizationState.Prohibited)
                 {
                     editPermission = false;
                 }
@@ -191,11 +191,11 @@ namespace Branonor.ElsaLix.Web
                     editPermission = true;
                 }
 
-                TestCaseManager tcm = new TestCaseManager();
+                TestCaseManager testCaseManager = new TestCaseManager();
                 // Index 0 is used because the count checks above have already redirected away
                 // unless there is exactly one run.
-                TestCaseView tcv = tcm.RetrieveById2(ProjectId, testRunsPending.TestRuns[0].TestCaseId, true, true);
-                bool isExploratoryTest = tcv.Type.IsExploratory;
+                TestCaseView testCase = testCaseManager.RetrieveById2(ProjectId, testRunsPending.TestRuns[0].TestCaseId, true, true);
+                bool isExploratoryTest = testCase.Type.IsExploratory;
 
                 // All three checks must pass to stay on the page: the user is a tester of the
                 // pending set or of its run, the test case type is exploratory, and the user's

@@ -77,10 +77,10 @@ namespace Branonor.ElsaLix.Web.Classes
                         {
                             isRichText = false;
                         }
-                        else if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 4).Count() == 1)
+                        else if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.RichText).Count() == 1)
                         {
                             //Is it rich text or plain text?
-                            isRichText = (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 4).Single().Value.FromDatabaseSerialization_Boolean().Value);
+                            isRichText = (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.RichText).Single().Value.FromDatabaseSerialization_Boolean().Value);
                         }
                         if (isRichText)
                         {
@@ -91,8 +91,8 @@ namespace Branonor.ElsaLix.Web.Classes
                             // The project ID is passed to the rich text editor for screenshots.
                             textField.Screenshot_ProjectId = projectId;
                             //if there is a max length, set it.
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 2).Count() == 1)
-                                textField.MaxLength = (int)customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 2).Single().Value.FromDatabaseSerialization_Int32();
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength).Count() == 1)
+                                textField.MaxLength = (int)customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength).Single().Value.FromDatabaseSerialization_Int32();
                             member = textField;
                             field.ControlId = textField.ID;
                             field.PropertyName = "textValue";
@@ -111,20 +111,19 @@ namespace Branonor.ElsaLix.Web.Classes
                             textbox.Page = div.Page;
 
                             //if there is a max length, set it.
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 2).Count() == 1)
-                            { textbox.MaxLength = (int)customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 2).Single().Value.FromDatabaseSerialization_Int32(); }
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength).Count() == 1)
+                            { textbox.MaxLength = (int)customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength).Single().Value.FromDatabaseSerialization_Int32(); }
 
                             // MetaData is a run of "key=value;" pairs that the client control
                             // reads. Option 3 starts the string and option 1 is appended after it,
                             // for example "3=5;1=True;".
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 3).Count() == 1)
-                            { textbox.MetaData = 3 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 3).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";"; }
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MinLength).Count() == 1)
+                            { textbox.MetaData = (int)CustomPropertyManager.CustomPropertyOptionEnum.MinLength + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MinLength).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";"; }
 
                             //Add option 1 to the metadata if set
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
                             {
-                                TextBoxEx t = textbox;
-                                t.MetaData += 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
+                                textbox.MetaData += (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
                             }
 
                             member = textbox;
@@ -143,9 +142,9 @@ namespace Branonor.ElsaLix.Web.Classes
                         numberbox.MetaData = "Format=" + (customProperty.CustomPropertyTypeId == (int)CustomProperty.CustomPropertyTypeEnum.Decimal ? "dec" : "int") + ";";
 
                         //check for default values
-                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 6).Count() == 1)
+                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.Default).Count() == 1)
                         {
-                            CustomPropertyOptionValue defaultValue = customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 6).Single();
+                            CustomPropertyOptionValue defaultValue = customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.Default).Single();
                             string d = "";
                             // Number and Decimal share this box, so the stored default is read
                             // with the matching type. The result goes through ToSafeString before
@@ -154,37 +153,33 @@ namespace Branonor.ElsaLix.Web.Classes
                                 d = Strings.ToSafeString(defaultValue.Value.FromDatabaseSerialization_Int32());
                             else if (customProperty.CustomPropertyTypeId == (int)(CustomProperty.CustomPropertyTypeEnum.Decimal))
                                 d = Strings.ToSafeString(defaultValue.Value.FromDatabaseSerialization_Decimal());
-                            TextBoxEx t = numberbox;
-                            t.MetaData += 6 + "=" + d + ";";
+                            numberbox.MetaData += (int)CustomPropertyManager.CustomPropertyOptionEnum.Default + "=" + d + ";";
                         }
 
-                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 7).Count() == 1)
+                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MinValue).Count() == 1)
                         {
-                            CustomPropertyOptionValue minValue = customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 7).Single();
+                            CustomPropertyOptionValue minValue = customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.MinValue).Single();
                             string d = "";
                             if (customProperty.CustomPropertyTypeId == (int)(CustomProperty.CustomPropertyTypeEnum.Number))
                                 d = Strings.ToSafeString(minValue.Value.FromDatabaseSerialization_Int32());
                             else if (customProperty.CustomPropertyTypeId == (int)(CustomProperty.CustomPropertyTypeEnum.Decimal))
                                 d = Strings.ToSafeString(minValue.Value.FromDatabaseSerialization_Decimal());
-                            TextBoxEx t = numberbox;
-                            t.MetaData += 7 + "=" + d + ";";
+                            numberbox.MetaData += (int)CustomPropertyManager.CustomPropertyOptionEnum.MinValue + "=" + d + ";";
                         }
 
                         if (customProperty.CustomPropertyTypeId ==  (int)(CustomProperty.CustomPropertyTypeEnum.Decimal))
                         {
                             //If the setting exists for decimal count
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 8).Count() == 1)
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.Precision).Count() == 1)
                             {
-                                TextBoxEx t = numberbox;
-                                t.MetaData += 8 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 8).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";";
+                                numberbox.MetaData += (int)CustomPropertyManager.CustomPropertyOptionEnum.Precision + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.Precision).Single().Value.FromDatabaseSerialization_Int32().Value.ToString() + ";";
                             }
                         }
 
                         //Add option 1 to the metadata if set
-                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
+                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
                         {
-                            TextBoxEx t = numberbox;
-                            t.MetaData += 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
+                            numberbox.MetaData += (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
                         }
                         member = numberbox;
                         field.ControlId = numberbox.ID;
@@ -205,11 +200,9 @@ namespace Branonor.ElsaLix.Web.Classes
                         dateControl.Width = Unit.Pixel(150);
                         
                         //Add option 1 to the metadata if set
-                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
+                        if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
                         {
-                            DateControl d = dateControl;
-                            DateControl d2 = d;
-                            d2.MetaData = d2.MetaData + 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
+                            dateControl.MetaData = dateControl.MetaData + (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString() + ";";
                         }
 
                         member = dateControl;
@@ -237,8 +230,8 @@ namespace Branonor.ElsaLix.Web.Classes
                             user.DataSource = users;
                             user.ListWidth = Unit.Pixel(250);
                             user.DataBind();
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
-                            { user.MetaData = 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
+                            { user.MetaData = (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
                             member = user;
                             field.ControlId = user.ID;
                             field.PropertyName = "intValue";
@@ -272,8 +265,8 @@ namespace Branonor.ElsaLix.Web.Classes
                             list.DataSource = values;
                             list.ListWidth = Unit.Pixel(200);
                             list.DataBind();
-                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
-                            { list.MetaData = 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
+                            if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
+                            { list.MetaData = (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
                             member = list;
                             field.ControlId = list.ID;
                             field.PropertyName = "intValue";
@@ -284,11 +277,11 @@ namespace Branonor.ElsaLix.Web.Classes
                         }
                         break;
                     case CustomProperty.CustomPropertyTypeEnum.MultiList:
-                        DropDownMultiList mList = new DropDownMultiList();
-                        mList.ID = prefix + customProperty.CustomPropertyFieldName;
-                        mList.Width = Unit.Pixel(300);
-                        mList.NoValueItem = true;
-                        mList.NoValueItemText = isReadOnly ? Resources.Dialogs.Global_NoneDropDown : Resources.Dialogs.Global_PleaseSelectDropDown;
+                        DropDownMultiList multiList = new DropDownMultiList();
+                        multiList.ID = prefix + customProperty.CustomPropertyFieldName;
+                        multiList.Width = Unit.Pixel(300);
+                        multiList.NoValueItem = true;
+                        multiList.NoValueItemText = isReadOnly ? Resources.Dialogs.Global_NoneDropDown : Resources.Dialogs.Global_PleaseSelectDropDown;
 
                         //Get the sorted list values.
                         if (customProperty.List != null)
@@ -297,19 +290,19 @@ namespace Branonor.ElsaLix.Web.Classes
                                 // This follows the same sorting rule as the single-select list.
                                 // When the list is missing, nothing is logged, and the field ends
                                 // up with only its wrapper DIVs.
-                                var mValues = customProperty.List.IsSortedOnValue ? customProperty.List.Values.OrderBy(cpv => cpv.Name) : customProperty.List.Values.OrderBy(cpv => cpv.CustomPropertyValueId);
-                                mList.DataTextField = "Name";
-                                mList.DataValueField = "CustomPropertyValueId";
-                                mList.DataSource = mValues;
-                                mList.ListWidth = Unit.Pixel(200);
+                                var multiValues = customProperty.List.IsSortedOnValue ? customProperty.List.Values.OrderBy(cpv => cpv.Name) : customProperty.List.Values.OrderBy(cpv => cpv.CustomPropertyValueId);
+                                multiList.DataTextField = "Name";
+                                multiList.DataValueField = "CustomPropertyValueId";
+                                multiList.DataSource = multiValues;
+                                multiList.ListWidth = Unit.Pixel(200);
                                 // Multiple selections are sent as text, which is why PropertyName
                                 // below is "textValue" rather than "intValue".
-                                mList.SelectionMode = ListSelectionMode.Multiple;
-                                mList.DataBind();
-                                if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Count() == 1)
-                                { mList.MetaData = 1 + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == 1).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
-                                member = mList;
-                                field.ControlId = mList.ID;
+                                multiList.SelectionMode = ListSelectionMode.Multiple;
+                                multiList.DataBind();
+                                if (customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Count() == 1)
+                                { multiList.MetaData = (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty + "=" + customProperty.Options.Where(cpo => cpo.CustomPropertyOptionId == (int)CustomPropertyManager.CustomPropertyOptionEnum.AllowEmpty).Single().Value.FromDatabaseSerialization_Boolean().Value.ToString(); }
+                                member = multiList;
+                                field.ControlId = multiList.ID;
                                 field.PropertyName = "textValue";
                             }
                         break;
@@ -382,7 +375,7 @@ namespace Branonor.ElsaLix.Web.Classes
             {
                 // This uses its own counter, so the sync fields' row breaks restart at 1 no matter
                 // how many custom fields came before.
-                int count1 = 0;
+                int syncCount = 0;
                 List<DataSyncSystem> artifactSyncPlugins = dataMappingManager.RetrieveDataSyncSystemsForProject(projectId);
                 foreach (DataSyncSystem artifactSyncPlugin in artifactSyncPlugins)
                 {
@@ -429,13 +422,13 @@ namespace Branonor.ElsaLix.Web.Classes
                     pDiv.Controls.Add(pDiv3);
 
                     //Next we need to see if we need to break the row
-                    count1++;
-                    if (count1 % 2 == 0 || count1 % 3 == 0)
+                    syncCount++;
+                    if (syncCount % 2 == 0 || syncCount % 3 == 0)
                     {
                         HtmlGenericControl pLine = new HtmlGenericControl("DIV");
-                        if (count1 % 2 == 0) //Half way
+                        if (syncCount % 2 == 0) //Half way
                         { pLine.Attributes.Add("class", "clearfix clearfix visible-md-block clearfix visible-sm-block"); }
-                        if (count1 % 3 == 0) //Third way
+                        if (syncCount % 3 == 0) //Third way
                         { pLine.Attributes.Add("class", "clearfix visible-lg-block"); }
                         div.Controls.Add(pLine);
                     }

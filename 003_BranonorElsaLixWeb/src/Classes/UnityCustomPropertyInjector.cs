@@ -57,7 +57,7 @@ namespace Branonor.ElsaLix.Web.Classes
                 switch ((CustomProperty.CustomPropertyTypeEnum)customProperty.CustomPropertyTypeId)
                 {
                     case CustomProperty.CustomPropertyTypeEnum.Text:
-                        bool isRichText = !forcePlainText && OptionBoolean(customProperty, 4);
+                        bool isRichText = !forcePlainText && OptionBoolean(customProperty, (int)CustomPropertyManager.CustomPropertyOptionEnum.RichText);
                         if (isRichText)
                         {
                             RichTextBoxJ richText = new RichTextBoxJ();
@@ -65,7 +65,7 @@ namespace Branonor.ElsaLix.Web.Classes
                             richText.Page = divDefault.Page;
                             richText.Height = Unit.Pixel(70);
                             richText.Screenshot_ProjectId = projectId;
-                            int? maxLength = OptionInteger(customProperty, 2);
+                            int? maxLength = OptionInteger(customProperty, (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength);
                             if (maxLength.HasValue)
                             {
                                 richText.MaxLength = maxLength.Value;
@@ -80,7 +80,7 @@ namespace Branonor.ElsaLix.Web.Classes
                             UnityTextBoxEx textBox = new UnityTextBoxEx();
                             textBox.ID = id;
                             textBox.Page = divDefault.Page;
-                            int? maxLength = OptionInteger(customProperty, 2);
+                            int? maxLength = OptionInteger(customProperty, (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength);
                             if (maxLength.HasValue)
                             {
                                 textBox.MaxLength = maxLength.Value;

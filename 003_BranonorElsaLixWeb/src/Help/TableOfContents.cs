@@ -29,23 +29,23 @@ namespace Branonor.ElsaLix.Web.Help
 
                 //Get the XML transform and set it up so that we can pass
                 //the URL of the framed page (URL of this page) to it
-                XmlDocument xpsXmlDocument = new XmlDocument();
-                xpsXmlDocument.XmlResolver = null;
+                XmlDocument helpXmlDocument = new XmlDocument();
+                helpXmlDocument.XmlResolver = null;
                 string helpFolder = Path.GetFullPath(Server.MapPath(".")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 string helpFilePath = Path.GetFullPath(Server.MapPath(resourcesRelativeUrl));
                 if (!helpFilePath.StartsWith(helpFolder, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new HttpException(404, "Not found");
                 }
-                xpsXmlDocument.Load(helpFilePath);
+                helpXmlDocument.Load(helpFilePath);
 
-                XmlDocument htmlXmlDocument = new XmlDocument();
-                htmlXmlDocument.XmlResolver = null;
-                htmlXmlDocument.Load(Server.MapPath("TableOfContents.xslt"));
+                XmlDocument xslDocument = new XmlDocument();
+                xslDocument.XmlResolver = null;
+                xslDocument.Load(Server.MapPath("TableOfContents.xslt"));
 
                 //We need to change the values within the XSLT page so that the framed topics page
                 //we redirect to is the correct one
-                foreach (XmlNode xmlNode in htmlXmlDocument.GetElementsByTagName("xsl:attribute"))
+                foreach (XmlNode xmlNode in xslDocument.GetElementsByTagName("xsl:attribute"))
                 {
                     XmlElement xmlElement = (XmlElement)xmlNode;
                     if (xmlElement != null)
@@ -56,7 +56,7 @@ namespace Branonor.ElsaLix.Web.Help
 
                 //Transform the XML using the modified XSLT
                 XslCompiledTransform xslCompiledTransform = new XslCompiledTransform();
-                xslCompiledTransform.Load(htmlXmlDocument, null, null);
+                xslCompiledTransform.Load(xslDocument, null, null);
 
                 //Transform the specification (document goes to memory stream, since we need read it back)
                 //For some reason, the library makes some attributes uppercase, or inserts extra
@@ -64,7 +64,7 @@ namespace Branonor.ElsaLix.Web.Help
                 //so we need to clean things up a little to make the ASPX parser happy
                 MemoryStream memoryStream = new MemoryStream();
                 XHTMLWriter xhtmlWriter = new XHTMLWriter(memoryStream, Encoding.UTF8);
-                xslCompiledTransform.Transform(xpsXmlDocument, null, xhtmlWriter);
+                xslCompiledTransform.Transform(helpXmlDocument, null, xhtmlWriter);
 
                 //Now read in the stream to the string and do the replacements
                 memoryStream.Position = 0;

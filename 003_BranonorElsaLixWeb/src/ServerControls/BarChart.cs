@@ -839,7 +839,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             this.__barChartData.Clear();
 
             float Max = 0;
-            float Percentage = 0;
+            float percentageTotal = 0;
             System.Collections.IEnumerator enumerator = dataSource.GetEnumerator();
             while (enumerator.MoveNext())
             {
@@ -856,10 +856,10 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 if (Max < nextValue)
                     Max = nextValue;
 
-                Percentage += nextValue;
+                percentageTotal += nextValue;
             }
             this.Maximum = Max;
-            this.PercentageTotal = Percentage;
+            this.PercentageTotal = percentageTotal;
 
             enumerator = dataSource.GetEnumerator();
             while (enumerator.MoveNext())

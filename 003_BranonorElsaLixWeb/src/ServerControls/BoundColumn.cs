@@ -314,8 +314,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 			// Item rows are bound before the footer, so by the footer the total covers every row.
 			if (container.ItemType == ListItemType.AlternatingItem || container.ItemType == ListItemType.Item)
 			{
-				int val = GetUnderlyingValue(container.DataItem);
-				this.runningTotal += val;
+				this.runningTotal += GetUnderlyingValue(container.DataItem);
 			}
 			if (container.ItemType == ListItemType.Footer)
 			{

@@ -162,8 +162,8 @@ namespace Branonor.ElsaLix.Web.ServerControls
         {
             // Each script is registered once per page under its own key, so several columns on one
             // page share a single copy.
-            string clientScriptContents = GetCheckColScript();
-            string clientScriptContents2 = GetCheckHeadScript();
+            string checkColScript = GetCheckColScript();
+            string checkHeadScript = GetCheckHeadScript();
 
             if (!pg.ClientScript.IsClientScriptBlockRegistered("CheckBoxColumn_CheckAll"))
             {
@@ -171,13 +171,13 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 // GetCheckColScript, so each key carries the script of the other function; both
                 // are always registered together.
                 pg.ClientScript.RegisterClientScriptBlock(typeof(CheckBoxColumn),
-                    "CheckBoxColumn_CheckAll", clientScriptContents2.Replace("[frmID]", formID));
+                    "CheckBoxColumn_CheckAll", checkHeadScript.Replace("[frmID]", formID));
             }
 
             if (!pg.ClientScript.IsClientScriptBlockRegistered("CheckBoxColumn_CheckChanged"))
             {
                 pg.ClientScript.RegisterClientScriptBlock(typeof(CheckBoxColumn),
-                    "CheckBoxColumn_CheckChanged", clientScriptContents.Replace("[frmID]", formID));
+                    "CheckBoxColumn_CheckChanged", checkColScript.Replace("[frmID]", formID));
             }
         }
 

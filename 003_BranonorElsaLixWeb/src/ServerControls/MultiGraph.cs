@@ -152,12 +152,12 @@ namespace Branonor.ElsaLix.Web.ServerControls
         {
             get
             {
-                object __oGraphType = this.ViewState["GraphType"];
-                if (__oGraphType == null)
+                object graphType = this.ViewState["GraphType"];
+                if (graphType == null)
                 {
                     return GraphTypes.LineGraph;
                 }
-                return (GraphTypes)__oGraphType;
+                return (GraphTypes)graphType;
             }
             set
             {
@@ -624,15 +624,15 @@ namespace Branonor.ElsaLix.Web.ServerControls
         {
             base.OnPreRender(e);
 
-            ScriptManager __scriptManager = ScriptManager.GetCurrent(this.Page);
-            if (__scriptManager == null)
+            ScriptManager scriptManager = ScriptManager.GetCurrent(this.Page);
+            if (scriptManager == null)
             {
                 // The control cannot render without client script, so a page that has no
                 // ScriptManager fails early, during PreRender.
                 throw new InvalidOperationException("ScriptManager required on the page.");
             }
 
-            __scriptManager.RegisterScriptControl<MultiGraph>(this);
+            scriptManager.RegisterScriptControl<MultiGraph>(this);
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
         protected override void OnDataBinding(EventArgs e)
         {
             // we want to explicitly call CreateChildControls here
-            // to force the templates to be instantiated for step 1
+            // to force the templates to be instantiated
 
             EnsureChildControls();
             // Templates are instantiated before base data binding so that binding expressions
@@ -948,14 +948,14 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 // The label is the value at the top edge of this row, counting down from the scale
                 // maximum. With a maximum of 50 and 10 divisions, row k=10 reads 50 and row k=1
                 // reads 5.
-                divisionLabelCell.Text = ((float)((maximumValue * k) / VerticalAxisDivisions)).ToString();
+                divisionLabelCell.Text = ((maximumValue * k) / VerticalAxisDivisions).ToString();
                 divisionLabelCell.VerticalAlign = VerticalAlign.Top;
                 divisionLabelCell.HorizontalAlign = HorizontalAlign.Right;
                 TableCell dividerCell = new TableCell();
                 dividerCell.Width = Unit.Pixel(3);
                 // Row height is the control height less 15 pixels, split across the divisions. For
                 // example, 215 pixels with 10 divisions gives 20 pixels per row.
-                dividerCell.Height = Unit.Pixel(Math.Max(0, (int)(((double)Height.Value - 15d) / VerticalAxisDivisions)));
+                dividerCell.Height = Unit.Pixel(Math.Max(0, (int)((Height.Value - 15d) / VerticalAxisDivisions)));
                 dividerCell.CssClass = VerticalAxisCssClass;
                 newRow.Cells.Add(divisionLabelCell);
                 newRow.Cells.Add(dividerCell);
@@ -976,7 +976,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     }
                     // Cell widths share the control width, less 10 pixels, equally across items.
                     // Any fraction is truncated.
-                    newCell.Width = Unit.Pixel(Math.Max(0, (int)(((double)Width.Value - 10d) / PersistentDataSource.Count)));
+                    newCell.Width = Unit.Pixel(Math.Max(0, (int)((Width.Value - 10d) / PersistentDataSource.Count)));
                     newCell.Text = "&nbsp;";
                     newRow.Cells.Add(newCell);
                 }
@@ -998,7 +998,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 TableCell divisionCell = new TableCell();
                 // Tick cells divide the full width by the item count, without the 10-pixel
                 // allowance used for the grid cells above.
-                divisionCell.Width = Unit.Pixel((int)(((double)Width.Value / PersistentDataSource.Count)));
+                divisionCell.Width = Unit.Pixel((int)(Width.Value / PersistentDataSource.Count));
                 divisionCell.CssClass = HorizontalAxisCssClass;
                 horizontalTickRow.Cells.Add(divisionCell);
             }
@@ -1114,7 +1114,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             
             //Calculate the X and Y coordinates for the graph point
 
-            double microColumnWidth = (double)(Width.Value - cellWidth) / (double)itemCount;
+            double microColumnWidth = (Width.Value - cellWidth) / (double)itemCount;
             int xPosition = (int)(cellWidth + ((double)index * microColumnWidth));
 
             //For each series, calculate the needed Y position and create
@@ -1123,7 +1123,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             int[] yPosition = new int[DataSeriesItems.Count];
             // Pixels per unit of value. maximumValue is already rounded up to a whole multiple of
             // VerticalAxisDivisions, so every value fits inside the plot height.
-            double microRowHeight = (double)(Height.Value - cellHeight) / (double)maximumValue;
+            double microRowHeight = (Height.Value - cellHeight) / (double)maximumValue;
             int i = 0;
             for (i = 0; i < DataSeriesItems.Count; i++)
             {
@@ -1135,7 +1135,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
             }
 
 
-            int thetaValue;
+            int barTop;
 
             //Generate the line graph if needed
             if (GraphType == GraphTypes.LineGraph)
@@ -1217,7 +1217,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                         int nextY = (int)(((maximumValue - (float)nextItem.Values[j]) * microRowHeight));
 
                         // The line image spans exactly from this item's x to the next item's x.
-                        imageLine.Width = Unit.Pixel(Math.Max(0, (int)(nextX - xPosition)));
+                        imageLine.Width = Unit.Pixel(Math.Max(0, nextX - xPosition));
 
                         // Because Y grows downward, a rising segment's top edge is at the next
                         // point. For that reason the image height is taken from the next Y and the
@@ -1271,13 +1271,13 @@ namespace Branonor.ElsaLix.Web.ServerControls
                 int j = 0;
                 // Bars fill 90% of an item's column width, leaving a gap between neighbouring
                 // items.
-                int bonusWidth = (int)(microColumnWidth * .9d);
+                int barWidth = (int)(microColumnWidth * .9d);
                 int cumulativeHeight = 0;
 
                 for (j = 0; j < DataSeriesItems.Count; j++)
                 {
                     //Add the bar for the respective data item
-                    int tempHeight = (int)(((double)Height.Value - cellHeight) - yPosition[j]);
+                    int tempHeight = (int)((Height.Value - cellHeight) - yPosition[j]);
                     Panel newPanel = new Panel();
                     tempPoints[j] = newPanel;
                     newPanel.ID = this.ID + GraphIDValueIdentifier + j.ToString() + "_" + index.ToString();
@@ -1287,7 +1287,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     newPanel.Style.Add("display", "none");
                     // Each series' bar is raised by the heights of the earlier series' bars for
                     // this item, which stacks the segments on top of each other.
-                    thetaValue = yPosition[j] - cumulativeHeight;
+                    barTop = yPosition[j] - cumulativeHeight;
 
                     //Adjust for heights that might exceed the bottom of the 
                     //chart area
@@ -1295,19 +1295,19 @@ namespace Branonor.ElsaLix.Web.ServerControls
                     {
                         // Trims a bar whose top plus height would run past the plot bottom (Height
                         // - cellHeight).
-                        if ((thetaValue + tempHeight) > (int)(Height.Value - cellHeight))
+                        if ((barTop + tempHeight) > (int)(Height.Value - cellHeight))
                         {
-                            tempHeight = (int)(Height.Value - cellHeight) - thetaValue;
+                            tempHeight = (int)(Height.Value - cellHeight) - barTop;
                         }
                     }
 
                     //Adjust for heights that might exceed the top of the 
                     //chart area
-                    if (thetaValue < 0)
+                    if (barTop < 0)
                     {
                         // A stack taller than the scale would get a negative top. It is pinned to
                         // the top of the plot area instead.
-                        thetaValue = 0;
+                        barTop = 0;
                     }
 
                     //Adjust TempHeight if needed
@@ -1316,9 +1316,9 @@ namespace Branonor.ElsaLix.Web.ServerControls
                         tempHeight = 0;
                     }
 
-                    newPanel.Attributes.Add("rel", xPosition.ToString() + "," + thetaValue.ToString());
+                    newPanel.Attributes.Add("rel", xPosition.ToString() + "," + barTop.ToString());
                     newPanel.Style.Add("height", tempHeight.ToString() + "px");
-                    newPanel.Style.Add("width", bonusWidth.ToString() + "px");
+                    newPanel.Style.Add("width", barWidth.ToString() + "px");
                     // Bars use the same even z-index scheme as line points, so later series draw
                     // over earlier ones.
                     newPanel.Style.Add("z-index", string.Format("{0:g}", ((j + 1) * 2)));
@@ -1375,16 +1375,16 @@ namespace Branonor.ElsaLix.Web.ServerControls
 
                 for (int i = 0; i < DataSeriesItems.Count; i++)
                 {
-                    float values = 0f;
+                    float value = 0f;
                     try
                     {
                         // A value that raises InvalidCastException on conversion is stored as 0,
                         // so every series index has a value. Other conversion
                         // exceptions are not caught and propagate to the caller.
-                        values = Convert.ToSingle(DataBinder.Eval(dataObject, DataSeriesItems[i].DataValueField));
+                        value = Convert.ToSingle(DataBinder.Eval(dataObject, DataSeriesItems[i].DataValueField));
                     }
                     catch (InvalidCastException) { }
-                    dataValues.Add(i, values);
+                    dataValues.Add(i, value);
                 }
                 this.Add(dataText, dataValues);
             }

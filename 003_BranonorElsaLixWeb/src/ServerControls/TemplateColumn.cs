@@ -289,8 +289,7 @@ namespace Branonor.ElsaLix.Web.ServerControls
 			// Item rows are bound before the footer, so the footer sees the full sum.
 			if (container.ItemType == ListItemType.AlternatingItem || container.ItemType == ListItemType.Item)
 			{
-				int val = GetUnderlyingValue(container.DataItem);
-                runningTotal += val;
+				runningTotal += GetUnderlyingValue(container.DataItem);
 			}
 			if (container.ItemType == ListItemType.Footer)
 			{

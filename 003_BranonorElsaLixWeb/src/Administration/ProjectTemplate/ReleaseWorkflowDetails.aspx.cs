@@ -209,19 +209,19 @@ namespace Branonor.ElsaLix.Web.Administration.ProjectTemplate
 
             // Keys are strings because JavaScriptSerializer only serializes dictionaries with
             // string keys, for example {"3":"A"}.
-            Dictionary<string, string> statusesHashtable = new Dictionary<string, string>();
+            Dictionary<string, string> releaseStatusesDictionary = new Dictionary<string, string>();
             foreach (ReleaseStatus releaseStatus in releaseStatuses)
             {
                 // With a duplicate id the first name is kept: statuses (3,"A") and (3,"B") give
                 // {"3":"A"}. Without this check, Add would throw ArgumentException.
-                if (!statusesHashtable.ContainsKey(releaseStatus.ReleaseStatusId.ToString()))
+                if (!releaseStatusesDictionary.ContainsKey(releaseStatus.ReleaseStatusId.ToString()))
                 {
-                    statusesHashtable.Add(releaseStatus.ReleaseStatusId.ToString(), releaseStatus.Name);
+                    releaseStatusesDictionary.Add(releaseStatus.ReleaseStatusId.ToString(), releaseStatus.Name);
                 }
             }
             JavaScriptSerializer jsonSerializer = new JavaScriptSerializer();
             Logger.LogExitingEvent(METHOD_NAME);
-            return jsonSerializer.Serialize(statusesHashtable);
+            return jsonSerializer.Serialize(releaseStatusesDictionary);
         }
 
         #endregion

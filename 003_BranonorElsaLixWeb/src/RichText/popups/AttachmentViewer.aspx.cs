@@ -47,7 +47,7 @@ namespace Branonor.ElsaLix.Web.RichText.popups
                     {
                         string filename = attachment.Filename;
                         //Check whether the attachment is a link, then redirect to it
-                        if (attachment.AttachmentTypeId == 2)
+                        if (attachment.AttachmentTypeId == (int)Attachment.AttachmentTypeEnum.URL)
                         {
                             // Type 2 is handled as a link: the stored filename is the target URL,
                             // so the browser is sent there instead of streaming data.
@@ -89,7 +89,7 @@ namespace Branonor.ElsaLix.Web.RichText.popups
                         // one.
                         string filename = version.Filename;
                         //Redirect and abort if this is a link
-                        if (version.Attachment.AttachmentTypeId == 2)
+                        if (version.Attachment.AttachmentTypeId == (int)Attachment.AttachmentTypeEnum.URL)
                         {
                             Response.Redirect(filename, true);
                             return;

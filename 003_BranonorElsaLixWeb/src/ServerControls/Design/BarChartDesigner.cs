@@ -95,13 +95,13 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
         object IDataSourceProvider.GetSelectedDataSource()
         {
             object dataSource = null;
-            string resolvedDataSource = null;
+            string dataSourceID = null;
             DataBinding binding = DataBindings["DataSource"];
             if (binding != null)
             {
-                resolvedDataSource = binding.Expression;
+                dataSourceID = binding.Expression;
             }
-            if (resolvedDataSource != null)
+            if (dataSourceID != null)
             {
                 ISite site = Component.Site;
                 if (site != null)
@@ -109,7 +109,7 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
                     IContainer container = (IContainer)site.GetService(typeof(IContainer));
                     if (container != null)
                     {
-                        IComponent component = container.Components[resolvedDataSource];
+                        IComponent component = container.Components[dataSourceID];
                         if (component is IEnumerable)
                         {
                             dataSource = component;
@@ -133,8 +133,7 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
                 dataTable.Columns.Add(chart.DataTextField, typeof(string));
                 dataTable.Columns.Add(chart.DataValueField, typeof(float));
             }
-            IEnumerable designTimeDataSource = DesignTimeData.GetDesignTimeDataSource(dataTable, minimumRows);
-            return designTimeDataSource;
+            return DesignTimeData.GetDesignTimeDataSource(dataTable, minimumRows);
 
         }
 
@@ -169,23 +168,23 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
         // this is called at design time to get the HTML markup for our control
         public override string GetDesignTimeHtml()
         {
-            BarChart dataGrid = (BarChart)Component;
-            string DTH = null;
+            BarChart chart = (BarChart)Component;
+            string designTimeHtml = null;
 
             // check if the data source or some required field is empty
-            if ((dataGrid.DataMember == null) || (dataGrid.DataMember == ""))
+            if ((chart.DataMember == null) || (chart.DataMember == ""))
             {
                 return CreatePlaceHolderDesignTimeHtml("Cannot display design-time graph without a datamember set");
             }
 
             // make sure there's actually a value field
-            if ((dataGrid.DataValueField == null) || (dataGrid.DataValueField == ""))
+            if ((chart.DataValueField == null) || (chart.DataValueField == ""))
             {
                 return CreatePlaceHolderDesignTimeHtml("Cannot display design-time graph without a value field set");
             }
 
             // make sure there's actually a text field
-            if ((dataGrid.DataTextField == null) || (dataGrid.DataTextField == ""))
+            if ((chart.DataTextField == null) || (chart.DataTextField == ""))
             {
                 return CreatePlaceHolderDesignTimeHtml("Cannot display design-time graph without a text field set");
             }
@@ -198,20 +197,20 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
             try
             {
                 // bind this server control to the fake data source
-                dataGrid.DataSource = designTimeDataSource;
-                dataGrid.DataBind();
+                chart.DataSource = designTimeDataSource;
+                chart.DataBind();
 
                 // retrieve the HTML from the basic designer to display our control at design time
                 // the base designer takes care of things like style settings on our outermost
                 // HTML tag, which we don't need to worry about
-                DTH = base.GetDesignTimeHtml();
+                designTimeHtml = base.GetDesignTimeHtml();
             }
             finally
             {
                 // set the server side control back into its reset state
-                dataGrid.DataSource = null;
+                chart.DataSource = null;
             }
-            return DTH;
+            return designTimeHtml;
         }
     }    
 }

@@ -188,8 +188,7 @@ namespace Branonor.ElsaLix.Web.ServerControls.Design
                     dataTable.Columns.Add(multiGraph.DataSeriesItems[i].DataValueField, typeof(float));
             }
 
-            IEnumerable ds = DesignTimeData.GetDesignTimeDataSource(dataTable, minimumRows);
-            return ds;
+            return DesignTimeData.GetDesignTimeDataSource(dataTable, minimumRows);
         }
 
         /// <summary>

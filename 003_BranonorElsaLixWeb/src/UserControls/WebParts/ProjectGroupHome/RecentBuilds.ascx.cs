@@ -126,7 +126,7 @@ namespace Branonor.ElsaLix.Web.UserControls.WebParts.ProjectGroupHome
 			// The format URL uses the page's project ID, but builds in a group come from different
 			// projects, so RowDataBound overwrites each row's link with that row's own project and
 			// build IDs.
-			textFieldName.NavigateUrlFormat = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.ReleaseBuildDetails, this.ProjectId, -3);
+			textFieldName.NavigateUrlFormat = UrlRewriterModule.RetrieveRewriterURL(UrlRoots.NavigationLinkEnum.ReleaseBuildDetails, this.ProjectId, UrlRoots.ARTIFACT_ID_FORMAT);
 
             //Bind the grid to the data
 			this.grdBuildList.DataSource = builds;
