@@ -397,7 +397,7 @@ namespace Branonor.ElsaLix.Tests
         [TestCase("Risk")]
         public void WorkflowDetails_AnUnknownWorkflowSendsTheUserBackToTheWorkflowList(string artifact)
         {
-            //(the list pages are not in the program yet: the redirect is what the details page answers)
+            //(the list pages are not in the program: the redirect is what the details page answers)
             this.site.Get("/pt/1/Administration/" + artifact + "WorkflowDetails.aspx?workflowId=999999");
             StringAssert.EndsWith("/pt/1/Administration/" + artifact + "Workflows.aspx", this.site.Url);
             StringAssert.DoesNotContain("ArtifactNotExistsException", this.site.Body);
@@ -490,7 +490,7 @@ namespace Branonor.ElsaLix.Tests
     }
 
     /// <summary>
-    /// The jobs of the administration pages whose code is not yet in the build (MembershipAdd: the user settings
+    /// The jobs of the administration pages (MembershipAdd: the user settings
     /// of the administration pages; LockedOutUsers: the web part connection attribute), through the managers they
     /// call, as they call them, against the test database
     /// </summary>
@@ -568,7 +568,7 @@ namespace Branonor.ElsaLix.Tests
             }
             finally
             {
-                templateManager.Delete(1, projectTemplateId);
+                templateManager.Delete(ProjectManager.SYSTEM_ADMINISTRATOR_USER_ID, projectTemplateId);
             }
         }
 

@@ -193,7 +193,7 @@ namespace Branonor.ElsaLix.Tests
         public void PageLayout_KeepsTheOpenedProjectForTheNextPageAndTheNextSession()
         {
             int userId;
-            string login = CreateUser("developer", 3, out userId);
+            string login = CreateUser("developer", (int)Project.ProjectRoleEnum.Developer, out userId);
             string title = "PR" + this.projectId + " - Pages " + this.suffix;
             AdministrationSiteClient site = LogIn(login, "Password123");
             site.Get("/ProjectHome.aspx?projectId=" + this.projectId);
@@ -239,9 +239,9 @@ namespace Branonor.ElsaLix.Tests
         public void AdministrationBase_LetsInOnlyTheAdministratorsThePageIsFor()
         {
             int observerId;
-            AdministrationSiteClient observer = LogIn(CreateUser("observer", 5, out observerId), "Password123");
+            AdministrationSiteClient observer = LogIn(CreateUser("observer", (int)Project.ProjectRoleEnum.Observer, out observerId), "Password123");
             int ownerId;
-            AdministrationSiteClient owner = LogIn(CreateUser("owner", 1, out ownerId), "Password123");
+            AdministrationSiteClient owner = LogIn(CreateUser("owner", (int)Project.ProjectRoleEnum.ProjectOwner, out ownerId), "Password123");
             int templateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
             string taskWorkflows = "/pt/" + templateId + "/Administration/TaskWorkflows.aspx";
             string membershipAdd = "/Administration/Program/MembershipAdd.aspx?projectGroupId=1";

@@ -36,11 +36,11 @@ namespace Branonor.ElsaLix.Tests
     }
 
     /// <summary>
-    /// Tests the business managers of part 1 (projects, users, the membership provider, custom properties,
-    /// history) against the test database
+    /// Tests the business managers of projects, users, the membership provider, custom properties and history
+    /// against the test database
     /// </summary>
     [TestFixture]
-    public class Part1ManagersTests
+    public class ProjectAndUserManagersTests
     {
         private const int ADMINISTRATOR_USER_ID = 1;
 
@@ -303,7 +303,7 @@ namespace Branonor.ElsaLix.Tests
         {
             TemplateManager templateManager = new TemplateManager();
             CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-            ProjectTemplate defaultTemplate = templateManager.RetrieveById(1);
+            ProjectTemplate defaultTemplate = templateManager.RetrieveById(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID);
             CustomPropertyList list = customPropertyManager.CustomPropertyList_Add(defaultTemplate.ProjectTemplateId, "Sizes " + Guid.NewGuid().ToString("N").Substring(0, 6), true);
             customPropertyManager.CustomPropertyList_AddValue(list.CustomPropertyListId, "Small", true);
 

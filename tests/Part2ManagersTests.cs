@@ -8,11 +8,11 @@ using NUnit.Framework;
 namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
-    /// Tests the managers of the work items (part 2): the requirement and release hierarchies, tasks in folders and
+    /// Tests the managers of the work items: the requirement and release hierarchies, tasks in folders and
     /// the workflows, against PostgreSQL
     /// </summary>
     [TestFixture]
-    public class Part2ManagersTests
+    public class WorkItemManagersTests
     {
         private const int TEMPLATE_ID = 1;
         private const int ADMINISTRATOR_ID = 1;

@@ -8,11 +8,11 @@ using NUnit.Framework;
 namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
-    /// Tests the testing managers (part 3): runs rolled up to test cases and test sets, test steps, parameters,
+    /// Tests the testing managers: runs rolled up to test cases and test sets, test steps, parameters,
     /// exploratory run steps and automation hosts, against PostgreSQL
     /// </summary>
     [TestFixture]
-    public class Part3ManagersTests
+    public class TestingManagersTests
     {
         private const int TEMPLATE_ID = 1;
         private const int ADMINISTRATOR_ID = 1;

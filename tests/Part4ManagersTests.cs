@@ -13,10 +13,10 @@ using Settings = Branonor.ElsaLix.Common.ConfigurationSettings;
 namespace Branonor.ElsaLix.Tests
 {
     /// <summary>
-    /// Tests the business managers of part 4: incidents, documents, associations, data mappings and source code
+    /// Tests the business managers of incidents, documents, associations, data mappings and source code
     /// </summary>
     [TestFixture]
-    public class Part4ManagersTests
+    public class IncidentDocumentAndSourceCodeManagersTests
     {
         private const int ADMINISTRATOR_ID = 1;
 
@@ -69,7 +69,7 @@ namespace Branonor.ElsaLix.Tests
         private static int NewIncident(IncidentManager incidentManager, int projectId, string name)
         {
             return incidentManager.Insert(projectId, null, null, ADMINISTRATOR_ID, null, null, name, "Found while testing", null, null, null,
-                incidentManager.GetDefaultIncidentType(1), null, DateTime.UtcNow, null, null, null, null, null, null, null, ADMINISTRATOR_ID);
+                incidentManager.GetDefaultIncidentType(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID), null, DateTime.UtcNow, null, null, null, null, null, null, null, ADMINISTRATOR_ID);
         }
 
         [Test]
@@ -86,7 +86,7 @@ namespace Branonor.ElsaLix.Tests
             Assert.AreEqual(1, incidentManager.RetrieveOpenByOwnerId(null, projectId).Count);
 
             //Resolve it with a comment
-            int resolvedStatusId = incidentManager.IncidentStatus_Retrieve(1, true, false).Single(s => s.Name == "Resolved").IncidentStatusId;
+            int resolvedStatusId = incidentManager.IncidentStatus_Retrieve(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID, true, false).Single(s => s.Name == "Resolved").IncidentStatusId;
             Incident incident = incidentManager.RetrieveById(incidentId, true);
             incident.StartTracking();
             incident.IncidentStatusId = resolvedStatusId;

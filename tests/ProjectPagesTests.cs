@@ -201,7 +201,7 @@ namespace Branonor.ElsaLix.Tests
             AttachmentManager attachmentManager = new AttachmentManager();
 
             //The document types the dialogs offer, with a default one
-            List<DocumentType> documentTypes = attachmentManager.RetrieveDocumentTypes(1, true);
+            List<DocumentType> documentTypes = attachmentManager.RetrieveDocumentTypes(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID, true);
             DocumentType defaultType = documentTypes.Single(t => t.IsDefault);
 
             //FileUploadDialog: a file of the project's documents
@@ -300,7 +300,7 @@ namespace Branonor.ElsaLix.Tests
             PlanningBoardControl board = new PlanningBoardControl();
             List<PlanningBoardControl.GroupByOption> backlog = board.GetGroupByOptions(true, false, false);
             Assert.IsTrue(backlog.Any(o => o.IsActive));
-            Assert.IsNotEmpty(new RequirementManager().RequirementType_Retrieve(1, true, true));
+            Assert.IsNotEmpty(new RequirementManager().RequirementType_Retrieve(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID, true, true));
         }
 
         [Test]

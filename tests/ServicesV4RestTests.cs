@@ -20,7 +20,7 @@ namespace Branonor.ElsaLix.Tests
     /// it): a client authenticating each call creates, reads, updates and deletes through the operations of the
     /// group; no or wrong credentials give 401 and an unknown id the fault the code throws
     /// </summary>
-    /// <remarks>Ignored while the service's class is not yet in the build (it then lacks its contract)</remarks>
+    /// <remarks>Ignored when the service's class is not in the build (it then lacks its contract)</remarks>
     [TestFixture]
     public class ServicesV4RestTests
     {

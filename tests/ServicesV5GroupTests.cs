@@ -18,7 +18,7 @@ namespace Branonor.ElsaLix.Tests
     /// a client authenticates, connects to a project and creates, reads, updates and deletes through the operations
     /// the contract has for the group; a bad login or an unknown id gives the fault the code throws
     /// </summary>
-    /// <remarks>Ignored while the service's class is not yet in the build (it then lacks its contract)</remarks>
+    /// <remarks>Ignored when the service's class is not in the build (it then lacks its contract)</remarks>
     [TestFixture]
     public class ServicesV5GroupTests
     {

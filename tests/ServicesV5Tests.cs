@@ -357,7 +357,7 @@ namespace Branonor.ElsaLix.Tests
                 //The default template numbers its test case priorities 1-4 by score
                 V5Data.RemoteTestCase remoteTestCase = new V5Data.RemoteTestCase();
                 remoteTestCase.TestCasePriorityId = 2;
-                V5Data.UpdateFunctions.ConvertLegacyStaticIds(1, remoteTestCase);
+                V5Data.UpdateFunctions.ConvertLegacyStaticIds(ProjectManager.DEFAULT_PROJECT_TEMPLATE_ID, remoteTestCase);
                 Assert.AreEqual(2, remoteTestCase.TestCasePriorityId);
 
                 //A template with priorities of its own: the legacy id becomes its priority of that score

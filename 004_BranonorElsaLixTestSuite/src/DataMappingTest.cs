@@ -132,8 +132,8 @@ namespace Branonor.ElsaLix.TestSuite
 			// A failed run with no earlier success reads back as 1/1/1990, parsed with the current
 			// culture, so these compared strings only agree when parse and ToString use the same
 			// culture.
-			DateTime distantFuture = DateTime.Parse("1/1/1990");
-			Assert.AreEqual(distantFuture.ToString(), dataMapping.RetrieveLastRunDate("TestDataSync3").ToString());
+			DateTime defaultDate = DateTime.Parse("1/1/1990");
+			Assert.AreEqual(defaultDate.ToString(), dataMapping.RetrieveLastRunDate("TestDataSync3").ToString());
 			DateTime run6 = System.DateTime.Now;
 			dataMapping.SaveRunSuccess("TestDataSync3", run6);
 			Assert.AreEqual(run6.ToString(), dataMapping.RetrieveLastRunDate("TestDataSync3").ToString());
