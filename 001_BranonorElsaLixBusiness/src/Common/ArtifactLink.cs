@@ -7,7 +7,7 @@ namespace Branonor.ElsaLix.DataModel
     /// </summary>
     /// <remarks>
     /// An entity of the data model: the services that use it (with ArtifactLinkManager) import only
-    /// Branonor.ElsaLix.Business and Branonor.ElsaLix.DataModel (e.g. Services/v6_0/SoapService_Associations.cs),
+    /// Branonor.ElsaLix.Business and Branonor.ElsaLix.DataModel (e.g. Services/v6_0/SoapService.AssociationCreation.cs),
     /// so it is declared in the DataModel namespace.
     /// </remarks>
     public class ArtifactLink : Entity
