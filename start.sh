@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts ElsaLix: builds if needed, brings up PostgreSQL with the elsalix database, then fastcgi-mono-server4
-# serving 003_BranonorElsaLixWeb/src behind nginx on 127.0.0.1:$ELSALIX_PORT (default 8080). ./stop.sh ends it.
+# serving Branonor.ElsaLix.Web/src behind nginx on 127.0.0.1:$ELSALIX_PORT (default 8080). ./stop.sh ends it.
 # ELSALIX_DATABASE names another database for the site (the tests start it on theirs).
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -13,11 +13,11 @@ pg_was_up=$(pg_lsclusters --no-header 2>/dev/null | awk '$4 == "online" {print "
 scripts/deps.sh
 [ -n "$pg_was_up" ] || pg_lsclusters --no-header | awk '{print $1, $2; exit}' > "$run/pg_started"
 scripts/db.sh "${ELSALIX_DATABASE:-elsalix}"
-if [ ! -f 003_BranonorElsaLixWeb/src/bin/Branonor.ElsaLix.Web.dll ]; then
+if [ ! -f Branonor.ElsaLix.Web/src/bin/Branonor.ElsaLix.Web.dll ]; then
     dotnet build ElsaLix.sln -nologo -v q -clp:ErrorsOnly
 fi
 "$root/stop.sh" --web-only >/dev/null 2>&1 || true
-MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$root/003_BranonorElsaLixWeb/src" \
+MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$root/Branonor.ElsaLix.Web/src" \
     /socket=tcp:127.0.0.1:"$fcgi_port" /loglevels=Standard /logfile="$run/fastcgi.log" > "$run/fastcgi.out" 2>&1 &
 echo $! > "$run/fastcgi.pid"
 cat > "$run/nginx.conf" <<CONF
@@ -38,7 +38,7 @@ http {
             fastcgi_param PATH_INFO "";
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
             fastcgi_read_timeout 300;
-            root $root/003_BranonorElsaLixWeb/src;
+            root $root/Branonor.ElsaLix.Web/src;
             fastcgi_index Default.aspx;
             fastcgi_pass 127.0.0.1:$fcgi_port;
         }

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # usage: scripts/db.sh DATABASE [--fresh]
-# Creates the database and loads the schema (001_BranonorElsaLixBusiness/src/Database/*.sql, in name order) when it
+# Creates the database and loads the schema (Branonor.ElsaLix.Business/src/Database/*.sql, in name order) when it
 # has none yet; --fresh drops it first.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -14,7 +14,7 @@ fi
 export PGPASSWORD=elsalix
 loaded=$(psql -h 127.0.0.1 -U elsalix -d "$db" -tAc "SELECT count(*) FROM pg_tables WHERE schemaname = 'public'")
 if [ "$loaded" = "0" ]; then
-    for f in 001_BranonorElsaLixBusiness/src/Database/*.sql; do
+    for f in Branonor.ElsaLix.Business/src/Database/*.sql; do
         [ -e "$f" ] || continue
         psql -q -h 127.0.0.1 -U elsalix -d "$db" -v ON_ERROR_STOP=1 -f "$f" >/dev/null
     done

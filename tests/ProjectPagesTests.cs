@@ -85,12 +85,12 @@ namespace Branonor.ElsaLix.Tests
             get
             {
                 DirectoryInfo folder = new DirectoryInfo(TestContext.CurrentContext.TestDirectory);
-                while (folder != null && !Directory.Exists(Path.Combine(folder.FullName, "003_BranonorElsaLixWeb")))
+                while (folder != null && !Directory.Exists(Path.Combine(folder.FullName, "Branonor.ElsaLix.Web")))
                 {
                     folder = folder.Parent;
                 }
                 Assert.IsNotNull(folder, "the web root is not found above the tests");
-                return Path.Combine(folder.FullName, "003_BranonorElsaLixWeb", "src", "Help");
+                return Path.Combine(folder.FullName, "Branonor.ElsaLix.Web", "src", "Help");
             }
         }
 
