@@ -508,7 +508,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Need to also get the list of custom properties since we're dealing with multiple artifacts
                 CustomPropertyManager customManager = new CustomPropertyManager();
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the API data objects
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -517,12 +516,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirement);
                     int projectTemplateId = new TemplateManager().RetrieveForProject(requirement.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
                     PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirement, customProperties);
                     remoteRequirements.Add(remoteRequirement);
                 }

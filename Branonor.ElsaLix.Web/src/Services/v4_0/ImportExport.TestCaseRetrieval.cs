@@ -281,8 +281,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // test case the user owns.
                 List<TestCaseView> testCases = testCaseManager.RetrieveByOwnerId(userId);
 
-                //Retrieve the custom property definitions (this method can return results from multiple products, so once per project template)
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                //Retrieve the custom property definitions (this method can return results from multiple products, so per project template)
 
                 //Now loop through and fill the SOAP versions
                 List<RemoteTestCase> returnList = new List<RemoteTestCase>();
@@ -293,12 +292,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // positions.
                     DataObjects.PopulationFunctions.PopulateTestCase(remoteTestCase, current, "");
                     int projectTemplateId = new TemplateManager().RetrieveForProject(current.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestCase, false, false, false);
                     DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestCase, current, customProperties);
                     returnList.Add(remoteTestCase);
                 }

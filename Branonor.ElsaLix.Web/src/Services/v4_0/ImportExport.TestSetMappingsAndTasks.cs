@@ -358,9 +358,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //Retrieve the results
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(userId, null, null, false, false);
 
-                //Get the custom property list and their options
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
-
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
                 {
@@ -368,12 +365,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);
                     int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
                     PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
                     remoteTasks.Add(remoteTask);
                 }

@@ -180,8 +180,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //Get the list of test sets
                 List<TestSetView> testSetsView = new TestSetManager().RetrieveByOwnerId(userId, null, false);
 
-                //Get the custom properties for test sets (once per project template)
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                //Get the custom properties for test sets (per project template)
 
                 //Transform them into remote test sets since the PublicService object has methods exposed
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
@@ -193,12 +192,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // position.
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSetView, "");
                     int projectTemplateId = new TemplateManager().RetrieveForProject(testSetView.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
                     PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSetView, customProperties);
                     remoteTestSets.Add(remoteTestSet);
                 }

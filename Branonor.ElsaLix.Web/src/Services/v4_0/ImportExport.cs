@@ -169,9 +169,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Business.IncidentManager incidentManager = new Business.IncidentManager();
                 List<IncidentView> dataView = incidentManager.RetrieveOpenByOwnerId(userId);
 
-                //Retrieve the list of custom properties
-                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
-
                 //Create the remote objects
                 List<Services.v4_0.DataObjects.RemoteIncident> remotes = new List<Services.v4_0.DataObjects.RemoteIncident>();
                 foreach (DataModel.IncidentView incidentView in dataView)
@@ -179,12 +176,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     Services.v4_0.DataObjects.RemoteIncident remote = new Services.v4_0.DataObjects.RemoteIncident();
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateIncident(remote, incidentView);
                     int projectTemplateId = new Business.TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
-                    List<DataModel.CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<DataModel.CustomProperty> customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
                     Services.v4_0.DataObjects.PopulationFunctions.PopulateCustomProperties(remote, incidentView, customProperties);
                     remotes.Add(remote);
                 }

@@ -418,9 +418,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 
                 //Populate all the custom properties in one shot
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // The definitions are fetched once per project template and shared by every row
-                // of that template. Each view then supplies its own values to PopulateCustomProperties.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                // The definitions are fetched for the project template of each row. Each view then
+                // supplies its own values to PopulateCustomProperties.
 
                 //Convert to data contracts
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -429,12 +428,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirementView);
                     int projectTemplateId = new TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
                     PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customProperties);
                     remoteRequirements.Add(remoteRequirement);
                 }

@@ -448,7 +448,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 TaskManager taskManager = new TaskManager();
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(intendedUserId, null, null, false, false);
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
                 {
@@ -456,12 +455,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     PopulationFunctions.PopulateTask(remoteTask, task);
 
                     int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
                     //Retrieve the artifact custom property returned using the above override and then populate the remote task
                     PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
                     remoteTasks.Add(remoteTask);

@@ -189,9 +189,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 // Owned test cases are not filtered by project membership or permission here.
                 List<TestCaseView> testCaseViews = testCaseManager.RetrieveByOwnerId(userId);
 
-                //Get the custom property list for the artifact
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
-
                 //Populate the web-service object from the business object
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
                 foreach (TestCaseView testCase in testCaseViews)
@@ -200,12 +197,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
 
                     int projectTemplateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = (new CustomPropertyManager()).CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = (new CustomPropertyManager()).CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
                     //Populate the custom properties
                     PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, customProperties);
                     remoteTestCases.Add(remoteTestCase);

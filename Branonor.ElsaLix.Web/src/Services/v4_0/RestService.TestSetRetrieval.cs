@@ -373,9 +373,6 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 TestSetManager testSetManager = new TestSetManager();
                 List<TestSetView> testSets = testSetManager.RetrieveByOwnerId(userId);
 
-                //Retrieve the custom property list so we can populate
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
-
                 //Populate the data-contracts
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
                 foreach (TestSetView testSet in testSets)
@@ -384,12 +381,7 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     // Owned test sets are returned flat, so each gets an empty indent.
                     DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, testSet, "");
                     int projectTemplateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
                     DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
                     remoteTestSets.Add(remoteTestSet);
                 }

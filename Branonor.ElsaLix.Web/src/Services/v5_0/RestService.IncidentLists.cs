@@ -137,9 +137,6 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 List<Data.IncidentView> incidentsView = incidentManager.RetrieveOpenByOwnerId(ownerId);
 
                 Business.CustomPropertyManager customPropertyManager = new Business.CustomPropertyManager();
-                // These definitions are fetched once per project template and then reused for
-                // every incident in the loop whose project uses that template.
-                Dictionary<int, List<Data.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<Data.CustomProperty>>();
 
                 List<DataObjects.RemoteIncident> returnIncidents = new List<DataObjects.RemoteIncident>();
 
@@ -150,12 +147,7 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     DataObjects.RemoteIncident returnIncident = new DataObjects.RemoteIncident();
 
                     int projectTemplateId = new Business.TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
-                    List<Data.CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Data.Artifact.ArtifactTypeEnum.Incident, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<Data.CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Data.Artifact.ArtifactTypeEnum.Incident, false, false, false);
 
                     DataObjects.PopulationFunctions.PopulateIncident(returnIncident, incidentView);
                     // Standard fields must be filled first; the custom properties are then added

@@ -187,21 +187,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 				// by the user across all of their projects, so no project membership or permission
 				// check is made here.
 				List<RequirementView> artifacts = requirementManager.RetrieveByOwnerId(userId, null, null, false);
-				// Definitions are fetched once per project template and shared by every row whose
-				// project uses that template.
-				Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
 				//Now populate the remote objects
 				List<RemoteRequirement> remoteArtifacts = new List<RemoteRequirement>();
 				foreach (RequirementView artifact in artifacts)
 				{
 					int projectTemplateId = new TemplateManager().RetrieveForProject(artifact.ProjectId).ProjectTemplateId;
-					List<CustomProperty> customPropertyList;
-					if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customPropertyList))
-					{
-						customPropertyList = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-						customPropertiesByTemplate.Add(projectTemplateId, customPropertyList);
-					}
+					List<CustomProperty> customPropertyList = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
 
 					RemoteRequirement remoteArtifact = new RemoteRequirement();
 					PopulationFunctions.PopulateRequirement(remoteArtifact, artifact);

@@ -304,20 +304,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 TaskManager taskManager = new TaskManager();
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(userId);
 
-                //Get the custom properties of each project template once
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                //Get the custom properties of each project template
 
                 //Convert the List<TaskView> into List<RemoteTask>
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
                 foreach (TaskView task in tasks)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
 
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);

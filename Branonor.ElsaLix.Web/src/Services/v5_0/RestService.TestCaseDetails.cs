@@ -390,23 +390,17 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 List<TestCaseView> testCases = testCaseManager.RetrieveByOwnerId(userId);
 
                 //For each one, also retrieve the associated custom properties.
-                //Retrieve the custom property definitions for the artifact-type just once upfront (performance)
+                //Retrieve the custom property definitions for the artifact-type
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // The definitions are read once per project template, because the owned test
+                // The definitions are read per project template, because the owned test
                 // cases can come from several projects.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the remote data object
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
                 foreach (TestCaseView testCase in testCases)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
 
                     //Convert each one
                     RemoteTestCase remoteTestCase = new RemoteTestCase();

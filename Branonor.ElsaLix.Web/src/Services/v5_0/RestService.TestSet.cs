@@ -474,20 +474,12 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // The null argument applies no narrowing beyond the owner, so test sets from every
                 // project the user owns in are returned.
                 List<TestSetView> testSets = manager.RetrieveByOwnerId(currentUserId, null, false);
-                // The custom property definitions are loaded once per project template and shared
-                // by every item in the loop whose project uses that template.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTestSet> remoteTestSets = new List<RemoteTestSet>();
                 // If the user owns no test sets, an empty list is returned, not null.
                 foreach (TestSetView testSet in testSets)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
 
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);

@@ -848,22 +848,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // list has comes from RetrieveByOwnerId.
                 List<RequirementView> requirements = manager.RetrieveByOwnerId(userId, null, null, false, false);
 
-                // The custom property definitions are fetched once per project template and reused
-                // for every row below whose project uses that template.
-                Dictionary<int, List<CustomProperty>> customPropertyDefinitionsByTemplate = new Dictionary<int, List<CustomProperty>>();
-
                 //Now populate the transport objects
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
                 // No owned requirements gives an empty list.
                 foreach (RequirementView requirement in requirements)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(requirement.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customPropertyDefinitions;
-                    if (!customPropertyDefinitionsByTemplate.TryGetValue(projectTemplateId, out customPropertyDefinitions))
-                    {
-                        customPropertyDefinitions = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-                        customPropertyDefinitionsByTemplate.Add(projectTemplateId, customPropertyDefinitions);
-                    }
+                    List<CustomProperty> customPropertyDefinitions = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
 
                     RemoteRequirement remoteRequirement = new RemoteRequirement();
                     PopulationFunctions.PopulateRequirement(remoteRequirement, requirement);

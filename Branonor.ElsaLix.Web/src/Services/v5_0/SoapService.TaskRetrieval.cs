@@ -275,20 +275,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // anywhere in this method.
                 List<DataModel.TaskView> tasks = taskManager.RetrieveByOwnerId(userId);
 
-                //We need to get the custom property data of each project template once
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                //We need to get the custom property data of each project template
 
                 //Convert into remote data objects and return to caller
                 List<DataObjects.RemoteTask> remoteTasks = new List<DataObjects.RemoteTask>();
                 foreach (DataModel.TaskView task in tasks)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    List<CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
 
                     DataObjects.RemoteTask remoteTask = new DataObjects.RemoteTask();
                     DataObjects.PopulationFunctions.PopulateTask(remoteTask, task);

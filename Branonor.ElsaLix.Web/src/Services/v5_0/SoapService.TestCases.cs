@@ -412,20 +412,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 // assigned to themselves.
                 List<DMTCV> dmTestCases = testCaseManager.RetrieveByOwnerId(userId, null, false);
 
-                //Retrieve custom property definition objects of each project template once
-                Dictionary<int, List<DMCP>> dmCustomPropertiesByTemplate = new Dictionary<int, List<DMCP>>();
+                //Retrieve custom property definition objects of each project template
 
                 //Now populate the remote test cases
                 List<RemoteTestCase> remoteTestCases = new List<RemoteTestCase>();
                 foreach (DMTCV dmTestCase in dmTestCases)
                 {
                     int projectTemplateId = new TemplateManager().RetrieveForProject(dmTestCase.ProjectId).ProjectTemplateId;
-                    List<DMCP> dmCustomProperties;
-                    if (!dmCustomPropertiesByTemplate.TryGetValue(projectTemplateId, out dmCustomProperties))
-                    {
-                        dmCustomProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                        dmCustomPropertiesByTemplate.Add(projectTemplateId, dmCustomProperties);
-                    }
+                    List<DMCP> dmCustomProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
 
                     RemoteTestCase remoteTestCase = new RemoteTestCase();
                     PopulationFunctions.PopulateTestCase(remoteTestCase, dmTestCase);

@@ -258,20 +258,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //Retrieve our test sets
                 List<DataModel.TestSetView> testSets = new Business.TestSetManager().RetrieveByOwnerId(userId, null, false);
                 // Test sets owned by the user can come from any project, so the definitions are
-                // loaded once per project template.
-                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
+                // loaded per project template.
 
                 //Convert to the output format
                 List<Services.v5_0.DataObjects.RemoteTestSet> remoteTestSets = new List<Services.v5_0.DataObjects.RemoteTestSet>();
                 foreach (DataModel.TestSetView testSet in testSets)
                 {
                     int projectTemplateId = new Business.TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
-                    List<DataModel.CustomProperty> customProperties;
-                    if (!customPropertiesByTemplate.TryGetValue(projectTemplateId, out customProperties))
-                    {
-                        customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                        customPropertiesByTemplate.Add(projectTemplateId, customProperties);
-                    }
+                    List<DataModel.CustomProperty> customProperties = new Business.CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestSet, false, false, false);
 
                     Services.v5_0.DataObjects.RemoteTestSet remoteTestSet = new Services.v5_0.DataObjects.RemoteTestSet();
                     DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);

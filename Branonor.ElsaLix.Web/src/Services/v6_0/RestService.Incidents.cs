@@ -338,10 +338,6 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // arguments are passed through as they stand.
                 List<IncidentView> artifacts = incidentManager.RetrieveOpenByOwnerId(loggedInUserId, null, null);
 
-                //Get the template of the results to get the custom propert field names, for those incidents that have a custom property
-                //set, and retrieve the custom properties.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
-
                 //Now serialize the data.
                 List<Services.v6_0.DataObjects.RemoteIncident> remoteArtifacts = new List<Services.v6_0.DataObjects.RemoteIncident>();
                 foreach (IncidentView incident in artifacts)
@@ -351,11 +347,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     // Custom properties are filled after the standard fields, on the same remote
                     // object.
                     int templateId = new TemplateManager().RetrieveForProject(incident.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteIncident, incident, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteIncident, incident, customProperties);
                     remoteArtifacts.Add(remoteIncident);
                 }
                 Logger.LogExitingEvent(METHOD_NAME);

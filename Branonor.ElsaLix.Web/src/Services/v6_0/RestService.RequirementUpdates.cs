@@ -306,11 +306,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // may span every project the requirements belong to.
                 List<DataModel.RequirementView> requirementViews = requirementManager.RetrieveByOwnerId(authUserId);
 
-                //We also need to get the list of custom properties, so we don't repeatedly call it in a loop
+                //We also need to get the list of custom properties
                 Business.CustomPropertyManager customPropManager = new Business.CustomPropertyManager();
-                // The definitions are loaded once per project template and reused for each
-                // requirement of a project that uses that template.
-                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
 
                 //Now convert to remote format
                 List<Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteRequirement> remoteRequirements = new List<DataObjects.RemoteRequirement>();
@@ -322,11 +319,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     // This overload takes the definitions list, unlike the single-item endpoint,
                     // which loads a stored custom property record.
                     int templateId = new Business.TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = customPropManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-                    }
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customPropertiesByTemplate[templateId]);
+                    List<DataModel.CustomProperty> customProperties = customPropManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, DataModel.Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customProperties);
                     remoteRequirements.Add(remoteRequirement);
                 }
 

@@ -303,9 +303,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //user id as a filter.
                 TaskManager taskManager = new TaskManager();
                 // Tasks are selected by owner across every project, so no project membership check
-                // is made here. The custom property definitions are fetched once per project template.
+                // is made here. The custom property definitions are fetched per project template.
                 List<TaskView> tasks = taskManager.RetrieveByOwnerId(currentUserId);
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Convert to the REST data contract
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
@@ -314,11 +313,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     RemoteTask remoteTask = new RemoteTask();
                     PopulationFunctions.PopulateTask(remoteTask, task);
                     int templateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
                     remoteTasks.Add(remoteTask);
                 }
 

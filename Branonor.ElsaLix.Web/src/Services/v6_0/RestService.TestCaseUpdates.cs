@@ -266,8 +266,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Get list of matching test cases
                 List<TestCaseView> testCases = testCaseManager.RetrieveByOwnerId(userId);
 
-                //Get the list of all custom properties for this artifact type, once per project template
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                //Get the list of all custom properties for this artifact type, per project template
 
                 //Populate properties
                 List<RemoteTestCase> items = new List<RemoteTestCase>();
@@ -277,11 +276,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     RemoteTestCase item = new RemoteTestCase();
                     PopulationFunctions.PopulateTestCase(item, testCase);
                     int templateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(item, testCase, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(item, testCase, customProperties);
                     items.Add(item);
                 }
 

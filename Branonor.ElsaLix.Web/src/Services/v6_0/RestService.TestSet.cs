@@ -247,9 +247,6 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Get the list of custom properties for this artifact type. This will be populated in each test set
                 CustomPropertyManager customManager = new CustomPropertyManager();
-                // The custom property definitions are loaded once per project template and shared
-                // by every test set that uses that template.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Actually populate the test set objects (inc. the custom properties)
                 List<DataObjects.RemoteTestSet> remoteTestSetsOut = new List<Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteTestSet>();
@@ -257,14 +254,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 {
                     DataObjects.RemoteTestSet remoteTestSet = new Branonor.ElsaLix.Web.Services.v6_0.DataObjects.RemoteTestSet();
                     DataObjects.PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);
-                    // Custom properties are filled after the standard fields, using the shared
+                    // Custom properties are filled after the standard fields, using the
                     // definitions for the template of the test set's project.
                     int templateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = customManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                    }
-                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = customManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                    DataObjects.PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
                     remoteTestSetsOut.Add(remoteTestSet);
                 }
 

@@ -106,7 +106,6 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 				//We need to get the data from the assigned template so that we can load the custom properties
 				//The custom properties are not stored in the incident view object since they vary by project/template
 				CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-				Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Convert to a remote format for sending across the web-service... 
                 List<RemoteIncident> remoteIncidents = new List<RemoteIncident>();
@@ -115,11 +114,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     RemoteIncident remoteIncident = new RemoteIncident();
                     PopulationFunctions.PopulateIncident(remoteIncident, incidentView, null);
 					int templateId = new TemplateManager().RetrieveForProject(incidentView.ProjectId).ProjectTemplateId;
-					if (!customPropertiesByTemplate.ContainsKey(templateId))
-					{
-						customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
-					}
-					PopulationFunctions.PopulateCustomProperties(remoteIncident, incidentView, customPropertiesByTemplate[templateId]);
+					List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Incident, false, false, false);
+					PopulationFunctions.PopulateCustomProperties(remoteIncident, incidentView, customProperties);
                     remoteIncidents.Add(remoteIncident);
                 }
 

@@ -545,9 +545,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Retrieve the list of custom properties for the relevant project artifact type
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                // Definitions are fetched once per project template, for the template of each
+                // Definitions are fetched per project template, for the template of each
                 // requirement's project, since the returned requirements may come from several projects.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
 
                 //Populate the output object
                 List<RemoteRequirement> remoteRequirements = new List<RemoteRequirement>();
@@ -559,11 +558,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     // view is cast to Artifact so its custom property values can be read against
                     // those definitions.
                     int templateId = new TemplateManager().RetrieveForProject(requirementView.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Requirement, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteRequirement, requirementView, customProperties);
 
                     remoteRequirements.Add(remoteRequirement);
                 }

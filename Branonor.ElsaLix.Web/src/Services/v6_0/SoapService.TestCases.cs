@@ -370,11 +370,10 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 TestCaseManager testCaseManager = new TestCaseManager();
                 List<TestCaseView> testCaseList = testCaseManager.RetrieveByOwnerId(userId, null, false);
 
-                //Retrieve the list of custom properties, once per project template
+                //Retrieve the list of custom properties, per project template
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
                 // The definitions are fetched for the template of each test case's project, because
                 // the test cases may come from projects with different templates.
-                Dictionary<int, List<DataModel.CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<DataModel.CustomProperty>>();
 
                 List<RemoteTestCase> results = new List<RemoteTestCase>();
                 // An owner with no test cases gets an empty list, not a fault.
@@ -383,11 +382,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 					RemoteTestCase remoteTestCase = new RemoteTestCase();
 					PopulationFunctions.PopulateTestCase(remoteTestCase, testCase);
                     int templateId = new TemplateManager().RetrieveForProject(testCase.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, customPropertiesByTemplate[templateId]);
+                    List<DataModel.CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestCase, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteTestCase, testCase, customProperties);
                     results.Add(remoteTestCase);
                 }
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::TestCase_RetrieveForOwner");

@@ -621,8 +621,7 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //We also need to retrieve the custom properties and their definitions if any exist
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
                 // The tasks here can come from several projects and templates, so the definitions
-                // are fetched once per project template, for the template of each task's project.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
+                // are fetched per project template, for the template of each task's project.
 
                 //Populate the serializable objects
                 List<RemoteTask> remoteTasks = new List<RemoteTask>();
@@ -634,11 +633,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                     //Now deal with any custom properties
                     int templateId = new TemplateManager().RetrieveForProject(task.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.Task, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteTask, task, customProperties);
 
                     //Add to the collection
                     remoteTasks.Add(remoteTask);

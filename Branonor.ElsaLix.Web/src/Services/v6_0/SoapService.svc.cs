@@ -367,20 +367,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // check, so the result can include the caller's test sets from every project they
                 // own sets in.
                 var testSets = new TestSetManager().RetrieveByOwnerId(userId, null, false);
-                // The definitions are fetched once per project template, for the template of each
+                // The definitions are fetched per project template, for the template of each
                 // set's project, because the owned sets are not limited to one project.
-                Dictionary<int, List<CustomProperty>> customPropertiesByTemplate = new Dictionary<int, List<CustomProperty>>();
                 List<RemoteTestSet> returnValue = new List<RemoteTestSet>();
                 foreach (TestSetView testSet in testSets)
                 {
                     RemoteTestSet remoteTestSet = new RemoteTestSet();
                     PopulationFunctions.PopulateTestSet(remoteTestSet, testSet);
                     int templateId = new TemplateManager().RetrieveForProject(testSet.ProjectId).ProjectTemplateId;
-                    if (!customPropertiesByTemplate.ContainsKey(templateId))
-                    {
-                        customPropertiesByTemplate[templateId] = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
-                    }
-                    PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customPropertiesByTemplate[templateId]);
+                    List<CustomProperty> customProperties = new CustomPropertyManager().CustomPropertyDefinition_RetrieveForArtifactType(templateId, Artifact.ArtifactTypeEnum.TestSet, false, false, false);
+                    PopulationFunctions.PopulateCustomProperties(remoteTestSet, testSet, customProperties);
                     returnValue.Add(remoteTestSet);
                 }
 
