@@ -60,13 +60,26 @@ namespace Branonor.ElsaLix.Tests
         private void Until(Func<bool> condition, string what)
         {
             Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (watch.Elapsed > TimeSpan.FromMinutes(1))
                 {
                     Assert.Fail("Waited in vain for " + what + ". Message: " + this.browser.FindElement(By.Id("divMessage")).Text);
                 }
                 System.Threading.Thread.Sleep(200);
+            }
+        }
+
+        /// <summary>Whether the condition holds; not yet while the script is redrawing the elements it reads</summary>
+        private static bool Holds(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (StaleElementReferenceException)
+            {
+                return false;
             }
         }
 
