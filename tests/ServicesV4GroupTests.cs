@@ -143,6 +143,21 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void ReleasesAndTestSets_AValueOfAnUndefinedCustomPropertyLeavesNoneMade()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                string name = "Refused " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                List<D4.RemoteArtifactCustomProperty> values = new List<D4.RemoteArtifactCustomProperty> { new D4.RemoteArtifactCustomProperty { PropertyNumber = 99, StringValue = "Noted" } };
+                Assert.Catch<FaultException>(() => client.Release_Create(new D4.RemoteRelease { Name = name, VersionNumber = name, Active = true, StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddDays(30), CustomProperties = values }, null));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_RELEASE WHERE NAME = @Name", new { Name = name }));
+                Assert.Catch<FaultException>(() => client.TestSet_Create(new D4.RemoteTestSet { Name = name, TestSetStatusId = 1, CustomProperties = values }, null));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
+            });
+        }
+
+        [Test]
         public void TestCases()
         {
             FreshThread.Run(() =>

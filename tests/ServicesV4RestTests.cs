@@ -280,6 +280,21 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void TestSets_AValueOfAnUndefinedCustomPropertyLeavesNoTestSet()
+        {
+            FreshThread.Run(() =>
+            {
+                string name = "Refused " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Ok("TestSet_Create", Body("remoteTestSet", Json(new D4.RemoteTestSet { Name = name + " not", TestSetStatusId = 1 })));
+                D4.RemoteTestSet testSet = new D4.RemoteTestSet { Name = name, TestSetStatusId = 1 };
+                testSet.CustomProperties = new List<D4.RemoteArtifactCustomProperty> { new D4.RemoteArtifactCustomProperty { PropertyNumber = 99, StringValue = "Noted" } };
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("TestSet_Create", Body("remoteTestSet", Json(testSet)), out response));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
+            });
+        }
+
+        [Test]
         public void TestRunsFromATestSet_SavedWithTheirStepResults()
         {
             FreshThread.Run(() => new ManualTestRunCycle(this.projectId).Run(

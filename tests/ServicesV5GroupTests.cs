@@ -126,6 +126,20 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void Projects_ACopyIsSavedWithTheGivenWorkingTime()
+        {
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                D5.RemoteProject project = client.Project_Create(new D5.RemoteProject { Name = "V5 copy " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = false,
+                    WorkingHours = 6, WorkingDays = 4, NonWorkingHours = 2 }, this.projectId);
+                Project stored = new ProjectManager().RetrieveById(project.ProjectId.Value);
+                Assert.AreEqual(new object[] { false, 6, 4, 2 }, new object[] { stored.IsActive, stored.WorkingHours, stored.WorkingDays, stored.NonWorkingHours });
+                client.Project_Delete(project.ProjectId.Value);
+            });
+        }
+
+        [Test]
         public void Requirements()
         {
             FreshThread.Run(() =>

@@ -162,6 +162,18 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void Projects_ACopyIsSavedWithTheGivenWorkingTime()
+        {
+            FreshThread.Run(() =>
+            {
+                D5.RemoteProject project = FromJson<D5.RemoteProject>(Ok("Project_Create", "{\"existing_project_id\":\"" + this.projectId + "\",\"remoteProject\":"
+                    + Json(new D5.RemoteProject { Name = "V5 REST copy " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = false, WorkingHours = 6, WorkingDays = 4, NonWorkingHours = 2 }) + "}"));
+                DataModel.Project stored = new ProjectManager().RetrieveById(project.ProjectId.Value);
+                Assert.AreEqual(new object[] { false, 6, 4, 2 }, new object[] { stored.IsActive, stored.WorkingHours, stored.WorkingDays, stored.NonWorkingHours });
+            });
+        }
+
+        [Test]
         public void Requirements()
         {
             FreshThread.Run(() =>
@@ -277,6 +289,36 @@ namespace Branonor.ElsaLix.Tests
                 testStep.Description = "Filter by name";
                 Ok("TestCase_UpdateStep", Body("remoteTestStep", Json(testStep), "test_case_id", testCaseId.ToString()));
                 Assert.AreEqual("Filter by name", testCaseManager.RetrieveStepsForTestCase(testCaseId).Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestCases_UpdateStepFromAStaleReadSavesNothing()
+        {
+            FreshThread.Run(() =>
+            {
+                //A text property of test steps in the project's template
+                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
+                int number = 1 + customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestStep, false, true).Select(p => p.PropertyNumber).DefaultIfEmpty(0).Max();
+                customPropertyManager.CustomPropertyDefinition_AddToArtifact(projectTemplateId, DataModel.Artifact.ArtifactTypeEnum.TestStep, (int)DataModel.CustomProperty.CustomPropertyTypeEnum.Text, number, "Notes " + number, null);
+
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Sorts", null, null, DataModel.TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                int testStepId = testCaseManager.InsertStep(1, testCaseId, null, "Sort", null, null);
+                string read = Body(null, null, "test_case_id", testCaseId.ToString(), "test_step_id", testStepId.ToString());
+                D5.RemoteTestStep testStep = FromJson<D5.RemoteTestStep>(Ok("TestCase_RetrieveStepById", read));
+                testStep.Description = "Sort by name";
+                Ok("TestCase_UpdateStep", Body("remoteTestStep", Json(testStep), "test_case_id", testCaseId.ToString()));
+
+                //A second update from the same read fails, and saves its custom property value no more than its description
+                testStep.Description = "Sort by date";
+                testStep.CustomProperties = new List<D5.RemoteArtifactCustomProperty> { new D5.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Stale" } };
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("TestCase_UpdateStep", Body("remoteTestStep", Json(testStep), "test_case_id", testCaseId.ToString()), out response));
+                D5.RemoteTestStep readBack = FromJson<D5.RemoteTestStep>(Ok("TestCase_RetrieveStepById", read));
+                Assert.AreEqual("Sort by name", readBack.Description);
+                Assert.IsFalse((readBack.CustomProperties ?? new List<D5.RemoteArtifactCustomProperty>()).Any(p => p.StringValue == "Stale"));
             });
         }
 

@@ -343,6 +343,13 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
 
             try
             {
+                //Make sure the test run step is valid given the current project
+                TestRunStep testRunStep = new TestRunManager().TestRunStep_RetrieveById(testRunStepId);
+                if (testRunStep.TestRun == null || testRunStep.TestRun.ProjectId != projectId)
+                {
+                    throw new FaultException("Authorization failed");
+                }
+
                 //Associate the incidents with the test run step
                 IncidentManager incidentManager = new IncidentManager();
                 incidentManager.Incident_AssociateToTestRunStep(projectId, testRunStepId, incidentIds, currentUserId);
@@ -401,6 +408,12 @@ namespace Branonor.ElsaLix.Web.Services.Ajax
                 if (testRun == null)
                 {
                     throw new DataValidationException(Resources.Messages.TestExecutionService_NoTestCaseFound);
+                }
+
+                //Make sure it is valid given the current project
+                if (testRun.ProjectId != projectId)
+                {
+                    throw new FaultException("Authorization failed");
                 }
                 int pos = testRunStep.Position;
                 DataItem dataItem = new DataItem();

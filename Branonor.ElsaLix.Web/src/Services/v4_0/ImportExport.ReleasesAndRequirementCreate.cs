@@ -291,6 +291,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                     //Set the creator, if we have an override
                     creatorId = remoteRelease.CreatorId.Value;
                 }
+
+                //Validate the custom properties before adding the release
+                ArtifactCustomProperty validationCustomProperty = null;
+                Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteRelease, projectId, DataModel.Artifact.ArtifactTypeEnum.Release, 0, projectTemplateId);
+                if (preValidationErrors != null && preValidationErrors.Count > 0)
+                {
+                    throw CreateValidationException(preValidationErrors);
+                }
                 ReleaseManager releaseManager = new ReleaseManager();
                 if (parentReleaseId.HasValue)
                 {
@@ -339,9 +347,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //Custom properties
                 CustomPropertyManager customPropertyManager = new CustomPropertyManager();
                 ArtifactCustomProperty artifactCustomProperty = null;
-                // Custom properties need the new ReleaseId, so they can only be processed after
-                // the insert. If validation fails here, the release row already exists when the
-                // fault is thrown.
+                // Custom properties need the new ReleaseId, so they are saved after the insert;
+                // their values were already checked before it.
                 Dictionary<string, string> fieldErrors = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, remoteRelease.ProjectId.Value, DataModel.Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
                 if (fieldErrors != null && fieldErrors.Count > 0)
                 {

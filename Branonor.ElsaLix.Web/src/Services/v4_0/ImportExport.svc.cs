@@ -492,6 +492,15 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //We cannot just update the data-object directly since we don't know which fields the client passed
                 //Instead we need to retrieve the full bizobj object and then just update the relevant non-null fields
                 ArtifactLink artifactLink = artifactLinkManager.RetrieveById(remoteAssociation.ArtifactLinkId.Value);
+                //Make sure the stored association starts from an artifact of this project that we may modify
+                if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)artifactLink.SourceArtifactTypeId, artifactLink.SourceArtifactId, projectId))
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
+                if (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, artifactLink.SourceArtifactTypeId, (int)Project.PermissionEnum.Modify) == null)
+                {
+                    throw CreateFault(ErrorExceptionTypeEnum.AuthorizationViolation, Resources.Messages.Services_NotAuthorizedAddAssociations);
+                }
                 UpdateFunctions.UpdateAssociationData(artifactLink, remoteAssociation);
 
                 //Now update the artifact link
@@ -555,6 +564,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Association_RetrieveForArtifact");
                 Logger.Flush();
                 throw CreateFault(ErrorExceptionTypeEnum.AuthorizationViolation, Resources.Messages.Services_NotAuthorizedViewAssociations);
+            }
+
+            //Make sure the artifact belongs to the project
+            if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Association_RetrieveForArtifact");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
             }
             #endregion
 

@@ -234,6 +234,16 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 ArtifactLinkManager artifactLinkManager = new ArtifactLinkManager();
                 ArtifactLink remoteAssociationDb = artifactLinkManager.RetrieveById(remoteAssociation.ArtifactLinkId.Value);
 
+                //Make sure the stored association starts from an artifact of this project that we may modify
+                if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)remoteAssociationDb.SourceArtifactTypeId, remoteAssociationDb.SourceArtifactId, projectId))
+                {
+                    throw new WebFaultException<string>(Resources.Messages.Services_ItemNotBelongToProject, HttpStatusCode.Unauthorized);
+                }
+                if (!this.IsAuthorized(projectId, (Artifact.ArtifactTypeEnum)remoteAssociationDb.SourceArtifactTypeId, Project.PermissionEnum.Modify))
+                {
+                    throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyArtifact, HttpStatusCode.Unauthorized);
+                }
+
                 //Copy the data items onto the server object
                 UpdateFunctions.UpdateAssociationData(remoteAssociationDb, remoteAssociation);
 
@@ -292,6 +302,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 				Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Association_RetrieveForArtifact");
                 Logger.Flush();
                 throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+			}
+
+			//Make sure the artifact belongs to the project
+			if (!new ArtifactManager().VerifyArtifactExists(artifactTypeEnum, artifactId, projectId))
+			{
+				Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Association_RetrieveForArtifact");
+				Logger.Flush();
+				throw new WebFaultException<string>(Resources.Messages.Services_ItemNotBelongToProject, HttpStatusCode.Unauthorized);
 			}
 
 			try

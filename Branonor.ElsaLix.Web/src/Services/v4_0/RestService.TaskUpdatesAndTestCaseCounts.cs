@@ -447,6 +447,12 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             try
             {
                 TestCaseManager tcMgr = new TestCaseManager();
+                //Make sure the test case belongs to the specified project
+                DataModel.TestCase testCase = tcMgr.RetrieveByIdWithSteps(projectId, remoteTestCaseParameter.TestCaseId, false);
+                if (testCase.ProjectId != projectId)
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
                 remoteTestCaseParameter.TestCaseParameterId = tcMgr.InsertParameter(remoteTestCaseParameter.TestCaseId, remoteTestCaseParameter.Name, remoteTestCaseParameter.DefaultValue);
                 Logger.LogExitingEvent(CLASS_NAME + "::TestCase_AddParameter");
                 Logger.Flush();

@@ -95,6 +95,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             {
                 parentTestSetFolderId = -parentTestSetFolderId.Value;
             }
+
+            //Validate the custom properties before adding the test set
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
             remoteTestSet.TestSetId = manager.Insert(
                 userId, projectId, parentTestSetFolderId,
                 remoteTestSet.ReleaseId,

@@ -469,6 +469,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             try
             {
                 AttachmentManager attachmentManager = new AttachmentManager();
+                //Make sure the document belongs to this project (throws ArtifactNotExistsException if not)
+                attachmentManager.RetrieveForProjectById2(projectId, documentId);
                 using (FileStream fs = attachmentManager.OpenById(documentId))
                 {
                     byte[] bytes = new BinaryReader(fs).ReadBytes((int)fs.Length);

@@ -99,6 +99,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw new WebFaultException(HttpStatusCode.Unauthorized);
             }
 
+            //Make sure we are authorized as a system administrator
+            if (!IsSystemAdmin())
+            {
+                Logger.LogExitingEvent(CLASS_NAME + "::" + METHOD_NAME);
+                Logger.Flush();
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyDataSyncs, HttpStatusCode.Unauthorized);
+            }
+
             //Get the input parameters
             int dataSyncSystemId = RestUtils.ConvertToInt32(data_sync_system_id, "data_sync_system_id");
 

@@ -193,12 +193,18 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
             //Now pipe to the business layer
             ProjectManager projectManager = new ProjectManager();
-            // The copy path passes only name, description and website. Active, working hours,
-            // working days and non-working hours from the request are not used there.
+            // The copy path passes only name, description and website; active, working hours,
+            // working days and non-working hours from the request are then saved onto the copy.
             if (newExistingProjectId.HasValue)
             {
                 int newProjectId = projectManager.CreateFromExisting(remoteProject.Name, newProjectDescription, newProjectWebsite, newExistingProjectId.Value);
                 remoteProject.ProjectId = newProjectId;
+                Project newProject = projectManager.RetrieveById(newProjectId);
+                newProject.IsActive = remoteProject.Active;
+                newProject.WorkingHours = remoteProject.WorkingHours;
+                newProject.WorkingDays = remoteProject.WorkingDays;
+                newProject.NonWorkingHours = remoteProject.NonWorkingHours;
+                projectManager.Update(newProject);
             }
             else
             {

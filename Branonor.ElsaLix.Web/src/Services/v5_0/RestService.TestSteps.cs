@@ -214,10 +214,10 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
 
                 //Save the changes back to the database
-                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
                 // A stale step raises OptimisticConcurrencyException here, which is logged as a
-                // warning and converted below.
+                // warning and converted below, before any custom property value is saved.
                 testCaseManager.UpdateStep(testStep, userId, null);
+                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
             }
             catch (System.Data.OptimisticConcurrencyException concurrencyException)
             {

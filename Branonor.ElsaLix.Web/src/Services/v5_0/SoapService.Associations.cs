@@ -137,6 +137,16 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 //First we need to retrieve the existing artifact link
                 ArtifactLink artifactLink = artifactLinkManager.RetrieveById((int)remoteAssociation.ArtifactLinkId);
 
+                //Make sure the stored association starts from an artifact of this project whose associations we may update
+                if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)artifactLink.SourceArtifactTypeId, artifactLink.SourceArtifactId, projectId))
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
+                if (ProjectRolePermissions.FindByProjectRoleIdArtifactTypeIdPermissionId(ProjectRoleId, artifactLink.SourceArtifactTypeId, (int)Project.PermissionEnum.Create) == null)
+                {
+                    throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedAddAssociations);
+                }
+
                 //Now update the changed properties
                 UpdateFunctions.UpdateAssociationData(artifactLink, remoteAssociation);
 

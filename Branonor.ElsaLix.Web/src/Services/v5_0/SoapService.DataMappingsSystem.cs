@@ -36,6 +36,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
 
+            //Make sure we are authorized as a system administrator
+            if (!this.IsSystemAdmin)
+            {
+                Logger.LogExitingEvent(CLASS_NAME + METHOD_NAME);
+                Logger.Flush();
+                throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedModifyDataSyncs);
+            }
+
             //Add in any new mappings as necessary
             DataMappingManager dataMappingManager = new DataMappingManager();
             List<DataSyncUserMapping> dataSyncUserMappings = dataMappingManager.RetrieveDataSyncUserMappingsForSystem(dataSyncSystemId);

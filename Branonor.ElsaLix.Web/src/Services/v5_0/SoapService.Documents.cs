@@ -302,6 +302,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 			try
 			{
 				AttachmentManager attachmentManager = new AttachmentManager();
+				//Make sure the document belongs to this project (throws ArtifactNotExistsException if not)
+				attachmentManager.RetrieveForProjectById2(projectId, attachmentId);
 				using (System.IO.FileStream fs = attachmentManager.OpenById(attachmentId))
 				{
 					byte[] bytes = new System.IO.BinaryReader(fs).ReadBytes((int)fs.Length);

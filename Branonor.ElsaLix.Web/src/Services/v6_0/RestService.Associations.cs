@@ -71,6 +71,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyArtifact, HttpStatusCode.Unauthorized);
             }
 
+            //Make sure the source artifact belongs to the project
+            if (!new ArtifactManager().VerifyArtifactExists(artifactType, remoteAssociation.SourceArtifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Association_Create");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+            }
+
             //Now we need to insert the artifact
             try
             {
@@ -178,6 +186,17 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 				ArtifactLinkManager artifactLinkManager = new ArtifactLinkManager();
 				ArtifactLink associationDataSet = artifactLinkManager.RetrieveById(remoteAssociation.ArtifactLinkId.Value);
 
+				//Make sure its source artifact belongs to the project and that we can modify it
+				Artifact.ArtifactTypeEnum sourceArtifactType = (Artifact.ArtifactTypeEnum)associationDataSet.SourceArtifactTypeId;
+				if (!new ArtifactManager().VerifyArtifactExists(sourceArtifactType, associationDataSet.SourceArtifactId, projectId))
+				{
+					throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+				}
+				if (!this.IsAuthorized(projectId, sourceArtifactType, Project.PermissionEnum.Modify))
+				{
+					throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyArtifact, HttpStatusCode.Unauthorized);
+				}
+
 				//Now update it by mapping the remote object onto it
 				UpdateFunctions.UpdateAssociationData(associationDataSet, remoteAssociation);
 
@@ -246,6 +265,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Association_RetrieveForArtifact1");
                 Logger.Flush();
                 throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+            }
+
+            //Make sure the artifact belongs to the project
+            if (!new ArtifactManager().VerifyArtifactExists(artifactType, artifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Association_RetrieveForArtifact1");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
             }
 
             try
@@ -335,6 +362,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Association_RetrieveForArtifact2");
                 Logger.Flush();
                 throw new System.ServiceModel.Web.WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+            }
+
+            //Make sure the artifact belongs to the project
+            if (!new ArtifactManager().VerifyArtifactExists(artifactType, artifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.RestService::Association_RetrieveForArtifact2");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
             }
 
             //Now we need to create a filter for the project

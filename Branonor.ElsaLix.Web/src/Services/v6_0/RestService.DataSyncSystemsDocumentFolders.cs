@@ -538,6 +538,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Convert the string parameters to the correct data types
             int id = RestUtils.ConvertToInt32(project_id, "project_id");
 
+            //Make sure the user can view the documents of the project
+            if (!IsAuthorized(id, Artifact.ArtifactTypeEnum.Document, Project.PermissionEnum.View))
+            {
+                Logger.LogExitingEvent(this.baseLogFile + METHOD_NAME);
+                Logger.Flush();
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+            }
+
             //Now we need to get the data from the database and convert to data objects
             try
             {
@@ -595,6 +603,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
             int? folderId = RestUtils.ConvertToInt32Nullable(parent_folder_id, "parent_folder_id");
 
+            //Make sure the user can view the documents of the project
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Document, Project.PermissionEnum.View))
+            {
+                Logger.LogExitingEvent(this.baseLogFile + METHOD_NAME);
+                Logger.Flush();
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+            }
+
             //Now we need to get the data from the database and convert to data objects
             try
             {
@@ -651,10 +667,22 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
             int folderId = RestUtils.ConvertToInt32(folder_id, "folder_id");
 
+            //Make sure the user can view the documents of the project
+            if (!IsAuthorized(projectId, Artifact.ArtifactTypeEnum.Document, Project.PermissionEnum.View))
+            {
+                Logger.LogExitingEvent(this.baseLogFile + METHOD_NAME);
+                Logger.Flush();
+                throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedViewArtifact, HttpStatusCode.Unauthorized);
+            }
+
             try
             {
                 AttachmentManager attachmentManager = new AttachmentManager();
                 ProjectAttachmentFolder folder = attachmentManager.RetrieveFolderById(folderId);
+                if (folder.ProjectId != projectId)
+                {
+                    throw new WebFaultException<string>(Resources.Messages.Services_ItemNotBelongToProject, HttpStatusCode.BadRequest);
+                }
                 RemoteDocumentFolder remoteFolder = new RemoteDocumentFolder();
                 PopulationFunctions.PopulateDocumentFolder(remoteFolder, folder);
 

@@ -82,6 +82,10 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             try
             {
                 AttachmentManager attachmentManager = new AttachmentManager();
+
+                //Make sure the document belongs to the project
+                attachmentManager.RetrieveForProjectById2(projectId, documentId);
+
                 byte[] attachmentData;
                 using (FileStream attachmentContents = attachmentManager.OpenById(documentId))
                 {

@@ -491,6 +491,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Create the new parameter record
                 TestCaseManager testCaseManager = new TestCaseManager();
+
+                //Make sure the test case belongs to the project
+                TestCase testCase = testCaseManager.RetrieveById(null, remoteTestCaseParameter.TestCaseId, false);
+                if (testCase.ProjectId != projectId)
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
+
                 remoteTestCaseParameter.TestCaseParameterId = testCaseManager.InsertParameter(
                     remoteTestCaseParameter.TestCaseId,
                     remoteTestCaseParameter.Name,

@@ -246,6 +246,13 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             TestSetManager testSetManager = new TestSetManager();
             try
             {
+                //First make sure the test set exists, and it belongs to project
+                TestSetView testSet = testSetManager.RetrieveById(projectId, testSetId, false);
+                if (testSet.ProjectId != projectId)
+                {
+                    throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+                }
+
                 //Get the list of mappings
                 List<TestSetTestCaseView> mappings = testSetManager.RetrieveTestCases(testSetId, false);
 

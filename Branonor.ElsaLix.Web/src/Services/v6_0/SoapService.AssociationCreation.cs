@@ -59,6 +59,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedAddAssociations);
             }
 
+            //Make sure the source artifact is in this project
+            if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)remoteAssociation.SourceArtifactTypeId, remoteAssociation.SourceArtifactId, projectId))
+            {
+                Common.Logger.LogExitingEvent(METHOD_NAME);
+                Common.Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+            }
+
             try
             {
                 //Actually make the association - make sure we don't exceed the sizes of the comment field

@@ -69,6 +69,16 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 ArtifactLinkManager artifactLinkManager = new ArtifactLinkManager();
                 ArtifactLink artifactLink = artifactLinkManager.RetrieveById(remoteAssociation.ArtifactLinkId.Value);
 
+                //Make sure the stored association starts in this project, and that we can edit its source artifact type
+                if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)artifactLink.SourceArtifactTypeId, artifactLink.SourceArtifactId, projectId))
+                {
+                    throw CreateFault("ItemNotBelongToProject", Messages.Services_ItemNotBelongToProject);
+                }
+                if (!IsAuthorized(credentials, projectId, (Artifact.ArtifactTypeEnum)artifactLink.SourceArtifactTypeId, Project.PermissionEnum.Modify))
+                {
+                    throw CreateFault("AuthorizationViolation", Messages.Services_NotAuthorizedAddAssociations);
+                }
+
                 //Update the artifact
                 UpdateFunctions.UpdateAssociationData(artifactLink, remoteAssociation);
 
@@ -128,6 +138,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::Association_RetrieveForArtifact");
                 Logger.Flush();
                 throw CreateFault("AuthorizationViolation", Messages.Services_NotAuthorizedViewAssociations);
+            }
+
+            //Make sure the artifact is in this project
+            if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)artifactTypeId, artifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::Association_RetrieveForArtifact");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Messages.Services_ItemNotBelongToProject);
             }
 
             try

@@ -182,6 +182,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 //Return the appropriate fault to the client
                 throw CreateFault("SessionNotAuthenticated", Resources.Messages.Services_SessionNotAuthenticated);
             }
+            if (!credentials.IsSystemAdmin)
+            {
+                Branonor.ElsaLix.Common.Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v6_0.SoapService::DataMapping_AddUserMappings");
+                Branonor.ElsaLix.Common.Logger.Flush();
+
+                //Return the appropriate fault to the client
+                throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedModifyDataSyncs);
+            }
 
             DataMappingManager dataMappingManager = new DataMappingManager();
             List<DataSyncUserMapping> dataSyncUserMappings = dataMappingManager.RetrieveDataSyncUserMappingsForSystem(dataSyncSystemId);
