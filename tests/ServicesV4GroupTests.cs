@@ -116,6 +116,18 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void Projects_ACopyIsSavedWithTheGivenActiveFlag()
+        {
+            FreshThread.Run(() =>
+            {
+                V4.IImportExport client = Connected();
+                D4.RemoteProject project = client.Project_Create(new D4.RemoteProject { Name = "V4 copy " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = false }, this.projectId);
+                Assert.IsFalse(new ProjectManager().RetrieveById(project.ProjectId.Value).IsActive);
+                client.Project_Delete(project.ProjectId.Value);
+            });
+        }
+
+        [Test]
         public void Requirements()
         {
             FreshThread.Run(() =>

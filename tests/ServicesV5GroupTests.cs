@@ -265,6 +265,19 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void TestSets_AValueOfAnUndefinedCustomPropertyLeavesNoneMade()
+        {
+            FreshThread.Run(() =>
+            {
+                V5.ISoapService client = Connected();
+                string name = "Refused " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                List<D5.RemoteArtifactCustomProperty> values = new List<D5.RemoteArtifactCustomProperty> { new D5.RemoteArtifactCustomProperty { PropertyNumber = 99, StringValue = "Noted" } };
+                Assert.Catch<FaultException>(() => client.TestSet_Create(new D5.RemoteTestSet { Name = name, TestSetStatusId = 1, TestRunTypeId = 1, CustomProperties = values }));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
+            });
+        }
+
+        [Test]
         public void AutomationEngines_AnInactiveOneIsAnsweredAsCreated()
         {
             FreshThread.Run(() =>

@@ -342,6 +342,22 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void ReleasesAndTestSets_AValueOfAnUndefinedCustomPropertyLeavesNoneMade()
+        {
+            FreshThread.Run(() =>
+            {
+                string name = "Refused " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                List<D5.RemoteArtifactCustomProperty> values = new List<D5.RemoteArtifactCustomProperty> { new D5.RemoteArtifactCustomProperty { PropertyNumber = 99, StringValue = "Noted" } };
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("Release_Create1", Body("remoteRelease", Json(new D5.RemoteRelease { Name = name, VersionNumber = name, ReleaseStatusId = 1, ReleaseTypeId = 1,
+                    StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddDays(30), CustomProperties = values })), out response));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_RELEASE WHERE NAME = @Name", new { Name = name }));
+                Assert.AreNotEqual(HttpStatusCode.OK, Call("TestSet_Create", Body("remoteTestSet", Json(new D5.RemoteTestSet { Name = name, TestSetStatusId = 1, TestRunTypeId = 1, CustomProperties = values })), out response));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
+            });
+        }
+
+        [Test]
         public void TestRunsFromATestSet_SavedWithTheirStepResults()
         {
             FreshThread.Run(() => new ManualTestRunCycle(this.projectId).Run(

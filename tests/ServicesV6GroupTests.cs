@@ -141,6 +141,21 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void ProjectsUsersAndRoles_ACopyIsSavedWithTheGivenWorkingTime()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                D6.RemoteProject project = client.Project_Create(credentials, new D6.RemoteProject { Name = "V6 copy " + Guid.NewGuid().ToString("N").Substring(0, 6), Active = false,
+                    WorkingHours = 6, WorkingDays = 4, NonWorkingHours = 2 }, this.projectId);
+                Project stored = new ProjectManager().RetrieveById(project.ProjectId.Value);
+                Assert.AreEqual(new object[] { false, 6, 4, 2 }, new object[] { stored.IsActive, stored.WorkingHours, stored.WorkingDays, stored.NonWorkingHours });
+                client.Project_Delete(credentials, project.ProjectId.Value);
+            });
+        }
+
+        [Test]
         public void ProjectsUsersAndRoles_TheMembershipNamesTheUsersAndTheirRoles()
         {
             FreshThread.Run(() =>
@@ -243,6 +258,33 @@ namespace Branonor.ElsaLix.Tests
                 client.Release_Update(credentials, release);
                 Assert.AreEqual("Spring (late)", client.Release_RetrieveById(credentials, this.projectId, parent.ReleaseId.Value).Name);
                 client.Release_Delete(credentials, this.projectId, children[1].ReleaseId);
+            });
+        }
+
+        [Test]
+        public void ReleasesAndTestSets_AValueThatFailsItsCustomPropertyLeavesNoneMade()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
+                Func<Artifact.ArtifactTypeEnum, List<D6.RemoteArtifactCustomProperty>> tooLong = artifactType =>
+                {
+                    int number = NewTextProperty(artifactType);
+                    CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType).Single(p => p.PropertyNumber == number);
+                    customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+                    return new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Much too long" } };
+                };
+
+                string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Assert.Throws<FaultException<ValidationFaultMessage>>(() => client.Release_Create(credentials, new D6.RemoteRelease { ProjectId = this.projectId, Name = name, VersionNumber = "9." + name.Substring(15),
+                    ReleaseStatusId = 1, ReleaseTypeId = 1, StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddDays(30), ResourceCount = 1, CustomProperties = tooLong(Artifact.ArtifactTypeEnum.Release) }, null));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_RELEASE WHERE NAME = @Name", new { Name = name }));
+                Assert.Throws<FaultException<ValidationFaultMessage>>(() => client.TestSet_Create(credentials, new D6.RemoteTestSet { ProjectId = this.projectId, Name = name, TestSetStatusId = 1,
+                    TestRunTypeId = 1, CustomProperties = tooLong(Artifact.ArtifactTypeEnum.TestSet) }));
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
             });
         }
 
@@ -378,6 +420,31 @@ namespace Branonor.ElsaLix.Tests
                 testStep.Description = "Zoom in";
                 client.TestCase_UpdateStep(credentials, testStep);
                 Assert.AreEqual("Zoom in", testCaseManager.RetrieveStepsForTestCase(testCaseId).Single().Description);
+            });
+        }
+
+        [Test]
+        public void TestCases_UpdateStepFromAStaleReadSavesNothing()
+        {
+            FreshThread.Run(() =>
+            {
+                D6.RemoteCredentials credentials;
+                V6.ISoapService client = Connected(out credentials);
+                int number = NewTextProperty(Artifact.ArtifactTypeEnum.TestStep);
+                TestCaseManager testCaseManager = new TestCaseManager();
+                int testCaseId = testCaseManager.Insert(1, this.projectId, 1, null, "Sorts", null, null, TestCase.TestCaseStatusEnum.Active, null, null, null, null, null);
+                int testStepId = testCaseManager.InsertStep(1, testCaseId, null, "Sort", null, null);
+                D6.RemoteTestStep testStep = client.TestCase_RetrieveStepById(credentials, this.projectId, testStepId);
+                testStep.Description = "Sort by name";
+                client.TestCase_UpdateStep(credentials, testStep);
+
+                //A second update from the same read fails, and saves its custom property value no more than its description
+                testStep.Description = "Sort by date";
+                testStep.CustomProperties = new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Stale" } };
+                Assert.AreEqual("OptimisticConcurrencyException", FaultType(() => client.TestCase_UpdateStep(credentials, testStep)));
+                D6.RemoteTestStep readBack = client.TestCase_RetrieveStepById(credentials, this.projectId, testStepId);
+                Assert.AreEqual("Sort by name", readBack.Description);
+                Assert.IsFalse((readBack.CustomProperties ?? new List<D6.RemoteArtifactCustomProperty>()).Any(p => p.StringValue == "Stale"));
             });
         }
 
@@ -657,6 +724,36 @@ namespace Branonor.ElsaLix.Tests
                 string version = RestOk("Document_AddFileVersion", "{" + project + ",\"document_id\":\"" + documentId + "\",\"make_current\":\"true\"," +
                     "\"remoteDocumentVersion\":{\"AttachmentId\":" + documentId + ",\"FilenameOrUrl\":\"notes2.txt\",\"VersionNumber\":\"2.0\",\"BinaryData\":[104,105,33]}}");
                 StringAssert.IsMatch("\"AttachmentVersionId\":[0-9]+", version);
+            });
+        }
+
+        [Test]
+        public void Rest_Projects_ACopyIsSavedWithTheGivenWorkingTime()
+        {
+            FreshThread.Run(() =>
+            {
+                string copy = RestOk("Project_Create", "{\"existing_project_id\":\"" + this.projectId + "\",\"remoteProject\":{\"Name\":\"V6 rest copy " + Guid.NewGuid().ToString("N").Substring(0, 6) + "\"," +
+                    "\"Active\":false,\"WorkingHours\":6,\"WorkingDays\":4,\"NonWorkingHours\":2}}");
+                Project stored = new ProjectManager().RetrieveById(Int32.Parse(System.Text.RegularExpressions.Regex.Match(copy, "\"ProjectId\":([0-9]+)").Groups[1].Value));
+                Assert.AreEqual(new object[] { false, 6, 4, 2 }, new object[] { stored.IsActive, stored.WorkingHours, stored.WorkingDays, stored.NonWorkingHours });
+            });
+        }
+
+        [Test]
+        public void Rest_TestSets_AValueThatFailsItsCustomPropertyLeavesNoTestSet()
+        {
+            FreshThread.Run(() =>
+            {
+                int number = NewTextProperty(Artifact.ArtifactTypeEnum.TestSet);
+                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+                CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId, Artifact.ArtifactTypeEnum.TestSet).Single(p => p.PropertyNumber == number);
+                customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+
+                string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                string response;
+                Assert.AreNotEqual(HttpStatusCode.OK, Rest("TestSet_Create", "{\"project_id\":\"" + this.projectId + "\",\"remoteTestSet\":{\"Name\":\"" + name + "\",\"TestSetStatusId\":1,\"TestRunTypeId\":1," +
+                    "\"CustomProperties\":[{\"PropertyNumber\":" + number + ",\"StringValue\":\"Much too long\"}]}}", out response), response);
+                Assert.AreEqual(0, ManagerBase.Scalar<long>("SELECT COUNT(*) FROM TST_TEST_SET WHERE NAME = @Name", new { Name = name }));
             });
         }
     }

@@ -75,6 +75,9 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 //We need to copy the existing project as a template
                 int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false);
                 remoteProject.ProjectId = projectId;
+                Project newProject = projectManager.RetrieveById(projectId);
+                newProject.IsActive = remoteProject.Active;
+                projectManager.Update(newProject);
             }
             else
             {

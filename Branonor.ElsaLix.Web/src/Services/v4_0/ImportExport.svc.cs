@@ -379,6 +379,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
                 throw CreateFault(ErrorExceptionTypeEnum.AuthorizationViolation, Resources.Messages.Services_NotAuthorizedAddAssociations);
             }
 
+            //Make sure the source artifact belongs to the project
+            if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)remoteAssociation.SourceArtifactTypeId, remoteAssociation.SourceArtifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.ImportExport::Association_Create");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+            }
+
             #endregion
 
             #region Data Processing

@@ -122,6 +122,14 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
 				throw new WebFaultException<string>(Resources.Messages.Services_NotAuthorizedModifyArtifact, HttpStatusCode.Unauthorized);
 			}
 
+			//Make sure the source artifact belongs to the project
+			if (!new ArtifactManager().VerifyArtifactExists(artifactTypeEnum, remoteAssociation.SourceArtifactId, projectId))
+			{
+				Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v4_0.RestService::Association_Create");
+				Logger.Flush();
+				throw new WebFaultException<string>(Resources.Messages.Services_ItemNotBelongToProject, HttpStatusCode.Unauthorized);
+			}
+
 			try
 			{
 				//Default the creator to the authenticated user

@@ -83,6 +83,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     creatorId = remoteRelease.CreatorId.Value;
                 }
 
+                //Check the custom property values before the release is inserted
+                ArtifactCustomProperty checkedCustomProperty = null;
+                Dictionary<string, string> preInsertFailures = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteRelease, projectId, Artifact.ArtifactTypeEnum.Release, 0, projectTemplateId);
+                if (preInsertFailures != null && preInsertFailures.Count > 0)
+                {
+                    throw CreateValidationException(preInsertFailures);
+                }
+
                 ReleaseManager releaseManager = new ReleaseManager();
 
                 //If we have a parent release then we're creating an incremental (child) iteration

@@ -109,6 +109,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Set the project id to make sure we use the id from the URL
             remoteTestSet.ProjectId = projectId;
 
+            //Check the custom property values before the test set is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, 0, projectTemplateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             //Next convert the incoming remoteTestSet to the internal business object
             TestSetManager testSetsManager = new TestSetManager();
             // Insert returns the new key, written back into the same object so the caller gets it
@@ -139,9 +147,8 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             //Handle the custom properties
             CustomPropertyManager cpManager = new CustomPropertyManager();
             ArtifactCustomProperty artifactCustomProperty = null;
-            // Custom properties are validated only after Insert has already stored the test set. A
-            // validation failure therefore returns an error while the new row stays in place
-            // without its custom property values.
+            // Custom properties need the new TestSetId, so they are saved after the insert; their
+            // values were already checked before it.
             Dictionary<string, string> validationMessages = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestSet, remoteTestSet.ProjectId.Value, Artifact.ArtifactTypeEnum.TestSet, remoteTestSet.TestSetId.Value, projectTemplateId);
             if (validationMessages != null && validationMessages.Count > 0)
             {

@@ -52,6 +52,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                 throw CreateFault("AuthorizationViolation", Resources.Messages.Services_NotAuthorizedAddAssociations);
             }
 
+            //Make sure the source artifact is in this project
+            if (!new ArtifactManager().VerifyArtifactExists((Artifact.ArtifactTypeEnum)remoteAssociation.SourceArtifactTypeId, remoteAssociation.SourceArtifactId, projectId))
+            {
+                Logger.LogExitingEvent("Branonor.ElsaLix.Web.Services.v5_0.SoapService::Association_Create");
+                Logger.Flush();
+                throw CreateFault("ItemNotBelongToProject", Resources.Messages.Services_ItemNotBelongToProject);
+            }
+
             try
             {
                 //First we need to work out the creating user and creation date

@@ -682,6 +682,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
             // assignment.
             remoteTestSet.ProjectId = projectId;
 
+            //Check the custom property values before the test set is inserted
+            ArtifactCustomProperty checkedCustomProperty = null;
+            Dictionary<string, string> preInsertMessages = UpdateFunctions.UpdateCustomPropertyData(ref checkedCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, 0, templateId);
+            if (preInsertMessages != null && preInsertMessages.Count > 0)
+            {
+                throw CreateValidationException(preInsertMessages);
+            }
+
             TestSetManager testSetManager = new TestSetManager();
             remoteTestSet.TestSetId = testSetManager.Insert(
                 userId,

@@ -391,8 +391,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 website = remoteProject.Website;
             }
             // Zero or negative working hours and days fall back to 8 hours and 5 days. These
-            // defaults are written back into the returned object, so the caller sees them, but
-            // they reach the database only on the insert path.
+            // defaults are written back into the returned object, so the caller sees them, and
+            // they reach the database on both the insert and the copy paths.
             if (remoteProject.WorkingHours < 1)
             {
                 remoteProject.WorkingHours = 8;
@@ -405,12 +405,18 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Insert the project, and populate the id field
             ProjectManager projectManager = new ProjectManager();
             // When an existing project id is given, only the name, description and website are
-            // taken from the request. Group, template, active flag and working time settings are
-            // not passed to the copy.
+            // passed to the copy; the active flag and working time settings from the request are
+            // then saved onto it. Group and template are not taken from the request.
             if (existingProjectId.HasValue)
             {
                 int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false);
                 remoteProject.ProjectId = projectId;
+                Project newProject = projectManager.RetrieveById(projectId);
+                newProject.IsActive = remoteProject.Active;
+                newProject.WorkingHours = remoteProject.WorkingHours;
+                newProject.WorkingDays = remoteProject.WorkingDays;
+                newProject.NonWorkingHours = remoteProject.NonWorkingHours;
+                projectManager.Update(newProject);
             }
             else
             {

@@ -464,6 +464,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             }
             remoteTestSet.ProjectId = projectId;
 
+            //Validate the custom properties before adding the test set
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
+
             TestSetManager testSetManager = new TestSetManager();
             //Update with the proper values before sending onto the business layer to create
 

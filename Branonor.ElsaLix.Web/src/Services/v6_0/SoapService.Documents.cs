@@ -321,6 +321,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             {
                 //Get the file from the attachment manager
                 AttachmentManager attachmentManager = new AttachmentManager();
+                //Make sure the document belongs to this project (throws ArtifactNotExistsException if not)
+                attachmentManager.RetrieveForProjectById2(projectId, attachmentId);
                 byte[] fileBytes;
                 using (FileStream fileContents = attachmentManager.OpenById(attachmentId))
                 {

@@ -275,6 +275,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     releaseOwnerId = remoteRelease.CreatorId.Value;
                 }
 
+                //Validate the custom properties before adding the release
+                ArtifactCustomProperty validationCustomProperty = null;
+                Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteRelease, projectId, Artifact.ArtifactTypeEnum.Release, 0, projectTemplateId);
+                if (preValidationErrors != null && preValidationErrors.Count > 0)
+                {
+                    throw CreateValidationException(preValidationErrors);
+                }
+
                 ReleaseManager releaseManager = new ReleaseManager();
                 // With no parent, the release is inserted with a null indent level and left to the
                 // business layer's default placement.
@@ -330,8 +338,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                 // reference for the new release id, so this step has to come after the insert.
                 ArtifactCustomProperty artifactCustomProperty = null;
                 Dictionary<string, string> errorsList = UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteRelease, remoteRelease.ProjectId, Artifact.ArtifactTypeEnum.Release, remoteRelease.ReleaseId.Value, projectTemplateId);
-                // When validation fails, the release row has already been inserted. Only the
-                // custom property values are left unsaved.
+                // The values were checked before the insert, so no release is left behind by a
+                // validation error.
                 if (errorsList != null && errorsList.Count > 0)
                 {
                     throw CreateValidationException(errorsList);

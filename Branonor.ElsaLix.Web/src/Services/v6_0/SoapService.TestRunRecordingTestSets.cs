@@ -605,6 +605,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Make sure the project matches
             remoteTestSet.ProjectId = projectId;
 
+            //Validate the custom properties before adding the test set
+            ArtifactCustomProperty validationCustomProperty = null;
+            Dictionary<string, string> preValidationErrors = UpdateFunctions.UpdateCustomPropertyData(ref validationCustomProperty, remoteTestSet, projectId, Artifact.ArtifactTypeEnum.TestSet, 0, projectTemplateId);
+            if (preValidationErrors != null && preValidationErrors.Count > 0)
+            {
+                throw CreateValidationException(preValidationErrors);
+            }
+
             //Now convert to the local data object and insert using the manager
             TestSetManager testSetManager = new TestSetManager();
             //Since test sets can have optional 'owner' fields, which despite their name may be null,

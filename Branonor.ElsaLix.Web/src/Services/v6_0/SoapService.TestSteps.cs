@@ -534,13 +534,11 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                 //Now update any custom properties
                 DataObjects.UpdateFunctions.UpdateCustomPropertyData(ref artifactCustomProperty, remoteTestStep, testStep.TestCase.ProjectId, DataModel.Artifact.ArtifactTypeEnum.TestStep, remoteTestStep.TestStepId.Value, templateId);
-                // Custom properties are saved first. If UpdateStep then fails, the custom field
-                // changes stay saved.
-                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
 
-                //Now update the data items. This needs to go last because the test step position is used by the Data Sync feature
-                //to see if the artifact has been updated
+                //Now update the data items. A stale step raises OptimisticConcurrencyException here, before any
+                //custom property value is saved
                 testCaseManager.UpdateStep(testStep, userId);
+                customPropertyManager.ArtifactCustomProperty_Save(artifactCustomProperty, userId);
             }
             catch (System.Data.OptimisticConcurrencyException exception)
             {

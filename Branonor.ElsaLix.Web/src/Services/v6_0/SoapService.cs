@@ -637,9 +637,9 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                     //Perform the insertion.
                     ProjectManager projectManager = new ProjectManager();
                     // When cloning, only the name, description and website from the request reach
-                    // the manager. Group, template, active flag and working hours or days are not
-                    // passed on this path, even though the returned object still carries the
-                    // submitted or defaulted values.
+                    // the manager; the active flag, working hours, working days and non-working
+                    // hours are then saved onto the copy. Group and template are not passed on
+                    // this path, even though the returned object still carries the submitted values.
                     if (existingProjectId.HasValue)
                     {
                         // The literal flags are passed positionally. Their meaning comes from the
@@ -653,6 +653,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                             true,
                             false);
                         remoteProject.ProjectId = projectId;
+                        Project newProject = projectManager.RetrieveById(projectId);
+                        newProject.IsActive = remoteProject.Active;
+                        newProject.WorkingHours = remoteProject.WorkingHours;
+                        newProject.WorkingDays = remoteProject.WorkingDays;
+                        newProject.NonWorkingHours = remoteProject.NonWorkingHours;
+                        projectManager.Update(newProject);
                     }
                     else
                     {
