@@ -196,8 +196,13 @@ namespace Branonor.ElsaLix.Business
         /// <param name="existingProjectId">The project to copy</param>
         /// <param name="copyMembership">Should the members of the existing project be members of the new one</param>
         /// <param name="createNewTemplate">Should the new project get its own copy of the template</param>
+        /// <param name="active">Is the new project active</param>
+        /// <param name="workingHours">The working hours per day (null for those of the existing project)</param>
+        /// <param name="workingDays">The working days per week (null for those of the existing project)</param>
+        /// <param name="nonWorkingHours">The non-working hours (null for those of the existing project)</param>
         /// <returns>The id of the new project</returns>
-        public int CreateFromExisting(string name, string description, string website, int existingProjectId, bool copyMembership = true, bool createNewTemplate = false)
+        public int CreateFromExisting(string name, string description, string website, int existingProjectId, bool copyMembership = true, bool createNewTemplate = false,
+            bool active = true, int? workingHours = null, int? workingDays = null, int? nonWorkingHours = null)
         {
             const string METHOD_NAME = "CreateFromExisting";
             Logger.LogEnteringEvent(CLASS_NAME + METHOD_NAME);
@@ -217,11 +222,11 @@ namespace Branonor.ElsaLix.Business
             project.ProjectTemplateId = projectTemplateId;
             project.Description = String.IsNullOrEmpty(description) ? null : description;
             project.Website = String.IsNullOrEmpty(website) ? null : website;
-            project.IsActive = true;
+            project.IsActive = active;
             project.CreationDate = DateTime.UtcNow;
-            project.WorkingHours = existing.WorkingHours;
-            project.WorkingDays = existing.WorkingDays;
-            project.NonWorkingHours = existing.NonWorkingHours;
+            project.WorkingHours = workingHours ?? existing.WorkingHours;
+            project.WorkingDays = workingDays ?? existing.WorkingDays;
+            project.NonWorkingHours = nonWorkingHours ?? existing.NonWorkingHours;
             project.StartDate = existing.StartDate;
             project.EndDate = existing.EndDate;
             Insert(project, "TST_PROJECT", "PROJECT_ID");

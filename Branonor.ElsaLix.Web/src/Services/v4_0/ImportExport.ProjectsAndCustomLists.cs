@@ -73,11 +73,8 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             if (existingProjectId.HasValue)
             {
                 //We need to copy the existing project as a template
-                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false);
+                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false, remoteProject.Active);
                 remoteProject.ProjectId = projectId;
-                Project newProject = projectManager.RetrieveById(projectId);
-                newProject.IsActive = remoteProject.Active;
-                projectManager.Update(newProject);
             }
             else
             {

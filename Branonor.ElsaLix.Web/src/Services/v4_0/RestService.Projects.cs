@@ -93,13 +93,10 @@ namespace Branonor.ElsaLix.Web.Services.v4_0
             //See if we are cloning an existing project (with sample data)
             if (existingProjectId.HasValue)
             {
-                // Cloning uses the source project's settings, then saves remoteProject.Active onto the
-                // copy; the last two flags are passed as true and false.
-                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false);
+                // Cloning uses the source project's settings except remoteProject.Active; the two flags
+                // before it are passed as true and false.
+                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false, remoteProject.Active);
                 remoteProject.ProjectId = projectId;
-                Project newProject = projectManager.RetrieveById(projectId);
-                newProject.IsActive = remoteProject.Active;
-                projectManager.Update(newProject);
             }
             else
             {

@@ -193,18 +193,13 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
 
             //Now pipe to the business layer
             ProjectManager projectManager = new ProjectManager();
-            // The copy path passes only name, description and website; active, working hours,
-            // working days and non-working hours from the request are then saved onto the copy.
+            // The copy path passes the name, description, website, active flag, working hours,
+            // working days and non-working hours from the request.
             if (newExistingProjectId.HasValue)
             {
-                int newProjectId = projectManager.CreateFromExisting(remoteProject.Name, newProjectDescription, newProjectWebsite, newExistingProjectId.Value);
+                int newProjectId = projectManager.CreateFromExisting(remoteProject.Name, newProjectDescription, newProjectWebsite, newExistingProjectId.Value, true, false, remoteProject.Active,
+                    remoteProject.WorkingHours, remoteProject.WorkingDays, remoteProject.NonWorkingHours);
                 remoteProject.ProjectId = newProjectId;
-                Project newProject = projectManager.RetrieveById(newProjectId);
-                newProject.IsActive = remoteProject.Active;
-                newProject.WorkingHours = remoteProject.WorkingHours;
-                newProject.WorkingDays = remoteProject.WorkingDays;
-                newProject.NonWorkingHours = remoteProject.NonWorkingHours;
-                projectManager.Update(newProject);
             }
             else
             {

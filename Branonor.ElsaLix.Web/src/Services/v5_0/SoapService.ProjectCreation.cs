@@ -75,16 +75,14 @@ namespace Branonor.ElsaLix.Web.Services.v5_0
                     website,
                     existingProjectId.Value,
                     true,
-                    false);
+                    false,
+                    remoteProject.Active,
+                    remoteProject.WorkingHours,
+                    remoteProject.WorkingDays,
+                    remoteProject.NonWorkingHours);
 
                 //Need to now update the new project with any additional fields
                 remoteProject.ProjectId = newProjectId;
-                Project newProject = project.RetrieveById(newProjectId);
-                newProject.IsActive = remoteProject.Active;
-                newProject.WorkingHours = remoteProject.WorkingHours;
-                newProject.WorkingDays = remoteProject.WorkingDays;
-                newProject.NonWorkingHours = remoteProject.NonWorkingHours;
-                project.Update(newProject);
 
             }
             else

@@ -404,19 +404,14 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
             //Insert the project, and populate the id field
             ProjectManager projectManager = new ProjectManager();
-            // When an existing project id is given, only the name, description and website are
-            // passed to the copy; the active flag and working time settings from the request are
-            // then saved onto it. Group and template are not taken from the request.
+            // When an existing project id is given, the name, description, website, active flag and
+            // working time settings are passed to the copy. Group and template are not taken from
+            // the request.
             if (existingProjectId.HasValue)
             {
-                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false);
+                int projectId = projectManager.CreateFromExisting(remoteProject.Name, description, website, existingProjectId.Value, true, false, remoteProject.Active,
+                    remoteProject.WorkingHours, remoteProject.WorkingDays, remoteProject.NonWorkingHours);
                 remoteProject.ProjectId = projectId;
-                Project newProject = projectManager.RetrieveById(projectId);
-                newProject.IsActive = remoteProject.Active;
-                newProject.WorkingHours = remoteProject.WorkingHours;
-                newProject.WorkingDays = remoteProject.WorkingDays;
-                newProject.NonWorkingHours = remoteProject.NonWorkingHours;
-                projectManager.Update(newProject);
             }
             else
             {

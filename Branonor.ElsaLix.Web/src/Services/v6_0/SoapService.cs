@@ -636,10 +636,10 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
 
                     //Perform the insertion.
                     ProjectManager projectManager = new ProjectManager();
-                    // When cloning, only the name, description and website from the request reach
-                    // the manager; the active flag, working hours, working days and non-working
-                    // hours are then saved onto the copy. Group and template are not passed on
-                    // this path, even though the returned object still carries the submitted values.
+                    // When cloning, the name, description, website, active flag, working hours,
+                    // working days and non-working hours from the request reach the manager. Group
+                    // and template are not passed on this path, even though the returned object
+                    // still carries the submitted values.
                     if (existingProjectId.HasValue)
                     {
                         // The literal flags are passed positionally. Their meaning comes from the
@@ -651,14 +651,12 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
                             homePageUrl,
                             existingProjectId.Value,
                             true,
-                            false);
+                            false,
+                            remoteProject.Active,
+                            remoteProject.WorkingHours,
+                            remoteProject.WorkingDays,
+                            remoteProject.NonWorkingHours);
                         remoteProject.ProjectId = projectId;
-                        Project newProject = projectManager.RetrieveById(projectId);
-                        newProject.IsActive = remoteProject.Active;
-                        newProject.WorkingHours = remoteProject.WorkingHours;
-                        newProject.WorkingDays = remoteProject.WorkingDays;
-                        newProject.NonWorkingHours = remoteProject.NonWorkingHours;
-                        projectManager.Update(newProject);
                     }
                     else
                     {
