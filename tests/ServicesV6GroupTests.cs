@@ -740,6 +740,15 @@ namespace Branonor.ElsaLix.Tests
         }
 
         [Test]
+        public void Rest_System_AParentPageUrlNeedsNoArtifactId()
+        {
+            FreshThread.Run(() =>
+            {
+                StringAssert.EndsWith("Requirement\\/List.aspx\"", RestOk("System_GetArtifactUrl", "{\"navigation_link_id\":\"1\",\"project_id\":\"" + this.projectId + "\"}"));
+            });
+        }
+
+        [Test]
         public void Rest_TestSets_AValueThatFailsItsCustomPropertyLeavesNoTestSet()
         {
             FreshThread.Run(() =>

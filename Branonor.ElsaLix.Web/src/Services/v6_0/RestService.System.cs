@@ -37,9 +37,8 @@ namespace Branonor.ElsaLix.Web.Services.v6_0
             //Convert the project to an int
             int projectId = RestUtils.ConvertToInt32(project_id, "project_id");
             int navigationId = RestUtils.ConvertToInt32(navigation_link_id, "navigation_link_id");
-            // The artifact id goes through the same integer conversion as the project id, so the
-            // parameter must hold a number even when a parent page is wanted.
-            int artifactId = RestUtils.ConvertToInt32(artifact_id, "artifact_id");
+            // No artifact id (a parent page) is taken as 0, the list page.
+            int artifactId = RestUtils.ConvertToInt32Nullable(artifact_id, "artifact_id") ?? 0;
             string tabName = tab_name;
 
             //Call the URL rewriter utility method
