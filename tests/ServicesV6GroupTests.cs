@@ -179,6 +179,16 @@ namespace Branonor.ElsaLix.Tests
             return number;
         }
 
+        /// <summary>A new text custom property (see NewTextProperty) that takes at most three characters</summary>
+        private int NewThreeCharacterTextProperty(Artifact.ArtifactTypeEnum artifactType)
+        {
+            int number = NewTextProperty(artifactType);
+            CustomPropertyManager customPropertyManager = new CustomPropertyManager();
+            CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId, artifactType).Single(p => p.PropertyNumber == number);
+            customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+            return number;
+        }
+
         [Test]
         public void Requirements_CustomPropertyValuesComeBackByIdAndInTheList()
         {
@@ -268,15 +278,8 @@ namespace Branonor.ElsaLix.Tests
             {
                 D6.RemoteCredentials credentials;
                 V6.ISoapService client = Connected(out credentials);
-                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
                 Func<Artifact.ArtifactTypeEnum, List<D6.RemoteArtifactCustomProperty>> tooLong = artifactType =>
-                {
-                    int number = NewTextProperty(artifactType);
-                    CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, artifactType).Single(p => p.PropertyNumber == number);
-                    customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
-                    return new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = number, StringValue = "Much too long" } };
-                };
+                    new List<D6.RemoteArtifactCustomProperty> { new D6.RemoteArtifactCustomProperty { PropertyNumber = NewThreeCharacterTextProperty(artifactType), StringValue = "Much too long" } };
 
                 string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 Assert.Throws<FaultException<ValidationFaultMessage>>(() => client.Release_Create(credentials, new D6.RemoteRelease { ProjectId = this.projectId, Name = name, VersionNumber = "9." + name.Substring(15),
@@ -327,11 +330,7 @@ namespace Branonor.ElsaLix.Tests
             {
                 D6.RemoteCredentials credentials;
                 V6.ISoapService client = Connected(out credentials);
-                int number = NewTextProperty(Artifact.ArtifactTypeEnum.TestCase);
-                int projectTemplateId = new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId;
-                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(projectTemplateId, Artifact.ArtifactTypeEnum.TestCase).Single(p => p.PropertyNumber == number);
-                customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+                int number = NewThreeCharacterTextProperty(Artifact.ArtifactTypeEnum.TestCase);
 
                 string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 D6.RemoteTestCase testCase = new D6.RemoteTestCase { ProjectId = this.projectId, Name = name, TestCaseStatusId = 1, TestCaseTypeId = 1 };
@@ -753,10 +752,7 @@ namespace Branonor.ElsaLix.Tests
         {
             FreshThread.Run(() =>
             {
-                int number = NewTextProperty(Artifact.ArtifactTypeEnum.TestSet);
-                CustomPropertyManager customPropertyManager = new CustomPropertyManager();
-                CustomProperty definition = customPropertyManager.CustomPropertyDefinition_RetrieveForArtifactType(new TemplateManager().RetrieveForProject(this.projectId).ProjectTemplateId, Artifact.ArtifactTypeEnum.TestSet).Single(p => p.PropertyNumber == number);
-                customPropertyManager.CustomPropertyOptions_Add(new CustomPropertyOptionValue { CustomPropertyId = definition.CustomPropertyId, CustomPropertyOptionId = (int)CustomPropertyManager.CustomPropertyOptionEnum.MaxLength, Value = "3" });
+                int number = NewThreeCharacterTextProperty(Artifact.ArtifactTypeEnum.TestSet);
 
                 string name = "Too long notes " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 string response;
